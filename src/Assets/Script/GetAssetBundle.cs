@@ -1,0 +1,251 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 加载AssetBundle  
+/// 处理assetbundle文件，加载预设体
+/// </summary>  
+
+public class GetAssetBundle : MonoBehaviour
+{
+
+	private GameObject uiObj;   //定义一个预设体  
+    public bool isBo = false;
+	public static AssetBundle assetObj;
+	public static GetAssetBundle Instance;
+	public Dictionary<string, Object> assetBundleObjDic = new Dictionary<string, Object>();
+	public static Dictionary<string, AssetBundle> assetBundleDic = new Dictionary<string, AssetBundle>();
+	public static Dictionary<string, Texture2D> assetBundleTextureDic = new Dictionary<string, Texture2D>();
+	private string[] assetBundleStr = new string[]{};
+	void Awake()
+	{
+		StartCoroutine(GetTable());
+		Instance = this.GetComponent<GetAssetBundle>();
+	}
+
+    public GameObject GetName(string name)
+    {
+        uiObj = GameObject.Instantiate(assetBundleObjDic[name]) as GameObject;
+        uiObj.name = name;
+        uiObj.transform.parent = GameObject.Find("Canvas").transform;
+        return uiObj;
+    }
+
+	public GameObject GetObjName(string name){
+		uiObj =  GameObject.Instantiate(assetBundleObjDic[name]) as GameObject;
+		uiObj.name = name;
+		return uiObj;
+	}
+
+	public Texture2D GetTexture(string name){
+		if (assetBundleTextureDic.ContainsKey(name)) {
+			
+			return assetBundleTextureDic[name];
+		}
+		Texture2D tex2D = new Texture2D(10,10);
+		return tex2D;
+	}
+
+	// Update is called once per frame
+	void Update ()
+	{	
+	}
+
+	IEnumerator GetTable(){
+		WWW www4 = new WWW("file://" + Application.streamingAssetsPath + "/logintexture_asset.unity3d");
+		yield return www4;
+		assetObj = www4.assetBundle;
+		WWW www3 = new WWW("file://" + Application.streamingAssetsPath + "/loginui_prefab.unity3d");
+		yield return www3;
+
+		uiObj = GameObject.Instantiate(www3.assetBundle.LoadAsset("LoginUI")) as GameObject;
+		uiObj.name = "LoginUI";
+		uiObj.transform.parent = GameObject.Find("Canvas").transform;
+		uiObj.transform.localPosition = Vector3.zero;
+		uiObj.transform.localScale = Vector3.one;
+		yield return uiObj;
+
+		while (null==uiObj.GetComponent<LoginUI>())
+		{
+			yield return 1;
+		}
+
+		
+        WWW www = new WWW("file://" + Application.streamingAssetsPath + "/TableText/PrefabsTable.txt");
+
+		while (!www.isDone)
+		{
+			uiObj.GetComponent<LoginUI>().SetProgress(www.progress);
+			yield return 1;
+		}
+
+		string strtext = www.text;
+		strtext = strtext.Replace("\r\n"," ");
+		assetBundleStr = strtext.Split(' ');
+		yield return assetBundleStr;
+
+		for (int i = 1; i < assetBundleStr.Length-1; i++)
+		{
+			StartCoroutine(GetABIE(assetBundleStr[i]));
+			yield return 1;
+		}
+
+
+		yield return new WaitForSeconds(0.2f);
+
+		WWW www2 = new WWW("file://" + Application.streamingAssetsPath + "/TableText/TextureTable.txt");
+
+		while (!www2.isDone)
+		{
+			uiObj.GetComponent<LoginUI>().SetData(www2.progress);
+			yield return 1;
+		}
+
+		strtext = www2.text;
+		strtext = strtext.Replace("\r\n"," ");
+		assetBundleStr = strtext.Split(' ');
+		yield return assetBundleStr;
+
+		string[] str = new string[]{};
+
+		for (int i = 1; i < assetBundleStr.Length-1; i++)
+		{
+			str = assetBundleStr[i].Split('\t');
+			StartCoroutine(GetTexture(str[0],str[1]));
+			yield return 1;
+		}
+
+		yield return new WaitForSeconds(0.5f);
+		yield return 1;
+		uiObj.SetActive(false);
+	    isBo = true;
+	}
+
+	IEnumerator GetABIE(string name){
+		
+		
+	    string _name;
+		switch (name)
+		{
+		case "AnimatorObj":
+		case "ForwardCamera":
+		case "Terrain":
+		case "transform":
+		case "weather":
+		case "xyplan":
+		case "xzplan":
+		case "yzplan":
+			_name = "UIPrefabs";
+			break;
+		case "ar_publish":
+		case "EditObj_Image":
+		case "EditObj_Text":
+			_name = "VRPrefabs";
+			break;
+		case "ARHelpUI":
+		case "HelpUI":
+			_name = "HelpPrefabs";
+			break;
+		case "Galaxy_star":
+			_name = "Particles";
+			break;
+		case "AttributeUI":
+		case "Move":
+		case "Rotate":
+		case "Zoom":
+			_name = "AttributeUI";
+			break;
+		case "ColorUI":
+		case "ColorWindow":
+			_name = "ColorUI";
+			break;
+		case "Manager":
+		case "MaterialsUI":
+		case "ToggleUI":
+		case "URL":
+		case "VideoObject":
+			_name = "PublicAttribute";
+			break;
+		case "ProgressBarUI":
+		case "ProgressBarUI_ar":
+		case "ProgressBarUI_file":
+		case "ProgressBarUI_obj":
+		case "ProgressBarUI_xml_loader":
+			_name = "ProgressBarUI";
+			break;
+		case "Select_project_window_Bg":
+		case "SignInUI":
+			_name = "LoginTweenUI";
+			break;
+		default:
+			_name = name;
+			break;
+	    }
+
+	    WWW www;
+
+	    if (_name.Contains("_asset"))
+	    {
+	        yield return null;
+	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + _name.ToLower() + ".unity3d");
+	    }
+	    else
+	    {
+	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + _name.ToLower() + "_prefab.unity3d");
+	    }
+
+
+        if (!assetBundleDic.ContainsKey(_name.ToLower()))
+		{
+			assetBundleDic.Add(_name.ToLower(),www.assetBundle);
+		}
+
+		while (!www.isDone)
+		{
+			uiObj.GetComponent<LoginUI>().SetData(www.progress);
+			yield return 1;
+		}
+
+		if (assetBundleObjDic.ContainsKey(name))
+		{
+			assetBundleObjDic[name] = assetBundleDic[_name.ToLower()].LoadAsset(name);
+			
+		}
+		else
+		{
+			assetBundleObjDic.Add(name, assetBundleDic[_name.ToLower()].LoadAsset(name));
+		}
+
+        yield return null;
+	}
+    
+	IEnumerator GetTexture(string fileName,string textureName){
+		WWW www = new WWW("file://" + Application.streamingAssetsPath + "/"+fileName.ToLower()+".unity3d");
+
+		while (!www.isDone)
+		{
+			uiObj.GetComponent<LoginUI>().SetData(www.progress);
+			yield return 1;
+		}
+
+		if (!assetBundleDic.ContainsKey(fileName.ToLower()))
+		{
+			assetBundleDic.Add(fileName.ToLower(),www.assetBundle);
+		}
+
+		if (assetBundleTextureDic.ContainsKey(textureName))
+		{
+			assetBundleTextureDic[textureName] = assetBundleDic[fileName.ToLower()].LoadAsset(textureName) as Texture2D;
+
+		}
+		else
+		{
+			assetBundleTextureDic.Add(textureName, assetBundleDic[fileName.ToLower()].LoadAsset(textureName) as Texture2D);
+		}
+
+        yield return null;
+	}
+
+}

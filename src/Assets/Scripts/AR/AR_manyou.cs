@@ -1,0 +1,487 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using cyderel;
+
+public class AR_manyou : MonoBehaviour {
+    public static onclick one_click = onclick.end;
+
+    public enum onclick
+    {
+        begin,continue1,end
+    }
+    public GameObject delete_ui, zhuang, jiantou;
+
+    public GameObject manyou_edit;
+    public GameObject path_slider;
+    public GameObject time_InputField;
+    public GameObject path_name_InputField;
+    public GameObject m_c;
+    public GameObject xunhuan_Toggle;
+    LayerMask mask2, mask;
+    GameObject zhuang_obj, jt_obj, xian;
+    float tm, yc_tm;
+
+    public static List<xian_data> x_d = new List<xian_data>();
+    public static List<xian_table> all_x_d = new List<xian_table>();
+    public static GameObject obj = null;
+    GameObject go;
+    float l;
+    bool yidong;
+    GameObject yd_obj;
+    Vector3 c_vec;
+
+  
+
+    // Use this for initialization
+    void Start()
+    {
+        yidong = false;
+        tm = Time.time;
+
+        mask2 = 1 << LayerMask.NameToLayer("UI");
+        mask = ~(1 << LayerMask.NameToLayer("UI"));
+    }
+    public void edit_close()
+    {
+        manyou_edit.SetActive(false);
+    }
+    public void edit()
+    {
+        manyou_edit.SetActive(true);
+       
+        path_slider.GetComponent<Slider>().value = obj.transform.parent.position.y *0.4f;
+        path_slider.transform.parent.FindChild("path_Text1").GetComponent<Text>().text = obj.transform.parent.position.y*100 + "cm";
+       
+        for (int i = 0; i < all_x_d.Count; i++)
+        {
+            for (int j = 0; j < all_x_d[i].xd.Count; j++)
+            {
+                if (all_x_d[i].xd[j].obj_name==obj || all_x_d[i].xd[j].first_xian==obj || all_x_d[i].xd[j].two_xian==obj)
+                {
+                    time_InputField.GetComponent<InputField>().text = all_x_d[i].tm.ToString();
+                    xunhuan_Toggle.GetComponent<Toggle>().isOn = all_x_d[i].xh;
+                }
+            }
+        }
+
+        path_name_InputField.GetComponent<InputField>().text = obj.transform.parent.name.Replace("xian", string.Empty);
+    }
+    public void path_xunhuan()
+    {
+        if (time_InputField.GetComponent<InputField>().text == string.Empty)
+        {
+            time_InputField.GetComponent<InputField>().text = "0";
+        }
+        for (int i = 0; i < all_x_d.Count; i++)
+        {
+            for (int j = 0; j < all_x_d[i].xd.Count; j++)
+            {
+                if (all_x_d[i].xd[j].obj_name == obj || all_x_d[i].xd[j].first_xian == obj || all_x_d[i].xd[j].two_xian == obj)
+                {
+                    all_x_d[i].xh = xunhuan_Toggle.GetComponent<Toggle>().isOn;
+                }
+            }
+        }
+    }
+    public void path_time()
+    {
+        if (time_InputField.GetComponent<InputField>().text==string.Empty)
+        {
+            time_InputField.GetComponent<InputField>().text = "0";
+        }
+        for (int i = 0; i < all_x_d.Count; i++)
+        {
+            for (int j = 0; j < all_x_d[i].xd.Count; j++)
+            {
+                if (all_x_d[i].xd[j].obj_name == obj || all_x_d[i].xd[j].first_xian == obj || all_x_d[i].xd[j].two_xian == obj)
+                {
+                    all_x_d[i].tm = int.Parse(time_InputField.GetComponent<InputField>().text);
+                }
+            }
+        }
+    }
+    public void path_name()
+    {
+         obj.transform.parent.name = path_name_InputField.GetComponent<InputField>().text+"xian";
+    }   
+    public void path_gaodu()
+    {
+        obj.transform.parent.position = new Vector3(obj.transform.parent.position.x, path_slider.GetComponent<Slider>().value /0.4f, obj.transform.parent.position.z);
+        path_slider.transform.parent.FindChild("path_Text1").GetComponent<Text>().text = Mathf.Round(obj.transform.parent.position.y * 100) + "cm";
+    }
+    public void yulan()
+    {
+        if (lightCamera.IsTopCamera)
+        {
+            lightCamera.tc.SetActive(false);
+        }
+        else
+        {
+            lightCamera.fc.SetActive(false);
+        }
+        m_c.SetActive(true);
+        m_c.AddComponent<AR_manyou_camera>().camera_manyou(obj.transform.parent.gameObject);
+    }
+    public void quxiaoyulan()
+    {
+        if (lightCamera.IsTopCamera)
+        {
+            lightCamera.tc.SetActive(true);
+        }
+        else
+        {
+            lightCamera.fc.SetActive(true);
+        }
+        m_c.SetActive(false);
+       Destroy(m_c.GetComponent<AR_manyou_camera>());
+    }
+    public void del_xian()
+    {
+        manyou_edit.SetActive(false);
+        if (obj.name.Contains("jiantou"))
+        {
+            for (int i = 0; i < all_x_d.Count; i++)
+            {
+                for (int j = 0; j < all_x_d[i].xd.Count; j++)
+                {
+                    if (all_x_d[i].xd[j].xian == obj.transform.parent.gameObject)
+                    {
+                        Destroy(obj.transform.parent.gameObject);
+                        all_x_d.RemoveAt(i);
+                        break;
+                    }
+                }
+            }         
+        }
+        else if (obj.name.Contains("dian"))
+        {
+            for (int i = 0; i < all_x_d.Count; i++)
+            {
+                for (int j = 0; j < all_x_d[i].xd.Count; j++)
+                {
+                    if (all_x_d[i].xd[j].xian == obj.transform.parent.gameObject)
+                    {
+                        if (all_x_d[i].xd[j].obj_name == obj )
+                        {
+                            if (obj != null)
+                            {
+                                Destroy(obj);
+                            }
+                            if (all_x_d[i].xd[j].first_xian != null)
+                            {
+                                Destroy(all_x_d[i].xd[j].first_xian);
+                            }
+                            if (all_x_d[i].xd[j].two_xian != null)
+                            {
+                                Destroy(all_x_d[i].xd[j].two_xian);
+                            }
+                            
+                            if (j < all_x_d[i].xd.Count - 1 && j > 0)
+                            {
+                               jt_obj= Instantiate(jiantou);
+                            jt_obj.SetActive(true);
+                            jt_obj.AddComponent<MeshCollider>().enabled = true;
+                            all_x_d[i].xd[j - 1].obj_name.transform.LookAt(all_x_d[i].xd[j + 1].obj_name.transform.position);
+                            jt_obj.transform.rotation = all_x_d[i].xd[j - 1].obj_name.transform.rotation;
+                            jt_obj.transform.position = new Vector3(all_x_d[i].xd[j - 1].obj_name.transform.position.x, .4f, all_x_d[i].xd[j - 1].obj_name.transform.position.z);
+                            jt_obj.GetComponent<MeshRenderer>().enabled = true;
+                            float d = Vector3.Distance(all_x_d[i].xd[j + 1].obj_name.transform.position, all_x_d[i].xd[j - 1].obj_name.transform.position);
+                            jt_obj.transform.localScale = new Vector3(jt_obj.transform.localScale.x, jt_obj.transform.lossyScale.y, d * 0.1f);
+                            jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale = new Vector2(jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale.x, jt_obj.transform.localScale.z);
+                            jt_obj.name = DateTime.Now.Ticks + "xian";
+                            jt_obj.transform.parent = all_x_d[i].xd[j - 1].xian.transform;
+                            all_x_d[i].xd[j - 1].two_xian = jt_obj;
+                            all_x_d[i].xd[j + 1].first_xian = jt_obj;
+                            all_x_d[i].xd.RemoveAt(j);
+
+
+
+                        }
+                            else if (j==0)
+                            {
+                                if (all_x_d[i].xd.Count > 1)
+                                {
+                                    all_x_d[i].xd[j + 1].first_xian = null;
+                                }
+                                all_x_d[i].xd.RemoveAt(j);
+                        }
+                            else
+                            {
+                                all_x_d[i].xd[j - 1].two_xian=null;
+                                all_x_d[i].xd.RemoveAt(j);
+                            }
+
+
+
+
+                        }          
+                    
+                   
+                }
+                else { continue; }
+                }
+            }
+        }
+        delete_ui.SetActive(false);
+
+
+    }
+    #region 曼游
+
+
+    public void create()
+    {
+        yidong = false;
+        one_click = onclick.begin;
+
+
+    }
+
+
+    void Update()
+    {
+
+        Ray ray;
+        if (lightCamera.IsTopCamera)
+        {
+            ray = lightCamera.tc.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+        }
+        else
+        {
+            ray = lightCamera.fc.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+        }
+        RaycastHit hit;
+        if (Physics.Raycast(ray, out hit, float.MaxValue, mask.value))
+        {
+            if (hit.collider.gameObject != go)
+            {
+                go = hit.collider.gameObject;
+                l = 0;
+            }
+            else
+            {
+                l += Time.deltaTime;
+            }
+           
+            if (!yidong)
+            {
+                zhuang.transform.position = new Vector3(hit.point.x, .4f, hit.point.z);
+                if (zhuang_obj != null && jt_obj != null)
+                {
+                    zhuang_obj.GetComponent<MeshCollider>().enabled = true;
+                    zhuang_obj.transform.LookAt(zhuang.transform);
+                    zhuang.transform.rotation = zhuang_obj.transform.rotation;
+                    jt_obj.transform.LookAt(zhuang.transform);
+                    float d = Vector3.Distance(zhuang.transform.position, jt_obj.transform.position);
+                    jt_obj.transform.localScale = new Vector3(jt_obj.transform.localScale.x, jt_obj.transform.lossyScale.y, d * 0.1f);
+                    jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale = new Vector2(jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale.x, jt_obj.transform.localScale.z);
+                }
+            }
+            else if (yd_obj != null)
+            {
+                yd_obj.transform.position = new Vector3(hit.point.x, .4f, hit.point.z) + c_vec;
+                for (int i = 0; i < all_x_d.Count; i++)
+                {
+                    for (int j = 0; j < all_x_d[i].xd.Count; j++)
+                    {
+                        if (all_x_d[i].xd[j].obj_name == yd_obj)
+                        {
+                           
+                            if (all_x_d[i].xd[j].two_xian != null)
+                            {
+                                all_x_d[i].xd[j].two_xian.transform.position = yd_obj.transform.position;
+                                yd_obj.transform.LookAt(all_x_d[i].xd[j + 1].obj_name.transform);
+                                all_x_d[i].xd[j].two_xian.transform.LookAt(all_x_d[i].xd[j + 1].obj_name.transform);
+                                float d1 = Vector3.Distance(yd_obj.transform.position, all_x_d[i].xd[j + 1].obj_name.transform.position);
+                                all_x_d[i].xd[j].two_xian.transform.localScale = new Vector3(all_x_d[i].xd[j].two_xian.transform.localScale.x, all_x_d[i].xd[j].two_xian.transform.lossyScale.y, d1 * .1f);
+                                all_x_d[i].xd[j].two_xian.GetComponent<MeshRenderer>().material.mainTextureScale = new Vector2(all_x_d[i].xd[j].two_xian.GetComponent<MeshRenderer>().material.mainTextureScale.x, all_x_d[i].xd[j].two_xian.transform.localScale.z);
+                            }
+                            if (all_x_d[i].xd[j].first_xian != null)
+                            {
+                                all_x_d[i].xd[j].first_xian.transform.LookAt(yd_obj.transform);
+                                all_x_d[i].xd[j - 1].obj_name.transform.LookAt(yd_obj.transform);
+                                float d1 = Vector3.Distance(yd_obj.transform.position, all_x_d[i].xd[j - 1].obj_name.transform.position);
+                                all_x_d[i].xd[j].first_xian.transform.localScale = new Vector3(all_x_d[i].xd[j].first_xian.transform.localScale.x, all_x_d[i].xd[j].first_xian.transform.lossyScale.y, d1 * .1f);
+                                all_x_d[i].xd[j].first_xian.GetComponent<MeshRenderer>().material.mainTextureScale = new Vector2(all_x_d[i].xd[j].first_xian.GetComponent<MeshRenderer>().material.mainTextureScale.x, all_x_d[i].xd[j].first_xian.transform.localScale.z);
+                            }
+                        }
+                    }
+                }
+            }
+
+
+
+        }
+        if (Input.GetMouseButtonDown(1) ||Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (zhuang_obj != null)
+            {
+                
+                        one_click = onclick.end;
+                  
+                        Destroy(jt_obj);
+                        zhuang_obj = null;
+                        x_d[x_d.Count - 1].two_xian = null;
+                        List<xian_data> l = new List<xian_data>();
+                        for (int i = 0; i < x_d.Count; i++)
+                        {
+                            l.Add(new xian_data(x_d[i].obj_name, x_d[i].first_xian,x_d[i].two_xian,xian));
+                        }
+                        all_x_d.Add(new xian_table(30,false, l));
+                        x_d.Clear();
+
+            }
+        }
+
+        if (Input.GetMouseButtonUp(0))
+        {
+            if (yidong)
+            {
+                yd_obj = null;
+                yidong = false;
+            }
+        }
+
+        if (Input.GetMouseButtonDown(0))
+        {
+            tm = Time.time;
+
+            if (EventSystem.current.IsPointerOverGameObject())
+            {
+                return;
+            }
+            manyou_edit.SetActive(false);
+            delete_ui.SetActive(false);
+            #region 射线
+            Vector3 v3;
+            if (lightCamera.IsTopCamera)
+            {
+                v3 = lightCamera.tc.GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition);
+            }
+            else
+            {
+                v3 = lightCamera.fc.GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition);
+            }
+            if (v3.x < 0 || v3.x >= 1 || v3.y < 0 || v3.y >= 1)
+            {
+                return;
+            }
+            Ray ray1;
+            if (lightCamera.IsTopCamera)
+            {
+                ray1 = lightCamera.tc.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+            }
+            else
+            {
+                ray1 = lightCamera.fc.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+            }
+            RaycastHit hit1;
+            if (Physics.Raycast(ray1, out hit1, 1000, mask.value))
+            {
+                if (one_click == onclick.end)
+                {
+                    if (tm - yc_tm < 0.4f)
+                    {
+                        yc_tm = Time.time;
+                        if (hit.collider.name.Contains("jiantou") || hit.collider.name.Contains("dian"))
+                        {
+                            obj = hit1.collider.gameObject;
+                            edit();
+                            manyou_edit.SetActive(true);
+                        }
+                    }
+                    else
+                    {
+                        yc_tm = Time.time;
+                        if (l > 0.5f)
+                        {
+                            if (hit.collider.name.Contains("dian"))
+                            {
+                                yidong = true;
+                                c_vec = Vector3.zero;
+                                yd_obj = hit1.collider.gameObject;
+                            }
+                            else if (hit.collider.name.Contains("jiantou"))
+                            {
+                                yidong = true;
+                                c_vec = hit1.collider.transform.parent.gameObject.transform.position - hit1.point;
+                                yd_obj = hit1.collider.transform.parent.gameObject;
+                            }
+                        }
+                    }
+                }
+            }
+            #endregion
+
+            if (one_click == onclick.begin)
+            {
+                xian = new GameObject();
+                xian.transform.parent = this.transform;
+                xian.name = DateTime.Now.Ticks + "xian";
+                one_click = onclick.continue1;
+            }
+            if (one_click == onclick.continue1)
+            {
+                zhuang.GetComponent<MeshRenderer>().enabled = true;
+                zhuang_obj = Instantiate(zhuang);
+                zhuang_obj.SetActive(true);
+                zhuang_obj.AddComponent<MeshCollider>().enabled = true;
+                zhuang_obj.transform.rotation = zhuang.transform.rotation;
+                zhuang_obj.transform.position = new Vector3(hit.point.x, .4f, hit.point.z);
+                zhuang_obj.GetComponent<MeshRenderer>().enabled = true;
+                zhuang_obj.name = DateTime.Now.Ticks + "dian";
+                jt_obj = Instantiate(jiantou);
+                jt_obj.SetActive(true);
+                jt_obj.AddComponent<MeshCollider>().enabled = true;
+                jt_obj.transform.rotation = zhuang.transform.rotation;
+                jt_obj.transform.position = new Vector3(hit.point.x, .4f, hit.point.z);
+                jt_obj.GetComponent<MeshRenderer>().enabled = true;
+                jt_obj.name = DateTime.Now.Ticks + "jiantou";
+
+                if (x_d.Count > 0)
+                {
+                    x_d.Add(new xian_data(zhuang_obj, x_d[x_d.Count - 1].two_xian, jt_obj,xian));
+                }
+
+                else
+                {
+                    x_d.Add(new xian_data(zhuang_obj, null, jt_obj,xian));
+                }
+               
+                zhuang_obj.transform.parent = xian.transform;
+                jt_obj.transform.parent = xian.transform;
+
+            }
+
+
+        }
+    }
+    public class xian_table
+    {
+        public int tm;
+        public bool xh;
+        public  List<xian_data> xd=new List<xian_data>();
+        public xian_table(int tms,bool x_h, List<xian_data> xd1)
+        {
+            tm = tms;
+            xd =xd1;
+            xh = x_h;
+        }
+    }
+    public class xian_data
+    {
+        public GameObject obj_name,first_xian,two_xian,xian;
+        public xian_data(GameObject o, GameObject f,GameObject t,GameObject x)
+        {
+            obj_name = o;
+            first_xian = f;
+            two_xian = t;
+            xian = x;
+        }
+    }
+    #endregion
+
+}

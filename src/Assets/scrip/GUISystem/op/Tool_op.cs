@@ -1,0 +1,49 @@
+using System.Xml.Serialization;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace cyderel
+{
+    public class Tool_op : MonoBehaviour
+    {
+        private static GameObject uiObj;
+        #region 单例模式跟生命周期
+        private static volatile Tool_op instance = null;
+        private static object lockHelper = new object();
+        public static int cancall = 0;
+        public static string test = string.Empty;
+        public static Tool_op Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    lock (lockHelper)
+                    {
+                        if (instance == null)
+                        {
+                            instance = new Tool_op();
+                        }
+                    }
+                }
+                return instance;
+            }
+        }
+        #endregion
+        public static void active()
+        {
+            if (cancall == 0)
+            {
+                cancall = 1;
+            }
+        }
+        public static void inactive()
+        {
+            cancall = 0;
+        }
+        public static void Click()
+        {
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.windowsTest
+{
+    class RegularFormula
+    {
+
+    }
+}

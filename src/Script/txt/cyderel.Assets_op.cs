@@ -1,0 +1,62 @@
+using UnityEngine;
+
+namespace cyderel
+{
+    public class Assets_op:MonoBehaviour
+    {
+        private static GameObject uiObj;
+        private static volatile Assets_op instance = null;
+        private static object lockHelper = new object();
+        public static int cancall = 0;
+        public static string test = "";
+
+        public static Assets_op Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    lock (lockHelper)
+                    {
+                        if (instance == null)
+                            instance = new Assets_op();
+                    }
+                }
+                return instance;
+            }
+        }
+
+
+        public static void active()
+        {
+            if (cancall == 0)
+            {
+                cancall = 1;
+
+                uiObj = GetAssetBundle.Instance.GetName("AssistUI");
+                uiObj.transform.SetSiblingIndex(0);
+
+                RectTransform rt = uiObj.transform.GetComponent<RectTransform>();
+                rt.offsetMax = new Vector2(0.0f, -92.0f);
+                rt.offsetMin = new Vector2(0.0f, 0.0f);
+                rt.anchorMin = new Vector2(0.0f, 0.0f);
+                rt.anchorMax = new Vector2(1.0f, 1.0f);
+                rt.localScale = Vector3.one;
+            }
+
+        }
+
+
+        public static void inactive()
+        {
+            cancall = 0;
+            Destroy(uiObj);
+        }
+
+        public static void Click()
+        {
+        }
+
+
+    }
+}
