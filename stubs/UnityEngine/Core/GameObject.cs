@@ -146,6 +146,7 @@ namespace UnityEngine
             }
             c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
+            InitSerialized(c);
             if (placeholder) FillPlaceholderFields(c, 0);
             if (activeInHierarchy) Runtime.ActiveChanged(c, true);
             return c;
@@ -204,6 +205,21 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>As Unity's serializer does, a new component's serialized lists, arrays and strings start empty rather than null.</summary>
+        internal static void InitSerialized(Component c)
+        {
+            if (c.GetType().Assembly == typeof(Object).Assembly) return;
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsNotSerialized || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                }
+        }
+
         /// <summary>A component added to a placeholder gets placeholder children for its empty public object fields.</summary>
         internal static void FillPlaceholderFields(Component c, int depth)
         {
@@ -230,6 +246,7 @@ namespace UnityEngine
                     {
                         inner = (Component)Activator.CreateInstance(make, true);
                         child.gameObject.Attach(inner);
+                        InitSerialized(inner);
                         FillPlaceholderFields(inner, depth + 1);
                         if (child.gameObject.activeInHierarchy) Runtime.ActiveChanged(inner, true);
                     }
