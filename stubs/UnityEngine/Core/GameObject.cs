@@ -31,8 +31,9 @@ namespace UnityEngine
             if (!asset) { all.Add(this); entered = true; }
         }
 
-        /// <summary>A blank object standing for art or a prefab made in the editor: it grows the children and components asked of it.</summary>
-        public static GameObject Placeholder(string name) { return new GameObject(name, true, true); }
+        /// <summary>A blank object standing for art or a prefab made in the editor (an asset, or an object of a scene):
+        /// it grows the children and components asked of it.</summary>
+        public static GameObject Placeholder(string name, bool inScene = false) { return new GameObject(name, true, !inScene); }
         public bool isPlaceholder { get { return placeholder; } }
 
         public Transform transform { get { return transformValue; } }
