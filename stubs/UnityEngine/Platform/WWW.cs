@@ -1,6 +1,7 @@
 // Stand-in for Unity's WWW and WWWForm (the engine is not rebuilt here): file:// addresses are read from disk at once;
 // http:// and https:// ones are real requests (GET, or POST of the form) made with System.Net on a background thread, so
-// isDone turns true some frames later.
+// isDone turns true some frames later. The stand-in's frames take no real time, so while a request is under way each
+// frame waits up to its length (Runtime.FrameTime) of real time for it, as a frame of the real player would last.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,14 @@ namespace UnityEngine
         HttpWebRequest request;
         Texture2D textureValue;
         AssetBundle bundle;
+
+        static readonly object gate = new object();
+        static int pending;
+
+        static WWW()
+        {
+            Runtime.BeforeUpdate += () => { lock (gate) if (pending > 0) Monitor.Wait(gate, TimeSpan.FromSeconds(Runtime.FrameTime)); };
+        }
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
@@ -51,10 +60,11 @@ namespace UnityEngine
             }
             catch (Exception e) when (e is UriFormatException || e is NotSupportedException)
             {
-                errorText = "Couldn't resolve host name";
+                errorText = e is UriFormatException ? "Malformed URL" : "Unsupported Protocol";
                 done = true;
                 return;
             }
+            lock (gate) pending++;
             new Thread(() => Fetch(postData)) { IsBackground = true }.Start();
         }
 
@@ -96,6 +106,7 @@ namespace UnityEngine
                 response?.Close();
                 progressValue = 1f;
                 done = true;
+                lock (gate) { pending--; Monitor.PulseAll(gate); }
             }
         }
 
