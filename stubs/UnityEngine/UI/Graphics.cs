@@ -83,6 +83,8 @@ namespace UnityEngine.UI
         public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; } }
         public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
         public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
+        // Unity rebuilds the text's mesh when the font texture changes; nothing is drawn here.
+        public void FontTextureChanged() { }
 
         // Each character is half the font size wide, or the whole font size for wide (CJK) characters; the widest line counts.
         public float preferredWidth

@@ -48,6 +48,16 @@ namespace UnityEngine
             }
         }
 
+        public Vector3 anchoredPosition3D
+        {
+            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
+            set
+            {
+                Vector2 r = AnchorReference();
+                localPosition = new Vector3(r.x + value.x, r.y + value.y, value.z);
+            }
+        }
+
         public Vector2 offsetMin
         {
             get { return anchoredPosition - new Vector2(sizeDeltaValue.x * pivotValue.x, sizeDeltaValue.y * pivotValue.y); }
