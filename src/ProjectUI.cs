@@ -96,7 +96,7 @@ public class ProjectUI : MonoBehaviour
         }
         if (isBo)
         {
-            test_global.create_Drive("cyderel.ProgressBar_op", "inactive", null);
+            test_global._a("cyderel.ProgressBar_op", "inactive", null);
             OnSubEvent(ofName, false);
         }
     }
@@ -105,7 +105,7 @@ public class ProjectUI : MonoBehaviour
         importButton.onClick.AddListener(delegate ()
         {
             //导入按钮点击逻辑
-            test_global.create_Drive("cyderel.Save_op", "active", null);
+            test_global._a("cyderel.Save_op", "active", null);
             WindowsTest.OpenEvent += new WindowsTest.OnEventHandler(OpenEvent);
             WindowsTest.Instance.SetOpenPath(null, "All Files|.jpg|.png|.mp3|.wma|.obj|.fbx|.avi|.mp4");
         });
@@ -160,12 +160,12 @@ public class ProjectUI : MonoBehaviour
         onlineButton.onClick.AddListener(delegate ()
         {
             //网上资源按钮点击逻辑
-            test_global.create_Drive("cyderel.Environment_op", "active", null);
+            test_global._a("cyderel.Environment_op", "active", null);
         });
     }
     public void OpenEvent()
     {
-        test_global.create_Drive("cyderel.ProgressBar_op", "active", null);
+        test_global._a("cyderel.ProgressBar_op", "active", null);
         textureFileName = all_project.btn_path + "Texture";
         sourceFileName = all_project.btn_path + "Source";
         modelFileName = all_project.btn_path + "Model";

@@ -26,7 +26,7 @@ public class QuitHintUI : MonoBehaviour
         confirmButton.onClick.AddListener(delegate ()
         {
             //确认按钮点击逻辑
-            test_global.create_Drive("cyderel.scene_to_xml_op", "active", null);
+            test_global._a("cyderel.scene_to_xml_op", "active", null);
         });
         cancelButton.onClick.AddListener(delegate ()
         {

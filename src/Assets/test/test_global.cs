@@ -19,7 +19,7 @@ public class test_global : MonoBehaviour
 		_a("sd.global_Singleton","bbs",null);
 	}
 
-    public static void _a(string classname,string methed,object[] obj)
+    public static void _a(string classname,string methed,object[] obj = null)
     {
         is_state = false;
 

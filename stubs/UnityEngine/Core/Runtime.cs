@@ -19,7 +19,12 @@ namespace UnityEngine
 
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
+        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>
+        {
+            { typeof(Renderer), typeof(MeshRenderer) }, { typeof(Collider), typeof(BoxCollider) },
+            { typeof(UI.Graphic), typeof(UI.Image) }, { typeof(UI.MaskableGraphic), typeof(UI.Image) },
+            { typeof(UI.Selectable), typeof(UI.Button) }
+        };
 
         public sealed class Invocation
         {

@@ -16,3 +16,20 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public static class GUIUtility
+    {
+        /// <summary>The system clipboard (kept in the process: there is no desktop clipboard here).</summary>
+        public static string systemCopyBuffer { get; set; } = "";
+    }
+
+    public class TextEditor
+    {
+        int selectStart, selectEnd;
+        public string text = "";
+        public void SelectAll() { selectStart = 0; selectEnd = text.Length; }
+        public void Copy() { GUIUtility.systemCopyBuffer = text.Substring(selectStart, selectEnd - selectStart); }
+    }
+}

@@ -331,7 +331,7 @@ public class AttributeUI : MonoBehaviour {
     #endregion
 
     #region SetSound()
-    public void SetSound(GameObject obj) {
+    public void SetSound(GameObject obj = null) {
         foreach (Transform child in prefabGrid.transform) {
             child.gameObject.SetActive(false);
         }
@@ -448,7 +448,7 @@ public class AttributeUI : MonoBehaviour {
     #endregion
 
     #region SetText()
-    public void SetText(GameObject obj) {
+    public void SetText(GameObject obj = null) {
         foreach (Transform child in prefabGrid.transform) {
             child.gameObject.SetActive(false);
         }
@@ -565,7 +565,7 @@ public class AttributeUI : MonoBehaviour {
     #endregion
 
     #region SetTexture()
-    public void SetTexture(GameObject obj) {
+    public void SetTexture(GameObject obj = null) {
         foreach (Transform child in prefabGrid.transform) {
             child.gameObject.SetActive(false);
         }

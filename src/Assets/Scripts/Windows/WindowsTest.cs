@@ -267,7 +267,7 @@ public class WindowsTest : MonoBehaviour
     /// 获取保存文件夹的路径以及保存名称
     /// </summary>
     /// <param name="_pathStr"></param>
-    public void SetSavePath(string _pathStr, string _nameStr)
+    public void SetSavePath(string _pathStr = null, string _nameStr = null)
     {
         saveButton.gameObject.SetActive(true);
         openButton.gameObject.SetActive(false);

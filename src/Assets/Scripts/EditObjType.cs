@@ -1,0 +1,8 @@
+/// <summary>
+/// 编辑对象的类型
+/// </summary>
+public enum EditObjType
+{
+    Text,
+    Image
+}

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game afresh: an empty scene, the clock at zero, the game's static state as at start-up, and a
+/// fresh copy of src/Assets as Application.dataPath (the game writes into it), so the checkout is never changed.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Work;
+
+    protected GameTest()
+    {
+        Runtime.Reset();
+        ResetStatics();
+        Work = Path.Combine(Path.GetTempPath(), "cyderel-test-" + Guid.NewGuid().ToString("N"));
+        string assets = FindAssets();
+        foreach (string file in Directory.GetFiles(assets, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".cs")))
+        {
+            string copy = Path.Combine(Work, "Assets", file.Substring(assets.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        Application.dataPath = Path.Combine(Work, "Assets").Replace('\\', '/');
+        Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Work, "persistent")).FullName;
+        Application.quitRequested = false;
+        Player.RegisterScenes();
+    }
+
+    static string FindAssets()
+    {
+        for (string dir = AppDomain.CurrentDomain.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
+            if (Directory.Exists(Path.Combine(dir, "src", "Assets"))) return Path.Combine(dir, "src", "Assets");
+        throw new DirectoryNotFoundException("src/Assets");
+    }
+
+    /// <summary>The game keeps much in static fields: put them back as a new start would find them.</summary>
+    static void ResetStatics()
+    {
+        foreach (Type t in typeof(test_global).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
+    }
+
+    /// <summary>Loads a scene of the player ("Login" or "UI") as the player does, and runs its first frame.</summary>
+    protected static void LoadScene(string name)
+    {
+        SceneManager.LoadNow(SceneManager.Scenes.FindIndex(s => s.name == name));
+        Runtime.Frame();
+    }
+
+    public virtual void Dispose()
+    {
+        Runtime.Reset();
+        try { Directory.Delete(Work, true); } catch (IOException) { }
+    }
+}
