@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The settings and the menu config the editor is built from (jobs 2 and 4).</summary>
+public class SettingsAndMenuTests : GameTest
+{
+    [Fact]
+    public void GetExmlGivesTheServiceAddressesAndTheCaptions()
+    {
+        Assert.StartsWith("http://127.0.0.1:", GetExml.Get("url_root"));
+        Assert.Equal("PanelLightObj", GetExml.GetAttribute("PanelLightObj"));
+        Assert.Null(GetExml.Get("no_such_key"));
+    }
+
+    [Theory]
+    [InlineData("ar", "AR_op")]
+    [InlineData("vr", "manyou_op")]
+    public void CreateXmlBuildsTheMenuOfEachProjectType(string type, string own)
+    {
+        string project = Path.Combine(Work, type) + "/";
+        Directory.CreateDirectory(project);
+        CreateXml.CreateInstance().GetCreateXml(project, type);
+
+        Assert.True(File.Exists(project + "Create.config"));
+        var menus = type == "ar" ? CreateXml.typeARDict : CreateXml.typeVRDict;
+        var items = menus.Values.SelectMany(l => l).ToList();
+        Assert.Contains(items, i => i.Iconpath == own);
+        Assert.Contains(items, i => i.Iconpath == "Move_op" && i.Icontype == "操作");
+        var ops = items.Select(i => i.Iconpath).Concat(CreateXml.typeDict.Values.SelectMany(l => l).Select(i => i.TIconpath));
+        foreach (string op in ops.Where(p => p.EndsWith("_op")))
+            Assert.True(typeof(test_global).Assembly.GetType("cyderel." + op) != null, op);
+        var lights = CreateXml.typeDict.Values.SelectMany(l => l).Where(i => i.TIconpath == "MainLight_op");
+        Assert.Equal(new[] { "Directional", "Point", "Spot" }, lights.Select(i => i.TIid).OrderBy(n => n));
+
+        CreateXml.typeARDict.Clear(); CreateXml.typeVRDict.Clear();
+        CreateXml.CreateInstance().GetCreateXml(project, type);
+        Assert.Equal(items.Count, (type == "ar" ? CreateXml.typeARDict : CreateXml.typeVRDict).Values.Sum(l => l.Count));
+    }
+}
