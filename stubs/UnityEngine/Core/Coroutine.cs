@@ -32,6 +32,7 @@ namespace UnityEngine
         internal bool done;
         object waitingOn;
         float waitStart;
+        int waitFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -44,9 +45,10 @@ namespace UnityEngine
 
         internal bool Ready(bool endOfFrame)
         {
+            if (waitingOn is WaitForEndOfFrame) return endOfFrame;
+            if (waitFrame == Time.frameCount) return false;
             switch (waitingOn)
             {
-                case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds w: return !endOfFrame && Time.time >= waitStart + w.seconds;
                 case Coroutine c: return !endOfFrame && c.done;
                 case CustomYieldInstruction y: return !endOfFrame && !y.keepWaiting;
@@ -73,6 +75,7 @@ namespace UnityEngine
                 if (current is IEnumerator nested && !(current is CustomYieldInstruction)) { stack.Push(nested); continue; }
                 waitingOn = current;
                 waitStart = Time.time;
+                waitFrame = Time.frameCount;
                 return;
             }
         }
