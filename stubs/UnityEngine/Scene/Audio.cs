@@ -12,6 +12,11 @@ namespace UnityEngine
         public int channels { get { return channelsValue; } }
         public int frequency { get { return frequencyValue; } }
         public float length { get { return (float)samplesValue / frequencyValue; } }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, samplesValue = lengthSamples, channelsValue = channels, frequencyValue = frequency };
+        }
     }
 
     public sealed class AudioSource : Behaviour
