@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (the engine is not rebuilt here): runs frames on a stand-in clock, calls the
-// components' Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable and OnDestroy, steps coroutines and Invoke,
+// components' Awake, OnEnable, Start, OnMouseDown, Update, LateUpdate, OnGUI, OnDisable and OnDestroy, steps coroutines and Invoke,
 // and carries out Destroy and scene loads. The player stand-in and the tests drive it with Frame and Run.
 using System;
 using System.Collections;
@@ -110,6 +110,7 @@ namespace UnityEngine
             BeforeUpdate?.Invoke();
             foreach (MonoBehaviour mb in Live().ToArray())
                 if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; Send(mb, "Start"); }
+            SendMouseEvents();
             foreach (MonoBehaviour mb in Live().ToArray()) if (mb.isActiveAndEnabled && mb.started) Send(mb, "FixedUpdate");
             foreach (MonoBehaviour mb in Live().ToArray()) if (mb.isActiveAndEnabled && mb.started) Send(mb, "Update");
             foreach (GameObject go in GameObject.SceneObjects())
