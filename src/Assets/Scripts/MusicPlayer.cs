@@ -1,17 +1,108 @@
+using System;
+using System.IO;
+using NAudio.Wave;
 using UnityEngine;
 
 /// <summary>
-/// 音乐播放 (skeleton: issue 9 fills it in)
+/// 音乐播放: 用 NAudio 打开 path 处的声音文件 (工程 Source 文件夹下), 在同一物体的 AudioSource 上播放、暂停、停止, 调节音量
 /// </summary>
+[RequireComponent(typeof(AudioSource))]
 public class MusicPlayer : MonoBehaviour
 {
     public string path;
     public bool is_onplay;
 
-    public void load() { }
-    public void play() { }
-    public void pause() { }
-    public void stop() { }
-    public float GetVolume() { return 1f; }
-    public void SetVolume(float volume) { }
+    /// <summary>
+    /// 已加载的文件
+    /// </summary>
+    private string loadPath;
+
+    #region 加载
+    /// <summary>
+    /// 加载音乐: 读出声音文件的声道、采样率和长度, 交给 AudioSource, 从头播放
+    /// </summary>
+    public void load()
+    {
+        AudioSource source = GetComponent<AudioSource>();
+        source.Stop();
+        source.clip = null;
+        loadPath = path;
+        if (string.IsNullOrEmpty(path))
+        {
+            return;
+        }
+        string file = Path.Combine(all_project.btn_path + "/Source", path);
+        try
+        {
+            int samples = 0, channels = 1, frequency = 44100;
+            if (Path.GetExtension(file).ToLower() == ".wav")
+            {
+                using (WaveFileReader reader = new WaveFileReader(file))
+                {
+                    samples = (int)reader.SampleCount;
+                    channels = reader.WaveFormat.Channels;
+                    frequency = reader.WaveFormat.SampleRate;
+                }
+            }
+            else
+            {
+                // mp3: 逐帧读帧头 (Mp3FileReader 解码要用 Windows 的 ACM)
+                using (FileStream stream = File.OpenRead(file))
+                {
+                    Id3v2Tag.ReadTag(stream);
+                    Mp3Frame frame;
+                    while ((frame = Mp3Frame.LoadFromStream(stream, false)) != null)
+                    {
+                        samples += frame.SampleCount;
+                        channels = frame.ChannelMode == ChannelMode.Mono ? 1 : 2;
+                        frequency = frame.SampleRate;
+                    }
+                }
+                if (samples == 0)
+                {
+                    throw new FormatException("Not an MP3 file: " + file);
+                }
+            }
+            source.clip = AudioClip.Create(path, samples, channels, frequency, false);
+        }
+        catch (Exception e)
+        {
+            Debug.LogWarning(e.Message);
+        }
+    }
+    #endregion
+
+    #region 播放控制
+    /// <summary>
+    /// 播放 (暂停后从暂停处继续); path 换过就先加载新文件
+    /// </summary>
+    public void play()
+    {
+        if (path != loadPath)
+        {
+            load();
+        }
+        GetComponent<AudioSource>().Play();
+    }
+
+    public void pause()
+    {
+        GetComponent<AudioSource>().Pause();
+    }
+
+    public void stop()
+    {
+        GetComponent<AudioSource>().Stop();
+    }
+
+    public float GetVolume()
+    {
+        return GetComponent<AudioSource>().volume;
+    }
+
+    public void SetVolume(float volume)
+    {
+        GetComponent<AudioSource>().volume = volume;
+    }
+    #endregion
 }
