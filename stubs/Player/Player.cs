@@ -78,8 +78,9 @@ public static class Player
     }
 
     /// <summary>
-    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive]: Component, Component". The objects are
-    /// placeholders for what the Unity editor laid out: they hold the listed components and grow what the scripts ask of them.
+    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive]: Component, Component" (a component written
+    /// "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they hold
+    /// the listed components and grow what the scripts ask of them.
     /// </summary>
     static void Build(string file)
     {
@@ -109,7 +110,11 @@ public static class Player
             }
             if (halves.Length > 1)
                 foreach (string c in halves[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
-                    if (go.GetComponent(Find(c)) == null) go.AddComponent(Find(c));
+                {
+                    Type type = Find(c.TrimStart('-'));
+                    Component added = go.GetComponent(type) ?? go.AddComponent(type);
+                    if (c.StartsWith("-")) ((Behaviour)added).enabled = false;
+                }
         }
         foreach (GameObject go in inactive) go.SetActive(false);
         foreach (GameObject root in roots) if (!inactive.Contains(root)) root.SetActive(true);
