@@ -1,0 +1,140 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>The editor's 2D and 3D cameras and the move, rotate and scale gizmo (jobs 11 and 18).</summary>
+public class CameraAndGizmoTests : GameTest
+{
+    GameObject gizmo, cube;
+
+    /// <summary>The "UI" scene with a cube selected, as Hitinfo's selection hands it to the gizmo.</summary>
+    void SelectCube()
+    {
+        LoadScene("UI");
+        cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        cube.transform.position = new Vector3(0f, 1f, 0f);
+        gizmo = GameObject.Find("transform");
+        gizmo.transform.position = cube.transform.position;
+        gizmo.GetComponent<scaleControl>().target_obj = cube;
+        gizmo.GetComponent<PosControl>().target_obj = cube;
+        gizmo.GetComponent<rotationControl>().target_obj = cube;
+        // the prefab's handles: small boxes along each axis, and on each ring for rotation
+        foreach (string group in new[] { "position", "rotation", "scale" })
+            for (int i = 0; i < 3; i++)
+            {
+                Vector3 axis = i == 0 ? Vector3.right : i == 1 ? Vector3.up : Vector3.forward;
+                Vector3 side = i == 0 ? Vector3.up : i == 1 ? Vector3.forward : Vector3.right;
+                Transform h = gizmo.transform.Find(group + "/" + group + "_" + "xyz"[i]);
+                h.localPosition = group == "rotation" ? (side + Vector3.Cross(axis, side)) * 0.014f : axis * 0.02f;
+                h.localScale = Vector3.one * 0.004f;
+            }
+        gizmo.transform.Find("scale/scale_center").localScale = Vector3.one * 0.004f;
+    }
+
+    Vector3 ScreenOf(string handle) { return lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(gizmo.transform.Find(handle).position); }
+    Vector3 ScreenOf(Vector3 world) { return lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(world); }
+
+    static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.SetMousePosition(from); Input.PressMouse(0); Runtime.Frame();
+        Input.SetMousePosition(to); Runtime.Frame();
+        Input.ReleaseMouse(0); Runtime.Frame();
+    }
+
+    static void Esc() { Input.PressKey(KeyCode.Escape); Runtime.Frame(); Input.ReleaseKey(KeyCode.Escape); Runtime.Frame(); }
+
+    [Fact]
+    public void TheViewPanelSwitchesBetweenThe2DAnd3DCameras()
+    {
+        LoadScene("UI");
+        Assert.True(lightCamera.fc.activeSelf);
+        Assert.False(lightCamera.tc.activeSelf || lightCamera.IsTopCamera);
+        var panel = GameObject.Placeholder("AssistUI", true);
+        panel.AddComponent<Camera_qiehuan>();
+        AssistUI view = panel.AddComponent<AssistUI>();
+        Runtime.Frame();
+        Vector3 centre = lightCamera.fc.GetComponent<forwardCamera>().target.position;
+
+        EventSystem.Click(view.button2D.gameObject);
+        Runtime.Frame();
+        Assert.True(lightCamera.IsTopCamera && lightCamera.tc.activeSelf);
+        Assert.False(lightCamera.fc.activeSelf || lightCamera.FPSc.activeSelf);
+        Assert.Equal(centre.x, lightCamera.tc.transform.position.x, 3);    // the 2D camera is over the 3D camera's centre
+        Assert.Equal(centre.z, lightCamera.tc.transform.position.z, 3);
+
+        EventSystem.Click(view.button3D.gameObject);
+        Runtime.Frame();
+        Assert.False(lightCamera.IsTopCamera || lightCamera.tc.activeSelf);
+        Assert.True(lightCamera.fc.activeSelf && lightCamera.FPSc.activeSelf);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void DraggingTheMoveHandleMovesAlongItsAxisAndEscPutsItBack()
+    {
+        SelectCube();
+        test_global._a("cyderel.Move_op", "active");
+        Runtime.Frame();
+        Vector3 start = cube.transform.position;
+        Vector3 at = ScreenOf("position/position_x");
+
+        Drag(at, at + new Vector3(80f, 30f, 0f));
+        Assert.Equal(start.y, cube.transform.position.y, 4);
+        Assert.Equal(start.z, cube.transform.position.z, 4);
+        Assert.True(cube.transform.position.x > start.x);
+        Assert.Equal(80f, ScreenOf(cube.transform.position).x - ScreenOf(start).x, 1);   // it follows the mouse along x
+        Assert.True(gizmo.transform.position == cube.transform.position);
+
+        Esc();
+        Assert.True(cube.transform.position == start);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void TurningTheRotateRingTurnsAboutItsAxisAndEscPutsItBack()
+    {
+        SelectCube();
+        test_global._a("cyderel.Rotation_op", "active");
+        Runtime.Frame();
+        Vector3 centre = ScreenOf(cube.transform.position), at = ScreenOf("rotation/rotation_z");
+
+        // a quarter turn anticlockwise on the screen about the z ring, whose axis points away from the camera
+        Drag(at, centre + Quaternion.Euler(0f, 0f, 90f) * (at - centre));
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 0f, 90f), cube.transform.rotation) < 0.5f);
+        Assert.True(Quaternion.Angle(gizmo.transform.rotation, cube.transform.rotation) < 0.01f);
+
+        Esc();
+        Assert.True(Quaternion.Angle(Quaternion.identity, cube.transform.rotation) < 0.01f);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void TheToolOpsShowTheirHandlesAndTurnOnTheirController()
+    {
+        SelectCube();
+        cube.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
+        string Shown() => (gizmo.transform.Find("position").gameObject.activeSelf ? "p" : "") + (gizmo.transform.Find("rotation").gameObject.activeSelf ? "r" : "") + (gizmo.transform.Find("scale").gameObject.activeSelf ? "s" : "");
+        Assert.Equal("", Shown());
+        Assert.False(gizmo.GetComponent<PosControl>().enabled || gizmo.GetComponent<rotationControl>().enabled || gizmo.GetComponent<scaleControl>().enabled);
+
+        test_global._a("cyderel.Move_op", "active");
+        Assert.Equal("p", Shown());
+        Assert.True(gizmo.GetComponent<PosControl>().enabled && Hitinfo.is_move);
+
+        test_global._a("cyderel.Rotation_op", "active");
+        Assert.Equal("r", Shown());
+        Assert.True(gizmo.GetComponent<rotationControl>().enabled && Hitinfo.is_rotation && !Hitinfo.is_move);
+        Assert.True(Quaternion.Angle(cube.transform.rotation, gizmo.transform.rotation) < 0.01f);    // the rings turn with the object
+
+        test_global._a("cyderel.Scale_op", "active");
+        Assert.Equal("s", Shown());
+        Assert.True(gizmo.GetComponent<scaleControl>().enabled && Hitinfo.is_scale);
+        Assert.True(gizmo.transform.rotation == Quaternion.identity);
+
+        test_global._a("cyderel.NoMove_op", "active");
+        Assert.False(Hitinfo.is_move || Hitinfo.is_rotation || Hitinfo.is_scale);
+        Assert.Equal("s", Shown());
+        Runtime.Frame();
+        Assert.Empty(Runtime.Errors);
+    }
+}
