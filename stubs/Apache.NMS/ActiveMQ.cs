@@ -1,5 +1,6 @@
 // Stand-in for Apache.NMS.ActiveMQ (the ActiveMQ provider and its broker): messages sent to a topic go to
-// every open consumer of that topic in this process, keyed by the broker URI and the topic name.
+// every open consumer of that topic in this process, keyed by the broker URI and the topic name. A closed connection
+// makes no sessions and a closed session sends nothing, as the real client refuses them.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -49,7 +50,7 @@ namespace Apache.NMS.ActiveMQ
     class Connection : IConnection
     {
         internal readonly string BrokerUri;
-        internal bool Started;
+        internal bool Started, Closed;
         readonly List<Session> sessions = new List<Session>();
 
         public Connection(string brokerUri) { BrokerUri = brokerUri; }
@@ -62,6 +63,7 @@ namespace Apache.NMS.ActiveMQ
 
         public ISession CreateSession()
         {
+            if (Closed) throw new InvalidOperationException("The connection is already closed!");
             var s = new Session(this);
             sessions.Add(s);
             return s;
@@ -72,6 +74,7 @@ namespace Apache.NMS.ActiveMQ
             foreach (var s in sessions.ToArray()) s.Close();
             sessions.Clear();
             Started = false;
+            Closed = true;
         }
 
         public void Dispose() => Close();
@@ -80,6 +83,7 @@ namespace Apache.NMS.ActiveMQ
     class Session : ISession
     {
         internal readonly Connection Connection;
+        internal bool Closed;
         readonly List<MessageConsumer> consumers = new List<MessageConsumer>();
 
         public Session(Connection connection) { Connection = connection; }
@@ -105,6 +109,7 @@ namespace Apache.NMS.ActiveMQ
         public void Close()
         {
             foreach (var c in consumers.ToArray()) c.Close();
+            Closed = true;
         }
 
         public void Dispose() => Close();
@@ -117,7 +122,11 @@ namespace Apache.NMS.ActiveMQ
 
         public MessageProducer(Session session, ITopic topic) { this.session = session; this.topic = topic; }
 
-        public void Send(IMessage message) => Broker.Publish(session.Connection.BrokerUri, topic, (ITextMessage)message);
+        public void Send(IMessage message)
+        {
+            if (session.Closed) throw new InvalidOperationException("The Session is closed");
+            Broker.Publish(session.Connection.BrokerUri, topic, (ITextMessage)message);
+        }
         public void Close() { }
         public void Dispose() => Close();
     }
