@@ -213,6 +213,7 @@ public class PanelTests : GameTest
             new DataBase.LableContent { CategoryName = "桌子", CategoryId = "11", LableList = new List<string> { "木", "铁" } },
             new DataBase.LableContent { CategoryName = "椅子", CategoryId = "12", LableList = new List<string> { "布" } },
         };
+        all_project.url_ip = GetExml.Get("url_ip");
         new GameObject("Scene").AddComponent<update_viewport>();
         lightCamera.fc = new GameObject("ForwardCamera", typeof(Camera));
         Prefab<EnvironmentObjUI>("EnvironmentObjUI");
