@@ -273,15 +273,15 @@ public class AttributeUI : MonoBehaviour {
 			foreach (Transform child_ in prefabGrid.transform) {
 				if(child_.gameObject.name == "Rotate" && null != obj.GetComponent<AddRot>( ) ){
 					child_.gameObject.SetActive(true);
-					obj.GetComponent<AddRot>( ).Set(child_.transform.Find("Rotate(Clone)").GetComponent<ui_rotate>( ));
+					obj.GetComponent<AddRot>( ).Set(child_.transform.Find("Rotate").GetComponent<ui_rotate>( ));
 				}
 				if(child_.gameObject.name == "Scale" && null != obj.GetComponent<AddSca>( )){
 					child_.gameObject.SetActive(true);
-					obj.GetComponent<AddSca>( ).Set(child_.transform.Find("Zoom(Clone)").GetComponent<ui_zoom>( ));
+					obj.GetComponent<AddSca>( ).Set(child_.transform.Find("Zoom").GetComponent<ui_zoom>( ));
 				}
 				if(child_.gameObject.name == "Move" && null != obj.GetComponent<AddPos>( )){
 					child_.gameObject.SetActive(true);
-					obj.GetComponent<AddPos>( ).Set(child_.transform.Find("Move(Clone)").GetComponent<Test_>( ));
+					obj.GetComponent<AddPos>( ).Set(child_.transform.Find("Move").GetComponent<Test_>( ));
 				}
 			}
 
