@@ -80,7 +80,6 @@ public class SmallPartsTests : GameTest
         Editor();
         GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube), ball = GameObject.CreatePrimitive(PrimitiveType.Sphere);
         AttributeUI.Instance.SetObject(cube);
-        TransformUI.Instance = TransformUI.Instance ?? inspector.GetComponentInChildren<TransformUI>(); // as its Awake does (issue 10)
         Runtime.Frame();
         foreach (string button in new[] { "Button", "Input/Grid/arrowsleft", "Input/Grid/arrowsleftImage/Move" })
             EventSystem.Click(inspector.transform.Find("Mask/Grid/Addmodule/" + button).gameObject);
