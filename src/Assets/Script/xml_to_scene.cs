@@ -26,7 +26,7 @@ public class xml_to_scene : MonoBehaviour
     public static download_status now_status = download_status.idel;
     public static string path;
     public List<GameObject> objs = new List<GameObject>();
-    public bool short_xml = true;
+    public bool short_xml = false;
     static Dictionary<string, int> ux;
 
     public xml_to_scene()
@@ -291,13 +291,13 @@ public class xml_to_scene : MonoBehaviour
     public void get_image_list(string dirPath)
     {
         Debug.Log("get_image_list=" + dirPath);
-        foreach (string s in Directory.GetFiles(dirPath))
+        foreach (string s in Directory.GetFiles(dirPath.Replace("\\", "/")))
         {
             if (File.Exists(s))
             {
                 if (Path.GetExtension(s) == ".jpg" || Path.GetExtension(s) == ".png")
                 {
-                    dirss.Add("file://" + s);
+                    dirss.Add("file://" + s.Replace("/", "\\"));
                 }
             }
         }
@@ -362,7 +362,7 @@ public class xml_to_scene : MonoBehaviour
                                 obj.GetComponent<VideoModel>().relationObjectID = node.Attributes[k + 6].Value;
                                 obj.GetComponent<VideoModel>().isOpen = false;
                                 obj.GetComponent<VideoModel>().SetVideo();
-                                k = k + 7;
+                                k = k + 6;
                                 break;
                             case "MCamera":
                                 obj.AddComponent<MCamera>().m_Camera = lightCamera.tc.GetComponent<Camera>();
@@ -586,6 +586,7 @@ public class xml_to_scene : MonoBehaviour
                 {
                     child = new GameObject();
                     insert_value(child, "needsave", "true");
+                    ParentObj.Instance.SetParent(obj, child);
                 }
                 else if (nl[i].Attributes[0].Value.Contains("uuid:"))
                 {
@@ -634,6 +635,7 @@ public class xml_to_scene : MonoBehaviour
                 {
                     child = new GameObject();
                     insert_value(child, "needsave", "true");
+                    ParentObj.Instance.SetParent(obj, child);
                 }
                 else if (nl[i].Attributes[0].Value.Contains("uuid:"))
                 {

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Jobs 5, 6 and 20: save the scene (scene_to_xml_op), open it again (xml_to_scene_op), the feedback panel (yijian_op).</summary>
+public class SaveAndOpenSceneTests : GameTest
+{
+    GameObject parentObj, parentObjcopy;
+    string xml;
+
+    /// <summary>The editor's start: the loading screen fills the bundles, then the "UI" scene with the objects it holds
+    /// (ParentObj, the prefab copies in ParentObjcopy, the xml_to_scene loader, the cameras), and an opened project.</summary>
+    void Start()
+    {
+        LoadScene("Login");
+        Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance != null && GetAssetBundle.Instance.isBo));
+        LoadScene("UI");
+        lightCamera.tc = new GameObject("TopCamera", typeof(Camera));
+        lightCamera.fc = new GameObject("ForwardCamera", typeof(Camera));
+        parentObj = new GameObject("ParentObj");
+        parentObj.AddComponent<ParentObj>().m_Camera = lightCamera.tc.GetComponent<Camera>();
+        new GameObject("xml_to_scene").AddComponent<xml_to_scene>();
+        parentObjcopy = new GameObject("ParentObjcopy");
+        Prefab("3dtext.txt", typeof(TextMesh), typeof(BoxCollider)).GetComponent<TextMesh>().font = new Font("simhei");
+        Prefab("sounds.mp3", typeof(AudioSource), typeof(MusicPlayer), typeof(BoxCollider));
+        Prefab("VideoObject.avi", typeof(MeshFilter), typeof(VideoModel), typeof(MeshCollider));
+        new GameObject("MediaPlayer").transform.SetParent(parentObjcopy.transform.Find("VideoObject.avi"));
+        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["Manager"]).GetComponent<VideoManager>();
+
+        all_project.btn_path = Path.Combine(Work, "工程") + "/";
+        StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ImagePrefabs", Directory.CreateDirectory(all_project.btn_path + "Texture").FullName, "VR");
+        StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ModelPrefabs", Directory.CreateDirectory(all_project.btn_path + "Model").FullName, "VR");
+        xml = all_project.btn_path + "工程.xml";
+        File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>");
+        cyderel.xml_to_scene_op.path = xml;
+        Runtime.Frame();
+    }
+
+    GameObject Prefab(string name, params Type[] components)
+    {
+        var go = new GameObject(name, typeof(MeshRenderer));
+        go.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        foreach (Type c in components) go.AddComponent(c);
+        go.transform.SetParent(parentObjcopy.transform);
+        return go;
+    }
+
+    /// <summary>A user's object as the panels make it: a copy of the prefab with its marker children.</summary>
+    GameObject Insert(string model, string name)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(parentObjcopy.transform.Find(model).gameObject);
+        go.name = name;
+        go.tag = "Obj";
+        go.layer = 8;
+        foreach (string marker in new[] { "model:" + model, "needsave:true", "uuid:" + Guid.NewGuid(), "synchro:false" })
+            new GameObject(marker).transform.SetParent(go.transform);
+        ParentObj.Instance.SetParent(null, go);
+        return go;
+    }
+
+    static void Place(GameObject go, Vector3 position, Vector3 euler, Vector3 scale)
+    {
+        go.transform.localPosition = position;
+        go.transform.rotation = Quaternion.Euler(euler);
+        go.transform.localScale = scale;
+    }
+
+    /// <summary>What the user sees of an object: names, tags, transforms, component values, and so for its own children.</summary>
+    static string Describe(GameObject go)
+    {
+        Transform t = go.transform;
+        var parts = new List<object> { go.name, go.tag, go.layer, go.activeSelf, xml_to_scene.get_field_value(go, "uuid"),
+            V(t.localPosition), V(t.eulerAngles), V(t.localScale) };
+        if (go.GetComponent<TextMesh>() is TextMesh text) parts.AddRange(new object[] { text.text, text.fontSize, text.fontStyle, text.anchor, text.alignment, text.font.name });
+        if (go.GetComponent<AudioSource>() is AudioSource audio) parts.AddRange(new object[] { audio.mute, audio.volume, audio.spread });
+        if (go.GetComponent<MusicPlayer>() is MusicPlayer music) parts.AddRange(new object[] { music.path, music.is_onplay });
+        if (go.GetComponent<VideoModel>() is VideoModel video) parts.AddRange(new object[] { video.id, video.url, video.shape, video.isLoop, video.trigger, video.relationObjectID });
+        if (go.GetComponent<MeshCollider>() is MeshCollider mesh) parts.AddRange(new object[] { mesh.convex, mesh.isTrigger });
+        if (go.GetComponent<BoxCollider>() is BoxCollider box) parts.AddRange(new object[] { box.enabled, box.center, box.size });
+        if (go.GetComponent<Light>() is Light light) parts.AddRange(new object[] { light.type, light.intensity, light.color, light.range, light.spotAngle, light.shadows });
+        if (go.GetComponent<MeshRenderer>() is MeshRenderer r) parts.AddRange(r.materials.Select(m => (object)(m.color + " " + m.GetFloat("_Glossiness"))));
+        foreach (Transform child in t)
+            if (!child.name.Contains(":")) parts.Add("[" + Describe(child.gameObject) + "]");
+        return string.Join(" | ", parts);
+    }
+
+    static string V(Vector3 v) { return string.Join(",", new[] { v.x, v.y, v.z }.Select(f => (Math.Round(f, 2) + 0d).ToString("F2"))); }
+
+    string[] Scene() { return parentObj.transform.Cast<Transform>().Select(c => Describe(c.gameObject)).ToArray(); }
+
+    /// <summary>Opens the project as SceenUIl.Init does (the two-argument dispatcher call) and waits for the loader to end.</summary>
+    void Open()
+    {
+        foreach (Transform child in parentObj.transform) UnityEngine.Object.Destroy(child.gameObject);
+        Runtime.Frame();
+        Assert.Equal(0, parentObj.transform.childCount);
+        test_global._a("cyderel.xml_to_scene_op", "active");
+        Assert.True(Runtime.RunUntil(() => cyderel.xml_to_scene_op.cancall == 0), string.Join("\n", Runtime.Errors));
+    }
+
+    [Fact]
+    public void SavedSceneOpensWithTheSameObjects()
+    {
+        Start();
+        GameObject text = Insert("3dtext.txt", "3D文字1");
+        text.GetComponent<TextMesh>().text = "你好, 世界";
+        text.GetComponent<TextMesh>().fontSize = 40;
+        text.GetComponent<TextMesh>().fontStyle = FontStyle.Bold;
+        text.GetComponent<TextMesh>().anchor = TextAnchor.LowerRight;
+        text.GetComponent<MeshRenderer>().material.color = new Color(1f, 0.25f, 0.5f, 1f);
+        Place(text, new Vector3(1.5f, 2.25f, -3f), new Vector3(10f, 20f, 30f), new Vector3(2f, 2f, 2f));
+        GameObject sound = Insert("sounds.mp3", "音效1");
+        sound.tag = "mp3";
+        sound.GetComponent<MusicPlayer>().path = "示例音频.mp3";
+        sound.GetComponent<AudioSource>().volume = 0.4f;
+        sound.GetComponent<AudioSource>().mute = true;
+        Place(sound, new Vector3(-4f, 0f, 7.125f), new Vector3(0f, 90f, 0f), Vector3.one);
+        GameObject video = Insert("VideoObject.avi", "视频1");
+        video.tag = "avi";
+        VideoModel model = video.GetComponent<VideoModel>();
+        model.id = Guid.NewGuid().ToString();
+        model.url = all_project.btn_path + "Avi/示例视频.mp4";
+        model.shape = VideoShapeType.Sphere;
+        model.isLoop = true;
+        model.trigger = VideoTriggerType.ToObject;
+        model.relationObjectID = "uuid-of-the-cube";
+        video.GetComponent<MeshCollider>().convex = true; // the slot after VideoModel's six
+        Place(video, new Vector3(0f, 3f, 0f), new Vector3(45f, 0f, 0f), new Vector3(1f, 2f, 1f));
+
+        // The light as LightOnDrag makes it from the PanelLightObj prefab, whose parts carry the needsave marker.
+        var lamp = new GameObject("PanelLightObj") { tag = "Light", layer = 8 };
+        var lightObj = new GameObject("LightObj");
+        lightObj.transform.SetParent(lamp.transform);
+        foreach (GameObject go in new[] { lamp, lightObj })
+            foreach (string marker in new[] { "needsave:true", "uuid:" + Guid.NewGuid(), "synchro:false", "name:" + go.name })
+                StartScript.insert_value(go, marker.Split(':')[0], marker.Substring(marker.IndexOf(':') + 1));
+        Light light = lightObj.AddComponent<Light>();
+        light.type = LightType.Spot;
+        light.intensity = 2.5f;
+        light.color = new Color(1f, 0.5f, 0f, 1f);
+        light.range = 7f;
+        light.spotAngle = 45f;
+        light.shadows = LightShadows.Soft;
+        ParentObj.Instance.SetParent(null, lamp);
+        Place(lamp, new Vector3(0f, 3f, 0f), new Vector3(50f, -30f, 0f), Vector3.one);
+        ParentObj.Instance.SetParent(null, new GameObject("不保存的辅助物体"));
+        Runtime.Frame();
+        string[] before = Scene().Take(4).ToArray();
+
+        test_global._a("cyderel.scene_to_xml_op", "active", null);   // QuitHintUI's confirm button
+        var doc = new XmlDocument();
+        doc.Load(xml);
+        Assert.Equal(new[] { "3dtext.txt", "sounds.mp3", "VideoObject.avi" },
+            doc.SelectNodes("root/modellist").Cast<XmlNode>().Select(n => n.Attributes[0].Value));
+        Assert.Equal(4, doc.SelectNodes("root/node").Count);
+
+        Open();
+        Assert.Equal(before, Scene());
+        Assert.Same(parentObj.transform, GameObject.Find("ParentObj/PanelLightObj/LightObj").transform.parent.parent);
+    }
+
+    /// <summary>A model from the project's Model folder: opening loads it with OBJ (issue 7) before the scene is built.</summary>
+    [Fact]
+    public void SavedModelIsLoadedAgainFromTheProject()
+    {
+        Start();
+        var loaded = new GameObject("BOX.obj");   // as OBJ left it in ParentObjcopy when the user inserted it
+        loaded.transform.SetParent(parentObjcopy.transform);
+        GameObject box = Insert("BOX.obj", "箱子");
+        StartScript.insert_value(box, "name", "箱子");
+        box.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 3f);
+        Place(box, new Vector3(3f, 0.5f, -2f), new Vector3(0f, 30f, 0f), new Vector3(1f, 1f, 1.5f));
+        string[] before = Scene();
+        test_global._a("cyderel.scene_to_xml_op", "active", null);
+        UnityEngine.Object.DestroyImmediate(loaded);   // a new session: nothing loaded yet
+
+        Open();
+        Assert.Equal(before, Scene());
+        Assert.NotEmpty(parentObjcopy.transform.Find("BOX.obj").GetComponentsInChildren<MeshFilter>());
+    }
+
+    [Fact]
+    public void FeedbackPanelOpensShowsTheFormAndCloses()
+    {
+        LoadScene("Login");
+        Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance != null && GetAssetBundle.Instance.isBo));
+        LoadScene("UI");
+        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["yijian"]).GetComponent<yijian>();   // the prefab's script
+
+        test_global._a("cyderel.yijian_op", "active");   // the toolbar's Feedback button
+        Runtime.Frame();
+        GameObject panel = GameObject.Find("Canvas/yijian");
+        Assert.Equal(Vector3.one, panel.transform.localScale);
+        yijian form = panel.GetComponent<yijian>();
+        form.yj.SetActive(false);
+        form.yj_neirong.GetComponent<InputField>().text = "旧的意见";
+        Input.PressKey(KeyCode.A);   // yijian asks the op for a new form
+        Runtime.Frame();
+        Input.ReleaseKey(KeyCode.A);
+        Assert.True(form.yj.activeSelf);
+        Assert.Equal("", form.yj_neirong.GetComponent<InputField>().text);
+
+        EventSystem.Click(GameObject.Find("Canvas/yijian/yijian/CloseButton"));
+        Runtime.Frame();
+        Assert.True(panel == null);
+        Assert.Equal(0, cyderel.yijian_op.cancall);
+    }
+}
