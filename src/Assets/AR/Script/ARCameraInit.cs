@@ -42,6 +42,7 @@ public class ARCameraInit : MonoBehaviour
     {
         parentGO = gameObject;
         Instance = GetComponent<ARCameraInit>();
+        _identifyData = UICreateXml.CreateInstance()._identifyData;
         InitValue();
 
         photographTexturePath = "Resources/Texture/AR/photographTexture.png";
