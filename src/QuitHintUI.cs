@@ -27,6 +27,8 @@ public class QuitHintUI : MonoBehaviour
         {
             //确认按钮点击逻辑
             test_global._a("cyderel.scene_to_xml_op", "active", null);
+            //保存后退出（同不保存退出）
+            cancelButton.onClick.Invoke();
         });
         cancelButton.onClick.AddListener(delegate ()
         {

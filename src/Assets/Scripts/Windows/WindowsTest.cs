@@ -157,7 +157,7 @@ public class WindowsTest : MonoBehaviour
         SetHDD();
         if (savePath == null)
         {
-            savePath = @"C:\";
+            savePath = Directory.GetLogicalDrives()[0];
             SetFile(savePath, true);
         }
         else
@@ -622,14 +622,16 @@ public class WindowsTest : MonoBehaviour
 
     private void GetSave()
     {
+        if (undoList.Count != 0)
+        { savePath = undoList[undoList.Count - 1]; }
         ///1.参数验证-1-路径斜线保证
         if (savePath != null && savePath.Length >= 2 && savePath.Substring(savePath.Length - 1) != "/")
-        { savePath = savePath + "\\"; }
+        { savePath = savePath + "/"; }
 
         ///2.参数验证-2-用户最后填写的列表文件名称路径
         if (savePath != null && saveNameInputField.text != string.Empty)
         {
-            pathStr = savePath + saveNameInputField.text + "\\";
+            pathStr = savePath + saveNameInputField.text + "/";
         }
         ///3.外部传值-1-文件名
         nameStr = saveNameInputField.text;
