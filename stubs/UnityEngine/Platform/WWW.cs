@@ -1,4 +1,5 @@
-// Stand-in for Unity's WWW and WWWForm (the engine is not rebuilt here): file:// addresses are read from disk at once;
+// Stand-in for Unity's WWW and WWWForm (the engine is not rebuilt here): file:// addresses are read from disk at once
+// but finish as Unity's do, over the next frames (progress 1 a frame before isDone; reading the data waits for it);
 // http:// and https:// ones are real requests (GET, or POST of the form) made with System.Net on a background thread, so
 // isDone turns true some frames later. The stand-in's frames take no real time, so while a request is under way each
 // frame waits up to its length (Runtime.FrameTime) of real time for it, as a frame of the real player would last.
@@ -25,10 +26,18 @@ namespace UnityEngine
 
         static readonly object gate = new object();
         static int pending;
+        static readonly List<WWW> reading = new List<WWW>();
 
         static WWW()
         {
             Runtime.BeforeUpdate += () => { lock (gate) if (pending > 0) Monitor.Wait(gate, TimeSpan.FromSeconds(Runtime.FrameTime)); };
+            Runtime.BeforeUpdate += () =>
+            {
+                foreach (WWW w in reading.ToArray())
+                    if (w.progressValue < 1f) w.progressValue = 1f;
+                    else { w.done = true; reading.Remove(w); }
+            };
+            Runtime.Reset_ += reading.Clear;
         }
 
         public WWW(string url) : this(url, null, null) { }
@@ -43,8 +52,7 @@ namespace UnityEngine
                 string path = url.Substring(7).Replace('\\', '/');
                 if (File.Exists(path)) data = File.ReadAllBytes(path);
                 else errorText = "Couldn't open file " + path;
-                progressValue = 1f;
-                done = true;
+                reading.Add(this);
                 return;
             }
             try
@@ -116,9 +124,10 @@ namespace UnityEngine
         public string url { get { return address; } }
         public string error { get { return done ? errorText : null; } }
 
-        // Like Unity: reading the data of an unfinished download logs an error and gives nothing.
+        // Like Unity: reading the data of an unfinished download logs an error and gives nothing; a local file is waited for.
         bool Ready()
         {
+            if (!done && reading.Remove(this)) { progressValue = 1f; done = true; }
             if (!done) Debug.LogError("You are trying to load data from a www stream which has not completed the download yet.\nYou need to yield the download or wait until isDone returns true.");
             return done;
         }
