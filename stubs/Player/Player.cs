@@ -80,27 +80,37 @@ public static class Player
     /// <summary>
     /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive]: Component, Component". The objects are
     /// placeholders for what the Unity editor laid out: they hold the listed components and grow what the scripts ask of them.
+    /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
+    /// component of the field's type), as the editor links one scene object to another.
+    /// As Unity loads a scene, every object is active (GameObject.Find sees it) before the first Awake runs: the roots wake
+    /// up together under an inactive holder that is then taken away.
     /// </summary>
     static void Build(string file)
     {
         var roots = new List<GameObject>();
         var inactive = new List<GameObject>();
+        var links = new List<(Component c, string field, string path)>();
+        var holder = new GameObject("scene loading");
+        holder.SetActive(false);
+        GameObject At(string path)
+        {
+            string[] parts = path.Replace('+', ' ').Split('/');
+            GameObject root = roots.FirstOrDefault(r => r.name == parts[0]);
+            if (root == null)
+            {
+                root = GameObject.Placeholder(parts[0], true);
+                root.transform.SetParent(holder.transform, false);
+                roots.Add(root);
+            }
+            return parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
+        }
         foreach (string raw in File.ReadAllLines(file))
         {
             string line = raw.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             string[] halves = line.Split(new[] { ':' }, 2);
             string[] head = halves[0].Trim().Split(' ');
-            string path = head[0].Replace('+', ' ');
-            string[] parts = path.Split('/');
-            GameObject go = roots.FirstOrDefault(r => r.name == parts[0]);
-            if (go == null)
-            {
-                go = GameObject.Placeholder(parts[0], true);
-                go.SetActive(false);
-                roots.Add(go);
-            }
-            if (parts.Length > 1) go = go.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
+            GameObject go = At(head[0]);
             foreach (string option in head.Skip(1))
             {
                 if (option.StartsWith("tag=")) go.tag = option.Substring(4);
@@ -109,10 +119,27 @@ public static class Player
             }
             if (halves.Length > 1)
                 foreach (string c in halves[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
-                    if (go.GetComponent(Find(c)) == null) go.AddComponent(Find(c));
+                {
+                    string[] named = c.TrimEnd(')').Split('(');
+                    Type type = Find(named[0]);
+                    Component added = go.GetComponent(type) ?? go.AddComponent(type);
+                    if (named.Length > 1)
+                        foreach (string link in named[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                            links.Add((added, link.Split('=')[0], link.Split('=')[1]));
+                }
+        }
+        foreach (var (c, field, path) in links)
+        {
+            FieldInfo f = c.GetType().GetField(field);
+            GameObject target = At(path);
+            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+            Transform blank = c.transform.Find(field);
+            if (blank != null && blank.gameObject != target) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
         foreach (GameObject go in inactive) go.SetActive(false);
-        foreach (GameObject root in roots) if (!inactive.Contains(root)) root.SetActive(true);
+        holder.SetActive(true);
+        foreach (GameObject root in roots) root.transform.SetParent(null, false);
+        UnityEngine.Object.DestroyImmediate(holder);
     }
     #endregion
 
@@ -175,8 +202,11 @@ public static class Player
                 break;
             }
             case "wait":
-                Runtime.Run(float.Parse(rest));
+            {
+                float end = Time.time + float.Parse(rest);
+                while (Time.time < end - Runtime.FrameTime / 2) { Runtime.Frame(); Print(false); }
                 return;
+            }
             case "show":
                 Print(true, rest);
                 return;
