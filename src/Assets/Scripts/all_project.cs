@@ -166,6 +166,7 @@ public class all_project : MonoBehaviour
 		{
 			vr();
 		});
+		Select_project_window_NewProject.transform.Find("CreateButton").GetComponent<Button>().onClick.AddListener(create_file);
 		SetProjectType(true);
 		projectARButton.onClick.AddListener(delegate
 		{

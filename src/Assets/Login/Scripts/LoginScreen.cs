@@ -66,6 +66,7 @@ public class LoginScreen : MonoBehaviour
         }
         test_global._a("cyderel.Select_project_window_Bg_op","active",null);
         allproject = GameObject.Find("Select_project_window_Bg").GetComponent<all_project>();
+        allproject.SetUrl();
     }
 
     IEnumerator GetParticleSystem(int value)
