@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+/// <summary>The player's start, fed the README's example session: start screen, sign in, new VR project, editor, cube, save, quit.</summary>
+public class StartTests : GameTest
+{
+    [Fact]
+    public void ExampleSessionReachesTheEditorInsertsACubeAndSaves()
+    {
+        string repo = AppDomain.CurrentDomain.BaseDirectory;
+        while (!File.Exists(Path.Combine(repo, "stubs", "Player", "example-vr.txt"))) repo = Path.GetDirectoryName(repo);
+        string player = Path.Combine(Work, "player").Replace('\\', '/');
+        string session = File.ReadAllText(Path.Combine(repo, "stubs", "Player", "example-vr.txt")).Replace("/tmp/cyderel-player", player);
+        var output = new StringWriter();
+        TextReader stdin = Console.In;
+        TextWriter stdout = Console.Out;
+        using (Server server = Server.Start(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
+            try
+            {
+                string exml = Path.Combine(Work, "Assets", "StreamingAssets", "Exml.xml");
+                File.WriteAllText(exml, File.ReadAllText(exml).Replace("http://127.0.0.1:8360", server.Url));
+                Console.SetIn(new StringReader(session));
+                Console.SetOut(output);
+                Player.Main(new[] { player });
+            }
+            finally
+            {
+                Console.SetIn(stdin);
+                Console.SetOut(stdout);
+            }
+        string shown = output.ToString();
+        Assert.Contains("Canvas/LoginUI/Text: 100%", shown);
+        Assert.Contains("Canvas/Select_project_window_Bg/Select_project_window_project_name: [Demo]", shown);
+        var toolbar = XDocument.Load(Path.Combine(Work, "Assets", "Scripts", "xml", "Create.config"))
+            .Root.Element("vr").Element("ui1").Elements("item").Select(i => (string)i.Element("Iconpath"));
+        foreach (string op in toolbar) Assert.Contains("Canvas/SceneUI/TitleImage/Mask/Grid/" + op + "\n", shown.Replace("\r", ""));
+        Assert.Contains("ParentObj/BOX", shown);
+        Assert.Contains("BOX", File.ReadAllText(Path.Combine(player, "Demo", "Demo.xml")));
+    }
+}
