@@ -78,8 +78,9 @@ public static class Player
     }
 
     /// <summary>
-    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive]: Component, Component". The objects are
-    /// placeholders for what the Unity editor laid out: they hold the listed components and grow what the scripts ask of them.
+    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive]: Component, Component" (a component written
+    /// "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they hold
+    /// the listed components and grow what the scripts ask of them.
     /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
     /// component of the field's type), as the editor links one scene object to another.
     /// As Unity loads a scene, every object is active (GameObject.Find sees it) before the first Awake runs: the roots wake
@@ -121,8 +122,9 @@ public static class Player
                 foreach (string c in halves[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
                 {
                     string[] named = c.TrimEnd(')').Split('(');
-                    Type type = Find(named[0]);
+                    Type type = Find(named[0].TrimStart('-'));
                     Component added = go.GetComponent(type) ?? go.AddComponent(type);
+                    if (c.StartsWith("-")) ((Behaviour)added).enabled = false;
                     if (named.Length > 1)
                         foreach (string link in named[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                             links.Add((added, link.Split('=')[0], link.Split('=')[1]));
