@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW and WWWForm (the engine is not rebuilt here): file:// addresses are read from disk at once
-// but finish as Unity's do, over the next frames (progress 1 a frame before isDone; reading the data waits for it);
+// (progress 1) but, as Unity's, are done at the next frame (reading the data before then waits for it);
 // http:// and https:// ones are real requests (GET, or POST of the form) made with System.Net on a background thread, so
 // isDone turns true some frames later. The stand-in's frames take no real time, so while a request is under way each
 // frame waits up to its length (Runtime.FrameTime) of real time for it, as a frame of the real player would last.
@@ -31,12 +31,7 @@ namespace UnityEngine
         static WWW()
         {
             Runtime.BeforeUpdate += () => { lock (gate) if (pending > 0) Monitor.Wait(gate, TimeSpan.FromSeconds(Runtime.FrameTime)); };
-            Runtime.BeforeUpdate += () =>
-            {
-                foreach (WWW w in reading.ToArray())
-                    if (w.progressValue < 1f) w.progressValue = 1f;
-                    else { w.done = true; reading.Remove(w); }
-            };
+            Runtime.BeforeUpdate += () => { foreach (WWW w in reading) w.done = true; reading.Clear(); };
             Runtime.Reset_ += reading.Clear;
         }
 
@@ -52,6 +47,7 @@ namespace UnityEngine
                 string path = url.Substring(7).Replace('\\', '/');
                 if (File.Exists(path)) data = File.ReadAllBytes(path);
                 else errorText = "Couldn't open file " + path;
+                progressValue = 1f;
                 reading.Add(this);
                 return;
             }
@@ -127,7 +123,7 @@ namespace UnityEngine
         // Like Unity: reading the data of an unfinished download logs an error and gives nothing; a local file is waited for.
         bool Ready()
         {
-            if (!done && reading.Remove(this)) { progressValue = 1f; done = true; }
+            if (!done && reading.Remove(this)) done = true;
             if (!done) Debug.LogError("You are trying to load data from a www stream which has not completed the download yet.\nYou need to yield the download or wait until isDone returns true.");
             return done;
         }
