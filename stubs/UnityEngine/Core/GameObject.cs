@@ -143,6 +143,7 @@ namespace UnityEngine
                 transformValue = (Transform)c;
                 c.gameObjectValue = this;
                 components.Insert(0, c);
+                if (placeholder && c is RectTransform rt) rt.sizeDelta = Vector2.zero;   // its layout is not known: it takes no room
                 return c;
             }
             c = (Component)Activator.CreateInstance(type, true);
