@@ -52,9 +52,15 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    /// <summary>Loads a scene of the player ("Login" or "UI") as the player does, and runs its first frame.</summary>
-    protected static void LoadScene(string name)
+    /// <summary>Loads a scene of the player ("Login" or "UI") as the player does, and runs its first frame. The editor ("UI")
+    /// opens on a project: unless the test chose one, an empty project folder, as the project window leaves a new one.</summary>
+    protected void LoadScene(string name)
     {
+        if (name == "UI" && all_project.btn_path == null)
+        {
+            all_project.btn_path = Path.Combine(Work, "project").Replace('\\', '/') + "/";
+            foreach (string dir in new[] { "Texture", "Source", "Model", "Avi" }) Directory.CreateDirectory(all_project.btn_path + dir);
+        }
         SceneManager.LoadNow(SceneManager.Scenes.FindIndex(s => s.name == name));
         Runtime.Frame();
     }

@@ -128,7 +128,8 @@ public class PanelTests : GameTest
         string picture = project + "Texture/sky.png";
         File.WriteAllBytes(picture, new Texture2D(2, 2).EncodeToPNG());
         all_project.btn_path = project;
-        ProjectUI projectUI = Canvas("InspectorUI/Grid/ProjectUI").gameObject.AddComponent<ProjectUI>();
+        ProjectUI projectUI = Canvas("InspectorUI/Grid/ProjectUI").GetComponent<ProjectUI>();
+        projectUI.GetTexture();
         Runtime.Frame();
 
         projectUI.SetDeleteObj(Canvas("InspectorUI/Grid/ProjectUI/LocalImage/Mask/ParentGrid/图片/sky.png").gameObject);
