@@ -232,7 +232,7 @@ public static class Player
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
             {
                 string path = PathOf(t);
-                if (under.Length > 0 && !path.StartsWith(under)) continue;
+                if (under.Length > 0 && path != under && !path.StartsWith(under + "/")) continue;
                 InputField field = t.GetComponents<InputField>().FirstOrDefault();
                 string text = field != null ? "[" + field.text + "]" : t.GetComponents<Text>().FirstOrDefault()?.text;
                 if (under.Length > 0 || !string.IsNullOrEmpty(text)) state[path] = text ?? "";
