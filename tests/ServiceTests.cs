@@ -24,7 +24,7 @@ public class ServiceTests : GameTest
     }
 
     /// <summary>The start screen up to the project window, where the user signs in.</summary>
-    static all_project SignInWindow()
+    all_project SignInWindow()
     {
         LoadScene("Login");
         Assert.True(Runtime.RunUntil(() => all_project.url_root != null, 20));

@@ -78,7 +78,7 @@ public static class Player
     }
 
     /// <summary>
-    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive]: Component, Component" (a component written
+    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive] [strict]: Component, Component" (a component written
     /// "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they hold
     /// the listed components and grow what the scripts ask of them.
     /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
