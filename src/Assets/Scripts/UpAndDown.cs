@@ -118,10 +118,6 @@ public class UpAndDown : MonoBehaviour
                 {
                     sa = sa.Remove(yy + 2);
                 }
-                else if (yy + 1 < sa.Length)
-                {
-                    sa = sa.Remove(yy + 1);
-                }
             }
 
             transform.FindChild("NUM_text").GetComponent<Text>().text = sa + "米";

@@ -43,6 +43,7 @@ public class AR_manyou : MonoBehaviour {
 
         mask2 = 1 << LayerMask.NameToLayer("UI");
         mask = ~(1 << LayerMask.NameToLayer("UI"));
+        manyou_edit.transform.Find("yulan_Button").GetComponent<Button>().onClick.AddListener(yulan);
     }
     public void edit_close()
     {

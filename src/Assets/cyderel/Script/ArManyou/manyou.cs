@@ -45,6 +45,9 @@ public class manyou : MonoBehaviour
         tm = Time.time;
         mask2 = 1 << LayerMask.NameToLayer("UI");
         mask = ~(1 << LayerMask.NameToLayer("UI"));
+        time_InputField.GetComponent<InputField>().onEndEdit.AddListener(delegate { path_time(); });
+        manyou_edit.transform.Find("yulan_Button").GetComponent<Button>().onClick.AddListener(yulan);
+        manyou_edit.transform.Find("quxiaoyulan_Button").GetComponent<Button>().onClick.AddListener(quxiaoyulan);
     }
     public class xian_data
     {

@@ -1,0 +1,123 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Walkthrough paths (job 21): laid out by clicks on the ground, edited in their panel, previewed by the walkthrough camera.</summary>
+public class WalkthroughTests : GameTest
+{
+    static readonly Vector3 A = new Vector3(-5f, 0f, -5f), B = new Vector3(5f, 0f, -5f), C = new Vector3(5f, 0f, 5f);
+
+    /// <summary>
+    /// The "UI" scene with a floor, the 3D view turned to look down on it, and the path editor's prefab with the game's
+    /// component on it and a post model (the arrow model is left blank).
+    /// </summary>
+    static GameObject Editor<T>(string prefabPath) where T : Component
+    {
+        LoadScene("UI");
+        GameObject.CreatePrimitive(PrimitiveType.Plane).transform.localScale = Vector3.one * 3f;
+        lightCamera.fc.transform.position = new Vector3(0f, 30f, 0f);
+        lightCamera.fc.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+        var prefab = (GameObject)Resources.Load(prefabPath);
+        prefab.AddComponent<T>();
+        prefab.transform.Find("zhuang").GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { -0.5f * Vector3.one, 0.5f * Vector3.one } };
+        return prefab;
+    }
+
+    static void Click(Vector3 world)
+    {
+        Input.SetMousePosition(lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(world));
+        Input.PressMouse(0); Runtime.Frame();
+        Input.ReleaseMouse(0); Runtime.Frame();
+    }
+
+    static void Key(KeyCode key) { Input.PressKey(key); Runtime.Frame(); Input.ReleaseKey(key); Runtime.Frame(); }
+
+    /// <summary>Posts at A, B and C, the path ended with Esc, then a double click on a post opens its edit panel.</summary>
+    static void LayOutAndOpen(Vector3 post)
+    {
+        foreach (Vector3 p in new[] { A, B, C }) Click(p);
+        Key(KeyCode.Escape);
+        Runtime.Run(1f);
+        Click(post + new Vector3(0f, 0.4f, 0f));
+        Click(post + new Vector3(0f, 0.4f, 0f));
+    }
+
+    static Vector3 Over(Vector3 p, float height) { return p + new Vector3(0f, height, 0f); }
+
+    class Close : System.Collections.Generic.IEqualityComparer<Vector3>
+    {
+        public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.01f; }
+        public int GetHashCode(Vector3 v) { return 0; }
+    }
+    static readonly Close Near = new Close();
+
+    [Fact]
+    public void VRPathIsLaidOutItsTimeEditedAndThePreviewFliesAlongItInThatTime()
+    {
+        Editor<manyou>("Ar_Manyou/VRmanyou");
+        test_global._a("cyderel.manyou_op", "active");
+        Runtime.Frame();
+        Key(KeyCode.Space);
+        LayOutAndOpen(A);
+
+        Assert.Single(manyou.all_x_d);
+        GameObject[] posts = manyou.all_x_d[0].xd.Select(d => d.obj_name).ToArray();
+        Assert.Equal(new[] { A, B, C }.Select(p => Over(p, 0.4f)), posts.Select(p => p.transform.position), Near);
+        Assert.Equal(2, posts[0].transform.parent.Cast<Transform>().Count(t => t.name.Contains("jiantou")));    // the two arrows between them
+        manyou panel = GameObject.Find("manyou").GetComponent<manyou>();
+        Assert.True(panel.manyou_edit.activeSelf && manyou.obj == posts[0]);
+        InputField time = panel.time_InputField.GetComponent<InputField>();
+        Assert.Equal("30", time.text);
+        time.text = "4";
+        time.EndEdit();
+        Assert.Equal(4, manyou.all_x_d[0].tm);
+
+        EventSystem.Click(panel.manyou_edit.transform.Find("yulan_Button").gameObject);
+        Assert.False(lightCamera.fc.activeSelf);
+        Transform flier = panel.m_c.transform;
+        Assert.True(Near.Equals(Over(A, 10.4f), flier.position));
+        Runtime.Run(1f);
+        Assert.Equal(0f, flier.position.x, 0);    // half way to B after a quarter of the 4 s over the 20 m
+        Runtime.Run(3.5f);
+        Assert.True(Near.Equals(Over(C, 10.4f), flier.position));
+
+        EventSystem.Click(panel.manyou_edit.transform.Find("quxiaoyulan_Button").gameObject);
+        Assert.True(lightCamera.fc.activeSelf && !panel.m_c.activeSelf);
+        Runtime.Frame();
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void ARPathIsRaisedByItsHeightHandleAndThePreviewLooksAtTheModel()
+    {
+        GameObject prefab = Editor<AR_manyou>("Ar_Manyou/ARmanyou");
+        Transform edit = prefab.transform.Find("manyou_edit");
+        edit.gameObject.SetActive(false);
+        edit.Find("UpAndDown").gameObject.AddComponent<UpAndDown>();
+        GameObject model = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        test_global._a("cyderel.AR_manyou_op", "active");
+        Runtime.Frame();
+        LayOutAndOpen(B);
+
+        Assert.True(Near.Equals(Over(B, 0.4f), AR_manyou.obj.transform.position));
+        AR_manyou panel = GameObject.Find("manyou").GetComponent<AR_manyou>();
+        UpAndDown handle = panel.manyou_edit.GetComponentInChildren<UpAndDown>();
+        Assert.Equal((Vector2)lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position), (Vector2)handle.transform.position);
+        Vector3 mouse = Input.mousePosition;
+        handle.deal_move_on();    // the handle pressed
+        Input.SetMousePosition(mouse + new Vector3(0f, -10f)); Runtime.Frame();    // not below the ground
+        Input.SetMousePosition(mouse + new Vector3(0f, 5f)); Runtime.Frame();      // 1.5 m up
+        handle.deal_move_off();
+        Assert.All(AR_manyou.all_x_d[0].xd, d => Assert.Equal(1.9f, d.obj_name.transform.position.y, 4));
+        Assert.Equal("1.5米", handle.transform.Find("NUM_text").GetComponent<Text>().text);
+
+        EventSystem.Click(panel.manyou_edit.transform.Find("yulan_Button").gameObject);
+        Runtime.Run(15f);    // half of the path's 30 s: over B
+        Transform flier = panel.m_c.transform;
+        Assert.True(Vector3.Distance(new Vector3(B.x, 11.9f, B.z), flier.position) < 0.2f);
+        Assert.True(Vector3.Angle(flier.forward, model.transform.position - flier.position) < 0.1f);
+        Assert.Empty(Runtime.Errors);
+    }
+}
