@@ -403,7 +403,7 @@ public class forwardCamera : MonoBehaviour {
 												SceneConversion ();
 										} else if (hit.transform.gameObject.name == "Cone_Y") {
 												tempModel1.transform.localRotation = Quaternion.Euler (90, 0, 0);
-												tempModel.transform.DOLocalRotate (new Vector3 (-90, 90, 0), 0.3f).SetRelative().SetLoops (1).SetEase (Ease.Linear);
+												tempModel.transform.DOLocalRotate (new Vector3 (90, 90, 0), 0.3f).SetRelative().SetLoops (1).SetEase (Ease.Linear);
 												SceneConversion ();
 										}
 										if (hit.transform.gameObject.name == "Cone_Z") {
