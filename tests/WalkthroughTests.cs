@@ -59,7 +59,6 @@ public class WalkthroughTests : GameTest
         Editor<manyou>("Ar_Manyou/VRmanyou");
         test_global._a("cyderel.manyou_op", "active");
         Runtime.Frame();
-        Key(KeyCode.Space);
         LayOutAndOpen(A);
 
         Assert.Single(manyou.all_x_d);

@@ -43,6 +43,7 @@ namespace cyderel {
                 rt = go2.transform.GetComponent<RectTransform>();
                 rt.offsetMax = new Vector2(0, 0);
                 rt.offsetMin = new Vector2(0, 0);
+                create();
             }
             else
             {
