@@ -12,7 +12,7 @@ public class NavigationTests : GameTest
     static readonly Vector3 Middle = new Vector3(960f, 540f);
 
     /// <summary>The "UI" scene's 3D view; its orbit centre is an object of its own in the prefab.</summary>
-    static forwardCamera View()
+    forwardCamera View()
     {
         LoadScene("UI");
         forwardCamera view = lightCamera.fc.GetComponent<forwardCamera>();

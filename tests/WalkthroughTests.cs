@@ -13,7 +13,7 @@ public class WalkthroughTests : GameTest
     /// The "UI" scene with a floor, the 3D view turned to look down on it, and the path editor's prefab with the game's
     /// component on it and a post model (the arrow model is left blank).
     /// </summary>
-    static GameObject Editor<T>(string prefabPath) where T : Component
+    GameObject Editor<T>(string prefabPath) where T : Component
     {
         LoadScene("UI");
         GameObject.CreatePrimitive(PrimitiveType.Plane).transform.localScale = Vector3.one * 3f;
