@@ -61,6 +61,11 @@ public abstract class GameTest : IDisposable
             all_project.btn_path = Path.Combine(Work, "project").Replace('\\', '/') + "/";
             foreach (string dir in new[] { "Texture", "Source", "Model", "Avi" }) Directory.CreateDirectory(all_project.btn_path + dir);
         }
+        if (name == "UI" && GetAssetBundle.Instance == null)
+        {
+            LoadScene("Login");   // the start screen loads the prefab table that the editor's ops use
+            Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo, 20));
+        }
         SceneManager.LoadNow(SceneManager.Scenes.FindIndex(s => s.name == name));
         Runtime.Frame();
     }
