@@ -43,6 +43,9 @@ public class ui_zoom : MonoBehaviour
     void Start()
     {
         tempmovemode = transform.Find("movemode/Dropdown").gameObject;
+        transform.Find("PreviewButton").GetComponent<Button>().onClick.AddListener(GetPreview);
+        transform.Find("PauseButton").GetComponent<Button>().onClick.AddListener(GetPause);
+        transform.Find("RestoreButton").GetComponent<Button>().onClick.AddListener(Restore);
     }
 
     void Update()

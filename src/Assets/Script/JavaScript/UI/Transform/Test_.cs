@@ -64,6 +64,9 @@ public class Test_ : MonoBehaviour
         iptz = transform.Find("Offset/Input_Offset_z").gameObject;
         movemode = transform.Find("movemode/Dropdown").gameObject;
         cycle = transform.Find("cycle/Dropdown").gameObject;
+        transform.Find("PreviewButton").GetComponent<Button>().onClick.AddListener(preview);
+        transform.Find("PauseButton").GetComponent<Button>().onClick.AddListener(GetPause);
+        transform.Find("RestoreButton").GetComponent<Button>().onClick.AddListener(Restore);
         Toggle_X.GetComponent<Toggle>().isOn = true;
         Toggle_Y.GetComponent<Toggle>().isOn = true;
         Toggle_Z.GetComponent<Toggle>().isOn = true;

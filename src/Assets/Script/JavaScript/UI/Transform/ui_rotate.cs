@@ -59,6 +59,9 @@ public class ui_rotate : MonoBehaviour
         movemode = transform.Find("movemode/Dropdown").gameObject;
         cycle = transform.Find("cycle/Dropdown").gameObject;
         slider_theangle = GameObject.Find("TheAngle/Slider_TheAngle").GetComponent<Slider>();
+        transform.Find("PreviewButton").GetComponent<Button>().onClick.AddListener(Getpreview);
+        transform.Find("PauseButton").GetComponent<Button>().onClick.AddListener(Getpause);
+        transform.Find("RestoreButton").GetComponent<Button>().onClick.AddListener(Restore);
         Toggle_X.GetComponent<Toggle>().isOn = true;
         Toggle_Y.GetComponent<Toggle>().isOn = true;
         Toggle_Z.GetComponent<Toggle>().isOn = true;
