@@ -35,7 +35,6 @@ public class wenzi_bianji : MonoBehaviour {
     // Use this for initialization
     void Awake()
     {
-        image_2D = GameObject.Find("ParentObjcopy/3dtext.txt").gameObject;
     }
 
     void Start()
@@ -137,7 +136,7 @@ public class wenzi_bianji : MonoBehaviour {
         GameObject fnsave = new GameObject { name = "needsave:true" };//添加fsave节点
         fnsave.transform.SetParent(obj_2d.transform);
 
-        GameObject fnuuid = new GameObject { name = "uuid" + System.Guid.NewGuid().ToString() };//添加fuuid节点
+        GameObject fnuuid = new GameObject { name = "uuid:" + System.Guid.NewGuid().ToString() };//添加fuuid节点
         fnuuid.transform.SetParent(obj_2d.transform);
 
         GameObject fnasy = new GameObject { name = "synchro:false" };//添加asy节点

@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// 3D text, 2D labels, pictures, weather and object hints (job 17): each made through the op or panel that the game joins
+/// it to, and what it made checked on the object.
+/// </summary>
+public class TextAndPictureTests : GameTest
+{
+    /// <summary>The editor scene with the loading screen's prefabs (each with the game's component) and the inspector open.</summary>
+    void Editor()
+    {
+        LoadScene("UI");
+        var loader = new GameObject("GetAssetBundle");
+        loader.SetActive(false);
+        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        foreach (Type t in new[] { typeof(TransformUI), typeof(CompileUI), typeof(TextureUI), typeof(Text3DUI), typeof(ColorUI) })
+            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = GameObject.Placeholder(t.Name).AddComponent(t).gameObject;
+        GameObject inspector = GameObject.Placeholder("AttributeUI");
+        inspector.AddComponent<AttributeUI>().transform.Find("Mask/Grid/Addmodule/Input").gameObject.SetActive(false);
+        GetAssetBundle.Instance.assetBundleObjDic["AttributeUI"] = inspector;
+        test_global._a("cyderel.Attribute_op", "active");
+        Runtime.Frame();
+    }
+
+    // The object just made: the last under ParentObj.
+    static Transform Made { get { return ParentObj.Instance.transform.GetChild(ParentObj.Instance.transform.childCount - 1); } }
+
+    [Fact]
+    public void Text3DFromTheInsertMenuShowsTheTypedTextInThePickedColour()
+    {
+        Editor();
+        // The insert menu's "3D文字" button, as SceneUI wires it.
+        test_global._a("cyderel.Text_op", "active");
+        test_global._a("cyderel.Text_op", "create");
+        Runtime.Frame();
+        Transform panel = GameObject.Find("Canvas/Text3DUI").transform;
+        panel.Find("ContentInputField").GetComponent<InputField>().text = "欢迎光临";
+        panel.Find("SizeInputField").GetComponent<InputField>().text = "";
+        EventSystem.Click(panel.Find("ColorButton").gameObject);
+        Runtime.Frame();
+        Palette palette = GameObject.Find("Canvas/ColorUI/Palette").GetComponent<Palette>();
+        palette.input_R.text = "200";
+        palette.input_G.text = "30";
+        palette.input_B.text = "40";
+
+        TextMesh text = Made.GetComponent<TextMesh>();
+        Assert.Equal(GetExml.GetAttribute("3dtext") + "1", text.name);
+        Assert.True(text.GetComponent<MeshRenderer>().enabled);
+        Assert.Contains(Made.Cast<Transform>(), c => c.name.StartsWith("uuid:"));
+        Assert.Equal("欢迎光临", text.text);
+        Assert.Equal(1, text.fontSize); // an emptied size goes back to 1
+        Assert.Equal(new Color32(200, 30, 40, 255), (Color32)text.color);
+        Assert.Equal(new Color32(200, 30, 40, 255), (Color32)panel.Find("ColorButton").GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void PictureTakesTheTextureChosenAmongTheProjectsPictures()
+    {
+        string project = Path.Combine(Work, "project").Replace('\\', '/') + "/";
+        foreach (string dir in new[] { "Texture", "Source", "Avi", "Model" }) Directory.CreateDirectory(project + dir);
+        File.WriteAllBytes(project + "Texture/wood.png", new Texture2D(4, 2).EncodeToPNG());
+        all_project.btn_path = project;
+        Editor();
+        // The template's art: the blank picture.
+        GameObject.Find("ParentObjcopy/1x1mian.obj").GetComponent<MeshRenderer>().materials[0].mainTexture = new Texture2D(1, 1) { name = "null.png" };
+        GameObject.Find("Canvas").transform.Find("InspectorUI/Grid/ProjectUI").gameObject.AddComponent<ProjectUI>();
+        test_global._a("cyderel.Texture_op", "active");
+        Runtime.Frame();
+        Transform panel = TextureUI.Instance.transform;
+        Assert.Equal("null.png", panel.Find("NameInputField").GetComponent<InputField>().text);
+
+        EventSystem.Click(panel.Find("SelectButton").gameObject);
+        Transform picker = GameObject.Find("Canvas/SelectSpritetUI").transform;
+        Transform wood = picker.Find("Mask/Grid").Cast<Transform>().Single(c => c.name.EndsWith("wood.png"));
+        EventSystem.Click(wood.Find("Button").gameObject);
+
+        Texture texture = Made.GetComponent<MeshRenderer>().materials[0].mainTexture;
+        Assert.Equal("Texture", Made.tag);
+        Assert.Equal(4, texture.width);
+        Assert.Equal("wood.png_textured", texture.name);
+        Assert.Equal("wood.png", panel.Find("NameInputField").GetComponent<InputField>().text);
+        Assert.False(picker.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Label2DIsMadeAtTheMouseAndItsBackgroundsAreTheListedResources()
+    {
+        LoadScene("UI");
+        wenzi_bianji labels = GameObject.Placeholder("wenzi_bianji", true).AddComponent<wenzi_bianji>();
+        labels.image_2D.name = "biaoqian_2Dwenzi"; // the label template set in the inspector
+        load_image backgrounds = labels.image_back.AddComponent<load_image>();
+        Runtime.Frame();
+        Input.SetMousePosition(new Vector3(300, 200));
+        Runtime.Frame();
+        labels.create();
+
+        Assert.Equal("biaoqian_2Dwenzi", Made.name);
+        Assert.Equal(new Vector3(300, 200), Made.position);
+        Assert.Equal("needsave:true", Made.GetChild(1).name);
+        Assert.StartsWith("uuid:", Made.GetChild(2).name); // the save's key, as the other objects write it
+
+        // The background picker: a button for each picture listed in Resources/ziyuan/ziyuan.txt.
+        Transform listed = backgrounds.copy_but.transform.parent.Find("biaoqian");
+        Assert.True(listed.gameObject.activeSelf);
+        Assert.Equal("biaoqian", listed.Find("Button").GetComponent<Image>().sprite.texture.name);
+        Assert.Equal(Resources.Load<Texture2D>("ziyuan/biaoqian").width, listed.Find("Button").GetComponent<Image>().sprite.texture.width);
+    }
+
+    [Fact]
+    public void WeatherButtonShowsTheWeatherPanelAndWaterFlowsWithTheClock()
+    {
+        LoadScene("UI");
+        RectTransform weather = GameObject.Find("Canvas/weather").GetComponent<RectTransform>();
+        weather.localScale = Vector3.zero; // hidden until asked for
+        test_global._a("cyderel.Weather_op", "active");
+        Assert.Equal(Vector3.one, weather.localScale);
+
+        GameObject water = GameObject.CreatePrimitive(PrimitiveType.Plane);
+        water.AddComponent<WaterFlow>().m_SpeedU = 0.5f;
+        Runtime.Run(2f);
+        Vector2 offset = water.GetComponent<Renderer>().material.mainTextureOffset;
+        Assert.Equal(Time.time * 0.5f, offset.x, 4);
+        Assert.Equal(Time.time * -10f, offset.y, 4);
+    }
+
+    [Fact]
+    public void ObjectHintOverlaysAPulsingCopyUntilReleased()
+    {
+        LoadScene("UI");
+        GameObject target = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        GameObject.CreatePrimitive(PrimitiveType.Sphere).transform.SetParent(target.transform);
+        GameObject hintObj = GameObject.CreatePrimitive(PrimitiveType.Quad);
+        Material glow = hintObj.GetComponent<MeshRenderer>().material;
+        glow.color = new Color(1, 1, 0, 0.5f);
+        WuPinTiShi hint = hintObj.AddComponent<WuPinTiShi>();
+        hint.Speed = 0.5f;
+
+        hint.anxia(target);
+        GameObject copy = GameObject.FindGameObjectsWithTag("copyTarget").Single();
+        Assert.Same(target.transform, copy.transform.parent);
+        Assert.All(copy.GetComponentsInChildren<MeshRenderer>(), r => Assert.Same(glow, r.sharedMaterial));
+        Runtime.Run(0.4f);
+        Assert.Equal(0.3f, glow.color.a, 1); // fading by Speed a second
+        Runtime.Run(1f);
+        Assert.True(glow.color.a > 0.1f);    // and back up from 0.1
+
+        hint.qilai();
+        Runtime.Frame();
+        Assert.Empty(GameObject.FindGameObjectsWithTag("copyTarget"));
+        Assert.Single(target.transform.Cast<Transform>());
+    }
+}
