@@ -59,6 +59,13 @@ public static class Player
     /// <summary>The scenes of the build, in order: the start scene "Login", then "UI".</summary>
     public static void RegisterScenes()
     {
+        var prefabs = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes", "prefabs.txt"))
+            .Where(l => l.Contains(":") && !l.StartsWith("#")).ToDictionary(l => l.Split(':')[0].Trim(), l => l.Split(':')[1].Trim());
+        AssetBundle.PrefabMade = prefab =>
+        {
+            if (!prefabs.TryGetValue(prefab.name, out string components)) return;
+            foreach (string c in components.Split(',')) prefab.AddComponent(Find(c.Trim()));
+        };
         SceneManager.Scenes.Clear();
         foreach (string name in new[] { "Login", "UI" })
         {

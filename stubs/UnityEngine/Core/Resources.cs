@@ -64,12 +64,16 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
+        /// <summary>The host's knowledge of the prefabs: the game's components that sit on the one of this name.</summary>
+        public static Action<GameObject> PrefabMade;
+
         /// <summary>A blank placeholder asset of the asked type, for art made in the Unity editor.</summary>
         internal static Object Blank(string name, Type type)
         {
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject go = GameObject.Placeholder(name);
+                PrefabMade?.Invoke(go);
                 return typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
             }
             Object blank = (Object)Activator.CreateInstance(type, true);
