@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -64,5 +65,51 @@ public class ServiceTests : GameTest
         Assert.Equal("对不起，您输入用户名/密码错误！", SignIn(window, "teacher", "wrong"));
         Assert.Null(all_project.nickName);
         Assert.False(File.Exists(all_project.filePath + "account.txt"));
+    }
+
+    /// <summary>The signed-in editor of an AR project, with the DataBase the scene holds.</summary>
+    void SignedInEditor()
+    {
+        Assert.Null(SignIn(SignInWindow(), "teacher", "teach123"));
+        LoginUI.value = "AR";
+        LoadScene("UI");
+        new GameObject("DataBase").AddComponent<DataBase>();
+        Assert.True(Runtime.RunUntil(() => DataBase.Instance.typeStrDic.Count == 2, 10));   // the AR categories of the service's data
+    }
+
+    [Fact]
+    public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
+    {
+        SignedInEditor();
+        Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "木制", "办公" }, DataBase.Instance.typeStrDic["家具"].Single(c => c.CategoryName == "椅子").LableList);
+
+        test_global._a("cyderel.Environment_op", "active");
+        Transform grid = GameObject.Find("Canvas/EnvironmentObjUI/Mask/Grid/ContentMask/ContentGrid").transform;
+        Func<Transform[]> shown = () => grid.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name != "ContentParent").ToArray();
+        Assert.True(Runtime.RunUntil(() => shown().Length == 4 && shown().All(t => t.GetComponent<DownLoad>().ch_name != ""), 10));
+        Assert.Equal(new[] { "木椅", "办公椅", "长凳", "摇椅" }, shown().Select(t => t.GetComponent<DownLoad>().ch_name));
+        Assert.Equal("共2页，跳转至:", GameObject.Find("Canvas/EnvironmentObjUI/PageGrid/GoToImage/Text").GetComponent<Text>().text);
+
+        Transform chair = shown()[0];
+        EventSystem.Click(chair.Find("DownLoadButton").gameObject);
+        Assert.True(Runtime.RunUntil(() => File.Exists(all_project.btn_path + "Model/Chair/Chair.obj"), 10));
+    }
+
+    [Fact]
+    public void FeedbackReachesTheService()
+    {
+        SignedInEditor();
+        test_global._a("cyderel.yijian_op", "active");
+        yijian form = GameObject.Find("Canvas/yijian").GetComponent<yijian>();
+        form.yj_lianxi = form.transform.Find("yijian/lianxi_InputField").gameObject;   // one field in the prefab
+        form.yj_lianxi.GetComponent<InputField>().text = "13912345678";
+        form.yj_neirong.GetComponent<InputField>().text = "希望增加更多模型";
+        form.baocun();
+        Assert.True(Runtime.RunUntil(() => server.Feedback.Count == 1, 10));
+        Assert.Equal("13912345678", server.Feedback[0]["contacts"]);
+        Assert.Equal("希望增加更多模型", server.Feedback[0]["content"]);
+        Assert.Equal(all_project.userId, server.Feedback[0]["userId"]);
+        Assert.True(form.transform.Find("HintImage/TriumphText").gameObject.activeSelf);
     }
 }
