@@ -67,24 +67,23 @@ public class ServiceTests : GameTest
         Assert.False(File.Exists(all_project.filePath + "account.txt"));
     }
 
-    /// <summary>The signed-in editor of an AR project, with the DataBase the scene holds.</summary>
+    /// <summary>The signed-in editor of an AR project.</summary>
     void SignedInEditor()
     {
         Assert.Null(SignIn(SignInWindow(), "teacher", "teach123"));
         LoginUI.value = "AR";
         LoadScene("UI");
-        new GameObject("DataBase").AddComponent<DataBase>();
-        Assert.True(Runtime.RunUntil(() => DataBase.Instance.typeStrDic.Count == 2, 10));   // the AR categories of the service's data
     }
 
     [Fact]
     public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
     {
         SignedInEditor();
+        test_global._a("cyderel.Environment_op", "active");   // its panel loads the catalogue through DataBase
+        Assert.True(Runtime.RunUntil(() => DataBase.Instance.typeStrDic.Count == 2, 10));   // the AR categories of the service's data
         Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
         Assert.Equal(new[] { "木制", "办公" }, DataBase.Instance.typeStrDic["家具"].Single(c => c.CategoryName == "椅子").LableList);
 
-        test_global._a("cyderel.Environment_op", "active");
         Transform grid = GameObject.Find("Canvas/EnvironmentObjUI/Mask/Grid/ContentMask/ContentGrid").transform;
         Func<Transform[]> shown = () => grid.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name != "ContentParent").ToArray();
         Assert.True(Runtime.RunUntil(() => shown().Length == 4 && shown().All(t => t.GetComponent<DownLoad>().ch_name != ""), 10));
