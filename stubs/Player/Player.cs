@@ -78,14 +78,16 @@ public static class Player
     }
 
     /// <summary>
-    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive]: Component, Component" (a component written
-    /// "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they hold
-    /// the listed components and grow what the scripts ask of them.
+    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive] [complete]: Component, Component" (a component
+    /// written "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they
+    /// hold the listed components and grow what the scripts ask of them; a "complete" object is laid out in full by its lines
+    /// (its children and components are only those listed), so it grows nothing, as in Unity.
     /// </summary>
     static void Build(string file)
     {
         var roots = new List<GameObject>();
         var inactive = new List<GameObject>();
+        var complete = new List<GameObject>();
         foreach (string raw in File.ReadAllLines(file))
         {
             string line = raw.Trim();
@@ -107,6 +109,7 @@ public static class Player
                 if (option.StartsWith("tag=")) go.tag = option.Substring(4);
                 else if (option.StartsWith("layer=")) go.layer = int.Parse(option.Substring(6));
                 else if (option == "inactive") inactive.Add(go);
+                else if (option == "complete") complete.Add(go);
             }
             if (halves.Length > 1)
                 foreach (string c in halves[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
@@ -116,6 +119,7 @@ public static class Player
                     if (c.StartsWith("-")) ((Behaviour)added).enabled = false;
                 }
         }
+        foreach (GameObject go in complete) go.isPlaceholder = false;
         foreach (GameObject go in inactive) go.SetActive(false);
         foreach (GameObject root in roots) if (!inactive.Contains(root)) root.SetActive(true);
     }

@@ -34,7 +34,7 @@ namespace UnityEngine
         /// <summary>A blank object standing for art or a prefab made in the editor (an asset, or an object of a scene):
         /// it grows the children and components asked of it.</summary>
         public static GameObject Placeholder(string name, bool inScene = false) { return new GameObject(name, true, !inScene); }
-        public bool isPlaceholder { get { return placeholder; } }
+        public bool isPlaceholder { get { return placeholder; } set { placeholder = value; } }
 
         public Transform transform { get { return transformValue; } }
         public GameObject gameObject { get { return this; } }
