@@ -1,0 +1,36 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Job 15's materials: the selected model's material edited in the inspector's CompileUI section.</summary>
+public class MaterialTests : EditorTest
+{
+    [Fact]
+    public void ColourAndPictureChosenInTheMaterialSectionReachTheSelectedModelsMaterial()
+    {
+        Canvas("InspectorUI/Grid/ProjectUI").gameObject.GetComponent<ProjectUI>();
+        GameObject cube = InsertCube();
+        ClickAt(ScreenOf(cube.transform.position));
+        Transform compile = CompileUI.Instance.transform;
+        Material material = cube.GetComponent<MeshRenderer>().materials[0];
+
+        EventSystem.Click(compile.Find("ColorButton").gameObject);
+        Runtime.Frame();
+        Palette palette = Canvas("ColorUI/Palette").GetComponent<Palette>();
+        palette.input_R.text = "51";
+        palette.input_G.text = "102";
+        palette.input_B.text = "153";
+        Assert.Equal(new Color32(51, 102, 153, 255), (Color32)material.color);
+        Assert.Equal(new Color32(51, 102, 153, 255), (Color32)compile.Find("ColorButton").GetComponent<Image>().color);
+
+        EventSystem.Click(compile.Find("MaterialButton").gameObject);
+        Transform picture = Canvas("SelectSpritetUI/Mask/Grid").Cast<Transform>().Single(t => t.Find("Text").GetComponent<Text>().text == "光环4.jpg");
+        EventSystem.Click(picture.Find("Button").gameObject);
+        Assert.Equal("光环4.jpg_textured", material.mainTexture.name);
+        Assert.Same(material.mainTexture, compile.Find("MaterialButton/Image").GetComponent<RawImage>().texture);
+        Assert.False(Canvas("SelectSpritetUI").gameObject.activeSelf);
+        Assert.Empty(Runtime.Errors);
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The editor of a new VR project as the player finds it: the "UI" scene, the prefabs that the loading screen put in
+/// GetAssetBundle's table (each with its own component), the toolbar that SceenUIl has SceneUI build from Create.config,
+/// Hitinfo turned on as SceenUIl.Init does, and the inspector opened from the toolbar's 属性 button.
+/// </summary>
+public abstract class EditorTest : GameTest
+{
+    protected EditorTest()
+    {
+        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
+        foreach (string[] dir in new[] { new[] { "ImagePrefabs", "Texture" }, new[] { "Mp4Prefabs", "Source" }, new[] { "ModelPrefabs", "Model" }, new[] { "AVIPrefabs", "Avi" } })
+        {
+            Directory.CreateDirectory(all_project.btn_path + dir[1]);
+            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + dir[0], all_project.btn_path + dir[1], "VR");
+        }
+        LoadScene("UI");
+        var loader = new GameObject("GetAssetBundle");
+        loader.SetActive(false);
+        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        foreach (Type t in new[] { typeof(AttributeUI), typeof(TransformUI), typeof(CompileUI), typeof(MainLightUI), typeof(ColorUI), typeof(MaterialsUI) })
+        {
+            GameObject prefab = GameObject.Placeholder(t.Name);
+            prefab.AddComponent(t);
+            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = prefab;
+        }
+        Canvas("InspectorUI/Grid/HierarchyUI").gameObject.GetComponent<HierarchyUI>();
+        // the scene's links that the editor made: Hitinfo's and ParentObj's cameras are lightCamera's 2D and 3D cameras
+        Hitinfo hitinfo = ParentObj.Instance.GetComponent<Hitinfo>();
+        hitinfo.mainCamera = lightCamera.tc;
+        hitinfo.forwardCamera = lightCamera.fc;
+        ParentObj.Instance.m_Camera = lightCamera.tc.GetComponent<Camera>();
+        ParentObj.Instance.f_Camera = lightCamera.fc.GetComponent<Camera>();
+        hitinfo.enabled = true;
+
+        CreateXml.CreateInstance().GetCreateXml(all_project.btn_path, "vr");
+        SceneUI sceneUI = Canvas("SceneUI").gameObject.GetComponent<SceneUI>();
+        sceneUI.GetParen1(CreateXml.typeVRDict["ui1"]);
+        sceneUI.GetParen3(CreateXml.typeVRDict["ui3"]);
+        Runtime.Frame();
+        EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Attribute_op").gameObject);
+        Runtime.Frame();
+    }
+
+    protected static Transform Canvas(string path) { return GameObject.Find("Canvas").transform.Find(path); }
+    protected static Transform Toolbar(string op) { return Canvas("SceneUI/TitleImage/Mask/Grid/" + op); }
+    protected static Transform Inspector(string path) { return Canvas("AttributeUI/Mask/Grid/" + path); }
+
+    /// <summary>A left click at a point of the 3D view.</summary>
+    protected static void ClickAt(Vector3 screen)
+    {
+        Input.SetMousePosition(screen);
+        Input.PressMouse(0);
+        Runtime.Frame();
+        Input.ReleaseMouse(0);
+        Runtime.Frame();
+    }
+
+    protected static Vector3 ScreenOf(Vector3 world) { return lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(world); }
+
+    /// <summary>The toolbar's 立方体 button: the project's box under ParentObj.</summary>
+    protected static GameObject InsertCube()
+    {
+        EventSystem.Click(Toolbar("NewCube_op").gameObject);
+        Runtime.Run(0.1f);
+        return ParentObj.parentObjList.Last();
+    }
+}
+
+/// <summary>Job 10: selecting an object by a click in the 3D view opens its inspector section; a click on nothing deselects.</summary>
+public class SelectionTests : EditorTest
+{
+    [Fact]
+    public void ClickingAModelSelectsItAndOpensItsSectionsAndClickingNothingDeselects()
+    {
+        GameObject cube = InsertCube();
+        cube.transform.localPosition = new Vector3(1.5f, 0, 0);
+        GameObject gizmo = GameObject.Find("transform");
+
+        ClickAt(ScreenOf(cube.transform.position));
+        Assert.Same(cube, HierarchyUI.Instance.lockObj);
+        Assert.Same(cube, gizmo.GetComponent<PosControl>().target_obj);
+        Assert.True(Inspector("CompileUI").gameObject.activeSelf && Inspector("TransformUI").gameObject.activeSelf);
+        Assert.Equal("1.5", TransformUI.Instance.transform.Find("PositionText/XInputField").GetComponent<InputField>().text);
+
+        ClickAt(ScreenOf(cube.transform.position + new Vector3(-3, 0, 0)));
+        Assert.Equal(Vector3.zero, gizmo.transform.localScale);
+        Assert.Equal("Cube", gizmo.GetComponent<PosControl>().target_obj.name);
+        Assert.Empty(Runtime.Errors);
+    }
+}
