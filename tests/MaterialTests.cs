@@ -33,4 +33,18 @@ public class MaterialTests : EditorTest
         Assert.False(Canvas("SelectSpritetUI").gameObject.activeSelf);
         Assert.Empty(Runtime.Errors);
     }
+
+    [Fact]
+    public void MaterialsPanelOpensFromThePanelBarAndItsCloseButtonClosesIt()
+    {
+        EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Materials_op").gameObject);
+        Runtime.Frame();
+        GameObject panel = Canvas("MaterialsUI").gameObject;
+        Assert.True(panel.activeSelf);
+
+        EventSystem.Click(Canvas("MaterialsUI/CloseButton").gameObject);
+        Runtime.Frame();
+        Assert.False(panel);
+        Assert.Equal(0, cyderel.Materials_op.cancall);
+    }
 }
