@@ -52,9 +52,20 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    /// <summary>Loads a scene of the player ("Login" or "UI") as the player does, and runs its first frame.</summary>
-    protected static void LoadScene(string name)
+    /// <summary>Loads a scene of the player ("Login" or "UI") as the player does, and runs its first frame. The editor ("UI")
+    /// opens on a project: unless the test chose one, an empty project folder, as the project window leaves a new one.</summary>
+    protected void LoadScene(string name)
     {
+        if (name == "UI" && all_project.btn_path == null)
+        {
+            all_project.btn_path = Path.Combine(Work, "project").Replace('\\', '/') + "/";
+            foreach (string dir in new[] { "Texture", "Source", "Model", "Avi" }) Directory.CreateDirectory(all_project.btn_path + dir);
+        }
+        if (name == "UI" && GetAssetBundle.Instance == null)
+        {
+            LoadScene("Login");   // the start screen loads the prefab table that the editor's ops use
+            Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo, 20));
+        }
         SceneManager.LoadNow(SceneManager.Scenes.FindIndex(s => s.name == name));
         Runtime.Frame();
     }

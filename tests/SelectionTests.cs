@@ -7,9 +7,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The editor of a new VR project as the player finds it: the "UI" scene, the prefabs that the loading screen put in
-/// GetAssetBundle's table (each with its own component), the toolbar that SceenUIl has SceneUI build from Create.config,
-/// Hitinfo turned on as SceenUIl.Init does, and the inspector opened from the toolbar's 属性 button.
+/// The editor of a new VR project as the player finds it: the "UI" scene with the toolbar that SceenUIl has SceneUI build
+/// from Create.config, the prefabs that the loading screen put in GetAssetBundle's table (here each with its own
+/// component), and the inspector opened from the panel bar's 属性 button.
 /// </summary>
 public abstract class EditorTest : GameTest
 {
@@ -21,29 +21,15 @@ public abstract class EditorTest : GameTest
             Directory.CreateDirectory(all_project.btn_path + dir[1]);
             StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + dir[0], all_project.btn_path + dir[1], "VR");
         }
+        LoginUI.value = "VR";
+        CreateXml.CreateInstance().GetCreateXml(all_project.btn_path, "vr");
         LoadScene("UI");
         var loader = new GameObject("GetAssetBundle");
         loader.SetActive(false);
         GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        GetAssetBundle.assetBundleTextureDic.Clear();   // the icons' bundles are blank: GetTexture gives a blank texture
         foreach (Type t in new[] { typeof(AttributeUI), typeof(TransformUI), typeof(CompileUI), typeof(MainLightUI), typeof(ColorUI), typeof(MaterialsUI) })
-        {
-            GameObject prefab = GameObject.Placeholder(t.Name);
-            prefab.AddComponent(t);
-            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = prefab;
-        }
-        Canvas("InspectorUI/Grid/HierarchyUI").gameObject.GetComponent<HierarchyUI>();
-        // the scene's links that the editor made: Hitinfo's and ParentObj's cameras are lightCamera's 2D and 3D cameras
-        Hitinfo hitinfo = ParentObj.Instance.GetComponent<Hitinfo>();
-        hitinfo.mainCamera = lightCamera.tc;
-        hitinfo.forwardCamera = lightCamera.fc;
-        ParentObj.Instance.m_Camera = lightCamera.tc.GetComponent<Camera>();
-        ParentObj.Instance.f_Camera = lightCamera.fc.GetComponent<Camera>();
-        hitinfo.enabled = true;
-
-        CreateXml.CreateInstance().GetCreateXml(all_project.btn_path, "vr");
-        SceneUI sceneUI = Canvas("SceneUI").gameObject.GetComponent<SceneUI>();
-        sceneUI.GetParen1(CreateXml.typeVRDict["ui1"]);
-        sceneUI.GetParen3(CreateXml.typeVRDict["ui3"]);
+            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = GameObject.Placeholder(t.Name).AddComponent(t).gameObject;
         Runtime.Frame();
         EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Attribute_op").gameObject);
         Runtime.Frame();

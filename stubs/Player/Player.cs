@@ -78,50 +78,77 @@ public static class Player
     }
 
     /// <summary>
-    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive] [complete]: Component, Component" (a component
-    /// written "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they
-    /// hold the listed components and grow what the scripts ask of them; a "complete" object is laid out in full by its lines
-    /// (its children and components are only those listed), so it grows nothing, as in Unity.
+    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive] [strict]: Component, Component" (a component written
+    /// "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they hold
+    /// the listed components and grow what the scripts ask of them.
+    /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
+    /// component of the field's type), as the editor links one scene object to another.
+    /// As Unity loads a scene, every object is active (GameObject.Find sees it) before the first Awake runs: the roots wake
+    /// up together under an inactive holder that is then taken away.
     /// </summary>
     static void Build(string file)
     {
         var roots = new List<GameObject>();
         var inactive = new List<GameObject>();
-        var complete = new List<GameObject>();
+        var links = new List<(Component c, string field, string path)>();
+        var holder = new GameObject("scene loading");
+        holder.SetActive(false);
+        GameObject At(string path, bool strict = false)
+        {
+            string[] parts = path.Replace('+', ' ').Split('/');
+            GameObject root = roots.FirstOrDefault(r => r.name == parts[0]);
+            if (root == null)
+            {
+                root = strict ? new GameObject(parts[0]) : GameObject.Placeholder(parts[0], true);
+                root.transform.SetParent(holder.transform, false);
+                roots.Add(root);
+            }
+            Transform t = root.transform;
+            foreach (string part in parts.Skip(1))
+            {
+                Transform next = t.Find(part) ?? (strict ? new GameObject(part) : GameObject.Placeholder(part, true)).transform;
+                next.SetParent(t, false);
+                t = next;
+            }
+            return t.gameObject;
+        }
         foreach (string raw in File.ReadAllLines(file))
         {
             string line = raw.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             string[] halves = line.Split(new[] { ':' }, 2);
             string[] head = halves[0].Trim().Split(' ');
-            string path = head[0].Replace('+', ' ');
-            string[] parts = path.Split('/');
-            GameObject go = roots.FirstOrDefault(r => r.name == parts[0]);
-            if (go == null)
-            {
-                go = GameObject.Placeholder(parts[0], true);
-                go.SetActive(false);
-                roots.Add(go);
-            }
-            if (parts.Length > 1) go = go.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
+            GameObject go = At(head[0], head.Contains("strict"));
             foreach (string option in head.Skip(1))
             {
                 if (option.StartsWith("tag=")) go.tag = option.Substring(4);
                 else if (option.StartsWith("layer=")) go.layer = int.Parse(option.Substring(6));
                 else if (option == "inactive") inactive.Add(go);
-                else if (option == "complete") complete.Add(go);
             }
             if (halves.Length > 1)
                 foreach (string c in halves[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
                 {
-                    Type type = Find(c.TrimStart('-'));
+                    string[] named = c.TrimEnd(')').Split('(');
+                    Type type = Find(named[0].TrimStart('-'));
                     Component added = go.GetComponent(type) ?? go.AddComponent(type);
                     if (c.StartsWith("-")) ((Behaviour)added).enabled = false;
+                    if (named.Length > 1)
+                        foreach (string link in named[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                            links.Add((added, link.Split('=')[0], link.Split('=')[1]));
                 }
         }
-        foreach (GameObject go in complete) go.isPlaceholder = false;
+        foreach (var (c, field, path) in links)
+        {
+            FieldInfo f = c.GetType().GetField(field);
+            GameObject target = At(path);
+            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+            Transform blank = c.transform.Find(field);
+            if (blank != null && blank.gameObject != target) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+        }
         foreach (GameObject go in inactive) go.SetActive(false);
-        foreach (GameObject root in roots) if (!inactive.Contains(root)) root.SetActive(true);
+        holder.SetActive(true);
+        foreach (GameObject root in roots) root.transform.SetParent(null, false);
+        UnityEngine.Object.DestroyImmediate(holder);
     }
     #endregion
 
@@ -184,8 +211,11 @@ public static class Player
                 break;
             }
             case "wait":
-                Runtime.Run(float.Parse(rest));
+            {
+                float end = Time.time + float.Parse(rest);
+                while (Time.time < end - Runtime.FrameTime / 2) { Runtime.Frame(); Print(false); }
                 return;
+            }
             case "show":
                 Print(true, rest);
                 return;
@@ -209,7 +239,7 @@ public static class Player
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
             {
                 string path = PathOf(t);
-                if (under.Length > 0 && !path.StartsWith(under)) continue;
+                if (under.Length > 0 && path != under && !path.StartsWith(under + "/")) continue;
                 InputField field = t.GetComponents<InputField>().FirstOrDefault();
                 string text = field != null ? "[" + field.text + "]" : t.GetComponents<Text>().FirstOrDefault()?.text;
                 if (under.Length > 0 || !string.IsNullOrEmpty(text)) state[path] = text ?? "";
