@@ -106,7 +106,7 @@ public static class Player
             Transform t = root.transform;
             foreach (string part in parts.Skip(1))
             {
-                Transform next = t.Find(part) ?? (strict ? new GameObject(part) : GameObject.Placeholder(part, true)).transform;
+                Transform next = t.Cast<Transform>().FirstOrDefault(c => c.name == part) ?? (strict ? new GameObject(part) : GameObject.Placeholder(part, true)).transform;
                 next.SetParent(t, false);
                 t = next;
             }
