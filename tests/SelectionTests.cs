@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The editor of a new VR project as the player finds it: the "UI" scene with the toolbar that SceenUIl has SceneUI build
+/// from Create.config, the prefabs that the loading screen put in GetAssetBundle's table (here each with its own
+/// component), and the inspector opened from the panel bar's 属性 button.
+/// </summary>
+public abstract class EditorTest : GameTest
+{
+    protected EditorTest()
+    {
+        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
+        foreach (string[] dir in new[] { new[] { "ImagePrefabs", "Texture" }, new[] { "Mp4Prefabs", "Source" }, new[] { "ModelPrefabs", "Model" }, new[] { "AVIPrefabs", "Avi" } })
+        {
+            Directory.CreateDirectory(all_project.btn_path + dir[1]);
+            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + dir[0], all_project.btn_path + dir[1], "VR");
+        }
+        LoginUI.value = "VR";
+        CreateXml.CreateInstance().GetCreateXml(all_project.btn_path, "vr");
+        LoadScene("UI");
+        var loader = new GameObject("GetAssetBundle");
+        loader.SetActive(false);
+        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        GetAssetBundle.assetBundleTextureDic.Clear();   // the icons' bundles are blank: GetTexture gives a blank texture
+        foreach (Type t in new[] { typeof(AttributeUI), typeof(TransformUI), typeof(CompileUI), typeof(MainLightUI), typeof(ColorUI), typeof(MaterialsUI) })
+            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = GameObject.Placeholder(t.Name).AddComponent(t).gameObject;
+        Runtime.Frame();
+        EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Attribute_op").gameObject);
+        Runtime.Frame();
+    }
+
+    protected static Transform Canvas(string path) { return GameObject.Find("Canvas").transform.Find(path); }
+    protected static Transform Toolbar(string op) { return Canvas("SceneUI/TitleImage/Mask/Grid/" + op); }
+    protected static Transform Inspector(string path) { return Canvas("AttributeUI/Mask/Grid/" + path); }
+
+    /// <summary>A left click at a point of the 3D view.</summary>
+    protected static void ClickAt(Vector3 screen)
+    {
+        Input.SetMousePosition(screen);
+        Input.PressMouse(0);
+        Runtime.Frame();
+        Input.ReleaseMouse(0);
+        Runtime.Frame();
+    }
+
+    protected static Vector3 ScreenOf(Vector3 world) { return lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(world); }
+
+    /// <summary>The toolbar's 立方体 button: the project's box under ParentObj.</summary>
+    protected static GameObject InsertCube()
+    {
+        EventSystem.Click(Toolbar("NewCube_op").gameObject);
+        Runtime.Run(0.1f);
+        return ParentObj.parentObjList.Last();
+    }
+}
+
+/// <summary>Job 10: selecting an object by a click in the 3D view opens its inspector section; a click on nothing deselects.</summary>
+public class SelectionTests : EditorTest
+{
+    [Fact]
+    public void ClickingAModelSelectsItAndOpensItsSectionsAndClickingNothingDeselects()
+    {
+        GameObject cube = InsertCube();
+        cube.transform.localPosition = new Vector3(1.5f, 0, 0);
+        GameObject gizmo = GameObject.Find("transform");
+
+        ClickAt(ScreenOf(cube.transform.position));
+        Assert.Same(cube, HierarchyUI.Instance.lockObj);
+        Assert.Same(cube, gizmo.GetComponent<PosControl>().target_obj);
+        Assert.True(Inspector("CompileUI").gameObject.activeSelf && Inspector("TransformUI").gameObject.activeSelf);
+        Assert.Equal("1.5", TransformUI.Instance.transform.Find("PositionText/XInputField").GetComponent<InputField>().text);
+
+        ClickAt(ScreenOf(cube.transform.position + new Vector3(-3, 0, 0)));
+        Assert.Equal(Vector3.zero, gizmo.transform.localScale);
+        Assert.Equal("Cube", gizmo.GetComponent<PosControl>().target_obj.name);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    /// <summary>An AR project's screen: ARHitinfo (put on the AR overlay by AR_op) selects the overlay's button under the click.</summary>
+    [Fact]
+    public void ClickingAnARScreenButtonSelectsItAndOpensItsSection()
+    {
+        foreach (Type t in new[] { typeof(ARUI), typeof(ButtonEditorUI) })
+        {
+            GameObject prefab = GameObject.Placeholder(t.Name);
+            prefab.AddComponent(t);
+            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = prefab;
+        }
+        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["ARUI"]).transform.Find("GridlinesImage").gameObject.AddComponent<GridlinesImage>();
+        test_global._a("cyderel.AR_op", "active");
+        RectTransform button = Canvas("ARUI/ReturnButton").GetComponent<Image>().rectTransform;
+        button.GetComponent<Button>();
+        button.sizeDelta = new Vector2(60, 30);
+        button.SetAsLastSibling();   // drawn over the back image
+        Runtime.Frame();
+
+        ClickAt(button.position);
+        Assert.True(Inspector("ButtonEditorUI").gameObject.activeSelf);
+        Assert.Equal(new Vector2(61.5f, 31.5f), Canvas("ARUI/GridlinesImage").GetComponent<RectTransform>().sizeDelta);
+    }
+}
