@@ -874,7 +874,7 @@ public class HierarchyUI : MonoBehaviour
         });
         renameInputFieldObj.GetComponent<InputField>().onValueChanged.AddListener(v =>
         {
-            _positionObj.name = game.transform.Find("InputField").GetComponent<InputField>().text;
+            _positionObj.name = v;
         });
         #endregion
 
