@@ -89,7 +89,8 @@ namespace UnityEngine
             foreach (string part in path.Split('/'))
             {
                 Transform next = t.children.FirstOrDefault(c => c.name == part);
-                if (next == null && t.gameObject.placeholder)
+                // "New Game Object" is the name that run-time code gives (new GameObject()), never one of the editor's objects.
+                if (next == null && t.gameObject.placeholder && part != "New Game Object")
                 {
                     next = new GameObject(part, true, t.gameObject.asset).transform;
                     next.SetParent(t, false);
