@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 13: the project panel in the UI scene's InspectorUI lists the project's pictures, sounds, videos and models,
+/// drags a tile into the scene, and imports a file through the file dialog with a progress bar.
+/// </summary>
+public class ProjectAssetsTests : GameTest
+{
+    ProjectUI panel;
+
+    /// <summary>
+    /// The UI scene with a new VR project (its folders copied from the templates as all_project.create_file does), the
+    /// project panel where SceenUIl shows it, Hitinfo on ParentObj with lightCamera's cameras, the dialog and progress
+    /// prefabs in GetAssetBundle's table.
+    /// </summary>
+    void Editor()
+    {
+        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
+        foreach (var folder in new[] { ("ImagePrefabs", "Texture"), ("Mp4Prefabs", "Source"), ("ModelPrefabs", "Model"), ("AVIPrefabs", "Avi") })
+        {
+            Directory.CreateDirectory(all_project.btn_path + folder.Item2);
+            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + folder.Item1, all_project.btn_path + folder.Item2, "VR");
+        }
+        LoginUI.value = "VR";
+        LoadScene("UI");
+        var hit = GameObject.Find("ParentObj").GetComponent<Hitinfo>();
+        Transform cameras = GameObject.Find("Cameras").transform;
+        hit.mainCamera = cameras.Find("TopCamera").gameObject;
+        hit.forwardCamera = cameras.Find("ForwardCamera").gameObject;
+        var loader = new GameObject("GetAssetBundle");
+        loader.SetActive(false);
+        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        foreach (var prefab in new[] { ("SaveUI", typeof(WindowsTest)), ("ProgressBarUI_file", typeof(ProgressBarUI_fileUI)) })
+            GetAssetBundle.Instance.assetBundleObjDic[prefab.Item1] = GameObject.Placeholder(prefab.Item1).AddComponent(prefab.Item2).gameObject;
+        panel = GameObject.Find("Canvas").transform.Find("InspectorUI/Grid/ProjectUI").GetComponent<ProjectUI>();
+        Runtime.Frame();
+    }
+
+    Transform[] Tiles(string kind)
+    {
+        return panel.transform.Find("LocalImage/Mask/ParentGrid/" + kind).Cast<Transform>()
+            .Where(t => t.name != kind && t.name != "PrefabButton" && t.name != "TitleButton").ToArray();
+    }
+
+    [Fact]
+    public void ProjectFilesAreListedAndAModelTileDraggedOntoTheTerrainIsInsertedThere()
+    {
+        Editor();
+        Assert.Equal(new[] { "光环4.jpg" }, Tiles("图片").Select(t => t.name));
+        Assert.Equal(new[] { "示例音频.mp3" }, Tiles("音频").Select(t => t.name));
+        Assert.Equal(new[] { "示例视频.mp4" }, Tiles("视频").Select(t => t.name));
+        Assert.Equal(new[] { "BOX.obj", "Plane.obj", "plane.obj", "qiu.obj", "sxj01.obj", "zhuzi.obj" }, Tiles("模型").Select(t => t.name).OrderBy(n => n, StringComparer.Ordinal));
+        Transform box = Tiles("模型").Single(t => t.name == "BOX.obj");
+        Assert.False(box.gameObject.activeSelf);
+        EventSystem.Click(panel.transform.Find("LocalImage/Mask/ParentGrid/模型/模型").gameObject);
+        Assert.True(box.gameObject.activeSelf);
+
+        var terrain = GameObject.CreatePrimitive(PrimitiveType.Plane);
+        terrain.tag = "Terrain";
+        terrain.transform.localScale = new Vector3(10, 1, 10);
+        Camera view = lightCamera.fc.GetComponent<Camera>();
+        Input.SetMousePosition(view.WorldToScreenPoint(new Vector3(2, 0, 3)));
+        Runtime.Frame();
+        var drag = box.GetComponent<AssetsOnDrag>();
+        var pointer = new PointerEventData(EventSystem.current);
+        drag.OnPointerDown(pointer);
+        drag.OnDrag(pointer);
+        drag.OnPointerUp(pointer);
+        Runtime.Frame();
+
+        GameObject made = ParentObj.Instance.transform.Cast<Transform>().Select(t => t.gameObject).Single(g => g.name == "BOX.obj");
+        Assert.True(Vector3.Distance(new Vector3(2, 0.1f, 3), made.transform.position) < 0.001f);
+        Assert.Equal("Obj", made.tag);
+        Assert.Equal(8, made.layer);
+        Assert.NotNull(made.transform.Find("model:BOX.obj"));
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void ImportedPictureIsCopiedIntoTheProjectThroughTheOpenDialogAndListed()
+    {
+        Editor();
+        string outside = Directory.CreateDirectory(Path.Combine(Work, "photos")).FullName;
+        File.WriteAllBytes(Path.Combine(outside, "lamp.png"), new Texture2D(2, 2).EncodeToPNG());
+
+        EventSystem.Click(panel.transform.Find("LocalImage/ImportButton").gameObject);
+        Runtime.Frame();
+        Transform dialog = WindowsTest.Instance.transform;
+        InputField path = dialog.Find("PathInputField").GetComponent<InputField>();
+        path.text = outside;
+        path.EndEdit();
+        Transform file = dialog.Find("Hierarchy/Mask/Grid").Cast<Transform>()
+            .Single(t => t.gameObject.activeSelf && t.Find("Text").GetComponent<Text>().text == "lamp.png");
+        EventSystem.Click(file.gameObject);
+        EventSystem.Click(dialog.Find("OpenButton").gameObject);
+        Runtime.Run(0.5f);
+
+        Assert.True(File.Exists(all_project.btn_path + "Texture/lamp.png"));
+        Assert.Contains("lamp.png", Tiles("图片").Select(t => t.name));
+        Assert.Equal(0, cyderel.ProgressBar_op.cancall);
+        Assert.False(dialog);
+        Assert.Empty(Runtime.Errors);
+    }
+}
