@@ -94,4 +94,75 @@ public class HierarchyTests : GameTest
         Assert.DoesNotContain(panel.onObjList, g => g.ButObjList.Contains(cube));
         Assert.Empty(Runtime.Errors);
     }
+
+    [Fact]
+    public void ObjectsOfOneKindShareAGroupAndEachIsListedOnce()
+    {
+        Editor();
+        test_global._a("cyderel.NewCube_op", "active");
+        test_global._a("cyderel.NewCube_op", "active");
+        Runtime.Run(0.1f);
+
+        // the cameras that Hitinfo holds here sit under ParentObj on layer 0: not the user's objects, not listed
+        Assert.Equal(new[] { "物体", "天气" }, panel.onObjList.Select(g => g.PareObj.name));
+        HierarchyUI.OnObj objects = panel.onObjList[0];
+        Assert.Equal(2, objects.ButObjList.Distinct().Count());
+        Assert.All(objects.ButObjList, o => Assert.Equal("BOX", o.name));
+        Assert.Equal(new[] { "晴天" }, panel.onObjList[1].ButList.Select(b => b.name));
+        // one list under the group button a group (besides the template grid)
+        Assert.Equal(3, panel.transform.Find("SceneContent/Mask/ParentGrid").Cast<Transform>().Count(t => t.name == "Grid"));
+    }
+
+    [Fact]
+    public void CtrlLLocksAndDeleteKeyDeletesTheObjectSelectedInTheList()
+    {
+        Editor();
+        test_global._a("cyderel.NewCube_op", "active");
+        Runtime.Run(0.1f);
+        GameObject cube = ParentObj.Instance.transform.Cast<Transform>().Single(t => t.name == "BOX").gameObject;
+        EventSystem.Click(Entry(cube).gameObject);
+
+        Input.PressKey(KeyCode.LeftControl);
+        Input.PressKey(KeyCode.L);
+        Runtime.Frame();
+        Runtime.Frame();
+        Assert.Equal(12, cube.layer);
+        Input.ReleaseKey(KeyCode.L);
+        Input.ReleaseKey(KeyCode.LeftControl);
+        Input.PressKey(KeyCode.Delete);
+        Runtime.Frame();
+        Input.ReleaseKey(KeyCode.Delete);
+        Runtime.Frame();
+
+        Assert.False(cube.activeSelf);
+        Assert.Empty(panel.onObjList[0].ButObjList);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void InspectorOpOpensTheInspectorPanelOnceOnTheCanvasWithItsHierarchyShown()
+    {
+        LoadScene("UI");
+        var loader = new GameObject("GetAssetBundle");
+        loader.SetActive(false);
+        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        GameObject prefab = GameObject.Placeholder("InspectorUI");
+        prefab.AddComponent<InspectorUI>();
+        prefab.transform.Find("Grid/HierarchyUI").gameObject.AddComponent<HierarchyUI>();
+        GetAssetBundle.Instance.assetBundleObjDic["InspectorUI"] = prefab;
+
+        test_global._a("cyderel.Inspector_op", "active");
+        test_global._a("cyderel.Inspector_op", "active");
+        Runtime.Frame();
+        Transform canvas = GameObject.Find("Canvas").transform;
+        Transform opened = canvas.Cast<Transform>().Single(t => t.name == "InspectorUI");
+        Assert.Equal(2, opened.GetSiblingIndex());
+        Assert.Equal(new Vector2(0, 1), opened.GetComponent<RectTransform>().anchorMax);
+        Assert.True(HierarchyUI.Instance.gameObject.activeInHierarchy);
+        Assert.True(HierarchyUI.Instance.transform.IsChildOf(opened));
+
+        test_global._a("cyderel.Inspector_op", "inactive");
+        Runtime.Frame();
+        Assert.False(opened);
+    }
 }

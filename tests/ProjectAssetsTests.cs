@@ -107,4 +107,45 @@ public class ProjectAssetsTests : GameTest
         Assert.False(dialog);
         Assert.Empty(Runtime.Errors);
     }
+
+    [Fact]
+    public void ModelFoldersGiveTheirDisplayNameAndIconLightFoldersAreLeftOutAndTheFilterHidesOthers()
+    {
+        string model = Path.Combine(Work, "proj", "Model").Replace('\\', '/') + "/";
+        Directory.CreateDirectory(model + "chair");
+        File.WriteAllText(model + "chair/chair.obj", "v 0 0 0\n");
+        File.WriteAllBytes(model + "chair/chair.png", new Texture2D(2, 2).EncodeToPNG());
+        File.WriteAllText(model + "chair/Name.txt", "椅子\n");
+        Directory.CreateDirectory(model + "Point");
+        File.WriteAllText(model + "Point/Point.obj", "v 0 0 0\n");
+        Editor();
+
+        Transform chair = Tiles("模型").Single(t => t.name == "椅子");
+        Assert.Equal(model + "chair/chair.png", chair.GetComponent<AssetsOnDrag>().objTexture.Replace('\\', '/'));
+        Assert.DoesNotContain("Point.obj", Tiles("模型").Select(t => t.name));
+
+        panel.transform.Find("LocalImage/FindInputField").GetComponent<InputField>().text = "BOX";
+        Assert.Equal(new[] { "BOX.obj" }, Tiles("模型").Concat(Tiles("图片")).Where(t => t.gameObject.activeSelf).Select(t => t.name));
+    }
+
+    [Fact]
+    public void ImportedModelBringsItsMtlAndMapFolderIntoItsOwnModelFolder()
+    {
+        Editor();
+        string outside = Directory.CreateDirectory(Path.Combine(Work, "models", "map")).Parent.FullName + "/";
+        File.WriteAllText(outside + "lamp.obj", "mtllib lamp.mtl\nv 0 0 0\n");
+        File.WriteAllText(outside + "lamp.mtl", "newmtl a\nmap_Kd lamp.jpg\n");
+        File.WriteAllText(outside + "map/lamp.jpg", "jpg");
+        WindowsTest.typeStr = ".obj";
+        WindowsTest.nameStr = "lamp.obj";
+        WindowsTest.pathStr = outside + "lamp.obj";
+
+        panel.OpenEvent();
+        Runtime.Run(0.5f);
+
+        string copy = all_project.btn_path + "Model/lamp/";
+        Assert.True(File.Exists(copy + "lamp.obj") && File.Exists(copy + "lamp.mtl") && File.Exists(copy + "map/lamp.jpg"));
+        Assert.Contains("lamp.obj", Tiles("模型").Select(t => t.name));
+        Assert.Equal(0, cyderel.ProgressBar_op.cancall);
+    }
 }
