@@ -1,4 +1,5 @@
-// Stand-in for Unity's WWW and WWWForm (the engine is not rebuilt here): file:// addresses are read from disk at once;
+// Stand-in for Unity's WWW and WWWForm (the engine is not rebuilt here): file:// addresses are read from disk at once
+// (progress 1) but, as Unity's, are done at the next frame (reading the data before then waits for it);
 // http:// and https:// ones are real requests (GET, or POST of the form) made with System.Net on a background thread, so
 // isDone turns true some frames later. The stand-in's frames take no real time, so while a request is under way each
 // frame waits up to its length (Runtime.FrameTime) of real time for it, as a frame of the real player would last.
@@ -25,10 +26,13 @@ namespace UnityEngine
 
         static readonly object gate = new object();
         static int pending;
+        static readonly List<WWW> reading = new List<WWW>();
 
         static WWW()
         {
             Runtime.BeforeUpdate += () => { lock (gate) if (pending > 0) Monitor.Wait(gate, TimeSpan.FromSeconds(Runtime.FrameTime)); };
+            Runtime.BeforeUpdate += () => { foreach (WWW w in reading) w.done = true; reading.Clear(); };
+            Runtime.Reset_ += reading.Clear;
         }
 
         public WWW(string url) : this(url, null, null) { }
@@ -44,7 +48,7 @@ namespace UnityEngine
                 if (File.Exists(path)) data = File.ReadAllBytes(path);
                 else errorText = "Couldn't open file " + path;
                 progressValue = 1f;
-                done = true;
+                reading.Add(this);
                 return;
             }
             try
@@ -116,9 +120,10 @@ namespace UnityEngine
         public string url { get { return address; } }
         public string error { get { return done ? errorText : null; } }
 
-        // Like Unity: reading the data of an unfinished download logs an error and gives nothing.
+        // Like Unity: reading the data of an unfinished download logs an error and gives nothing; a local file is waited for.
         bool Ready()
         {
+            if (!done && reading.Remove(this)) done = true;
             if (!done) Debug.LogError("You are trying to load data from a www stream which has not completed the download yet.\nYou need to yield the download or wait until isDone returns true.");
             return done;
         }
