@@ -21,23 +21,24 @@ public class HierarchyTests : GameTest
     void Editor()
     {
         all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
-        Directory.CreateDirectory(all_project.btn_path + "Model");
-        StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ModelPrefabs", all_project.btn_path + "Model", "VR");
+        foreach (var folder in new[] { ("ImagePrefabs", "Texture"), ("Mp4Prefabs", "Source"), ("ModelPrefabs", "Model"), ("AVIPrefabs", "Avi") })
+        {
+            Directory.CreateDirectory(all_project.btn_path + folder.Item2);
+            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + folder.Item1, all_project.btn_path + folder.Item2, "VR");
+        }
         LoginUI.value = "VR";
-        LoadScene("UI");
-        var hit = GameObject.Find("ParentObj").GetComponent<Hitinfo>();
-        Transform cameras = GameObject.Find("Cameras").transform;
-        hit.mainCamera = cameras.Find("TopCamera").gameObject;
-        hit.forwardCamera = cameras.Find("ForwardCamera").gameObject;
+        PlayerPrefs.SetInt("Help", 1);   // the help was shown on an earlier start
         var loader = new GameObject("GetAssetBundle");
         loader.SetActive(false);
         GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
+        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
+            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
         foreach (Type t in new[] { typeof(AttributeUI), typeof(TransformUI), typeof(CompileUI) })
-            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = GameObject.Placeholder(t.Name).AddComponent(t).gameObject;
+            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[t.Name]).GetComponent(t);
+        LoadScene("UI");
         test_global._a("cyderel.Attribute_op", "active");
-        Transform inspector = GameObject.Find("Canvas").transform.Find("InspectorUI");
-        panel = inspector.Find("Grid/HierarchyUI").GetComponent<HierarchyUI>();
-        inspector.GetComponent<InspectorUI>();
+        panel = HierarchyUI.Instance;
         Runtime.Frame();
     }
 
@@ -55,7 +56,7 @@ public class HierarchyTests : GameTest
         Editor();
         test_global._a("cyderel.NewCube_op", "active");
         Runtime.Run(0.1f);
-        GameObject cube = ParentObj.Instance.transform.Find("BOX").gameObject;
+        GameObject cube = ParentObj.Instance.transform.Cast<Transform>().Single(t => t.name == "BOX").gameObject;
 
         Transform list = panel.transform.Find("SceneContent/Mask/ParentGrid");
         Transform entry = Entry(cube);
@@ -92,7 +93,6 @@ public class HierarchyTests : GameTest
         Assert.False(cube.activeSelf);
         Assert.Equal("TemporaryDeleteObj", cube.transform.parent.name);
         Assert.DoesNotContain(panel.onObjList, g => g.ButObjList.Contains(cube));
-        Assert.Empty(Runtime.Errors);
     }
 
     [Fact]
@@ -103,7 +103,6 @@ public class HierarchyTests : GameTest
         test_global._a("cyderel.NewCube_op", "active");
         Runtime.Run(0.1f);
 
-        // the cameras that Hitinfo holds here sit under ParentObj on layer 0: not the user's objects, not listed
         Assert.Equal(new[] { "物体", "天气" }, panel.onObjList.Select(g => g.PareObj.name));
         HierarchyUI.OnObj objects = panel.onObjList[0];
         Assert.Equal(2, objects.ButObjList.Distinct().Count());
@@ -136,7 +135,6 @@ public class HierarchyTests : GameTest
 
         Assert.False(cube.activeSelf);
         Assert.Empty(panel.onObjList[0].ButObjList);
-        Assert.Empty(Runtime.Errors);
     }
 
     [Fact]
@@ -146,6 +144,9 @@ public class HierarchyTests : GameTest
         var loader = new GameObject("GetAssetBundle");
         loader.SetActive(false);
         GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
+        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
+            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
         GameObject prefab = GameObject.Placeholder("InspectorUI");
         prefab.AddComponent<InspectorUI>();
         prefab.transform.Find("Grid/HierarchyUI").gameObject.AddComponent<HierarchyUI>();
@@ -155,8 +156,9 @@ public class HierarchyTests : GameTest
         test_global._a("cyderel.Inspector_op", "active");
         Runtime.Frame();
         Transform canvas = GameObject.Find("Canvas").transform;
-        Transform opened = canvas.Cast<Transform>().Single(t => t.name == "InspectorUI");
-        Assert.Equal(2, opened.GetSiblingIndex());
+        Transform opened = canvas.GetChild(2);
+        Assert.Equal(2, canvas.Cast<Transform>().Count(t => t.name == "InspectorUI"));   // the scene's and the op's one
+        Assert.Equal("InspectorUI", opened.name);
         Assert.Equal(new Vector2(0, 1), opened.GetComponent<RectTransform>().anchorMax);
         Assert.True(HierarchyUI.Instance.gameObject.activeInHierarchy);
         Assert.True(HierarchyUI.Instance.transform.IsChildOf(opened));

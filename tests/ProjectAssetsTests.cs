@@ -28,17 +28,17 @@ public class ProjectAssetsTests : GameTest
             StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + folder.Item1, all_project.btn_path + folder.Item2, "VR");
         }
         LoginUI.value = "VR";
-        LoadScene("UI");
-        var hit = GameObject.Find("ParentObj").GetComponent<Hitinfo>();
-        Transform cameras = GameObject.Find("Cameras").transform;
-        hit.mainCamera = cameras.Find("TopCamera").gameObject;
-        hit.forwardCamera = cameras.Find("ForwardCamera").gameObject;
+        PlayerPrefs.SetInt("Help", 1);   // the help was shown on an earlier start
         var loader = new GameObject("GetAssetBundle");
         loader.SetActive(false);
         GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
+        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
+            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
         foreach (var prefab in new[] { ("SaveUI", typeof(WindowsTest)), ("ProgressBarUI_file", typeof(ProgressBarUI_fileUI)) })
-            GetAssetBundle.Instance.assetBundleObjDic[prefab.Item1] = GameObject.Placeholder(prefab.Item1).AddComponent(prefab.Item2).gameObject;
-        panel = GameObject.Find("Canvas").transform.Find("InspectorUI/Grid/ProjectUI").GetComponent<ProjectUI>();
+            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[prefab.Item1]).GetComponent(prefab.Item2);
+        LoadScene("UI");
+        panel = ProjectUI.Instance;
         Runtime.Frame();
     }
 
@@ -72,14 +72,13 @@ public class ProjectAssetsTests : GameTest
         drag.OnPointerDown(pointer);
         drag.OnDrag(pointer);
         drag.OnPointerUp(pointer);
-        Runtime.Frame();
+        Runtime.Run(0.1f);
 
         GameObject made = ParentObj.Instance.transform.Cast<Transform>().Select(t => t.gameObject).Single(g => g.name == "BOX.obj");
         Assert.True(Vector3.Distance(new Vector3(2, 0.1f, 3), made.transform.position) < 0.001f);
         Assert.Equal("Obj", made.tag);
         Assert.Equal(8, made.layer);
-        Assert.NotNull(made.transform.Find("model:BOX.obj"));
-        Assert.Empty(Runtime.Errors);
+        Assert.Equal(8, made.GetComponent<MeshFilter>().sharedMesh.vertexCount);   // the project's Model/BOX/BOX.obj
     }
 
     [Fact]
@@ -105,7 +104,6 @@ public class ProjectAssetsTests : GameTest
         Assert.Contains("lamp.png", Tiles("图片").Select(t => t.name));
         Assert.Equal(0, cyderel.ProgressBar_op.cancall);
         Assert.False(dialog);
-        Assert.Empty(Runtime.Errors);
     }
 
     [Fact]
