@@ -59,6 +59,13 @@ public static class Player
     /// <summary>The scenes of the build, in order: the start scene "Login", then "UI".</summary>
     public static void RegisterScenes()
     {
+        var prefabs = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes", "prefabs.txt"))
+            .Where(l => l.Contains(":") && !l.StartsWith("#")).ToDictionary(l => l.Split(':')[0].Trim(), l => l.Split(':')[1].Trim());
+        AssetBundle.PrefabMade = prefab =>
+        {
+            if (!prefabs.TryGetValue(prefab.name, out string components)) return;
+            foreach (string c in components.Split(',')) prefab.AddComponent(Find(c.Trim()));
+        };
         SceneManager.Scenes.Clear();
         foreach (string name in new[] { "Login", "UI" })
         {
@@ -106,7 +113,7 @@ public static class Player
             Transform t = root.transform;
             foreach (string part in parts.Skip(1))
             {
-                Transform next = t.Find(part) ?? new GameObject(part).transform;
+                Transform next = t.Find(part) ?? (strict ? new GameObject(part) : GameObject.Placeholder(part, true)).transform;
                 next.SetParent(t, false);
                 t = next;
             }
