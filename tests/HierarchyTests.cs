@@ -1,0 +1,170 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 12: the hierarchy panel in the UI scene's InspectorUI lists what ParentObj holds, grouped by kind, and selects,
+/// renames, hides, locks, filters and deletes objects from its list.
+/// </summary>
+public class HierarchyTests : GameTest
+{
+    HierarchyUI panel;
+
+    /// <summary>
+    /// The UI scene with an open VR project: the hierarchy panel where SceenUIl shows it, Hitinfo on ParentObj with
+    /// lightCamera's cameras, and the inspector (AttributeUI) that a selection fills.
+    /// </summary>
+    void Editor()
+    {
+        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
+        foreach (var folder in new[] { ("ImagePrefabs", "Texture"), ("Mp4Prefabs", "Source"), ("ModelPrefabs", "Model"), ("AVIPrefabs", "Avi") })
+        {
+            Directory.CreateDirectory(all_project.btn_path + folder.Item2);
+            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + folder.Item1, all_project.btn_path + folder.Item2, "VR");
+        }
+        LoginUI.value = "VR";
+        PlayerPrefs.SetInt("Help", 1);   // the help was shown on an earlier start
+        var loader = new GameObject("GetAssetBundle");
+        loader.SetActive(false);
+        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
+        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
+            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
+        foreach (Type t in new[] { typeof(AttributeUI), typeof(TransformUI), typeof(CompileUI) })
+            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[t.Name]).GetComponent(t);
+        LoadScene("UI");
+        test_global._a("cyderel.Attribute_op", "active");
+        panel = HierarchyUI.Instance;
+        Runtime.Frame();
+    }
+
+    Transform Entry(GameObject obj)
+    {
+        HierarchyUI.OnObj group = panel.onObjList.Single(g => g.ButObjList.Contains(obj));
+        return group.ButList[group.ButObjList.IndexOf(obj)].transform;
+    }
+
+    static void Click(Transform entry, string button) { EventSystem.Click(entry.Find(button).gameObject); }
+
+    [Fact]
+    public void InsertedCubeIsListedAndRenamedHiddenLockedFilteredAndDeletedFromTheList()
+    {
+        Editor();
+        test_global._a("cyderel.NewCube_op", "active");
+        Runtime.Run(0.1f);
+        GameObject cube = ParentObj.Instance.transform.Cast<Transform>().Single(t => t.name == "BOX").gameObject;
+
+        Transform list = panel.transform.Find("SceneContent/Mask/ParentGrid");
+        Transform entry = Entry(cube);
+        Assert.Equal("物体", panel.onObjList.Single(g => g.ButObjList.Contains(cube)).PareObj.name);
+        Assert.Same(list, entry.parent.parent);
+        Assert.True(entry.gameObject.activeInHierarchy);
+
+        InputField find = panel.transform.Find("SceneContent/FindInputField").GetComponent<InputField>();
+        find.text = "chair";
+        Assert.False(entry.gameObject.activeSelf);
+        find.text = "bo";
+        Assert.True(entry.gameObject.activeSelf);
+
+        Click(entry, "RenameButton");
+        entry.Find("InputField").GetComponent<InputField>().text = "Table";
+        Assert.Equal("Table", cube.name);
+
+        Click(entry, "ExamineButton");
+        Assert.False(cube.activeSelf);
+        Click(entry, "ExamineButton");
+        Assert.True(cube.activeSelf);
+
+        Click(entry, "LockButton");
+        Assert.Equal(12, cube.layer);
+        Assert.False(cube.GetComponent<BoxCollider>().enabled);
+        Click(entry, "LockButton");
+        Assert.Equal(8, cube.layer);
+        Assert.True(cube.GetComponent<BoxCollider>().enabled);
+
+        EventSystem.Click(entry.gameObject);
+        Assert.Same(cube, panel.lockObj);
+        EventSystem.Click(panel.transform.Find("SceneContent/DeleteButton").gameObject);
+        Runtime.Frame();
+        Assert.False(cube.activeSelf);
+        Assert.Equal("TemporaryDeleteObj", cube.transform.parent.name);
+        Assert.DoesNotContain(panel.onObjList, g => g.ButObjList.Contains(cube));
+    }
+
+    [Fact]
+    public void ObjectsOfOneKindShareAGroupAndEachIsListedOnce()
+    {
+        Editor();
+        test_global._a("cyderel.NewCube_op", "active");
+        test_global._a("cyderel.NewCube_op", "active");
+        Runtime.Run(0.1f);
+
+        Assert.Equal(new[] { "物体", "天气" }, panel.onObjList.Select(g => g.PareObj.name));
+        HierarchyUI.OnObj objects = panel.onObjList[0];
+        Assert.Equal(2, objects.ButObjList.Distinct().Count());
+        Assert.All(objects.ButObjList, o => Assert.Equal("BOX", o.name));
+        Assert.Equal(new[] { "晴天" }, panel.onObjList[1].ButList.Select(b => b.name));
+        // one list under the group button a group (besides the template grid)
+        Assert.Equal(3, panel.transform.Find("SceneContent/Mask/ParentGrid").Cast<Transform>().Count(t => t.name == "Grid"));
+    }
+
+    [Fact]
+    public void CtrlLLocksAndDeleteKeyDeletesTheObjectSelectedInTheList()
+    {
+        Editor();
+        test_global._a("cyderel.NewCube_op", "active");
+        Runtime.Run(0.1f);
+        GameObject cube = ParentObj.Instance.transform.Cast<Transform>().Single(t => t.name == "BOX").gameObject;
+        EventSystem.Click(Entry(cube).gameObject);
+
+        Input.PressKey(KeyCode.LeftControl);
+        Input.PressKey(KeyCode.L);
+        Runtime.Frame();
+        Runtime.Frame();
+        Assert.Equal(12, cube.layer);
+        Input.ReleaseKey(KeyCode.L);
+        Input.ReleaseKey(KeyCode.LeftControl);
+        Input.PressKey(KeyCode.Delete);
+        Runtime.Frame();
+        Input.ReleaseKey(KeyCode.Delete);
+        Runtime.Frame();
+
+        Assert.False(cube.activeSelf);
+        Assert.Empty(panel.onObjList[0].ButObjList);
+    }
+
+    [Fact]
+    public void InspectorOpOpensTheInspectorPanelOnceOnTheCanvasWithItsHierarchyShown()
+    {
+        LoadScene("UI");
+        var loader = new GameObject("GetAssetBundle");
+        loader.SetActive(false);
+        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
+        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
+        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
+            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
+        GameObject prefab = GameObject.Placeholder("InspectorUI");
+        prefab.AddComponent<InspectorUI>();
+        prefab.transform.Find("Grid/HierarchyUI").gameObject.AddComponent<HierarchyUI>();
+        GetAssetBundle.Instance.assetBundleObjDic["InspectorUI"] = prefab;
+
+        test_global._a("cyderel.Inspector_op", "active");
+        test_global._a("cyderel.Inspector_op", "active");
+        Runtime.Frame();
+        Transform canvas = GameObject.Find("Canvas").transform;
+        Transform opened = canvas.GetChild(2);
+        Assert.Equal(2, canvas.Cast<Transform>().Count(t => t.name == "InspectorUI"));   // the scene's and the op's one
+        Assert.Equal("InspectorUI", opened.name);
+        Assert.Equal(new Vector2(0, 1), opened.GetComponent<RectTransform>().anchorMax);
+        Assert.True(HierarchyUI.Instance.gameObject.activeInHierarchy);
+        Assert.True(HierarchyUI.Instance.transform.IsChildOf(opened));
+
+        test_global._a("cyderel.Inspector_op", "inactive");
+        Runtime.Frame();
+        Assert.False(opened);
+    }
+}
