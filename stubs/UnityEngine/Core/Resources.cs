@@ -84,7 +84,8 @@ namespace UnityEngine
         public static AssetBundle LoadFromFile(string path) { return new AssetBundle { name = Path.GetFileNameWithoutExtension(path) }; }
         public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(); }
         public Object mainAsset { get { return LoadAsset(name); } }
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
+        /// <summary>The project's bundles of textures are named "..._asset", its bundles of prefabs "..._prefab".</summary>
+        public Object LoadAsset(string name) { return LoadAsset(name, this.name.Contains("_asset") ? typeof(Texture2D) : typeof(GameObject)); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public Object LoadAsset(string name, Type type)
         {
