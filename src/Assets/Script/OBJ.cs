@@ -95,6 +95,15 @@ public class OBJ : MonoBehaviour
             if (show)
             {
                 transform.localPosition = tem_position;
+                //新插入的模型存入工程(AssetsOnDrag复制的模板已带这些节点)
+                if (xml_to_scene.get_field_value(gameObject, "needsave") == string.Empty)
+                {
+                    StartScript.insert_value(gameObject, "needsave", "true");
+                    StartScript.insert_value(gameObject, "model", objPath.Substring(objPath.LastIndexOf('/') + 1));
+                    StartScript.insert_value(gameObject, "uuid", System.Guid.NewGuid().ToString());
+                    StartScript.insert_value(gameObject, "synchro", "false");
+                    StartScript.insert_value(gameObject, "name", name);
+                }
             }
         }
         if (!show)
