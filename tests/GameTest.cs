@@ -53,13 +53,15 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Loads a scene of the player ("Login" or "UI") as the player does, and runs its first frame. The editor ("UI")
-    /// opens on a project: unless the test chose one, an empty project folder, as the project window leaves a new one.</summary>
+    /// opens on a project: unless the test chose one, an empty project folder with its empty scene file, as the project window leaves a new one.</summary>
     protected void LoadScene(string name)
     {
         if (name == "UI" && all_project.btn_path == null)
         {
             all_project.btn_path = Path.Combine(Work, "project").Replace('\\', '/') + "/";
             foreach (string dir in new[] { "Texture", "Source", "Model", "Avi" }) Directory.CreateDirectory(all_project.btn_path + dir);
+            cyderel.xml_to_scene_op.path = all_project.btn_path + "project.xml";   // its empty scene, which the editor opens
+            File.WriteAllText(cyderel.xml_to_scene_op.path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>");
         }
         if (name == "UI" && GetAssetBundle.Instance == null)
         {
