@@ -131,7 +131,10 @@ public static class Player
                     string[] named = c.TrimEnd(')').Split('(');
                     Type type = Find(named[0].TrimStart('-'));
                     Component added = go.GetComponent(type) ?? go.AddComponent(type);
-                    if (c.StartsWith("-")) ((Behaviour)added).enabled = false;
+                    if (c.StartsWith("-"))
+                        if (added is Renderer r) r.enabled = false;    // renderers and colliders have the tick box too
+                        else if (added is Collider col) col.enabled = false;
+                        else ((Behaviour)added).enabled = false;
                     if (named.Length > 1)
                         foreach (string link in named[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                             links.Add((added, link.Split('=')[0], link.Split('=')[1]));
