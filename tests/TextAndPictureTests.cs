@@ -16,14 +16,10 @@ public class TextAndPictureTests : GameTest
     void Editor()
     {
         LoadScene("UI");
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
         foreach (Type t in new[] { typeof(TransformUI), typeof(CompileUI), typeof(TextureUI), typeof(Text3DUI), typeof(ColorUI) })
-            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = GameObject.Placeholder(t.Name).AddComponent(t).gameObject;
-        GameObject inspector = GameObject.Placeholder("AttributeUI");
-        inspector.AddComponent<AttributeUI>().transform.Find("Mask/Grid/Addmodule/Input").gameObject.SetActive(false);
-        GetAssetBundle.Instance.assetBundleObjDic["AttributeUI"] = inspector;
+            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[t.Name]).GetComponent(t);
+        var inspector = (GameObject)GetAssetBundle.Instance.assetBundleObjDic["AttributeUI"];
+        inspector.GetComponent<AttributeUI>().transform.Find("Mask/Grid/Addmodule/Input").gameObject.SetActive(false);
         test_global._a("cyderel.Attribute_op", "active");
         Runtime.Frame();
     }
@@ -69,7 +65,6 @@ public class TextAndPictureTests : GameTest
         Editor();
         // The template's art: the blank picture.
         GameObject.Find("ParentObjcopy/1x1mian.obj").GetComponent<MeshRenderer>().materials[0].mainTexture = new Texture2D(1, 1) { name = "null.png" };
-        GameObject.Find("Canvas").transform.Find("InspectorUI/Grid/ProjectUI").gameObject.AddComponent<ProjectUI>();
         test_global._a("cyderel.Texture_op", "active");
         Runtime.Frame();
         Transform panel = TextureUI.Instance.transform;
