@@ -14,41 +14,24 @@ public class SaveAndOpenSceneTests : GameTest
     GameObject parentObj, parentObjcopy;
     string xml;
 
-    /// <summary>The editor's start: the loading screen fills the bundles, then the "UI" scene with the objects it holds
-    /// (ParentObj, the prefab copies in ParentObjcopy, the xml_to_scene loader, the cameras), and an opened project.</summary>
+    /// <summary>The editor's start on an opened project: the loading screen fills the bundles, then the "UI" scene with the
+    /// objects it holds (ParentObj, the templates in ParentObjcopy, the xml_to_scene loader, the cameras) opens it.</summary>
     void Start()
     {
-        LoadScene("Login");
-        Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance != null && GetAssetBundle.Instance.isBo));
-        LoadScene("UI");
-        lightCamera.tc = new GameObject("TopCamera", typeof(Camera));
-        lightCamera.fc = new GameObject("ForwardCamera", typeof(Camera));
-        parentObj = new GameObject("ParentObj");
-        parentObj.AddComponent<ParentObj>().m_Camera = lightCamera.tc.GetComponent<Camera>();
-        new GameObject("xml_to_scene").AddComponent<xml_to_scene>();
-        parentObjcopy = new GameObject("ParentObjcopy");
-        Prefab("3dtext.txt", typeof(TextMesh), typeof(BoxCollider)).GetComponent<TextMesh>().font = new Font("simhei");
-        Prefab("sounds.mp3", typeof(AudioSource), typeof(MusicPlayer), typeof(BoxCollider));
-        Prefab("VideoObject.avi", typeof(MeshFilter), typeof(VideoModel), typeof(MeshCollider));
-        new GameObject("MediaPlayer").transform.SetParent(parentObjcopy.transform.Find("VideoObject.avi"));
-        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["Manager"]).GetComponent<VideoManager>();
-
         all_project.btn_path = Path.Combine(Work, "工程") + "/";
         StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ImagePrefabs", Directory.CreateDirectory(all_project.btn_path + "Texture").FullName, "VR");
         StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ModelPrefabs", Directory.CreateDirectory(all_project.btn_path + "Model").FullName, "VR");
+        Directory.CreateDirectory(all_project.btn_path + "Source");
+        Directory.CreateDirectory(all_project.btn_path + "Avi");
         xml = all_project.btn_path + "工程.xml";
         File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>");
         cyderel.xml_to_scene_op.path = xml;
-        Runtime.Frame();
-    }
-
-    GameObject Prefab(string name, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(MeshRenderer));
-        go.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-        foreach (Type c in components) go.AddComponent(c);
-        go.transform.SetParent(parentObjcopy.transform);
-        return go;
+        LoadScene("UI");
+        Assert.True(Runtime.RunUntil(() => cyderel.xml_to_scene_op.cancall == 0), string.Join("\n", Runtime.Errors));
+        parentObj = GameObject.Find("ParentObj");
+        parentObjcopy = GameObject.Find("ParentObjcopy");
+        parentObjcopy.transform.Find("3dtext.txt").GetComponent<TextMesh>().font = new Font("simhei");   // the templates' art
+        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["Manager"]).GetComponent<VideoManager>();
     }
 
     /// <summary>A user's object as the panels make it: a copy of the prefab with its marker children.</summary>
@@ -77,18 +60,21 @@ public class SaveAndOpenSceneTests : GameTest
         Transform t = go.transform;
         var parts = new List<object> { go.name, go.tag, go.layer, go.activeSelf, xml_to_scene.get_field_value(go, "uuid"),
             V(t.localPosition), V(t.eulerAngles), V(t.localScale) };
-        if (go.GetComponent<TextMesh>() is TextMesh text) parts.AddRange(new object[] { text.text, text.fontSize, text.fontStyle, text.anchor, text.alignment, text.font.name });
-        if (go.GetComponent<AudioSource>() is AudioSource audio) parts.AddRange(new object[] { audio.mute, audio.volume, audio.spread });
-        if (go.GetComponent<MusicPlayer>() is MusicPlayer music) parts.AddRange(new object[] { music.path, music.is_onplay });
-        if (go.GetComponent<VideoModel>() is VideoModel video) parts.AddRange(new object[] { video.id, video.url, video.shape, video.isLoop, video.trigger, video.relationObjectID });
-        if (go.GetComponent<MeshCollider>() is MeshCollider mesh) parts.AddRange(new object[] { mesh.convex, mesh.isTrigger });
-        if (go.GetComponent<BoxCollider>() is BoxCollider box) parts.AddRange(new object[] { box.enabled, box.center, box.size });
-        if (go.GetComponent<Light>() is Light light) parts.AddRange(new object[] { light.type, light.intensity, light.color, light.range, light.spotAngle, light.shadows });
-        if (go.GetComponent<MeshRenderer>() is MeshRenderer r) parts.AddRange(r.materials.Select(m => (object)(m.color + " " + m.GetFloat("_Glossiness"))));
+        if (Own<TextMesh>(go) is TextMesh text) parts.AddRange(new object[] { text.text, text.fontSize, text.fontStyle, text.anchor, text.alignment, text.font.name });
+        if (Own<AudioSource>(go) is AudioSource audio) parts.AddRange(new object[] { audio.mute, audio.volume, audio.spread });
+        if (Own<MusicPlayer>(go) is MusicPlayer music) parts.AddRange(new object[] { music.path, music.is_onplay });
+        if (Own<VideoModel>(go) is VideoModel video) parts.AddRange(new object[] { video.id, video.url, video.shape, video.isLoop, video.trigger, video.relationObjectID });
+        if (Own<MeshCollider>(go) is MeshCollider mesh) parts.AddRange(new object[] { mesh.convex, mesh.isTrigger });
+        if (Own<BoxCollider>(go) is BoxCollider box) parts.AddRange(new object[] { box.enabled, box.center, box.size });
+        if (Own<Light>(go) is Light light) parts.AddRange(new object[] { light.type, light.intensity, light.color, light.range, light.spotAngle, light.shadows });
+        if (Own<MeshRenderer>(go) is MeshRenderer r) parts.AddRange(r.materials.Select(m => (object)(m.color + " " + m.GetFloat("_Glossiness"))));
         foreach (Transform child in t)
             if (!child.name.Contains(":")) parts.Add("[" + Describe(child.gameObject) + "]");
         return string.Join(" | ", parts);
     }
+
+    /// <summary>A component the object has (the templates' copies are placeholders: GetComponent would add it).</summary>
+    static T Own<T>(GameObject go) where T : Component { return go.GetComponents<T>().FirstOrDefault(); }
 
     static string V(Vector3 v) { return string.Join(",", new[] { v.x, v.y, v.z }.Select(f => (Math.Round(f, 2) + 0d).ToString("F2"))); }
 
@@ -133,11 +119,14 @@ public class SaveAndOpenSceneTests : GameTest
         video.GetComponent<MeshCollider>().convex = true; // the slot after VideoModel's six
         Place(video, new Vector3(0f, 3f, 0f), new Vector3(45f, 0f, 0f), new Vector3(1f, 2f, 1f));
 
-        // The light as LightOnDrag makes it from the PanelLightObj prefab, whose parts carry the needsave marker.
+        // The light as LightOnDrag makes it from the PanelLightObj prefab, whose parts carry the needsave marker: its light and
+        // the three type icons that the hierarchy panel finds on it (the spot one shown).
         var lamp = new GameObject("PanelLightObj") { tag = "Light", layer = 8 };
         var lightObj = new GameObject("LightObj");
         lightObj.transform.SetParent(lamp.transform);
-        foreach (GameObject go in new[] { lamp, lightObj })
+        GameObject[] icons = new[] { "DirectionalLight", "PointLight", "SpotLight" }.Select(n => new GameObject(n)).ToArray();
+        foreach (GameObject icon in icons) { icon.transform.SetParent(lamp.transform); icon.SetActive(icon.name == "SpotLight"); }
+        foreach (GameObject go in icons.Prepend(lightObj).Prepend(lamp))
             foreach (string marker in new[] { "needsave:true", "uuid:" + Guid.NewGuid(), "synchro:false", "name:" + go.name })
                 StartScript.insert_value(go, marker.Split(':')[0], marker.Substring(marker.IndexOf(':') + 1));
         Light light = lightObj.AddComponent<Light>();
@@ -172,9 +161,12 @@ public class SaveAndOpenSceneTests : GameTest
         Start();
         var loaded = new GameObject("BOX.obj");   // as OBJ left it in ParentObjcopy when the user inserted it
         loaded.transform.SetParent(parentObjcopy.transform);
+        loaded.AddComponent<OBJ>().objPath = all_project.btn_path + "Model/BOX/BOX.obj";
+        loaded.GetComponent<OBJ>().go_load();
+        Assert.True(Runtime.RunUntil(() => loaded.GetComponent<MeshRenderer>() != null));
         GameObject box = Insert("BOX.obj", "箱子");
         StartScript.insert_value(box, "name", "箱子");
-        box.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 3f);
+        box.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 3f);   // the copy keeps the one collider that OBJ gave the model
         Place(box, new Vector3(3f, 0.5f, -2f), new Vector3(0f, 30f, 0f), new Vector3(1f, 1f, 1.5f));
         string[] before = Scene();
         test_global._a("cyderel.scene_to_xml_op", "active", null);
