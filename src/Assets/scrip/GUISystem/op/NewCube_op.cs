@@ -44,7 +44,6 @@ namespace cyderel
                 cube.AddComponent<OBJ>().objPath = all_project.btn_path + "/Model/BOX/BOX.obj";
                 cube.GetComponent<OBJ>().go_create();
                 cube.layer = 8;
-                StartScript.insert_value(cube, "needsave", "true");
                 cube.transform.localPosition = Vector3.zero;
                 ParentObj.Instance.SetParent(null, cube);
             }
