@@ -79,8 +79,9 @@ public class ServiceTests : GameTest
     public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
     {
         SignedInEditor();
-        test_global._a("cyderel.Environment_op", "active");   // its panel loads the catalogue through DataBase
+        new GameObject("DataBase").AddComponent<DataBase>();   // the catalogue's loader, as a scene object would hold it
         Assert.True(Runtime.RunUntil(() => DataBase.Instance.typeStrDic.Count == 2, 10));   // the AR categories of the service's data
+        test_global._a("cyderel.Environment_op", "active");
         Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
         Assert.Equal(new[] { "木制", "办公" }, DataBase.Instance.typeStrDic["家具"].Single(c => c.CategoryName == "椅子").LableList);
 
