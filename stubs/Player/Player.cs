@@ -138,6 +138,8 @@ public static class Player
                     string[] named = c.TrimEnd(')').Split('(');
                     Type type = Find(named[0].TrimStart('-'));
                     Component added = go.GetComponent(type) ?? go.AddComponent(type);
+                    if (added is Renderer drawn && drawn.sharedMaterial == null)   // the editor's renderers have their material
+                        drawn.sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
                     if (c.StartsWith("-"))
                         if (added is Renderer r) r.enabled = false;    // renderers and colliders have the tick box too
                         else if (added is Collider col) col.enabled = false;
