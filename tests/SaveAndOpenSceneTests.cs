@@ -139,7 +139,7 @@ public class SaveAndOpenSceneTests : GameTest
         ParentObj.Instance.SetParent(null, lamp);
         Place(lamp, new Vector3(0f, 3f, 0f), new Vector3(50f, -30f, 0f), Vector3.one);
         ParentObj.Instance.SetParent(null, new GameObject("不保存的辅助物体"));
-        Runtime.Frame();
+        Runtime.Run(0.1f);   // the scene as the user sees it: the light's icons turned to the camera (MCamera)
         string[] before = Scene().Take(4).ToArray();
 
         test_global._a("cyderel.scene_to_xml_op", "active", null);   // QuitHintUI's confirm button
