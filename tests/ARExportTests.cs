@@ -12,19 +12,13 @@ using Xunit;
 /// AR project's UICreate.xml; its 发布 button runs ar_post_op.</summary>
 public class ARExportTests : GameTest
 {
-    /// <summary>Opens the AR project in Work/Demo whose saved scene is sceneXml, as all_project.create_file (or the project
+    /// <summary>Opens a new AR project whose saved scene is sceneXml, as all_project.create_file (or the project
     /// list) opens it, puts the sample model at sampleAt and presses the toolbar's ARExport_op button.</summary>
     Transform OpenExport(string sceneXml, Vector3 sampleAt = default(Vector3))
     {
         LoadScene("Login");
         Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo, 20));
-        all_project.btn_path = (Work + "/Demo/").Replace('\\', '/');
-        foreach (string[] dir in new[] { new[] { "ImagePrefabs", "Texture" }, new[] { "Mp4Prefabs", "Source" }, new[] { "ModelPrefabs", "Model" }, new[] { "AVIPrefabs", "Avi" } })
-        {
-            Directory.CreateDirectory(all_project.btn_path + dir[1]);
-            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + dir[0], all_project.btn_path + dir[1], "AR");
-        }
-        xml_to_scene_op.path = all_project.btn_path + "Demo.xml";
+        OpenProject("AR");
         File.WriteAllText(xml_to_scene_op.path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><root>" + sceneXml + "</root>");
         LoginUI.loginUI.SetScene("AR", all_project.btn_path);
         Assert.True(Runtime.RunUntil(() => SceneManager.GetActiveScene().name == "UI"));

@@ -9,13 +9,12 @@ using Xunit;
 /// <summary>Jobs 2 and 23: the AR screen layout and the recognition data are kept in the AR project's UI XML (UICreateXml).</summary>
 public class ARLayoutTests : GameTest
 {
-    /// <summary>Starts the game and opens the AR project in Work/Demo as all_project does.</summary>
+    /// <summary>Starts the game and opens a new AR project as all_project does.</summary>
     void OpenARProject()
     {
         LoadScene("Login");
         Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo));
-        all_project.btn_path = (Work + "/Demo/").Replace('\\', '/');
-        Directory.CreateDirectory(all_project.btn_path);
+        OpenProject("AR");
         LoginUI.loginUI.SetScene("AR", all_project.btn_path);
         Assert.True(Runtime.RunUntil(() => SceneManager.GetActiveScene().name == "UI"));
     }

@@ -72,6 +72,21 @@ public abstract class GameTest : IDisposable
         Runtime.Frame();
     }
 
+    /// <summary>Opens a new project of the type given ("AR" or "VR") made from the template folders, as all_project.create_file
+    /// makes it: its folders copied from src/Assets/LightPrefabs and its empty scene file.</summary>
+    protected void OpenProject(string type)
+    {
+        all_project.btn_path = Path.Combine(Work, "project").Replace('\\', '/') + "/";
+        foreach (string[] dir in new[] { new[] { "ImagePrefabs", "Texture" }, new[] { "Mp4Prefabs", "Source" }, new[] { "ModelPrefabs", "Model" }, new[] { "AVIPrefabs", "Avi" } })
+        {
+            Directory.CreateDirectory(all_project.btn_path + dir[1]);
+            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + dir[0], all_project.btn_path + dir[1], type);
+        }
+        LoginUI.value = type;
+        cyderel.xml_to_scene_op.path = all_project.btn_path + "project.xml";
+        File.WriteAllText(cyderel.xml_to_scene_op.path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>");
+    }
+
     public virtual void Dispose()
     {
         Runtime.Reset();

@@ -20,22 +20,8 @@ public class HierarchyTests : GameTest
     /// </summary>
     void Editor()
     {
-        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
-        foreach (var folder in new[] { ("ImagePrefabs", "Texture"), ("Mp4Prefabs", "Source"), ("ModelPrefabs", "Model"), ("AVIPrefabs", "Avi") })
-        {
-            Directory.CreateDirectory(all_project.btn_path + folder.Item2);
-            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + folder.Item1, all_project.btn_path + folder.Item2, "VR");
-        }
-        LoginUI.value = "VR";
+        OpenProject("VR");
         PlayerPrefs.SetInt("Help", 1);   // the help was shown on an earlier start
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
-        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
-        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
-            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
-        foreach (Type t in new[] { typeof(AttributeUI), typeof(TransformUI), typeof(CompileUI) })
-            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[t.Name]).GetComponent(t);
         LoadScene("UI");
         test_global._a("cyderel.Attribute_op", "active");
         panel = HierarchyUI.Instance;
@@ -141,12 +127,6 @@ public class HierarchyTests : GameTest
     public void InspectorOpOpensTheInspectorPanelOnceOnTheCanvasWithItsHierarchyShown()
     {
         LoadScene("UI");
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
-        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
-        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
-            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
         GameObject prefab = GameObject.Placeholder("InspectorUI");
         prefab.AddComponent<InspectorUI>();
         prefab.transform.Find("Grid/HierarchyUI").gameObject.AddComponent<HierarchyUI>();

@@ -73,12 +73,6 @@ public class NavigationTests : GameTest
     public void ViewPanelOpensThe2DViewWhoseWheelZoomsToItsLimitAndMiddleDragPans()
     {
         LoadScene("UI");
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
-        GameObject prefab = GameObject.Placeholder("AssistUI");
-        prefab.AddComponent<AssistUI>();
-        GetAssetBundle.Instance.assetBundleObjDic["AssistUI"] = prefab;
         test_global._a("cyderel.Assist_op", "active");
         Runtime.Frame();
         EventSystem.Click(GameObject.Find("Canvas/AssistUI").GetComponent<AssistUI>().button2D.gameObject);

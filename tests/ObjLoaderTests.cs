@@ -11,9 +11,7 @@ public class ObjLoaderTests : GameTest
     // A new project made from the template folders, as all_project.create_file makes it; the scene's ParentObj and ParentObjcopy.
     public ObjLoaderTests()
     {
-        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
-        Directory.CreateDirectory(all_project.btn_path + "Model");
-        StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ModelPrefabs", all_project.btn_path + "Model", "VR");
+        OpenProject("VR");
         parentObj = new GameObject("ParentObj");
         parentObj.AddComponent<ParentObj>();
         parentObjcopy = new GameObject("ParentObjcopy");

@@ -8,25 +8,14 @@ using Xunit;
 
 /// <summary>
 /// The panels that ops and other panels open (issue 10): each driven from its caller as the game does. Their prefabs
-/// are blank placeholders here; a test puts on each prefab the game's component that the editor put there.
+/// come from the start screen's prefab table, each with the game's component that the editor put there.
 /// </summary>
 public class PanelTests : GameTest
 {
     public PanelTests()
     {
         LoadScene("UI");
-        var bundles = new GameObject("GetAssetBundle");
-        bundles.SetActive(false);
-        GetAssetBundle.Instance = bundles.AddComponent<GetAssetBundle>();
         new GameObject("transform");
-    }
-
-    static GameObject Prefab<T>(string name) where T : Component
-    {
-        GameObject prefab = GameObject.Placeholder(name);
-        prefab.AddComponent<T>();
-        GetAssetBundle.Instance.assetBundleObjDic[name] = prefab;
-        return prefab;
     }
 
     static Transform Canvas(string path) { return GameObject.Find("Canvas").transform.Find(path); }
@@ -34,8 +23,6 @@ public class PanelTests : GameTest
     [Fact]
     public void LightColourIsPickedFromThePaletteThroughMainLightUIAndColorUI()
     {
-        Prefab<MainLightUI>("MainLightUI");
-        Prefab<ColorUI>("ColorUI");
         new GameObject("ParentObj").AddComponent<Hitinfo>().enabled = false;
         var lamp = new GameObject("Directional");
         var lightObj = new GameObject("LightObj");
@@ -71,8 +58,6 @@ public class PanelTests : GameTest
     [Fact]
     public void ARTextColourIsSetThroughColorWindowAndKeptInItsDataModel()
     {
-        Prefab<ColorWindow>("ColorWindow");
-        Prefab<ARTextUI>("ARTextUI");
         test_global._a("cyderel.ColorWindow_op", "active");
         var item = new GameObject("EditObj_Text(Clone)", typeof(RectTransform));
         item.AddComponent<EditObj>().enabled = false;
@@ -98,8 +83,6 @@ public class PanelTests : GameTest
     [Fact]
     public void PositionTypedIntoTransformUIMovesTheSelectedObject()
     {
-        Prefab<AttributeUI>("AttributeUI");
-        Prefab<TransformUI>("TransformUI");
         test_global._a("cyderel.Attribute_op", "active");
         var start = new GameObject("初始点");
         start.transform.localPosition = new Vector3(1, 2, 3);
@@ -123,11 +106,8 @@ public class PanelTests : GameTest
     [Fact]
     public void ProjectDeleteButtonDeletesThePictureOnceTheHintIsConfirmed()
     {
-        string project = Path.Combine(Work, "project").Replace('\\', '/') + "/";
-        foreach (string dir in new[] { "Texture", "Source", "Avi", "Model" }) Directory.CreateDirectory(project + dir);
-        string picture = project + "Texture/sky.png";
+        string picture = all_project.btn_path + "Texture/sky.png";
         File.WriteAllBytes(picture, new Texture2D(2, 2).EncodeToPNG());
-        all_project.btn_path = project;
         ProjectUI projectUI = Canvas("InspectorUI/Grid/ProjectUI").GetComponent<ProjectUI>();
         projectUI.GetTexture();
         Runtime.Frame();
@@ -147,7 +127,6 @@ public class PanelTests : GameTest
     [Fact]
     public void HelpUICloseButtonClosesTheHelp()
     {
-        Prefab<HelpUI>("HelpUI");
         test_global._a("cyderel.Help_op", "active");
         Runtime.Frame();
         EventSystem.Click(Canvas("HelpUI/CloseButton1").gameObject);
@@ -160,7 +139,7 @@ public class PanelTests : GameTest
     [Fact]
     public void GridlinesImageFramesTheSelectedARElementAndFollowsIt()
     {
-        Prefab<ARUI>("ARUI").transform.Find("GridlinesImage").gameObject.AddComponent<GridlinesImage>();
+        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["ARUI"]).transform.Find("GridlinesImage").gameObject.AddComponent<GridlinesImage>();
         test_global._a("cyderel.AR_op", "active");
         RectTransform music = Canvas("ARUI/MusicButton").GetComponent<Image>().rectTransform;
         music.sizeDelta = new Vector2(80, 30);
@@ -180,7 +159,6 @@ public class PanelTests : GameTest
     [Fact]
     public void DraggedARButtonStaysInsideTheBackImage()
     {
-        Prefab<ARUI>("ARUI");
         test_global._a("cyderel.AR_op", "active");
         RectTransform back = Canvas("ARUI/BackImage").GetComponent<Image>().rectTransform;
         back.sizeDelta = new Vector2(400, 300);
@@ -217,7 +195,6 @@ public class PanelTests : GameTest
         all_project.url_ip = GetExml.Get("url_ip");
         new GameObject("Scene").AddComponent<update_viewport>();
         lightCamera.fc = new GameObject("ForwardCamera", typeof(Camera));
-        Prefab<EnvironmentObjUI>("EnvironmentObjUI");
         GetAssetBundle.Instance.GetName("EnvironmentObjUI");
         Runtime.Run(0.2f);
         Assert.Equal("11", EnvironmentObjUI.Instance.categoryId);

@@ -21,22 +21,8 @@ public class ProjectAssetsTests : GameTest
     /// </summary>
     void Editor()
     {
-        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
-        foreach (var folder in new[] { ("ImagePrefabs", "Texture"), ("Mp4Prefabs", "Source"), ("ModelPrefabs", "Model"), ("AVIPrefabs", "Avi") })
-        {
-            Directory.CreateDirectory(all_project.btn_path + folder.Item2);
-            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + folder.Item1, all_project.btn_path + folder.Item2, "VR");
-        }
-        LoginUI.value = "VR";
+        OpenProject("VR");
         PlayerPrefs.SetInt("Help", 1);   // the help was shown on an earlier start
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
-        // the loading screen's table: a blank prefab a name (Job 1), the scripts that the panels here carry put on theirs
-        foreach (string name in File.ReadAllLines(Application.streamingAssetsPath + "/TableText/PrefabsTable.txt").Skip(1))
-            GetAssetBundle.Instance.assetBundleObjDic[name] = GameObject.Placeholder(name);
-        foreach (var prefab in new[] { ("SaveUI", typeof(WindowsTest)), ("ProgressBarUI_file", typeof(ProgressBarUI_fileUI)) })
-            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[prefab.Item1]).GetComponent(prefab.Item2);
         LoadScene("UI");
         panel = ProjectUI.Instance;
         Runtime.Frame();
@@ -109,7 +95,7 @@ public class ProjectAssetsTests : GameTest
     [Fact]
     public void ModelFoldersGiveTheirDisplayNameAndIconLightFoldersAreLeftOutAndTheFilterHidesOthers()
     {
-        string model = Path.Combine(Work, "proj", "Model").Replace('\\', '/') + "/";
+        string model = Path.Combine(Work, "project", "Model").Replace('\\', '/') + "/";
         Directory.CreateDirectory(model + "chair");
         File.WriteAllText(model + "chair/chair.obj", "v 0 0 0\n");
         File.WriteAllBytes(model + "chair/chair.png", new Texture2D(2, 2).EncodeToPNG());

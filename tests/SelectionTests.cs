@@ -15,22 +15,9 @@ public abstract class EditorTest : GameTest
 {
     protected EditorTest()
     {
-        all_project.btn_path = Path.Combine(Work, "proj").Replace('\\', '/') + "/";
-        foreach (string[] dir in new[] { new[] { "ImagePrefabs", "Texture" }, new[] { "Mp4Prefabs", "Source" }, new[] { "ModelPrefabs", "Model" }, new[] { "AVIPrefabs", "Avi" } })
-        {
-            Directory.CreateDirectory(all_project.btn_path + dir[1]);
-            StartScript.SetCopy(Application.dataPath + "/LightPrefabs/" + dir[0], all_project.btn_path + dir[1], "VR");
-        }
-        LoginUI.value = "VR";
+        OpenProject("VR");
         CreateXml.CreateInstance().GetCreateXml(all_project.btn_path, "vr");
         LoadScene("UI");
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
-        GetAssetBundle.assetBundleTextureDic.Clear();   // the icons' bundles are blank: GetTexture gives a blank texture
-        foreach (Type t in new[] { typeof(AttributeUI), typeof(TransformUI), typeof(CompileUI), typeof(MainLightUI), typeof(ColorUI), typeof(MaterialsUI) })
-            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = GameObject.Placeholder(t.Name).AddComponent(t).gameObject;
-        Runtime.Frame();
         EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Attribute_op").gameObject);
         Runtime.Frame();
     }

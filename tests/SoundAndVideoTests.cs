@@ -10,14 +10,6 @@ public class SoundAndVideoTests : GameTest
 {
     string Source { get { return all_project.btn_path + "Source/"; } }
 
-    // The UI scene with an open project (its Source folder holds the sounds).
-    void OpenProject()
-    {
-        all_project.btn_path = Path.Combine(Work, "project").Replace('\\', '/') + "/";
-        Directory.CreateDirectory(Source);
-        LoadScene("UI");
-    }
-
     // A panel as its asset bundle prefab gives it.
     static T Panel<T>(string name) where T : Component
     {
@@ -36,7 +28,7 @@ public class SoundAndVideoTests : GameTest
     [Fact]
     public void SoundUIPlaysPausesStopsAndSetsTheVolume()
     {
-        OpenProject();
+        LoadScene("UI");   // the editor on a new project (its Source folder holds the sounds)
         SoundUI ui = Panel<SoundUI>("SoundUI");
         Wav(Source + "beep.wav", 2);
         GameObject sound = SoundUI.Instance.Create();
@@ -76,7 +68,7 @@ public class SoundAndVideoTests : GameTest
     [Fact]
     public void LoadReadsMp3FramesSkipsBadFilesAndPlayTakesANewPath()
     {
-        OpenProject();
+        LoadScene("UI");   // the editor on a new project (its Source folder holds the sounds)
         Panel<SoundUI>("SoundUI");
         GameObject sound = SoundUI.Instance.Create();
         MusicPlayer player = sound.GetComponent<MusicPlayer>();
@@ -106,7 +98,7 @@ public class SoundAndVideoTests : GameTest
     [Fact]
     public void VideoKeepsItsSettingsAndTheRelatedObjectStartsIt()
     {
-        OpenProject();
+        LoadScene("UI");   // the editor on a new project (its Source folder holds the sounds)
         GameObject.Placeholder("Manager", true).AddComponent<VideoManager>();
         VideoEditPanel panel = Panel<VideoEditPanel>("VideoEditPanel");
         // What the panel prefab holds: the shape options, the trigger toggles in one group, the controls' events.

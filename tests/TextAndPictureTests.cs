@@ -16,8 +16,6 @@ public class TextAndPictureTests : GameTest
     void Editor()
     {
         LoadScene("UI");
-        foreach (Type t in new[] { typeof(TransformUI), typeof(CompileUI), typeof(TextureUI), typeof(Text3DUI), typeof(ColorUI) })
-            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[t.Name]).GetComponent(t);
         var inspector = (GameObject)GetAssetBundle.Instance.assetBundleObjDic["AttributeUI"];
         inspector.GetComponent<AttributeUI>().transform.Find("Mask/Grid/Addmodule/Input").gameObject.SetActive(false);
         test_global._a("cyderel.Attribute_op", "active");
