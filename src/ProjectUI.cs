@@ -570,10 +570,7 @@ public class ProjectUI : MonoBehaviour
             Dictionary<GameObject, string> _obj_list = new Dictionary<GameObject, string>();
             foreach (string item_source in sourceList)
             {
-                GameObject audioObj = set(item_source, null, null, null, null);
-                audioObj.AddComponent<AudioOnDrag>().soundName = item_source;
-                audioObj.GetComponent<AudioOnDrag>().objTexture = Application.dataPath + "/LightPrefabs/Mp4Prefabs/mp4.png";
-                _obj_list.Add(audioObj, item_source);
+                _obj_list.Add(set(item_source, "sounds.mp3", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/sounds.mp3.obj", Application.dataPath + "/LightPrefabs/Mp4Prefabs/mp4.png", null), item_source);
             }
             titleData.TitleObjList = _obj_list;
         }

@@ -51,20 +51,28 @@ public class ProjectAssetsTests : GameTest
         terrain.tag = "Terrain";
         terrain.transform.localScale = new Vector3(10, 1, 10);
         Camera view = lightCamera.fc.GetComponent<Camera>();
-        Input.SetMousePosition(view.WorldToScreenPoint(new Vector3(2, 0, 3)));
-        Runtime.Frame();
-        var drag = box.GetComponent<AssetsOnDrag>();
-        var pointer = new PointerEventData(EventSystem.current);
-        drag.OnPointerDown(pointer);
-        drag.OnDrag(pointer);
-        drag.OnPointerUp(pointer);
-        Runtime.Run(0.1f);
+        GameObject Drop(Transform tile, Vector3 at)
+        {
+            Input.SetMousePosition(view.WorldToScreenPoint(at));
+            Runtime.Frame();
+            var drag = tile.GetComponent<AssetsOnDrag>();
+            var pointer = new PointerEventData(EventSystem.current);
+            drag.OnPointerDown(pointer);
+            drag.OnDrag(pointer);
+            drag.OnPointerUp(pointer);
+            Runtime.Run(0.1f);
+            return ParentObj.Instance.transform.Cast<Transform>().Select(t => t.gameObject).Single(g => g.name == tile.name);
+        }
 
-        GameObject made = ParentObj.Instance.transform.Cast<Transform>().Select(t => t.gameObject).Single(g => g.name == "BOX.obj");
+        GameObject made = Drop(box, new Vector3(2, 0, 3));
         Assert.True(Vector3.Distance(new Vector3(2, 0.1f, 3), made.transform.position) < 0.001f);
         Assert.Equal("Obj", made.tag);
         Assert.Equal(8, made.layer);
         Assert.Equal(8, made.GetComponent<MeshFilter>().sharedMesh.vertexCount);   // the project's Model/BOX/BOX.obj
+        // a sound tile makes a copy of the sound template that plays the project's file
+        GameObject sound = Drop(Tiles("音频").Single(), new Vector3(-2, 0, 3));
+        Assert.Equal("mp3", sound.tag);
+        Assert.Equal("示例音频.mp3", sound.GetComponent<MusicPlayer>().path);
     }
 
     [Fact]

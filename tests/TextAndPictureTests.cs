@@ -86,14 +86,14 @@ public class TextAndPictureTests : GameTest
     {
         LoadScene("UI");
         wenzi_bianji labels = GameObject.Placeholder("wenzi_bianji", true).AddComponent<wenzi_bianji>();
-        labels.image_2D.name = "biaoqian_2Dwenzi"; // the label template set in the inspector
         load_image backgrounds = labels.image_back.AddComponent<load_image>();
         Runtime.Frame();
         Input.SetMousePosition(new Vector3(300, 200));
         Runtime.Frame();
         labels.create();
 
-        Assert.Equal("biaoqian_2Dwenzi", Made.name);
+        Assert.Equal("3dtext.txt", Made.name); // a copy of the 3D text template
+        Assert.NotNull(Made.GetComponent<TextMesh>());
         Assert.Equal(new Vector3(300, 200), Made.position);
         Assert.Equal("needsave:true", Made.GetChild(1).name);
         Assert.StartsWith("uuid:", Made.GetChild(2).name); // the save's key, as the other objects write it
