@@ -1,6 +1,7 @@
 // Stand-in for Apache.NMS.ActiveMQ (the ActiveMQ provider and its broker): messages sent to a topic go to
-// every open consumer of that topic in this process, keyed by the broker URI and the topic name. A closed connection
-// makes no sessions and a closed session sends nothing, as the real client refuses them.
+// every open consumer of that topic in this process, keyed by the broker URI and the topic name, and each is printed on
+// the console, one line with its topic. A closed connection makes no sessions and a closed session sends nothing, as the
+// real client refuses them.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -43,6 +44,7 @@ namespace Apache.NMS.ActiveMQ
             MessageConsumer[] targets;
             lock (subscribers)
                 targets = subscribers.TryGetValue(Key(brokerUri, topic), out var list) ? list.ToArray() : new MessageConsumer[0];
+            Console.WriteLine("  message to topic://" + topic.TopicName + ": " + message.Text.Replace("\n", " | "));
             foreach (var c in targets) c.Deliver(new TextMessage(message.Text));
         }
     }

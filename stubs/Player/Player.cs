@@ -1,6 +1,10 @@
 // Stand-in for the Unity player (the engine is not rebuilt here): it loads the game assembly and the scenes listed in
 // scenes/, runs frames on the stand-in clock, and plays the user's part from standard input, one command a line:
-//   click PATH | type PATH TEXT | set PATH VALUE | key NAME | mouse X Y [BUTTON] | wait SECONDS | show [PATH] | quit
+//   click PATH | hover PATH | drag PATH X Y | type PATH TEXT | set PATH VALUE | key NAME[+NAME...] |
+//   mouse X Y [BUTTON [down|up]] | wheel DELTA | wait SECONDS | show [PATH] | quit
+// A PATH names active objects from a root down; a segment "NAME#N" is the N-th child of that name, "NAME@TEXT" the one
+// that shows TEXT in its Text or a child's, and a name that holds '/' is written as it is. click, hover and drag put the
+// pointer on the object as a hand on the mouse does; mouse moves it over a few frames, a button held between down and up.
 // After each command it prints the texts on screen that changed.
 using System;
 using System.Collections.Generic;
@@ -165,22 +169,72 @@ public static class Player
     #endregion
 
     #region Commands
+    /// <summary>The active object at the path (see the header); a path that names nothing laid out is looked up as
+    /// GameObject.Find does, so a placeholder grows it.</summary>
     static GameObject Target(string path)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = Walk(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null), path)
+            ?? (path.IndexOfAny(new[] { '#', '@' }) < 0 ? GameObject.Find(path) : null);
         if (go == null) throw new ArgumentException("nothing active at " + path);
         return go;
     }
 
-    static void Do(string line)
+    static GameObject Walk(IEnumerable<Transform> children, string path)
+    {
+        List<Transform> live = children.Where(c => c.gameObject.activeInHierarchy).ToList();
+        foreach (Transform c in live)
+        {
+            if (path == c.name) return c.gameObject;
+            if (path.StartsWith(c.name + "/") && Walk(c.Cast<Transform>(), path.Substring(c.name.Length + 1)) is GameObject found) return found;
+        }
+        string part = path.Split('/')[0];
+        int at = part.IndexOf('@'), nth = part.LastIndexOf('#');
+        Transform pick = null;
+        if (at > 0)
+            pick = live.FirstOrDefault(c => c.name == part.Substring(0, at) && c.GetComponentsInChildren<Text>().Any(t => t.text == part.Substring(at + 1)));
+        else if (nth > 0 && int.TryParse(part.Substring(nth + 1), out int n))
+            pick = live.Where(c => c.name == part.Substring(0, nth)).ElementAtOrDefault(n - 1);
+        if (pick == null) return null;
+        return part == path ? pick.gameObject : Walk(pick.Cast<Transform>(), path.Substring(part.Length + 1));
+    }
+
+    /// <summary>The hand on the mouse moves the pointer to the point over a few frames; a button held stays held.</summary>
+    static void MoveMouse(float x, float y)
+    {
+        Vector3 from = Input.mousePosition, to = new Vector3(x, y, 0);
+        for (int i = 1; i <= 5; i++) { Input.SetMousePosition(Vector3.Lerp(from, to, i / 5f)); Runtime.Frame(); }
+    }
+
+    /// <summary>A mouse button pressed ("down", held), let go ("up"), or clicked (anything else: down, a frame, up).</summary>
+    static void Press(int button, string how)
+    {
+        if (how != "up") { Input.PressMouse(button); Runtime.Frame(); }
+        if (how != "down") Input.ReleaseMouse(button);
+    }
+
+    /// <summary>Does one command of the user's (see the header), then runs the frames that follow it.</summary>
+    public static void Do(string line)
     {
         string[] w = line.Split(new[] { ' ' }, 2);
         string rest = w.Length > 1 ? w[1] : "";
         switch (w[0])
         {
             case "click":
-                EventSystem.Click(Target(rest));
+                EventSystem.PointAt(Target(rest));
+                Press(0, "");
                 break;
+            case "hover":
+                EventSystem.PointAt(Target(rest));
+                break;
+            case "drag":
+            {
+                string[] a = rest.Split(' ');
+                EventSystem.PointAt(Target(string.Join(" ", a.Take(a.Length - 2))));
+                Press(0, "down");
+                MoveMouse(float.Parse(a[a.Length - 2]), float.Parse(a[a.Length - 1]));
+                Press(0, "up");
+                break;
+            }
             case "type":
             {
                 int cut = rest.IndexOf(' ');
@@ -193,35 +247,35 @@ public static class Player
             case "set":
             {
                 int cut = rest.LastIndexOf(' ');
-                GameObject go = Target(rest.Substring(0, cut));
-                string value = rest.Substring(cut + 1);
-                if (go.GetComponent<Toggle>() is Toggle t) t.isOn = bool.Parse(value);
-                else if (go.GetComponent<Slider>() is Slider s) s.value = float.Parse(value);
-                else if (go.GetComponent<Dropdown>() is Dropdown d) d.value = int.Parse(value);
-                else if (go.GetComponent<Scrollbar>() is Scrollbar b) b.value = float.Parse(value);
+                string path = rest.Substring(0, cut), value = rest.Substring(cut + 1);
+                switch (Target(path).GetComponents<Selectable>().FirstOrDefault())   // the control that is there: none is grown
+                {
+                    case Toggle t: t.isOn = bool.Parse(value); break;
+                    case Slider s: s.value = float.Parse(value); break;
+                    case Dropdown d: d.value = int.Parse(value); break;
+                    case Scrollbar b: b.value = float.Parse(value); break;
+                    default: throw new ArgumentException("no toggle, slider, drop-down or scroll bar at " + path);
+                }
                 break;
             }
             case "key":
             {
-                var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
-                Input.PressKey(key);
+                KeyCode[] keys = rest.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
+                foreach (KeyCode key in keys) Input.PressKey(key);
                 Runtime.Frame();
-                Input.ReleaseKey(key);
+                foreach (KeyCode key in keys) Input.ReleaseKey(key);
                 break;
             }
             case "mouse":
             {
                 string[] a = rest.Split(' ');
-                Input.SetMousePosition(new Vector3(float.Parse(a[0]), float.Parse(a[1]), 0));
-                if (a.Length > 2)
-                {
-                    int button = int.Parse(a[2]);
-                    Input.PressMouse(button);
-                    Runtime.Frame();
-                    Input.ReleaseMouse(button);
-                }
+                MoveMouse(float.Parse(a[0]), float.Parse(a[1]));
+                if (a.Length > 2) Press(int.Parse(a[2]), a.Length > 3 ? a[3] : "");
                 break;
             }
+            case "wheel":
+                Input.Scroll(float.Parse(rest));
+                break;
             case "wait":
             {
                 float end = Time.time + float.Parse(rest);

@@ -140,6 +140,8 @@ namespace UnityEngine.EventSystems
         [NonSerialized] GameObject selected;
         [NonSerialized] bool selecting;
         [NonSerialized] PointerEventData pointer;
+        static GameObject pointed;
+        static Vector2 pointedAt;
         public int pixelDragThreshold { get; set; } = 10;
 
         public GameObject currentSelectedGameObject { get { return selected; } }
@@ -160,10 +162,16 @@ namespace UnityEngine.EventSystems
         }
 
         // Whether the mouse is over a UI element that takes raycasts.
-        public bool IsPointerOverGameObject() { return RaycastTop(Input.mousePosition) != null; }
+        public bool IsPointerOverGameObject() { return Under(Input.mousePosition) != null; }
         public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
 
         #region Raycast
+        // The object under the pointer: the one the user pointed at (PointAt) while the pointer stays there, else the raycast's.
+        static GameObject Under(Vector2 point)
+        {
+            return pointed && pointed.activeInHierarchy && point == pointedAt ? pointed : RaycastTop(point);
+        }
+
         // The topmost active raycast-target Graphic under the point: a higher canvas sortingOrder first, then later in the
         // hierarchy (drawn later, so on top).
         internal static GameObject RaycastTop(Vector2 point)
@@ -200,7 +208,7 @@ namespace UnityEngine.EventSystems
             p.delta = position - p.position;
             p.position = position;
             p.button = PointerEventData.InputButton.Left;
-            GameObject hit = RaycastTop(position);
+            GameObject hit = Under(position);
             p.pointerCurrentRaycast = new RaycastResult { gameObject = hit, screenPosition = position };
             if (Input.GetMouseButtonDown(0)) Press(p, hit);
             if (Input.GetMouseButtonUp(0)) Release(p, hit);
@@ -279,6 +287,16 @@ namespace UnityEngine.EventSystems
                 ExecuteEvents.Execute(t.gameObject, p, ExecuteEvents.pointerEnterHandler);
                 p.hovered.Add(t.gameObject);
             }
+        }
+
+        /// Stand-in only (for the player stand-in): the user puts the pointer on the target, at the middle of its rectangle.
+        /// The UI here is not laid out as the editor laid it out, so the target is the object under the pointer, whatever the
+        /// raycast finds there, until the pointer moves on. Like Input's hooks, it takes effect at the next frame.
+        public static void PointAt(GameObject target)
+        {
+            pointed = target;
+            pointedAt = target.transform is RectTransform rt ? rt.ScreenRect().center : (Vector2)Input.mousePosition;
+            Input.SetMousePosition(pointedAt);
         }
 
         /// Stand-in only (for the player stand-in and tests): clicks the target as a real mouse click on it would,

@@ -86,6 +86,13 @@ namespace UnityEngine.UI
         // Unity rebuilds the text's mesh when the font texture changes; nothing is drawn here.
         public void FontTextureChanged() { }
 
+        // The Placeholder of a placeholder InputField (one made from Unity's menu) shows Unity's "Enter text..." unless set otherwise.
+        protected override void Awake()
+        {
+            if (gameObject.isPlaceholder && name == "Placeholder" && m_Text.Length == 0 && transform.parent != null
+                && transform.parent.gameObject.GetComponents<InputField>().Length > 0) m_Text = "Enter text...";
+        }
+
         // Each character is half the font size wide, or the whole font size for wide (CJK) characters; the widest line counts.
         public float preferredWidth
         {
