@@ -34,14 +34,15 @@ public class CameraAndGizmoTests : GameTest
     Vector3 ScreenOf(string handle) { return lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(gizmo.transform.Find(handle).position); }
     Vector3 ScreenOf(Vector3 world) { return lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(world); }
 
+    /// <summary>The player's hand on the mouse: button 0 pressed at one point, moved with it held, let go at the other.</summary>
     static void Drag(Vector3 from, Vector3 to)
     {
-        Input.SetMousePosition(from); Input.PressMouse(0); Runtime.Frame();
-        Input.SetMousePosition(to); Runtime.Frame();
-        Input.ReleaseMouse(0); Runtime.Frame();
+        Player.Do($"mouse {from.x} {from.y} 0 down");
+        Player.Do($"mouse {to.x} {to.y}");
+        Player.Do($"mouse {to.x} {to.y} 0 up");
     }
 
-    static void Esc() { Input.PressKey(KeyCode.Escape); Runtime.Frame(); Input.ReleaseKey(KeyCode.Escape); Runtime.Frame(); }
+    static void Esc() { Player.Do("key Escape"); }
 
     [Fact]
     public void TheViewPanelSwitchesBetweenThe2DAnd3DCameras()

@@ -107,17 +107,9 @@ public class HierarchyTests : GameTest
         GameObject cube = ParentObj.Instance.transform.Cast<Transform>().Single(t => t.name == "BOX").gameObject;
         EventSystem.Click(Entry(cube).gameObject);
 
-        Input.PressKey(KeyCode.LeftControl);
-        Input.PressKey(KeyCode.L);
-        Runtime.Frame();
-        Runtime.Frame();
+        Player.Do("key LeftControl+L");
         Assert.Equal(12, cube.layer);
-        Input.ReleaseKey(KeyCode.L);
-        Input.ReleaseKey(KeyCode.LeftControl);
-        Input.PressKey(KeyCode.Delete);
-        Runtime.Frame();
-        Input.ReleaseKey(KeyCode.Delete);
-        Runtime.Frame();
+        Player.Do("key Delete");
 
         Assert.False(cube.activeSelf);
         Assert.Empty(panel.onObjList[0].ButObjList);

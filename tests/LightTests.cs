@@ -51,7 +51,7 @@ public class LightTests : EditorTest
         Assert.Equal(LightShadows.Soft, light.shadows);
         Assert.True(Panel<Transform>("ShadowsType").gameObject.activeSelf);
 
-        Panel<Dropdown>("TypeText/TypeDropdown").value = 2;
+        Player.Do("set Canvas/AttributeUI/Mask/Grid/MainLightUI/MainLightUI/Panel/Grid/TypeText/TypeDropdown 2");
         Assert.Equal(LightType.Spot, light.type);
         Assert.True(lamp.transform.Find("SpotLight").gameObject.activeSelf);
         Assert.False(lamp.transform.Find("PointLight").gameObject.activeSelf);

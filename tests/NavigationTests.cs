@@ -32,15 +32,15 @@ public class NavigationTests : GameTest
         Assert.False(view.pattern);    // Ctrl turns orbiting about the centre on
         float distance = Vector3.Distance(eye.position, centre.position);
 
-        Input.PressMouse(1); Runtime.Frame();
-        Input.SetMousePosition(Middle + new Vector3(100f, 0f)); Runtime.Frame();
+        Player.Do($"mouse {Middle.x} {Middle.y} 1 down");
+        Player.Do($"mouse {Middle.x + 100f} {Middle.y}");
         Runtime.Run(3f);
-        Input.ReleaseMouse(1); Runtime.Frame();
+        Player.Do($"mouse {Middle.x + 100f} {Middle.y} 1 up");
         Assert.Equal(50f, eye.eulerAngles.y, 0);    // 100 px turn it 50° about the centre, still facing it from as far
         Assert.Equal(distance, Vector3.Distance(eye.position, centre.position), 3);
         Assert.True(Vector3.Angle(eye.forward, centre.position - eye.position) < 0.1f);
 
-        Input.Scroll(1); Runtime.Frame();
+        Player.Do("wheel 1");
         Assert.Equal(distance * (1f - 0.1f * 0.3f * 60f * 0.02f), Vector3.Distance(eye.position, centre.position), 3);
 
         Vector3 before = eye.position, ahead = eye.forward;

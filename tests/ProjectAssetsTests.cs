@@ -50,15 +50,8 @@ public class ProjectAssetsTests : GameTest
         var terrain = GameObject.CreatePrimitive(PrimitiveType.Plane);
         terrain.tag = "Terrain";
         terrain.transform.localScale = new Vector3(10, 1, 10);
-        Camera view = lightCamera.fc.GetComponent<Camera>();
-        Input.SetMousePosition(view.WorldToScreenPoint(new Vector3(2, 0, 3)));
-        Runtime.Frame();
-        var drag = box.GetComponent<AssetsOnDrag>();
-        var pointer = new PointerEventData(EventSystem.current);
-        drag.OnPointerDown(pointer);
-        drag.OnDrag(pointer);
-        drag.OnPointerUp(pointer);
-        Runtime.Run(0.1f);
+        Vector3 ground = lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(new Vector3(2, 0, 3));
+        Player.Do($"drag Canvas/InspectorUI/Grid/ProjectUI/LocalImage/Mask/ParentGrid/模型/BOX.obj {ground.x} {ground.y}");
 
         GameObject made = ParentObj.Instance.transform.Cast<Transform>().Select(t => t.gameObject).Single(g => g.name == "BOX.obj");
         Assert.True(Vector3.Distance(new Vector3(2, 0.1f, 3), made.transform.position) < 0.001f);

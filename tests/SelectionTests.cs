@@ -84,10 +84,8 @@ public class SelectionTests : EditorTest
         RectTransform button = Canvas("ARUI/ReturnButton").GetComponent<Image>().rectTransform;
         button.GetComponent<Button>();
         button.sizeDelta = new Vector2(60, 30);
-        button.SetAsLastSibling();   // drawn over the back image
-        Runtime.Frame();
 
-        ClickAt(button.position);
+        Player.Do("click Canvas/ARUI/ReturnButton");
         Assert.True(Inspector("ButtonEditorUI").gameObject.activeSelf);
         Assert.Equal(new Vector2(61.5f, 31.5f), Canvas("ARUI/GridlinesImage").GetComponent<RectTransform>().sizeDelta);
     }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Xunit;
 
-/// <summary>The player's start, fed the README's example session: start screen, sign in, new VR project, editor, cube, save, quit.</summary>
+/// <summary>The player's start, fed the README's example session: start screen, sign in, new VR project, editor, a toolbar title, cube, save, quit.</summary>
 public class StartTests : GameTest
 {
     [Fact]
@@ -37,6 +37,7 @@ public class StartTests : GameTest
         var toolbar = XDocument.Load(Path.Combine(Work, "Assets", "Scripts", "xml", "Create.config"))
             .Root.Element("vr").Element("ui1").Elements("item").Select(i => (string)i.Element("Iconpath"));
         foreach (string op in toolbar) Assert.Contains("Canvas/SceneUI/TitleImage/Mask/Grid/" + op + "\n", shown.Replace("\r", ""));
+        Assert.Contains("Canvas/SceneUI/ToolbarImage/TitleImage/Text: 立方体", shown);   // the title of the button under the pointer
         Assert.Contains("ParentObj/BOX", shown);
         Assert.Contains("BOX", File.ReadAllText(Path.Combine(player, "Demo", "Demo.xml")));
     }
