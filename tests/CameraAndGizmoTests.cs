@@ -18,17 +18,6 @@ public class CameraAndGizmoTests : GameTest
         gizmo.GetComponent<scaleControl>().target_obj = cube;
         gizmo.GetComponent<PosControl>().target_obj = cube;
         gizmo.GetComponent<rotationControl>().target_obj = cube;
-        // the prefab's handles: small boxes along each axis, and on each ring for rotation
-        foreach (string group in new[] { "position", "rotation", "scale" })
-            for (int i = 0; i < 3; i++)
-            {
-                Vector3 axis = i == 0 ? Vector3.right : i == 1 ? Vector3.up : Vector3.forward;
-                Vector3 side = i == 0 ? Vector3.up : i == 1 ? Vector3.forward : Vector3.right;
-                Transform h = gizmo.transform.Find(group + "/" + group + "_" + "xyz"[i]);
-                h.localPosition = group == "rotation" ? (side + Vector3.Cross(axis, side)) * 0.014f : axis * 0.02f;
-                h.localScale = Vector3.one * 0.004f;
-            }
-        gizmo.transform.Find("scale/scale_center").localScale = Vector3.one * 0.004f;
     }
 
     Vector3 ScreenOf(string handle) { return lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(gizmo.transform.Find(handle).position); }

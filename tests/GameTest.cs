@@ -10,11 +10,13 @@ using Xunit;
 
 /// <summary>
 /// Each test starts the game afresh: an empty scene, the clock at zero, the game's static state as at start-up, and a
-/// fresh copy of src/Assets as Application.dataPath (the game writes into it), so the checkout is never changed.
+/// fresh copy of src/Assets as Application.dataPath (the game writes into it), so the checkout is never changed; the web
+/// service stand-in on a free port, where the settings point (the editor scene's DataBase asks it for the catalogue).
 /// </summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly string Work;
+    protected readonly Server server;
 
     protected GameTest()
     {
@@ -32,6 +34,9 @@ public abstract class GameTest : IDisposable
         Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Work, "persistent")).FullName;
         Application.quitRequested = false;
         Player.RegisterScenes();
+        server = Server.Start(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"));
+        string settings = Path.Combine(Application.streamingAssetsPath, "Exml.xml");
+        File.WriteAllText(settings, File.ReadAllText(settings).Replace("127.0.0.1:8360", "127.0.0.1:" + server.Port));
     }
 
     static string FindAssets()
@@ -68,6 +73,7 @@ public abstract class GameTest : IDisposable
             LoadScene("Login");   // the start screen loads the prefab table that the editor's ops use
             Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo, 20));
         }
+        if (name == "UI" && all_project.url_ip == null) all_project.url_ip = GetExml.Get("url_ip");   // as the project window sets it
         SceneManager.LoadNow(SceneManager.Scenes.FindIndex(s => s.name == name));
         Runtime.Frame();
     }
@@ -90,6 +96,7 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         Runtime.Reset();
+        server.Dispose();
         try { Directory.Delete(Work, true); } catch (IOException) { }
     }
 }

@@ -14,7 +14,8 @@ public class LightTests : EditorTest
         EventSystem.Click(menu.gameObject);
         EventSystem.Click(menu.Find("Image/" + type).gameObject);
         Runtime.Frame();
-        // the panel (a placeholder here) gets the options its prefab lists in its drop-downs
+        // the inspector's panel is a blank that AttributeUI.SetLight's Find grows (not the table's prefab, which has them):
+        // it gets the options that the prefab lists in its drop-downs
         if (Panel<Dropdown>("TypeText/TypeDropdown").options.Count == 0)
         {
             Panel<Dropdown>("TypeText/TypeDropdown").AddOptions(new List<string> { "方向光", "点光", "聚光" });

@@ -21,17 +21,11 @@ public class MessagingTests : GameTest
         ISession session = other.CreateSession();
         IMessageConsumer consumer = session.CreateConsumer(session.GetTopic("go_connect"));
 
-        // a cube with its uuid marker, selected, its scale handles as the gizmo prefab lays them out
+        // a cube with its uuid marker, selected
         GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube), gizmo = GameObject.Find("transform");
         new GameObject("uuid:3f2a").transform.SetParent(cube.transform);
         cube.transform.position = gizmo.transform.position = new Vector3(0f, 1f, 0f);
         gizmo.GetComponent<scaleControl>().target_obj = gizmo.GetComponent<PosControl>().target_obj = gizmo.GetComponent<rotationControl>().target_obj = cube;
-        foreach (string h in new[] { "x", "y", "z", "center" })
-        {
-            Transform handle = gizmo.transform.Find("scale/scale_" + h);
-            handle.localPosition = h == "x" ? Vector3.right * 0.02f : h == "y" ? Vector3.up * 0.02f : h == "z" ? Vector3.forward * 0.02f : Vector3.zero;
-            handle.localScale = Vector3.one * 0.004f;
-        }
         test_global._a("cyderel.Scale_op", "active");
         Runtime.Frame();
         Vector3 at = lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(gizmo.transform.Find("scale/scale_x").position);

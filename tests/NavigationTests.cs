@@ -11,12 +11,11 @@ public class NavigationTests : GameTest
 {
     static readonly Vector3 Middle = new Vector3(960f, 540f);
 
-    /// <summary>The "UI" scene's 3D view; its orbit centre is an object of its own in the prefab.</summary>
+    /// <summary>The "UI" scene's 3D view about its orbit centre.</summary>
     forwardCamera View()
     {
         LoadScene("UI");
         forwardCamera view = lightCamera.fc.GetComponent<forwardCamera>();
-        view.target = new GameObject("target").transform;
         Input.SetMousePosition(Middle);
         Runtime.Frame();
         return view;

@@ -139,14 +139,12 @@ public class PanelTests : GameTest
     [Fact]
     public void GridlinesImageFramesTheSelectedARElementAndFollowsIt()
     {
-        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["ARUI"]).transform.Find("GridlinesImage").gameObject.AddComponent<GridlinesImage>();
         test_global._a("cyderel.AR_op", "active");
         RectTransform music = Canvas("ARUI/MusicButton").GetComponent<Image>().rectTransform;
-        music.sizeDelta = new Vector2(80, 30);
         RectTransform frame = Canvas("ARUI/GridlinesImage").GetComponent<RectTransform>();
 
         GridlinesImage.Instance.SetObj(music.gameObject);
-        Assert.Equal(new Vector2(81.5f, 31.5f), frame.sizeDelta);
+        Assert.Equal(new Vector2(121.5f, 41.5f), frame.sizeDelta);   // the 120 × 40 button and a margin
         Assert.Equal(music.position, frame.position);
         music.position += new Vector3(40, 10);
         Runtime.Frame();
@@ -160,10 +158,7 @@ public class PanelTests : GameTest
     public void DraggedARButtonStaysInsideTheBackImage()
     {
         test_global._a("cyderel.AR_op", "active");
-        RectTransform back = Canvas("ARUI/BackImage").GetComponent<Image>().rectTransform;
-        back.sizeDelta = new Vector2(400, 300);
         RectTransform music = Canvas("ARUI/MusicButton").GetComponent<Image>().rectTransform;
-        music.sizeDelta = new Vector2(40, 40);
         Runtime.Frame();
 
         Vector3 from = music.position;
@@ -173,13 +168,13 @@ public class PanelTests : GameTest
         Input.SetMousePosition(from + new Vector3(50, 30));
         Runtime.Frame();
         Assert.Equal(from + new Vector3(50, 30), music.position);
-        Input.SetMousePosition(from + new Vector3(1000, -20));
+        Input.SetMousePosition(from + new Vector3(1000, -10));
         Runtime.Frame();
         Input.ReleaseMouse(0);
         Runtime.Frame();
 
-        // The back image reaches 200 to the right of its centre, where the button started; the button is 40 wide.
-        Assert.Equal(from + new Vector3(180, -20), music.position);
+        // The 800 wide back image reaches 400 right of its centre, the button 240 left of it; the button is 120 wide.
+        Assert.Equal(from + new Vector3(580, -10), music.position);
     }
 
     [Fact]

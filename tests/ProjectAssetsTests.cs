@@ -47,9 +47,6 @@ public class ProjectAssetsTests : GameTest
         EventSystem.Click(panel.transform.Find("LocalImage/Mask/ParentGrid/模型/模型").gameObject);
         Assert.True(box.gameObject.activeSelf);
 
-        var terrain = GameObject.CreatePrimitive(PrimitiveType.Plane);
-        terrain.tag = "Terrain";
-        terrain.transform.localScale = new Vector3(10, 1, 10);
         Camera view = lightCamera.fc.GetComponent<Camera>();
         Input.SetMousePosition(view.WorldToScreenPoint(new Vector3(2, 0, 3)));
         Runtime.Frame();

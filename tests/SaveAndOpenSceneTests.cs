@@ -31,7 +31,6 @@ public class SaveAndOpenSceneTests : GameTest
         parentObj = GameObject.Find("ParentObj");
         parentObjcopy = GameObject.Find("ParentObjcopy");
         parentObjcopy.transform.Find("3dtext.txt").GetComponent<TextMesh>().font = new Font("simhei");   // the templates' art
-        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["Manager"]).GetComponent<VideoManager>();
     }
 
     /// <summary>A user's object as the panels make it: a copy of the prefab with its marker children.</summary>
@@ -183,7 +182,6 @@ public class SaveAndOpenSceneTests : GameTest
         LoadScene("Login");
         Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance != null && GetAssetBundle.Instance.isBo));
         LoadScene("UI");
-        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["yijian"]).GetComponent<yijian>();   // the prefab's script
 
         test_global._a("cyderel.yijian_op", "active");   // the toolbar's Feedback button
         Runtime.Frame();

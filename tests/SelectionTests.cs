@@ -73,22 +73,13 @@ public class SelectionTests : EditorTest
     [Fact]
     public void ClickingAnARScreenButtonSelectsItAndOpensItsSection()
     {
-        foreach (Type t in new[] { typeof(ARUI), typeof(ButtonEditorUI) })
-        {
-            GameObject prefab = GameObject.Placeholder(t.Name);
-            prefab.AddComponent(t);
-            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = prefab;
-        }
-        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["ARUI"]).transform.Find("GridlinesImage").gameObject.AddComponent<GridlinesImage>();
         test_global._a("cyderel.AR_op", "active");
         RectTransform button = Canvas("ARUI/ReturnButton").GetComponent<Image>().rectTransform;
         button.GetComponent<Button>();
-        button.sizeDelta = new Vector2(60, 30);
-        button.SetAsLastSibling();   // drawn over the back image
         Runtime.Frame();
 
         ClickAt(button.position);
         Assert.True(Inspector("ButtonEditorUI").gameObject.activeSelf);
-        Assert.Equal(new Vector2(61.5f, 31.5f), Canvas("ARUI/GridlinesImage").GetComponent<RectTransform>().sizeDelta);
+        Assert.Equal(new Vector2(61.5f, 61.5f), Canvas("ARUI/GridlinesImage").GetComponent<RectTransform>().sizeDelta);
     }
 }

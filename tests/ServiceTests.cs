@@ -6,24 +6,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The editor against the web service stand-in, started on a free port (jobs 3, 19, 20).</summary>
+/// <summary>The editor against the web service stand-in (jobs 3, 19, 20).</summary>
 public class ServiceTests : GameTest
 {
-    readonly Server server;
-
-    public ServiceTests()
-    {
-        server = Server.Start(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"));
-        string settings = Path.Combine(Application.streamingAssetsPath, "Exml.xml");
-        File.WriteAllText(settings, File.ReadAllText(settings).Replace("127.0.0.1:8360", "127.0.0.1:" + server.Port));
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        server.Dispose();
-    }
-
     /// <summary>The start screen up to the project window, where the user signs in.</summary>
     all_project SignInWindow()
     {
@@ -79,7 +64,6 @@ public class ServiceTests : GameTest
     public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
     {
         SignedInEditor();
-        new GameObject("DataBase").AddComponent<DataBase>();   // the catalogue's loader, as a scene object would hold it
         Assert.True(Runtime.RunUntil(() => DataBase.Instance.typeStrDic.Count == 2, 10));   // the AR categories of the service's data
         test_global._a("cyderel.Environment_op", "active");
         Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
@@ -102,7 +86,6 @@ public class ServiceTests : GameTest
         SignedInEditor();
         test_global._a("cyderel.yijian_op", "active");
         yijian form = GameObject.Find("Canvas/yijian").GetComponent<yijian>();
-        form.yj_lianxi = form.transform.Find("yijian/lianxi_InputField").gameObject;   // one field in the prefab
         form.yj_lianxi.GetComponent<InputField>().text = "13912345678";
         form.yj_neirong.GetComponent<InputField>().text = "希望增加更多模型";
         form.baocun();

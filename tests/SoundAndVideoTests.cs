@@ -99,7 +99,6 @@ public class SoundAndVideoTests : GameTest
     public void VideoKeepsItsSettingsAndTheRelatedObjectStartsIt()
     {
         LoadScene("UI");   // the editor on a new project (its Source folder holds the sounds)
-        GameObject.Placeholder("Manager", true).AddComponent<VideoManager>();
         VideoEditPanel panel = Panel<VideoEditPanel>("VideoEditPanel");
         // What the panel prefab holds: the shape options, the trigger toggles in one group, the controls' events.
         panel.dropDown_shape.AddOptions(new System.Collections.Generic.List<string> { "平面", "球体", "立方体" });

@@ -17,20 +17,17 @@ public class StartTests : GameTest
         var output = new StringWriter();
         TextReader stdin = Console.In;
         TextWriter stdout = Console.Out;
-        using (Server server = Server.Start(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
-            try
-            {
-                string exml = Path.Combine(Work, "Assets", "StreamingAssets", "Exml.xml");
-                File.WriteAllText(exml, File.ReadAllText(exml).Replace("http://127.0.0.1:8360", server.Url));
-                Console.SetIn(new StringReader(session));
-                Console.SetOut(output);
-                Player.Main(new[] { player });
-            }
-            finally
-            {
-                Console.SetIn(stdin);
-                Console.SetOut(stdout);
-            }
+        try
+        {
+            Console.SetIn(new StringReader(session));
+            Console.SetOut(output);
+            Player.Main(new[] { player });   // on a copy of the test's Assets, whose settings point at the test's service
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+        }
         string shown = output.ToString();
         Assert.Contains("Canvas/LoginUI/Text: 100%", shown);
         Assert.Contains("Canvas/Select_project_window_Bg/Select_project_window_project_name: [Demo]", shown);

@@ -61,8 +61,6 @@ public class TextAndPictureTests : GameTest
         File.WriteAllBytes(project + "Texture/wood.png", new Texture2D(4, 2).EncodeToPNG());
         all_project.btn_path = project;
         Editor();
-        // The template's art: the blank picture.
-        GameObject.Find("ParentObjcopy/1x1mian.obj").GetComponent<MeshRenderer>().materials[0].mainTexture = new Texture2D(1, 1) { name = "null.png" };
         test_global._a("cyderel.Texture_op", "active");
         Runtime.Frame();
         Transform panel = TextureUI.Instance.transform;
@@ -85,21 +83,20 @@ public class TextAndPictureTests : GameTest
     public void Label2DIsMadeAtTheMouseAndItsBackgroundsAreTheListedResources()
     {
         LoadScene("UI");
-        wenzi_bianji labels = GameObject.Placeholder("wenzi_bianji", true).AddComponent<wenzi_bianji>();
-        labels.image_2D.name = "biaoqian_2Dwenzi"; // the label template set in the inspector
-        load_image backgrounds = labels.image_back.AddComponent<load_image>();
-        Runtime.Frame();
+        wenzi_bianji labels = GameObject.Find("Canvas/model2D").GetComponent<wenzi_bianji>();
         Input.SetMousePosition(new Vector3(300, 200));
         Runtime.Frame();
         labels.create();
 
-        Assert.Equal("biaoqian_2Dwenzi", Made.name);
+        Assert.Equal("3dtext.txt", Made.name); // a copy of the 3D text template
         Assert.Equal(new Vector3(300, 200), Made.position);
         Assert.Equal("needsave:true", Made.GetChild(1).name);
         Assert.StartsWith("uuid:", Made.GetChild(2).name); // the save's key, as the other objects write it
 
         // The background picker: a button for each picture listed in Resources/ziyuan/ziyuan.txt.
-        Transform listed = backgrounds.copy_but.transform.parent.Find("biaoqian");
+        labels.show_back();
+        Runtime.Frame();
+        Transform listed = labels.image_back.transform.Cast<Transform>().Single(t => t.name == "biaoqian");
         Assert.True(listed.gameObject.activeSelf);
         Assert.Equal("biaoqian", listed.Find("Button").GetComponent<Image>().sprite.texture.name);
         Assert.Equal(Resources.Load<Texture2D>("ziyuan/biaoqian").width, listed.Find("Button").GetComponent<Image>().sprite.texture.width);
@@ -110,7 +107,7 @@ public class TextAndPictureTests : GameTest
     {
         LoadScene("UI");
         RectTransform weather = GameObject.Find("Canvas/weather").GetComponent<RectTransform>();
-        weather.localScale = Vector3.zero; // hidden until asked for
+        Assert.Equal(Vector3.zero, weather.localScale); // hidden until asked for
         test_global._a("cyderel.Weather_op", "active");
         Assert.Equal(Vector3.one, weather.localScale);
 
@@ -128,11 +125,10 @@ public class TextAndPictureTests : GameTest
         LoadScene("UI");
         GameObject target = GameObject.CreatePrimitive(PrimitiveType.Cube);
         GameObject.CreatePrimitive(PrimitiveType.Sphere).transform.SetParent(target.transform);
-        GameObject hintObj = GameObject.CreatePrimitive(PrimitiveType.Quad);
-        Material glow = hintObj.GetComponent<MeshRenderer>().material;
+        WuPinTiShi hint = GameObject.Find("WuPinTiShi").GetComponent<WuPinTiShi>();
+        Material glow = hint.GetComponent<MeshRenderer>().material;
         glow.color = new Color(1, 1, 0, 0.5f);
-        WuPinTiShi hint = hintObj.AddComponent<WuPinTiShi>();
-        hint.Speed = 0.5f;
+        hint.Speed = 0.5f; // the inspector's speed
 
         hint.anxia(target);
         GameObject copy = GameObject.FindGameObjectsWithTag("copyTarget").Single();

@@ -9,20 +9,13 @@ public class WalkthroughTests : GameTest
 {
     static readonly Vector3 A = new Vector3(-5f, 0f, -5f), B = new Vector3(5f, 0f, -5f), C = new Vector3(5f, 0f, 5f);
 
-    /// <summary>
-    /// The "UI" scene with a floor, the 3D view turned to look down on it, and the path editor's prefab with the game's
-    /// component on it and a post model (the arrow model is left blank).
-    /// </summary>
-    GameObject Editor<T>(string prefabPath) where T : Component
+    /// <summary>The "UI" scene with the 3D view turned to look down on its ground; the path editor's prefab.</summary>
+    GameObject Editor(string prefabPath)
     {
         LoadScene("UI");
-        GameObject.CreatePrimitive(PrimitiveType.Plane).transform.localScale = Vector3.one * 3f;
         lightCamera.fc.transform.position = new Vector3(0f, 30f, 0f);
         lightCamera.fc.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-        var prefab = (GameObject)Resources.Load(prefabPath);
-        prefab.AddComponent<T>();
-        prefab.transform.Find("zhuang").GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { -0.5f * Vector3.one, 0.5f * Vector3.one } };
-        return prefab;
+        return (GameObject)Resources.Load(prefabPath);
     }
 
     static void Click(Vector3 world)
@@ -56,7 +49,7 @@ public class WalkthroughTests : GameTest
     [Fact]
     public void VRPathIsLaidOutItsTimeEditedAndThePreviewFliesAlongItInThatTime()
     {
-        Editor<manyou>("Ar_Manyou/VRmanyou");
+        Editor("Ar_Manyou/VRmanyou");
         test_global._a("cyderel.manyou_op", "active");
         Runtime.Frame();
         LayOutAndOpen(A);
@@ -91,7 +84,7 @@ public class WalkthroughTests : GameTest
     [Fact]
     public void ARPathIsRaisedByItsHeightHandleAndThePreviewLooksAtTheModel()
     {
-        GameObject prefab = Editor<AR_manyou>("Ar_Manyou/ARmanyou");
+        GameObject prefab = Editor("Ar_Manyou/ARmanyou");
         Transform edit = prefab.transform.Find("manyou_edit");
         edit.gameObject.SetActive(false);
         edit.Find("UpAndDown").gameObject.AddComponent<UpAndDown>();

@@ -56,15 +56,16 @@ public static class Player
     }
 
     #region Scenes
-    /// <summary>The scenes of the build, in order: the start scene "Login", then "UI".</summary>
+    /// <summary>The scenes of the build, in order: the start scene "Login", then "UI". A prefab made from a bundle or
+    /// Resources gets what prefabs.txt lays out on it (the lines of its name and of its children), as a scene line does.</summary>
     public static void RegisterScenes()
     {
-        var prefabs = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes", "prefabs.txt"))
-            .Where(l => l.Contains(":") && !l.StartsWith("#")).ToDictionary(l => l.Split(':')[0].Trim(), l => l.Split(':')[1].Trim());
+        string[] prefabs = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes", "prefabs.txt"))
+            .Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
         AssetBundle.PrefabMade = prefab =>
         {
-            if (!prefabs.TryGetValue(prefab.name, out string components)) return;
-            foreach (string c in components.Split(',')) prefab.AddComponent(Find(c.Trim()));
+            string[] mine = prefabs.Where(l => (l.Split(':', ' ')[0] + "/").StartsWith(prefab.name + "/")).ToArray();
+            Lay(mine, (path, strict) => path.Contains("/") ? prefab.transform.Find(path.Substring(path.IndexOf('/') + 1).Replace('+', ' ')).gameObject : prefab);
         };
         SceneManager.Scenes.Clear();
         foreach (string name in new[] { "Login", "UI" })
@@ -85,9 +86,15 @@ public static class Player
     }
 
     /// <summary>
-    /// A scene file: one object a line, "path [tag=T] [layer=N] [inactive] [strict]: Component, Component" (a component written
-    /// "-Component" is added unticked, disabled). The objects are placeholders for what the Unity editor laid out: they hold
-    /// the listed components and grow what the scripts ask of them.
+    /// A scene file: one object a line, "path [option ...]: Component, Component" (a component written "-Component" is added
+    /// unticked, disabled; "+" in a path or value stands for a space). The objects are placeholders for what the Unity editor
+    /// laid out: they hold the listed components and grow what the scripts ask of them (children grown on a placeholder take
+    /// its layer). The options, the values the editor set:
+    ///   tag=T  layer=N  inactive  strict (Find and GetComponent give null for what is not listed)
+    ///   position=x,y,z  rotation=x,y,z (Euler angles)  scale=x,y,z (local)  size=w,h (its RectTransform's sizeDelta)
+    ///   ortho=S (its Camera orthographic, of size S)  options=A|B|C (its Dropdown's options)
+    ///   texture=PATH (a picture under Assets on its renderer's material)
+    /// A MeshFilter named on a line holds a stand-in mesh, a unit cube (the art is not here), so colliders fit it.
     /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
     /// component of the field's type), as the editor links one scene object to another.
     /// As Unity loads a scene, every object is active (GameObject.Find sees it) before the first Awake runs: the roots wake
@@ -96,11 +103,9 @@ public static class Player
     static void Build(string file)
     {
         var roots = new List<GameObject>();
-        var inactive = new List<GameObject>();
-        var links = new List<(Component c, string field, string path)>();
         var holder = new GameObject("scene loading");
         holder.SetActive(false);
-        GameObject At(string path, bool strict = false)
+        GameObject At(string path, bool strict)
         {
             string[] parts = path.Replace('+', ' ').Split('/');
             GameObject root = roots.FirstOrDefault(r => r.name == parts[0]);
@@ -119,19 +124,25 @@ public static class Player
             }
             return t.gameObject;
         }
-        foreach (string raw in File.ReadAllLines(file))
+        Lay(File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")), At);
+        holder.SetActive(true);
+        foreach (GameObject root in roots) root.transform.SetParent(null, false);
+        UnityEngine.Object.DestroyImmediate(holder);
+    }
+
+    /// <summary>Lays out the lines of a scene or prefab on the objects that At gives for their paths.</summary>
+    static void Lay(IEnumerable<string> lines, Func<string, bool, GameObject> At)
+    {
+        var inactive = new List<GameObject>();
+        var links = new List<(Component c, string field, string path)>();
+        foreach (string line in lines)
         {
-            string line = raw.Trim();
-            if (line.Length == 0 || line.StartsWith("#")) continue;
             string[] halves = line.Split(new[] { ':' }, 2);
             string[] head = halves[0].Trim().Split(' ');
             GameObject go = At(head[0], head.Contains("strict"));
-            foreach (string option in head.Skip(1))
-            {
+            foreach (string option in head.Where(o => o.StartsWith("tag=") || o.StartsWith("layer=")))
                 if (option.StartsWith("tag=")) go.tag = option.Substring(4);
-                else if (option.StartsWith("layer=")) go.layer = int.Parse(option.Substring(6));
-                else if (option == "inactive") inactive.Add(go);
-            }
+                else go.layer = int.Parse(option.Substring(6));
             if (halves.Length > 1)
                 foreach (string c in halves[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
                 {
@@ -140,6 +151,12 @@ public static class Player
                     Component added = go.GetComponent(type) ?? go.AddComponent(type);
                     if (added is Renderer drawn && drawn.sharedMaterial == null)   // the editor's renderers have their material
                         drawn.sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
+                    if (added is MeshFilter filter && filter.sharedMesh == null)
+                    {
+                        GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+                        filter.sharedMesh = cube.GetComponent<MeshFilter>().sharedMesh;
+                        UnityEngine.Object.DestroyImmediate(cube);
+                    }
                     if (c.StartsWith("-"))
                         if (added is Renderer r) r.enabled = false;    // renderers and colliders have the tick box too
                         else if (added is Collider col) col.enabled = false;
@@ -148,19 +165,38 @@ public static class Player
                         foreach (string link in named[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                             links.Add((added, link.Split('=')[0], link.Split('=')[1]));
                 }
+            foreach (string option in head.Skip(1))
+            {
+                string value = option.Substring(option.IndexOf('=') + 1).Replace('+', ' ');
+                float[] v = option.Contains(",") ? value.Split(',').Select(float.Parse).ToArray() : null;
+                if (option == "inactive") inactive.Add(go);
+                else if (option.StartsWith("position=")) go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+                else if (option.StartsWith("rotation=")) go.transform.localEulerAngles = new Vector3(v[0], v[1], v[2]);
+                else if (option.StartsWith("scale=")) go.transform.localScale = new Vector3(v[0], v[1], v[2]);
+                else if (option.StartsWith("size=")) (go.GetComponent<RectTransform>() ?? go.AddComponent<RectTransform>()).sizeDelta = new Vector2(v[0], v[1]);
+                else if (option.StartsWith("ortho="))
+                {
+                    go.GetComponent<Camera>().orthographic = true;
+                    go.GetComponent<Camera>().orthographicSize = float.Parse(value);
+                }
+                else if (option.StartsWith("options=")) go.GetComponent<Dropdown>().AddOptions(value.Split('|').ToList());
+                else if (option.StartsWith("texture="))
+                {
+                    var picture = new Texture2D(2, 2) { name = Path.GetFileName(value) };
+                    picture.LoadImage(File.ReadAllBytes(Path.Combine(Application.dataPath, value)));
+                    go.GetComponent<Renderer>().sharedMaterial.mainTexture = picture;
+                }
+            }
         }
         foreach (var (c, field, path) in links)
         {
             FieldInfo f = c.GetType().GetField(field);
-            GameObject target = At(path);
+            GameObject target = At(path, false);
             f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
-            Transform blank = c.transform.Find(field);
+            Transform blank = c.transform.Cast<Transform>().FirstOrDefault(t => t.name == field);
             if (blank != null && blank.gameObject != target) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
         foreach (GameObject go in inactive) go.SetActive(false);
-        holder.SetActive(true);
-        foreach (GameObject root in roots) root.transform.SetParent(null, false);
-        UnityEngine.Object.DestroyImmediate(holder);
     }
     #endregion
 

@@ -234,7 +234,7 @@ namespace UnityEngine
                 Transform child = c.transform.Find(f.Name);
                 if (child == null)
                 {
-                    child = new GameObject(f.Name, true, c.gameObject.asset).transform;
+                    child = new GameObject(f.Name, true, c.gameObject.asset) { layer = c.gameObject.layer }.transform;
                     child.SetParent(c.transform, false);
                 }
                 if (ft == typeof(GameObject)) f.SetValue(c, child.gameObject);

@@ -92,7 +92,7 @@ namespace UnityEngine
                 // "New Game Object" is the name that run-time code gives (new GameObject()), never one of the editor's objects.
                 if (next == null && t.gameObject.placeholder && part != "New Game Object")
                 {
-                    next = new GameObject(part, true, t.gameObject.asset).transform;
+                    next = new GameObject(part, true, t.gameObject.asset) { layer = t.gameObject.layer }.transform;   // on its parent's layer, as the editor makes it
                     next.SetParent(t, false);
                 }
                 if (next == null) return null;
