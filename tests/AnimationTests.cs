@@ -20,19 +20,10 @@ public class AnimationTests : GameTest
     /// </summary>
     T Panel<T>(string module) where T : Component
     {
-        new GameObject("Canvas").AddComponent<Canvas>();
-        new GameObject("ParentObj").AddComponent<ParentObj>();
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
-        foreach (Type t in new[] { typeof(TransformUI), typeof(CompileUI) }) Prefab(t.Name, t);
-        GameObject rotate = Prefab("Rotate", typeof(ui_rotate));
-        rotate.transform.Find("TheAngle/Slider_TheAngle");
+        LoadScene("UI");
         // The loop dropdowns of the Move and Rotate panels: loop for ever, or once.
-        foreach (GameObject prefab in new[] { Prefab("Move", typeof(Test_)), rotate })
-            prefab.transform.Find("cycle/Dropdown").GetComponent<Dropdown>().AddOptions(new List<string> { "循环", "单次" });
-        Prefab("Zoom", typeof(ui_zoom)).transform.Find("TheAngle/Slider_TheAngle");
-        Prefab("AttributeUI", typeof(AttributeUI)).transform.Find("Mask/Grid/Addmodule/Input").gameObject.SetActive(false);
+        foreach (string prefab in new[] { "Move", "Rotate" })
+            ((GameObject)GetAssetBundle.Instance.assetBundleObjDic[prefab]).transform.Find("cycle/Dropdown").GetComponent<Dropdown>().AddOptions(new List<string> { "循环", "单次" });
         test_global._a("cyderel.Attribute_op", "active");
         inspector = GameObject.Find("Canvas/AttributeUI");
         Runtime.Frame();
@@ -44,13 +35,6 @@ public class AnimationTests : GameTest
         T panel = inspector.transform.Find("Mask/Grid/" + module).GetComponentInChildren<T>();
         Runtime.Frame();
         return panel;
-    }
-
-    static GameObject Prefab(string name, Type component)
-    {
-        GameObject prefab = GameObject.Placeholder(name);
-        prefab.AddComponent(component);
-        return (GameObject)(GetAssetBundle.Instance.assetBundleObjDic[name] = prefab);
     }
 
     static void Click(Component panel, string button) { EventSystem.Click(panel.transform.Find(button).gameObject); }

@@ -78,6 +78,7 @@ public class NavigationTests : GameTest
         Runtime.Frame();
         Assert.True(lightCamera.IsTopCamera);
         Camera top = lightCamera.tc.GetComponent<Camera>();
+        Assert.True(top.orthographic && Vector3.Angle(Vector3.down, top.transform.forward) < 0.01f);   // it looks straight down
 
         Input.SetMousePosition(Middle);
         Input.Scroll(1); Runtime.Run(1f);
@@ -98,8 +99,7 @@ public class NavigationTests : GameTest
     public void NewVRSceneGetsItsStartPointAboveTheOrigin()
     {
         LoadScene("UI");
-        CameraInit init = CameraInit.Instance ?? GameObject.Placeholder("CameraInit", true).AddComponent<CameraInit>();
-        init.Init();    // as xml_to_scene does when the opened VR scene is empty
+        CameraInit.Instance.Init();    // as xml_to_scene does when the opened VR scene is empty
 
         Transform start = ParentObj.Instance.transform.Find("初始点");
         Assert.Equal(new Vector3(0f, 1.2f, 0f), start.position);

@@ -69,6 +69,23 @@ public class SelectionTests : EditorTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>A sound and a picture from the toolbar (their templates under ParentObjcopy): listed in the hierarchy and selected by a click.</summary>
+    [Fact]
+    public void SoundAndPictureInsertedFromTheToolbarAreListedAndSelectedByAClick()
+    {
+        foreach (string op in new[] { "Sound_op", "Texture_op" })
+        {
+            EventSystem.Click(Toolbar(op).gameObject);
+            Runtime.Frame();
+            GameObject made = ParentObj.parentObjList.Last();
+            Assert.Contains(HierarchyUI.Instance.onObjList, o => o.ButObjList.Contains(made));
+            ClickAt(ScreenOf(made.transform.position));
+            Assert.Same(made, HierarchyUI.Instance.lockObj);
+            Assert.True(Inspector(op == "Sound_op" ? "SoundUI" : "TextureUI").gameObject.activeSelf);
+        }
+        Assert.Empty(Runtime.Errors);
+    }
+
     /// <summary>An AR project's screen: ARHitinfo (put on the AR overlay by AR_op) selects the overlay's button under the click.</summary>
     [Fact]
     public void ClickingAnARScreenButtonSelectsItAndOpensItsSection()

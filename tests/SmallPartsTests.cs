@@ -15,33 +15,13 @@ public class SmallPartsTests : GameTest
 {
     GameObject inspector;
 
-    /// <summary>
-    /// What the editor holds when the ops run: the Canvas, ParentObj and the model templates under ParentObjcopy; the prefabs
-    /// that the loading screen put in GetAssetBundle's table, each with its own component; the inspector opened by Attribute_op.
-    /// </summary>
+    /// <summary>The editor scene (the prefabs in the loading screen's table) with the inspector opened by Attribute_op.</summary>
     void Editor()
     {
-        new GameObject("Canvas").AddComponent<Canvas>();
-        new GameObject("ParentObj").AddComponent<ParentObj>();
-        GameObject.Placeholder("ParentObjcopy", true).transform.Find("1x1mian.obj").GetComponent<MeshRenderer>().materials[0].mainTexture = new Texture2D(1, 1) { name = "null.png" };
-        var loader = new GameObject("GetAssetBundle");
-        loader.SetActive(false);
-        GetAssetBundle.Instance = loader.AddComponent<GetAssetBundle>();
-        foreach (Type t in new[] { typeof(TransformUI), typeof(CompileUI), typeof(SoundUI), typeof(TextureUI), typeof(Text3DUI) })
-            Prefab(t.Name, t);
-        Prefab("SaveUI", typeof(WindowsTest));
-        Prefab("Move", typeof(Test_));
-        Prefab("AttributeUI", typeof(AttributeUI)).transform.Find("Mask/Grid/Addmodule/Input").gameObject.SetActive(false);
+        LoadScene("UI");
         test_global._a("cyderel.Attribute_op", "active");
         inspector = GameObject.Find("Canvas/AttributeUI");
         Runtime.Frame();
-    }
-
-    static GameObject Prefab(string name, Type component)
-    {
-        GameObject prefab = GameObject.Placeholder(name);
-        prefab.AddComponent(component);
-        return (GameObject)(GetAssetBundle.Instance.assetBundleObjDic[name] = prefab);
     }
 
     [Theory]
@@ -107,8 +87,8 @@ public class SmallPartsTests : GameTest
     public void FeedbackIsSentOnlyWithAMobileNumber(string phone, bool sent)
     {
         all_project.nickName = "tester";
-        GameObject form = GameObject.Placeholder("yijian", true);
-        yijian feedback = form.AddComponent<yijian>();
+        var form = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("yijian"));   // the feedback form's prefab
+        yijian feedback = form.GetComponent<yijian>();
         form.transform.Find("HintImage").gameObject.SetActive(false);
         Runtime.Frame();
         form.transform.Find("yijian/lianxi_InputField").GetComponent<InputField>().text = phone;

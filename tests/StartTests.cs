@@ -2,11 +2,21 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using UnityEngine;
 using Xunit;
 
-/// <summary>The player's start, fed the README's example session: start screen, sign in, new VR project, editor, cube, save, quit.</summary>
+/// <summary>The player's start: the start screen's spinning object; the README's example session: start screen, sign in, new VR project, editor, cube, save, quit.</summary>
 public class StartTests : GameTest
 {
+    [Fact]
+    public void StartScreensObjectSpins()
+    {
+        LoadScene("Login");
+        Transform spinner = GameObject.Find("Container").GetComponentInChildren<Tween>().transform;
+        Runtime.Run(1f);
+        Assert.True(Quaternion.Angle(Quaternion.identity, spinner.rotation) > 10f);
+    }
+
     [Fact]
     public void ExampleSessionReachesTheEditorInsertsACubeAndSaves()
     {
