@@ -11,12 +11,11 @@ public class NavigationTests : GameTest
 {
     static readonly Vector3 Middle = new Vector3(960f, 540f);
 
-    /// <summary>The "UI" scene's 3D view; its orbit centre is an object of its own in the prefab.</summary>
+    /// <summary>The "UI" scene's 3D view about its orbit centre.</summary>
     forwardCamera View()
     {
         LoadScene("UI");
         forwardCamera view = lightCamera.fc.GetComponent<forwardCamera>();
-        view.target = new GameObject("target").transform;
         Input.SetMousePosition(Middle);
         Runtime.Frame();
         return view;
@@ -79,6 +78,7 @@ public class NavigationTests : GameTest
         Runtime.Frame();
         Assert.True(lightCamera.IsTopCamera);
         Camera top = lightCamera.tc.GetComponent<Camera>();
+        Assert.True(top.orthographic && Vector3.Angle(Vector3.down, top.transform.forward) < 0.01f);   // it looks straight down
 
         Input.SetMousePosition(Middle);
         Input.Scroll(1); Runtime.Run(1f);
@@ -99,8 +99,7 @@ public class NavigationTests : GameTest
     public void NewVRSceneGetsItsStartPointAboveTheOrigin()
     {
         LoadScene("UI");
-        CameraInit init = CameraInit.Instance ?? GameObject.Placeholder("CameraInit", true).AddComponent<CameraInit>();
-        init.Init();    // as xml_to_scene does when the opened VR scene is empty
+        CameraInit.Instance.Init();    // as xml_to_scene does when the opened VR scene is empty
 
         Transform start = ParentObj.Instance.transform.Find("初始点");
         Assert.Equal(new Vector3(0f, 1.2f, 0f), start.position);

@@ -69,24 +69,34 @@ public class SelectionTests : EditorTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>A sound and a picture from the toolbar (their templates under ParentObjcopy): listed in the hierarchy and selected by a click.</summary>
+    [Fact]
+    public void SoundAndPictureInsertedFromTheToolbarAreListedAndSelectedByAClick()
+    {
+        foreach (string op in new[] { "Sound_op", "Texture_op" })
+        {
+            EventSystem.Click(Toolbar(op).gameObject);
+            Runtime.Frame();
+            GameObject made = ParentObj.parentObjList.Last();
+            Assert.Contains(HierarchyUI.Instance.onObjList, o => o.ButObjList.Contains(made));
+            ClickAt(ScreenOf(made.transform.position));
+            Assert.Same(made, HierarchyUI.Instance.lockObj);
+            Assert.True(Inspector(op == "Sound_op" ? "SoundUI" : "TextureUI").gameObject.activeSelf);
+        }
+        Assert.Empty(Runtime.Errors);
+    }
+
     /// <summary>An AR project's screen: ARHitinfo (put on the AR overlay by AR_op) selects the overlay's button under the click.</summary>
     [Fact]
     public void ClickingAnARScreenButtonSelectsItAndOpensItsSection()
     {
-        foreach (Type t in new[] { typeof(ARUI), typeof(ButtonEditorUI) })
-        {
-            GameObject prefab = GameObject.Placeholder(t.Name);
-            prefab.AddComponent(t);
-            GetAssetBundle.Instance.assetBundleObjDic[t.Name] = prefab;
-        }
-        ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["ARUI"]).transform.Find("GridlinesImage").gameObject.AddComponent<GridlinesImage>();
         test_global._a("cyderel.AR_op", "active");
         RectTransform button = Canvas("ARUI/ReturnButton").GetComponent<Image>().rectTransform;
         button.GetComponent<Button>();
-        button.sizeDelta = new Vector2(60, 30);
+        Runtime.Frame();
 
         Player.Do("click Canvas/ARUI/ReturnButton");
         Assert.True(Inspector("ButtonEditorUI").gameObject.activeSelf);
-        Assert.Equal(new Vector2(61.5f, 31.5f), Canvas("ARUI/GridlinesImage").GetComponent<RectTransform>().sizeDelta);
+        Assert.Equal(new Vector2(61.5f, 61.5f), Canvas("ARUI/GridlinesImage").GetComponent<RectTransform>().sizeDelta);
     }
 }

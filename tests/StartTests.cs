@@ -2,11 +2,21 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using UnityEngine;
 using Xunit;
 
-/// <summary>The player's start, fed the README's example session: start screen, sign in, new VR project, editor, a toolbar title, cube, save, quit.</summary>
+/// <summary>The player's start: the start screen's spinning object; the README's example session: start screen, sign in, new VR project, editor, a toolbar title, cube, save, quit.</summary>
 public class StartTests : GameTest
 {
+    [Fact]
+    public void StartScreensObjectSpins()
+    {
+        LoadScene("Login");
+        Transform spinner = GameObject.Find("Container").GetComponentInChildren<Tween>().transform;
+        Runtime.Run(1f);
+        Assert.True(Quaternion.Angle(Quaternion.identity, spinner.rotation) > 10f);
+    }
+
     [Fact]
     public void ExampleSessionReachesTheEditorInsertsACubeAndSaves()
     {
@@ -17,20 +27,17 @@ public class StartTests : GameTest
         var output = new StringWriter();
         TextReader stdin = Console.In;
         TextWriter stdout = Console.Out;
-        using (Server server = Server.Start(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
-            try
-            {
-                string exml = Path.Combine(Work, "Assets", "StreamingAssets", "Exml.xml");
-                File.WriteAllText(exml, File.ReadAllText(exml).Replace("http://127.0.0.1:8360", server.Url));
-                Console.SetIn(new StringReader(session));
-                Console.SetOut(output);
-                Player.Main(new[] { player });
-            }
-            finally
-            {
-                Console.SetIn(stdin);
-                Console.SetOut(stdout);
-            }
+        try
+        {
+            Console.SetIn(new StringReader(session));
+            Console.SetOut(output);
+            Player.Main(new[] { player });   // on a copy of the test's Assets, whose settings point at the test's service
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+        }
         string shown = output.ToString();
         Assert.Contains("Canvas/LoginUI/Text: 100%", shown);
         Assert.Contains("Canvas/Select_project_window_Bg/Select_project_window_project_name: [Demo]", shown);
