@@ -14,13 +14,6 @@ public class LightTests : EditorTest
         EventSystem.Click(menu.gameObject);
         EventSystem.Click(menu.Find("Image/" + type).gameObject);
         Runtime.Frame();
-        // the inspector's panel is a blank that AttributeUI.SetLight's Find grows (not the table's prefab, which has them):
-        // it gets the options that the prefab lists in its drop-downs
-        if (Panel<Dropdown>("TypeText/TypeDropdown").options.Count == 0)
-        {
-            Panel<Dropdown>("TypeText/TypeDropdown").AddOptions(new List<string> { "方向光", "点光", "聚光" });
-            Panel<Dropdown>("ShadowTypeText/ShadowTypeDropdown").AddOptions(new List<string> { "无阴影", "硬阴影", "软阴影" });
-        }
         return ParentObj.parentObjList.Last();
     }
 

@@ -69,7 +69,16 @@ public static class Player
         AssetBundle.PrefabMade = prefab =>
         {
             string[] mine = prefabs.Where(l => (l.Split(':', ' ')[0] + "/").StartsWith(prefab.name + "/")).ToArray();
-            Lay(mine, (path, strict) => path.Contains("/") ? prefab.transform.Find(path.Substring(path.IndexOf('/') + 1).Replace('+', ' ')).gameObject : prefab);
+            Lay(mine, (path, strict) =>
+            {
+                if (!path.Contains("/")) return prefab;
+                string[] parts = path.Replace('+', ' ').Split('/');
+                Transform parent = parts.Length > 2 ? prefab.transform.Find(string.Join("/", parts.Skip(1).Take(parts.Length - 2))) : prefab.transform;
+                Transform child = parent.Cast<Transform>().FirstOrDefault(c => c.name == parts.Last())
+                    ?? (strict ? new GameObject(parts.Last()) : GameObject.Placeholder(parts.Last())).transform;
+                child.SetParent(parent, false);
+                return child.gameObject;
+            });
         };
         SceneManager.Scenes.Clear();
         foreach (string name in new[] { "Login", "UI" })
