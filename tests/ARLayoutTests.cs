@@ -9,33 +9,28 @@ using Xunit;
 /// <summary>Jobs 2 and 23: the AR screen layout and the recognition data are kept in the AR project's UI XML (UICreateXml).</summary>
 public class ARLayoutTests : GameTest
 {
-    /// <summary>Starts the game and opens a new AR project as all_project does.</summary>
-    void OpenARProject()
+    /// <summary>Starts the game and opens a new AR project as all_project does: the editor opens with the AR screen designer
+    /// (SceenUIl.Init: the inspector, then AR_op) and loads the project's scene.</summary>
+    void OpenARProject(bool create = true)
     {
         LoadScene("Login");
         Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo));
-        OpenProject("AR");
+        // the art of the overlay's background (a named sprite) that the designer's panel shows
+        Image back = ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["ARUI"]).transform.Find("BackImage").GetComponent<Image>();
+        back.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        back.sprite.name = "back.png";
+        if (create) OpenProject("AR");
         LoginUI.loginUI.SetScene("AR", all_project.btn_path);
-        Assert.True(Runtime.RunUntil(() => SceneManager.GetActiveScene().name == "UI"));
+        Assert.True(Runtime.RunUntil(() => SceneManager.GetActiveScene().name == "UI" && cyderel.xml_to_scene_op.cancall == 0));
     }
 
-    /// <summary>The AR screen designer through its op; the test adds the components that sit on the panels' prefabs.</summary>
-    void OpenDesigner(bool chooseRecognition)
+    /// <summary>The recognition image and model as IdentifyTheFigureUI and ARExportUI set them.</summary>
+    static void ChooseRecognition()
     {
-        GameObject.Placeholder("HierarchyUI", true).AddComponent<HierarchyUI>();
-        test_global._a("cyderel.Attribute_op", "active");
-        GameObject.Find("Canvas/AttributeUI").GetComponent<AttributeUI>();
-        test_global._a("cyderel.AR_op", "active");
-        GameObject.Find("Canvas/ARUI").GetComponent<ARUI>();
-        if (chooseRecognition)
-        {
-            // the recognition image and model as IdentifyTheFigureUI and ARExportUI set them
-            ARCameraInit.Instance.pathStr = "Texture\\mark.jpg";
-            ARCameraInit.Instance.nameStr = "mark.jpg";
-            ARCameraInit.Instance.Obj.transform.localPosition = new Vector3(0.5f, 0, 2);
-            ARCameraInit.Instance.SetIdentify();
-        }
-        Runtime.Run(0.1f);
+        ARCameraInit.Instance.pathStr = "Texture\\mark.jpg";
+        ARCameraInit.Instance.nameStr = "mark.jpg";
+        ARCameraInit.Instance.Obj.transform.localPosition = new Vector3(0.5f, 0, 2);
+        ARCameraInit.Instance.SetIdentify();
     }
 
     /// <summary>Adds a button through ARCompileUI's panel (shown again as a click on the background does) and places it.</summary>
@@ -54,19 +49,26 @@ public class ARLayoutTests : GameTest
     }
 
     [Fact]
-    public void LinkAndVideoButtonsAndRecognitionDataSurviveSaveAndOpen()
+    public void ButtonsAndRecognitionDataAreSavedWithTheSceneAndOpenAgain()
     {
         OpenARProject();
-        OpenDesigner(true);
+        Assert.True(GameObject.Find("Canvas/AttributeUI/Mask/Grid/ARCompileUI/ARCompileUI").activeInHierarchy);   // the designer's panel
+        ChooseRecognition();
         AddButton("LinkToggle");
         LinkUI.Instance.transform.Find("LinkInputField").GetComponent<InputField>().text = "http://example.com/lesson";
         AddButton("VideoToggle").transform.localPosition = new Vector3(-60, 10, 0);
         Transform videoPanel = AnimatorUI.Instance.transform;
         videoPanel.Find("VideoInputField").GetComponent<InputField>().text = all_project.btn_path.Replace("/", "\\") + "Avi\\示例视频.mp4";
         videoPanel.Find("VolumeSlider").GetComponent<Slider>().value = 0.4f;
-        ARCompileUI.Instance.SetData();
+        AddButton("MusicToggle");
+        EventSystem.Click(GameObject.Find("Canvas/SceneUI/TitleImage/Mask/Grid/scene_to_xml_op"));   // 保存
+        Assert.Contains("<Type>audio</Type>", File.ReadAllText(all_project.btn_path + "UICreate.xml"));
 
-        OpenARProject();
+        string project = all_project.btn_path;
+        Restart();   // a new start opens the project (as the project window's recent list does)
+        all_project.btn_path = project;
+        cyderel.xml_to_scene_op.path = project + "project.xml";
+        OpenARProject(false);
         var records = UICreateXml.CreateInstance().typeXmlDataList;
         UICreateXml.xmlData link = records.Single(r => r.Type == "link").XmlDa, video = records.Single(r => r.Type == "video").XmlDa;
         Assert.Equal(("http://example.com/lesson", new Vector3(40, -20, 0), new Vector2(120, 40)), (link.Path, link.Position, link.Size));
@@ -75,16 +77,17 @@ public class ARLayoutTests : GameTest
         Assert.Equal(("mark.jpg", "Texture\\mark.jpg", new Vector3(0.5f, 0, 2)), (identify.IdentifyTexture_name, identify.IdentifyTexture_path, identify.IdentifyObj_Pos));
 
         // the designer rebuilds the buttons from the records
-        OpenDesigner(false);
         Assert.Equal("http://example.com/lesson", ARCompileUI.Instance.linkButDic.Values.Single().Path);
         Assert.Equal(0.4f, ARCompileUI.Instance.videoButDic.Values.Single().Volume);
+        Assert.Single(ARCompileUI.Instance.musicButDic);
+        Assert.Empty(Runtime.Errors);
     }
 
     [Fact]
     public void SavingAgainReplacesEachButtonsRecordAndDropsDeletedOnes()
     {
         OpenARProject();
-        OpenDesigner(true);
+        ChooseRecognition();
         GameObject link = AddButton("LinkToggle");
         AddButton("TextToggle");
         AddButton("TextToggle");

@@ -41,6 +41,13 @@ public abstract class GameTest : IDisposable
         throw new DirectoryNotFoundException("src/Assets");
     }
 
+    /// <summary>Quits and starts the game again on the same files (Assets, projects, settings): no objects, the clock at zero.</summary>
+    protected static void Restart()
+    {
+        Runtime.Reset();
+        ResetStatics();
+    }
+
     /// <summary>The game keeps much in static fields: put them back as a new start would find them.</summary>
     static void ResetStatics()
     {

@@ -64,6 +64,11 @@ namespace cyderel
                 root.AppendChild(get_node(xmlDocument, obj));
             }
             xmlDocument.Save(xml_to_scene_op.path);
+            //AR工程同时保存界面布局
+            if (LoginUI.value == "AR")
+            {
+                ARCompileUI.Instance.SetData();
+            }
         }
         public static void inactive()
         {

@@ -94,6 +94,7 @@ public class SceenUIl : MonoBehaviour {
         inspectorUIObj.transform.Find("Grid/ProjectUI").gameObject.SetActive(true);
         inspectorUIObj.transform.Find("Grid/HierarchyUI").gameObject.SetActive(true);
         GameObject.Find("ParentObj").GetComponent<Hitinfo>().enabled = true;
+        test_global._a("cyderel.Attribute_op", "active");
         if (LoginUI.value == "AR") {
             test_global._a("cyderel.ColorWindow_op", "active");
             test_global._a("cyderel.AR_op", "active");
