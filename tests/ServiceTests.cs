@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The editor against the web service stand-in, started on a free port (jobs 3, 19, 20).</summary>
+/// <summary>The editor against the web service stand-in, started on a free port (jobs 2, 3, 19, 20).</summary>
 public class ServiceTests : GameTest
 {
     readonly Server server;
@@ -103,13 +103,64 @@ public class ServiceTests : GameTest
         test_global._a("cyderel.yijian_op", "active");
         yijian form = GameObject.Find("Canvas/yijian").GetComponent<yijian>();
         form.yj_lianxi = form.transform.Find("yijian/lianxi_InputField").gameObject;   // one field in the prefab
+        Runtime.Frame();
         form.yj_lianxi.GetComponent<InputField>().text = "13912345678";
         form.yj_neirong.GetComponent<InputField>().text = "希望增加更多模型";
-        form.baocun();
+        EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
         Assert.True(Runtime.RunUntil(() => server.Feedback.Count == 1, 10));
         Assert.Equal("13912345678", server.Feedback[0]["contacts"]);
         Assert.Equal("希望增加更多模型", server.Feedback[0]["content"]);
         Assert.Equal(all_project.userId, server.Feedback[0]["userId"]);
         Assert.True(form.transform.Find("HintImage/TriumphText").gameObject.activeSelf);
+    }
+
+    /// <summary>The editor's objects once the project's scene has loaded: name, and the type of a light.</summary>
+    static string[] Scene()
+    {
+        Assert.True(Runtime.RunUntil(() => GameObject.Find("ParentObj") != null && cyderel.xml_to_scene_op.cancall == 0, 20), string.Join("\n", Runtime.Errors));
+        return GameObject.Find("ParentObj").transform.Cast<Transform>()
+            .Select(t => string.Join(" ", t.GetComponentsInChildren<Light>().Select(l => (object)l.type).Prepend(t.name))).ToArray();
+    }
+
+    /// <summary>Job 2: a project made in the project window, then opened on later starts from the recent list and through 打开.</summary>
+    [Fact]
+    public void AProjectMadeOnOneStartOpensOnTheNextFromTheRecentListAndThroughOpen()
+    {
+        all_project window = SignInWindow();
+        Assert.Null(SignIn(window, "teacher", "teach123"));   // no recent projects: the new-project panel
+        EventSystem.Click(window.Select_project_window_NewProject.transform.Find("VRButton").gameObject);
+        window.Select_project_window_project_name.GetComponent<InputField>().text = "Demo";
+        window.Select_project_window_project_path.GetComponent<InputField>().text = Work + "/Demo/";
+        EventSystem.Click(window.Select_project_window_NewProject.transform.Find("CreateButton").gameObject);
+        Scene();
+        Transform toolbar = GameObject.Find("Canvas/SceneUI/TitleImage/Mask/Grid").transform;
+        EventSystem.Click(toolbar.Find("NewCube_op").gameObject);
+        EventSystem.Click(toolbar.Find("MainLight_op").gameObject);
+        EventSystem.Click(toolbar.Find("MainLight_op/Image/Point").gameObject);
+        Runtime.Run(0.1f);
+        string[] made = Scene();
+        Assert.Equal(new[] { "BOX", "PanelLightObj Point" }, made.Skip(1));   // after the start point
+        EventSystem.Click(toolbar.Find("scene_to_xml_op").gameObject);
+
+        Restart();
+        Assert.Null(SignIn(window = SignInWindow(), "teacher", "teach123"));   // the recent list
+        EventSystem.Click(window.Select_project_window_project.transform.Find("VRButton").gameObject);   // the VR projects
+        RectTransform recent = window.copy_but.transform.parent.Find("Demo.xmlanniu").GetComponent<Image>().rectTransform;
+        recent.sizeDelta = new Vector2(300, 60);   // the tile's size in the prefab
+        Input.SetMousePosition(recent.position);   // the pointer over the tile
+        Runtime.Frame();
+        EventSystem.Click(recent.gameObject);
+        Assert.Equal(made, Scene());
+
+        Restart();
+        Assert.Null(SignIn(window = SignInWindow(), "teacher", "teach123"));
+        EventSystem.Click(window.ProjectBack.transform.Find("Select_project_window_Open").gameObject);   // 打开: the file dialog
+        Runtime.Frame();
+        Transform dialog = GameObject.Find("Canvas/SaveUI").transform;
+        dialog.Find("PathInputField").GetComponent<InputField>().text = Work + "/Demo";
+        dialog.Find("PathInputField").GetComponent<InputField>().onEndEdit.Invoke(Work + "/Demo");
+        EventSystem.Click(dialog.Find("Hierarchy/Mask/Grid").Cast<Transform>().Single(b => b.gameObject.activeSelf && b.Find("Text").GetComponent<Text>().text == "Demo.xml").gameObject);
+        EventSystem.Click(dialog.Find("OpenButton").gameObject);
+        Assert.Equal(made, Scene());
     }
 }

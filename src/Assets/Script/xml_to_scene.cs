@@ -456,6 +456,8 @@ public class xml_to_scene : MonoBehaviour
                                 else
                                 {
                                     obj.AddComponent<MeshRenderer>().enabled = bool.Parse(node.Attributes[k + 1].Value);
+                                    //新加的渲染器还没有材质（如灯光的图标）
+                                    obj.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
                                 }
                                 int material_num = int.Parse(node.Attributes[k + 2].Value);
                                 for (int j = 0; j < material_num; j++)

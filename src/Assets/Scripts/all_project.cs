@@ -132,6 +132,7 @@ public class all_project : MonoBehaviour
 				gameObject.transform.FindChild("Select_project_window_Btn_Time").GetComponent<Text>().text = array[3];
 				gameObject.SetActive(true);
 				gameObject.name = array[1] + "anniu";
+				gameObject.GetComponent<Button>().onClick.AddListener(but_anxia);
 				gameObject.transform.localPosition = new Vector3(0f, 0f, -10f);
 				if (array[4] == "VR")
 				{
@@ -167,6 +168,8 @@ public class all_project : MonoBehaviour
 			vr();
 		});
 		Select_project_window_NewProject.transform.Find("CreateButton").GetComponent<Button>().onClick.AddListener(create_file);
+		ProjectBack.transform.Find("Select_project_window_New").GetComponent<Button>().onClick.AddListener(create_project);
+		ProjectBack.transform.Find("Select_project_window_Open").GetComponent<Button>().onClick.AddListener(open_path);
 		SetProjectType(true);
 		projectARButton.onClick.AddListener(delegate
 		{

@@ -81,6 +81,12 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
         prefabLightObj.SetActive(true);
         prefabLightObj.layer = 8;
         prefabLightObj.tag = tagString;
+        //灯光及其各部分都要保存
+        foreach (Transform part in prefabLightObj.transform)
+        {
+            insert_value(part.gameObject, "needsave", "true");
+        }
+        insert_value(prefabLightObj, "needsave", "true");
         insert_value(prefabLightObj, "uuid", Guid.NewGuid().ToString());
         insert_value(prefabLightObj, "synchro", "false");
         insert_value(prefabLightObj, "name", "灯光");
