@@ -108,11 +108,11 @@ public class SmallPartsTests : GameTest
     {
         all_project.nickName = "tester";
         GameObject form = GameObject.Placeholder("yijian", true);
-        yijian feedback = form.AddComponent<yijian>();
+        form.AddComponent<yijian>();
         form.transform.Find("HintImage").gameObject.SetActive(false);
         Runtime.Frame();
         form.transform.Find("yijian/lianxi_InputField").GetComponent<InputField>().text = phone;
-        feedback.baocun();
+        EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
 
         Assert.Equal(sent ? 1 : 0, yijian.fk.Count);
         Assert.Equal(!sent, form.transform.Find("HintImage").gameObject.activeSelf && form.transform.Find("HintImage/ErrorText").gameObject.activeSelf);

@@ -48,6 +48,7 @@ public class yijian : MonoBehaviour
         {
             quxiao();
         });
+        this.transform.Find("yijian/SaveButton").GetComponent<Button>().onClick.AddListener(baocun);
 
         this.butButton.onClick.AddListener(delegate ()
         {
