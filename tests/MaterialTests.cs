@@ -35,12 +35,18 @@ public class MaterialTests : EditorTest
     }
 
     [Fact]
-    public void MaterialsPanelOpensFromThePanelBarAndItsCloseButtonClosesIt()
+    public void MaterialsPanelListsTheSelectedModelsMaterialsAndItsCloseButtonClosesIt()
     {
+        GameObject cube = InsertCube();
+        ClickAt(ScreenOf(cube.transform.position));
         EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Materials_op").gameObject);
         Runtime.Frame();
         GameObject panel = Canvas("MaterialsUI").gameObject;
         Assert.True(panel.activeSelf);
+        Material material = cube.GetComponent<MeshRenderer>().materials[0];
+        Transform listed = Canvas("MaterialsUI/Grid/Panel").Cast<Transform>().Single(t => t.name == "IconButton(Clone)");
+        Assert.Equal(material.name, listed.Find("IconMaterialNameText").GetComponent<Text>().text);
+        Assert.Empty(Runtime.Errors);
 
         EventSystem.Click(Canvas("MaterialsUI/CloseButton").gameObject);
         Runtime.Frame();

@@ -17,8 +17,7 @@ public abstract class EditorTest : GameTest
     {
         OpenProject("VR");
         CreateXml.CreateInstance().GetCreateXml(all_project.btn_path, "vr");
-        LoadScene("UI");
-        EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Attribute_op").gameObject);
+        LoadScene("UI");   // the editor opens with the inspector (Attribute_op)
         Runtime.Frame();
     }
 

@@ -44,6 +44,17 @@ namespace cyderel
                 rt.localScale = Vector3.one;
 
                 uiObj.SetActive(true);
+
+                if (null != HierarchyUI.Instance.lockObj)
+                {
+                    foreach (MeshRenderer meshRenderer in HierarchyUI.Instance.lockObj.GetComponentsInChildren<MeshRenderer>())
+                    {
+                        foreach (Material material in meshRenderer.materials)
+                        {
+                            uiObj.GetComponent<MaterialsUI>().SetMaterial(material);
+                        }
+                    }
+                }
             }
 
         }
