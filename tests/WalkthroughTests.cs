@@ -54,7 +54,7 @@ public class WalkthroughTests : GameTest
     static readonly Close Near = new Close();
 
     [Fact]
-    public void VRPathIsLaidOutItsTimeEditedAndThePreviewFliesAlongItInThatTime()
+    public void VRPathIsLaidOutNamedItsTimeEditedPreviewedAlongItInThatTimeAndAPostDeleted()
     {
         Editor<manyou>("Ar_Manyou/VRmanyou");
         test_global._a("cyderel.manyou_op", "active");
@@ -72,6 +72,10 @@ public class WalkthroughTests : GameTest
         time.text = "4";
         time.EndEdit();
         Assert.Equal(4, manyou.all_x_d[0].tm);
+        InputField name = panel.path_name_InputField.GetComponent<InputField>();
+        name.text = "参观路线";
+        name.EndEdit();
+        Assert.Equal("参观路线xian", posts[0].transform.parent.name);
 
         EventSystem.Click(panel.manyou_edit.transform.Find("yulan_Button").gameObject);
         Assert.False(lightCamera.fc.activeSelf);
@@ -84,7 +88,11 @@ public class WalkthroughTests : GameTest
 
         EventSystem.Click(panel.manyou_edit.transform.Find("quxiaoyulan_Button").gameObject);
         Assert.True(lightCamera.fc.activeSelf && !panel.m_c.activeSelf);
+
+        EventSystem.Click(panel.manyou_edit.transform.Find("del_xian_Button").gameObject);   // the first post
         Runtime.Frame();
+        Assert.True(posts[0] == null && !panel.manyou_edit.activeSelf);
+        Assert.Equal(posts.Skip(1), manyou.all_x_d[0].xd.Select(d => d.obj_name));
         Assert.Empty(Runtime.Errors);
     }
 
@@ -105,10 +113,12 @@ public class WalkthroughTests : GameTest
         UpAndDown handle = panel.manyou_edit.GetComponentInChildren<UpAndDown>();
         Assert.Equal((Vector2)lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position), (Vector2)handle.transform.position);
         Vector3 mouse = Input.mousePosition;
-        handle.deal_move_on();    // the handle pressed
+        var pointer = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(handle.gameObject, pointer, ExecuteEvents.pointerDownHandler);    // the handle pressed
         Input.SetMousePosition(mouse + new Vector3(0f, -10f)); Runtime.Frame();    // not below the ground
         Input.SetMousePosition(mouse + new Vector3(0f, 5f)); Runtime.Frame();      // 1.5 m up
-        handle.deal_move_off();
+        ExecuteEvents.Execute(handle.gameObject, pointer, ExecuteEvents.pointerUpHandler);
+        Runtime.Frame();
         Assert.All(AR_manyou.all_x_d[0].xd, d => Assert.Equal(1.9f, d.obj_name.transform.position.y, 4));
         Assert.Equal("1.5米", handle.transform.Find("NUM_text").GetComponent<Text>().text);
 
@@ -117,6 +127,8 @@ public class WalkthroughTests : GameTest
         Transform flier = panel.m_c.transform;
         Assert.True(Vector3.Distance(new Vector3(B.x, 11.9f, B.z), flier.position) < 0.2f);
         Assert.True(Vector3.Angle(flier.forward, model.transform.position - flier.position) < 0.1f);
+        EventSystem.Click(panel.manyou_edit.transform.Find("quxiaoyulan_Button").gameObject);
+        Assert.True(lightCamera.fc.activeSelf && !panel.m_c.activeSelf);
         Assert.Empty(Runtime.Errors);
     }
 }

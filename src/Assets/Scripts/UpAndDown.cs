@@ -1,8 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using System;
 
-public class UpAndDown : MonoBehaviour
+public class UpAndDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     /// <summary>
     /// 是否开启上下移动
@@ -29,6 +30,16 @@ public class UpAndDown : MonoBehaviour
     {
         time = 0;
         move_state = false;
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        deal_move_on();
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        deal_move_off();
     }
 
     #endregion

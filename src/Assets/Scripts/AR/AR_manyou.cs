@@ -44,6 +44,12 @@ public class AR_manyou : MonoBehaviour {
         mask2 = 1 << LayerMask.NameToLayer("UI");
         mask = ~(1 << LayerMask.NameToLayer("UI"));
         manyou_edit.transform.Find("yulan_Button").GetComponent<Button>().onClick.AddListener(yulan);
+        manyou_edit.transform.Find("quxiaoyulan_Button").GetComponent<Button>().onClick.AddListener(quxiaoyulan);
+        time_InputField.GetComponent<InputField>().onEndEdit.AddListener(delegate { path_time(); });
+        path_name_InputField.GetComponent<InputField>().onEndEdit.AddListener(delegate { path_name(); });
+        path_slider.GetComponent<Slider>().onValueChanged.AddListener(delegate { path_gaodu(); });
+        xunhuan_Toggle.GetComponent<Toggle>().onValueChanged.AddListener(delegate { path_xunhuan(); });
+        manyou_edit.transform.Find("del_xian_Button").GetComponent<Button>().onClick.AddListener(del_xian);
     }
     public void edit_close()
     {

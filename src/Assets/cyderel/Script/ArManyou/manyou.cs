@@ -48,6 +48,11 @@ public class manyou : MonoBehaviour
         time_InputField.GetComponent<InputField>().onEndEdit.AddListener(delegate { path_time(); });
         manyou_edit.transform.Find("yulan_Button").GetComponent<Button>().onClick.AddListener(yulan);
         manyou_edit.transform.Find("quxiaoyulan_Button").GetComponent<Button>().onClick.AddListener(quxiaoyulan);
+        path_name_InputField.GetComponent<InputField>().onEndEdit.AddListener(delegate { path_name(); });
+        path_slider.GetComponent<Slider>().onValueChanged.AddListener(delegate { path_gaodu(); });
+        xunhuan_Toggle.GetComponent<Toggle>().onValueChanged.AddListener(delegate { path_xunhuan(); });
+        camera_slider.GetComponent<Slider>().onValueChanged.AddListener(delegate { camera_jiaodu(); });
+        manyou_edit.transform.Find("del_xian_Button").GetComponent<Button>().onClick.AddListener(del_xian);
     }
     public class xian_data
     {
