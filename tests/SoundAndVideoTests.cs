@@ -101,18 +101,12 @@ public class SoundAndVideoTests : GameTest
         LoadScene("UI");   // the editor on a new project (its Source folder holds the sounds)
         GameObject.Placeholder("Manager", true).AddComponent<VideoManager>();
         VideoEditPanel panel = Panel<VideoEditPanel>("VideoEditPanel");
-        // What the panel prefab holds: the shape options, the trigger toggles in one group, the controls' events.
+        // What the panel prefab holds: the shape options, the trigger toggles in one group, the play panel's in another.
         panel.dropDown_shape.AddOptions(new System.Collections.Generic.List<string> { "平面", "球体", "立方体" });
-        ToggleGroup group = panel.gameObject.AddComponent<ToggleGroup>();
+        ToggleGroup group = panel.gameObject.AddComponent<ToggleGroup>(), play = panel.transform.Find("PlayPanel").gameObject.AddComponent<ToggleGroup>();
         panel.trigger_auto.group = group;
         panel.trigger_toObject.group = group;
-        panel.input_path.onValueChanged.AddListener(s => panel.InputPathChange());
-        panel.dropDown_shape.onValueChanged.AddListener(v => panel.DropdownShape());
-        panel.toggle_loop.onValueChanged.AddListener(b => panel.Video_Loop());
-        panel.trigger_auto.onValueChanged.AddListener(b => panel.Trigger_Auto());
-        panel.trigger_toObject.onValueChanged.AddListener(b => panel.Trigger_ToObject());
-        panel.input_objectID.onValueChanged.AddListener(s => panel.InputObjectIDChange());
-        panel.toggle_play.onValueChanged.AddListener(b => panel.Video_Play());
+        foreach (Toggle t in new[] { panel.toggle_play, panel.toggle_pause, panel.toggle_stop }) t.group = play;
 
         GameObject video = panel.Create();
         Runtime.Frame();
@@ -146,6 +140,15 @@ public class SoundAndVideoTests : GameTest
         Assert.Equal("Avi/lesson.mp4", panel.mediaPlayer.m_VideoPath);
         Assert.True(panel.mediaPlayer.m_Loop);
         Assert.True(model.isOpen);
+
+        panel.toggle_pause.isOn = true;
+        Assert.False(panel.mediaPlayer.Control.IsPlaying());
+        panel.toggle_play.isOn = true;
+        Assert.True(panel.mediaPlayer.Control.IsPlaying());
+        panel.toggle_stop.isOn = true;
+        Runtime.Run(0.2f);
+        Assert.False(model.isOpen);
+        Assert.Empty(Runtime.Errors);
     }
 
     static GameObject ClickableCube(string id, Vector3 at)

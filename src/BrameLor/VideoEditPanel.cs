@@ -75,6 +75,15 @@ public class VideoEditPanel : MonoBehaviour
         {
             SelectSpritetUI.Instance.SetAvi(null);
         });
+        input_path.onValueChanged.AddListener(delegate { InputPathChange(); });
+        dropDown_shape.onValueChanged.AddListener(delegate { DropdownShape(); });
+        toggle_loop.onValueChanged.AddListener(delegate { Video_Loop(); });
+        trigger_auto.onValueChanged.AddListener(delegate { Trigger_Auto(); });
+        trigger_toObject.onValueChanged.AddListener(delegate { Trigger_ToObject(); });
+        input_objectID.onValueChanged.AddListener(delegate { InputObjectIDChange(); });
+        toggle_play.onValueChanged.AddListener(delegate { Video_Play(); });
+        toggle_pause.onValueChanged.AddListener(delegate { Video_Pause(); });
+        toggle_stop.onValueChanged.AddListener(delegate { Video_Stop(); });
     }
 
     public void SetUrl(string _url)
