@@ -91,7 +91,7 @@ public class TextAndPictureTests : GameTest
         Runtime.Frame();
         Input.SetMousePosition(new Vector3(300, 200));
         Runtime.Frame();
-        labels.create();
+        EventSystem.Click(labels.transform.Find("create_Button").gameObject);   // the module's add button
 
         Assert.Equal("biaoqian_2Dwenzi", Made.name);
         Assert.Equal(new Vector3(300, 200), Made.position);

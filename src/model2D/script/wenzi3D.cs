@@ -34,6 +34,10 @@ public class wenzi3D : MonoBehaviour {
     {
         mask = ~(1 << LayerMask.NameToLayer("UI"));
         tm = Time.time;
+        transform.Find("create3D_Button").GetComponent<Button>().onClick.AddListener(create3D);
+        wenzi_bianji.transform.Find("confirm_Button").GetComponent<Button>().onClick.AddListener(confirm);
+        wenzi_bianji.transform.Find("quxiao_Button").GetComponent<Button>().onClick.AddListener(quxiao);
+        del_but.GetComponent<Button>().onClick.AddListener(shanchu);
     }
 
     void OnGUI()

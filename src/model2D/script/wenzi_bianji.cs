@@ -41,6 +41,11 @@ public class wenzi_bianji : MonoBehaviour {
     {
         mask = 1 << LayerMask.NameToLayer("UI");
         tm = Time.time;
+        transform.Find("create_Button").GetComponent<Button>().onClick.AddListener(create);
+        tupian_bianji.transform.Find("confirm_Button").GetComponent<Button>().onClick.AddListener(confirm);
+        tupian_bianji.transform.Find("quxiao_Button").GetComponent<Button>().onClick.AddListener(quxiao);
+        tupian_bianji.transform.Find("back_Button/Button").GetComponent<Button>().onClick.AddListener(show_back);
+        tupian_del.GetComponent<Button>().onClick.AddListener(del);
     }
 
     void OnGUI()
