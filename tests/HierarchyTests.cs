@@ -22,8 +22,7 @@ public class HierarchyTests : GameTest
     {
         OpenProject("VR");
         PlayerPrefs.SetInt("Help", 1);   // the help was shown on an earlier start
-        LoadScene("UI");
-        test_global._a("cyderel.Attribute_op", "active");
+        LoadScene("UI");   // with the inspector (Attribute_op) open
         panel = HierarchyUI.Instance;
         Runtime.Frame();
     }

@@ -83,7 +83,6 @@ public class PanelTests : GameTest
     [Fact]
     public void PositionTypedIntoTransformUIMovesTheSelectedObject()
     {
-        test_global._a("cyderel.Attribute_op", "active");
         var start = new GameObject("初始点");
         start.transform.localPosition = new Vector3(1, 2, 3);
         AttributeUI.Instance.SetObject(start);

@@ -16,9 +16,6 @@ public class TextAndPictureTests : GameTest
     void Editor()
     {
         LoadScene("UI");
-        var inspector = (GameObject)GetAssetBundle.Instance.assetBundleObjDic["AttributeUI"];
-        inspector.GetComponent<AttributeUI>().transform.Find("Mask/Grid/Addmodule/Input").gameObject.SetActive(false);
-        test_global._a("cyderel.Attribute_op", "active");
         Runtime.Frame();
     }
 
