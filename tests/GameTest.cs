@@ -46,6 +46,13 @@ public abstract class GameTest : IDisposable
         throw new DirectoryNotFoundException("src/Assets");
     }
 
+    /// <summary>Quits and starts the game again on the same files (Assets, projects, settings): no objects, the clock at zero.</summary>
+    protected static void Restart()
+    {
+        Runtime.Reset();
+        ResetStatics();
+    }
+
     /// <summary>The game keeps much in static fields: put them back as a new start would find them.</summary>
     static void ResetStatics()
     {
@@ -73,7 +80,7 @@ public abstract class GameTest : IDisposable
             LoadScene("Login");   // the start screen loads the prefab table that the editor's ops use
             Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo, 20));
         }
-        if (name == "UI" && all_project.url_ip == null) all_project.url_ip = GetExml.Get("url_ip");   // as the project window sets it
+        if (all_project.url_ip == null) all_project.url_ip = GetExml.Get("url_ip");   // as the project window sets it
         SceneManager.LoadNow(SceneManager.Scenes.FindIndex(s => s.name == name));
         Runtime.Frame();
     }

@@ -16,7 +16,6 @@ public class TextAndPictureTests : GameTest
     void Editor()
     {
         LoadScene("UI");
-        test_global._a("cyderel.Attribute_op", "active");
         Runtime.Frame();
     }
 
@@ -84,7 +83,7 @@ public class TextAndPictureTests : GameTest
         wenzi_bianji labels = GameObject.Find("Canvas/model2D").GetComponent<wenzi_bianji>();
         Input.SetMousePosition(new Vector3(300, 200));
         Runtime.Frame();
-        labels.create();
+        EventSystem.Click(labels.transform.Find("create_Button").gameObject);   // the module's add button
 
         Assert.Equal("3dtext.txt", Made.name); // a copy of the 3D text template
         Assert.NotNull(Made.GetComponent<TextMesh>());
