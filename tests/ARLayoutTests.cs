@@ -15,10 +15,6 @@ public class ARLayoutTests : GameTest
     {
         LoadScene("Login");
         Assert.True(Runtime.RunUntil(() => GetAssetBundle.Instance.isBo));
-        // the art of the overlay's background (a named sprite) that the designer's panel shows
-        Image back = ((GameObject)GetAssetBundle.Instance.assetBundleObjDic["ARUI"]).transform.Find("BackImage").GetComponent<Image>();
-        back.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        back.sprite.name = "back.png";
         if (create) OpenProject("AR");
         LoginUI.loginUI.SetScene("AR", all_project.btn_path);
         Assert.True(Runtime.RunUntil(() => SceneManager.GetActiveScene().name == "UI" && cyderel.xml_to_scene_op.cancall == 0));
@@ -33,10 +29,10 @@ public class ARLayoutTests : GameTest
         ARCameraInit.Instance.SetIdentify();
     }
 
-    /// <summary>Adds a button through ARCompileUI's panel (shown again as a click on the background does) and places it.</summary>
+    /// <summary>Adds a button through ARCompileUI's panel (shown again by a click on the background) and places it.</summary>
     GameObject AddButton(string toggle)
     {
-        ARUI.Instance.SetOnBack();
+        Player.Do("click Canvas/ARUI/BackImage");
         Transform panel = ARCompileUI.Instance.transform;
         foreach (string t in new[] { "LinkToggle", "VideoToggle", "TextToggle", "MusicToggle" })
             panel.Find(t).GetComponent<Toggle>().isOn = t == toggle;
@@ -52,7 +48,8 @@ public class ARLayoutTests : GameTest
     public void ButtonsAndRecognitionDataAreSavedWithTheSceneAndOpenAgain()
     {
         OpenARProject();
-        Assert.True(GameObject.Find("Canvas/AttributeUI/Mask/Grid/ARCompileUI/ARCompileUI").activeInHierarchy);   // the designer's panel
+        Assert.Empty(Runtime.Errors);   // ARUI.Start shows the designer's panel with the background's art
+        Assert.True(GameObject.Find("Canvas/AttributeUI/Mask/Grid/ARCompileUI/ARCompileUI").activeInHierarchy);
         ChooseRecognition();
         AddButton("LinkToggle");
         LinkUI.Instance.transform.Find("LinkInputField").GetComponent<InputField>().text = "http://example.com/lesson";

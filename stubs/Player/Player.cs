@@ -106,7 +106,7 @@ public static class Player
     ///   tag=T  layer=N  inactive  strict (Find and GetComponent give null for what is not listed)
     ///   position=x,y,z  rotation=x,y,z (Euler angles)  scale=x,y,z (local)  size=w,h (its RectTransform's sizeDelta)
     ///   ortho=S (its Camera orthographic, of size S)  options=A|B|C (its Dropdown's options)
-    ///   texture=PATH (a picture under Assets on its renderer's material)
+    ///   texture=PATH (a picture under Assets on its renderer's material)  sprite=NAME (its Image's art: a blank sprite of that name)
     /// A MeshFilter named on a line holds a stand-in mesh, a unit cube (the art is not here), so colliders fit it.
     /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
     /// component of the field's type), as the editor links one scene object to another.
@@ -198,6 +198,12 @@ public static class Player
                     var picture = new Texture2D(2, 2) { name = Path.GetFileName(value) };
                     picture.LoadImage(File.ReadAllBytes(Path.Combine(Application.dataPath, value)));
                     go.GetComponent<Renderer>().sharedMaterial.mainTexture = picture;
+                }
+                else if (option.StartsWith("sprite="))
+                {
+                    Sprite art = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+                    art.name = value;
+                    go.GetComponent<Image>().sprite = art;
                 }
             }
         }
