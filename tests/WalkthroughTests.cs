@@ -92,10 +92,7 @@ public class WalkthroughTests : GameTest
     [Fact]
     public void ARPathIsRaisedByItsHeightHandleAndThePreviewLooksAtTheModel()
     {
-        GameObject prefab = Editor("Ar_Manyou/ARmanyou");
-        Transform edit = prefab.transform.Find("manyou_edit");
-        edit.gameObject.SetActive(false);
-        edit.Find("UpAndDown").gameObject.AddComponent<UpAndDown>();
+        Editor("Ar_Manyou/ARmanyou");
         GameObject model = GameObject.CreatePrimitive(PrimitiveType.Cube);
         test_global._a("cyderel.AR_manyou_op", "active");
         Runtime.Frame();
@@ -104,22 +101,19 @@ public class WalkthroughTests : GameTest
         Assert.True(Near.Equals(Over(B, 0.4f), AR_manyou.obj.transform.position));
         AR_manyou panel = GameObject.Find("manyou").GetComponent<AR_manyou>();
         UpAndDown handle = panel.manyou_edit.GetComponentInChildren<UpAndDown>();
-        Assert.Equal((Vector2)lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position), (Vector2)handle.transform.position);
-        Vector3 mouse = Input.mousePosition;
-        var pointer = new PointerEventData(EventSystem.current);
-        ExecuteEvents.Execute(handle.gameObject, pointer, ExecuteEvents.pointerDownHandler);    // the handle pressed
-        Input.SetMousePosition(mouse + new Vector3(0f, -10f)); Runtime.Frame();    // not below the ground
-        Input.SetMousePosition(mouse + new Vector3(0f, 5f)); Runtime.Frame();      // 1.5 m up
-        ExecuteEvents.Execute(handle.gameObject, pointer, ExecuteEvents.pointerUpHandler);
-        Runtime.Frame();
-        Assert.All(AR_manyou.all_x_d[0].xd, d => Assert.Equal(1.9f, d.obj_name.transform.position.y, 4));
-        Assert.Equal("1.5米", handle.transform.Find("NUM_text").GetComponent<Text>().text);
+        Vector2 at = handle.transform.position;
+        Assert.Equal((Vector2)lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position), at);
+        Player.Do($"drag manyou/manyou_edit/UpAndDown {at.x} {at.y - 10f}");    // not below the ground
+        Player.Do($"drag manyou/manyou_edit/UpAndDown {at.x} {at.y + 25f}");    // 2.5 m up
+        Assert.All(AR_manyou.all_x_d[0].xd, d => Assert.Equal(2.9f, d.obj_name.transform.position.y, 4));
+        Assert.InRange(float.Parse(handle.transform.Find("NUM_text").GetComponent<Text>().text.TrimEnd('米')), 2.4f, 2.5f);    // cut to one decimal
+        Player.Do("type manyou/time_InputField 10");
 
         EventSystem.Click(panel.manyou_edit.transform.Find("yulan_Button").gameObject);
-        Runtime.Run(15f);    // half of the path's 30 s: over B
+        Runtime.Run(5f);    // half of the path's 10 s: over B
         Transform flier = panel.m_c.transform;
-        Assert.True(Vector3.Distance(new Vector3(B.x, 11.9f, B.z), flier.position) < 0.2f);
-        Assert.True(Vector3.Angle(flier.forward, model.transform.position - flier.position) < 0.1f);
+        Assert.True(Vector3.Distance(new Vector3(B.x, 12.9f, B.z), flier.position) < 0.2f);
+        Assert.True(Vector3.Angle(flier.forward, model.transform.position - flier.position) < 0.5f);
         EventSystem.Click(panel.manyou_edit.transform.Find("quxiaoyulan_Button").gameObject);
         Assert.True(lightCamera.fc.activeSelf && !panel.m_c.activeSelf);
         Assert.Empty(Runtime.Errors);

@@ -281,6 +281,7 @@ public static class Player
             {
                 string[] a = rest.Split(' ');
                 EventSystem.PointAt(Target(string.Join(" ", a.Take(a.Length - 2))));
+                Runtime.Frame();    // the pointer is on the object before the button goes down
                 Press(0, "down");
                 MoveMouse(float.Parse(a[a.Length - 2]), float.Parse(a[a.Length - 1]));
                 Press(0, "up");
