@@ -20,11 +20,9 @@ public class ARLayoutTests : GameTest
         Assert.True(Runtime.RunUntil(() => SceneManager.GetActiveScene().name == "UI" && cyderel.xml_to_scene_op.cancall == 0));
     }
 
-    /// <summary>The recognition image and model as IdentifyTheFigureUI and ARExportUI set them.</summary>
+    /// <summary>The model on the recognition image moved, as ARExportUI records it.</summary>
     static void ChooseRecognition()
     {
-        ARCameraInit.Instance.pathStr = "Texture\\mark.jpg";
-        ARCameraInit.Instance.nameStr = "mark.jpg";
         ARCameraInit.Instance.Obj.transform.localPosition = new Vector3(0.5f, 0, 2);
         ARCameraInit.Instance.SetIdentify();
     }
@@ -51,6 +49,8 @@ public class ARLayoutTests : GameTest
         Assert.Empty(Runtime.Errors);   // ARUI.Start shows the designer's panel with the background's art
         Assert.True(GameObject.Find("Canvas/AttributeUI/Mask/Grid/ARCompileUI/ARCompileUI").activeInHierarchy);
         ChooseRecognition();
+        Player.Do("click Canvas/InspectorUI/Grid/HierarchyUI/SceneContent/Mask/ParentGrid/识别图");   // its panel
+        Player.Do("type Canvas/AttributeUI/Mask/Grid/IdentifyTheFigureUI/IdentifyTheFigureUI/PathInputField");   // cleared: the path stays
         AddButton("LinkToggle");
         LinkUI.Instance.transform.Find("LinkInputField").GetComponent<InputField>().text = "http://example.com/lesson";
         AddButton("VideoToggle").transform.localPosition = new Vector3(-60, 10, 0);
@@ -71,7 +71,7 @@ public class ARLayoutTests : GameTest
         Assert.Equal(("http://example.com/lesson", new Vector3(40, -20, 0), new Vector2(120, 40)), (link.Path, link.Position, link.Size));
         Assert.Equal(("Avi\\示例视频.mp4", new Vector3(-60, 10, 0), new Vector2(120, 40), 0.4f), (video.Path, video.Position, video.Size, video.VolumeValue));
         UICreateXml.IdentifyData identify = ARCameraInit.Instance._identifyData;
-        Assert.Equal(("mark.jpg", "Texture\\mark.jpg", new Vector3(0.5f, 0, 2)), (identify.IdentifyTexture_name, identify.IdentifyTexture_path, identify.IdentifyObj_Pos));
+        Assert.Equal(("光环4.jpg", "Texture\\光环4.jpg", new Vector3(0.5f, 0, 2)), (identify.IdentifyTexture_name, identify.IdentifyTexture_path, identify.IdentifyObj_Pos));
 
         // the designer rebuilds the buttons from the records
         Assert.Equal("http://example.com/lesson", ARCompileUI.Instance.linkButDic.Values.Single().Path);
