@@ -65,8 +65,7 @@ public class TextAndPictureTests : GameTest
 
         EventSystem.Click(panel.Find("SelectButton").gameObject);
         Transform picker = GameObject.Find("Canvas/SelectSpritetUI").transform;
-        Transform wood = picker.Find("Mask/Grid").Cast<Transform>().Single(c => c.name.EndsWith("wood.png"));
-        EventSystem.Click(wood.Find("Button").gameObject);
+        Player.Do($"click Canvas/SelectSpritetUI/Mask/Grid/{project}Texture/wood.png/Button");   // a tile named by the picture's full path
 
         Texture texture = Made.GetComponent<MeshRenderer>().materials[0].mainTexture;
         Assert.Equal("Texture", Made.tag);
