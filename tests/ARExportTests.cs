@@ -64,7 +64,7 @@ public class ARExportTests : GameTest
         Dropdown objects = panel.Find("ObjectDropdown").GetComponent<Dropdown>();
         Assert.Equal(new[] { "空", "示例模型", "BOX.obj", "BOX.obj1" }, objects.options.Select(o => o.text));
 
-        objects.value = 3;
+        Player.Do("set Canvas/ARExportUI/ObjectDropdown 3");
         GameObject second = GameObject.Find("ParentObj").transform.Cast<Transform>().Where(t => t.name == "BOX.obj").Last().gameObject;
         Assert.Same(second, ARCameraInit.Instance.Obj);
         Assert.Equal("Model/BOX/BOX.obj", Identify("IdentifyObj_path"));
