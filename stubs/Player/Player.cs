@@ -46,11 +46,12 @@ public static class Player
         return 0;
     }
 
-    /// <summary>The game writes into its Assets folder: it gets a fresh copy, so the checkout is never changed.</summary>
+    /// <summary>The game writes into its Assets folder: it works on a copy, so the checkout is never changed. The copy is
+    /// made only when the work folder has none: a later start there finds what the earlier ones left (the recent list).</summary>
     static string PrepareData(string assets, string work)
     {
         string copy = Path.Combine(work, "Assets");
-        if (Directory.Exists(work)) Directory.Delete(work, true);
+        if (Directory.Exists(copy)) return copy.Replace('\\', '/');
         foreach (string dir in Directory.GetDirectories(assets, "*", SearchOption.AllDirectories))
             Directory.CreateDirectory(dir.Replace(assets, copy));
         Directory.CreateDirectory(copy);
