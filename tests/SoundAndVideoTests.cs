@@ -99,13 +99,8 @@ public class SoundAndVideoTests : GameTest
     public void VideoKeepsItsSettingsAndTheRelatedObjectStartsIt()
     {
         LoadScene("UI");   // the editor on a new project (its Source folder holds the sounds)
-        VideoEditPanel panel = Panel<VideoEditPanel>("VideoEditPanel");
-        // What the panel prefab holds: the shape options, the trigger toggles in one group, the play panel's in another.
-        panel.dropDown_shape.AddOptions(new System.Collections.Generic.List<string> { "平面", "球体", "立方体" });
-        ToggleGroup group = panel.gameObject.AddComponent<ToggleGroup>(), play = panel.transform.Find("PlayPanel").gameObject.AddComponent<ToggleGroup>();
-        panel.trigger_auto.group = group;
-        panel.trigger_toObject.group = group;
-        foreach (Toggle t in new[] { panel.toggle_play, panel.toggle_pause, panel.toggle_stop }) t.group = play;
+        VideoEditPanel panel = GetAssetBundle.Instance.GetObjName("VideoEditPanel").GetComponent<VideoEditPanel>();   // as AttributeUI.SetVideo makes it
+        Runtime.Frame();
 
         GameObject video = panel.Create();
         Runtime.Frame();

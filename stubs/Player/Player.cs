@@ -110,7 +110,8 @@ public static class Player
     ///   texture=PATH (a picture under Assets on its renderer's material)
     /// A MeshFilter named on a line holds a stand-in mesh, a unit cube (the art is not here), so colliders fit it.
     /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
-    /// component of the field's type), as the editor links one scene object to another.
+    /// component of the field's type), as the editor links one scene object to another; a property stands for the
+    /// serialized field behind it (Toggle.group).
     /// As Unity loads a scene, every object is active (GameObject.Find sees it) before the first Awake runs: the roots wake
     /// up together under an inactive holder that is then taken away.
     /// </summary>
@@ -205,8 +206,11 @@ public static class Player
         foreach (var (c, field, path) in links)
         {
             FieldInfo f = c.GetType().GetField(field);
+            PropertyInfo p = f == null ? c.GetType().GetProperty(field) : null;
+            Type type = f?.FieldType ?? p.PropertyType;
             GameObject target = At(path, false);
-            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+            object value = type == typeof(GameObject) ? (object)target : target.GetComponent(type);
+            if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
             Transform blank = c.transform.Cast<Transform>().FirstOrDefault(t => t.name == field);
             if (blank != null && blank.gameObject != target) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
