@@ -60,27 +60,6 @@ public class CameraAndGizmoTests : GameTest
     }
 
     [Fact]
-    public void DraggingTheMoveHandleMovesAlongItsAxisAndEscPutsItBack()
-    {
-        SelectCube();
-        test_global._a("cyderel.Move_op", "active");
-        Runtime.Frame();
-        Vector3 start = cube.transform.position;
-        Vector3 at = ScreenOf("position/position_x");
-
-        Drag(at, at + new Vector3(80f, 30f, 0f));
-        Assert.Equal(start.y, cube.transform.position.y, 4);
-        Assert.Equal(start.z, cube.transform.position.z, 4);
-        Assert.True(cube.transform.position.x > start.x);
-        Assert.Equal(80f, ScreenOf(cube.transform.position).x - ScreenOf(start).x, 1);   // it follows the mouse along x
-        Assert.True(gizmo.transform.position == cube.transform.position);
-
-        Esc();
-        Assert.True(cube.transform.position == start);
-        Assert.Empty(Runtime.Errors);
-    }
-
-    [Fact]
     public void TurningTheRotateRingTurnsAboutItsAxisAndEscPutsItBack()
     {
         SelectCube();

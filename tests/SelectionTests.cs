@@ -49,8 +49,9 @@ public abstract class EditorTest : GameTest
 /// <summary>Job 10: selecting an object by a click in the 3D view opens its inspector section; a click on nothing deselects.</summary>
 public class SelectionTests : EditorTest
 {
+    /// <summary>Then its move handle (Move_op) dragged with the mouse moves it along x as the pointer goes, and Esc puts it back.</summary>
     [Fact]
-    public void ClickingAModelSelectsItAndOpensItsSectionsAndClickingNothingDeselects()
+    public void ClickingAModelSelectsItAndOpensItsSectionsItsMoveHandleDragsItAndClickingNothingDeselects()
     {
         GameObject cube = InsertCube();
         cube.transform.localPosition = new Vector3(1.5f, 0, 0);
@@ -61,6 +62,19 @@ public class SelectionTests : EditorTest
         Assert.Same(cube, gizmo.GetComponent<PosControl>().target_obj);
         Assert.True(Inspector("CompileUI").gameObject.activeSelf && Inspector("TransformUI").gameObject.activeSelf);
         Assert.Equal("1.5", TransformUI.Instance.transform.Find("PositionText/XInputField").GetComponent<InputField>().text);
+
+        EventSystem.Click(Toolbar("Move_op").gameObject);
+        Runtime.Frame();
+        Vector3 start = cube.transform.position, at = ScreenOf(gizmo.transform.Find("position/position_x").position);
+        Player.Do($"mouse {at.x} {at.y} 0 down");
+        Player.Do($"mouse {at.x + 80f} {at.y + 30f}");
+        Player.Do($"mouse {at.x + 80f} {at.y + 30f} 0 up");
+        Assert.Equal(start.y, cube.transform.position.y, 4);
+        Assert.Equal(start.z, cube.transform.position.z, 4);
+        Assert.Equal(80f, ScreenOf(cube.transform.position).x - ScreenOf(start).x, 1);   // it follows the mouse along x
+        Assert.True(gizmo.transform.position == cube.transform.position);
+        Player.Do("key Escape");
+        Assert.True(cube.transform.position == start);
 
         ClickAt(ScreenOf(cube.transform.position + new Vector3(-3, 0, 0)));
         Assert.Equal(Vector3.zero, gizmo.transform.localScale);

@@ -128,11 +128,7 @@ public class ServiceTests : GameTest
         Restart();
         Assert.Null(SignIn(window = SignInWindow(), "teacher", "teach123"));   // the recent list
         EventSystem.Click(window.Select_project_window_project.transform.Find("VRButton").gameObject);   // the VR projects
-        RectTransform recent = window.copy_but.transform.parent.Find("Demo.xmlanniu").GetComponent<Image>().rectTransform;
-        recent.sizeDelta = new Vector2(300, 60);   // the tile's size in the prefab
-        Input.SetMousePosition(recent.position);   // the pointer over the tile
-        Runtime.Frame();
-        EventSystem.Click(recent.gameObject);
+        Player.Do("click Canvas/Select_project_window_Bg/Demo.xmlanniu");   // the pointer on the tile: but_anxia checks it
         Assert.Equal(made, Scene());
 
         Restart();
