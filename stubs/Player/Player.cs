@@ -46,11 +46,12 @@ public static class Player
         return 0;
     }
 
-    /// <summary>The game writes into its Assets folder: it gets a fresh copy, so the checkout is never changed.</summary>
+    /// <summary>The game writes into its Assets folder: it works on a copy, so the checkout is never changed. The copy is
+    /// made only when the work folder has none: a later start there finds what the earlier ones left (the recent list).</summary>
     static string PrepareData(string assets, string work)
     {
         string copy = Path.Combine(work, "Assets");
-        if (Directory.Exists(work)) Directory.Delete(work, true);
+        if (Directory.Exists(copy)) return copy.Replace('\\', '/');
         foreach (string dir in Directory.GetDirectories(assets, "*", SearchOption.AllDirectories))
             Directory.CreateDirectory(dir.Replace(assets, copy));
         Directory.CreateDirectory(copy);
@@ -109,7 +110,8 @@ public static class Player
     ///   texture=PATH (a picture under Assets on its renderer's material)  sprite=NAME (its Image's art: a blank sprite of that name)
     /// A MeshFilter named on a line holds a stand-in mesh, a unit cube (the art is not here), so colliders fit it.
     /// A component written "Component(field=path field=path)" has those fields set to the objects at those paths (or their
-    /// component of the field's type), as the editor links one scene object to another.
+    /// component of the field's type), as the editor links one scene object to another; a property stands for the
+    /// serialized field behind it (Toggle.group).
     /// As Unity loads a scene, every object is active (GameObject.Find sees it) before the first Awake runs: the roots wake
     /// up together under an inactive holder that is then taken away.
     /// </summary>
@@ -210,8 +212,11 @@ public static class Player
         foreach (var (c, field, path) in links)
         {
             FieldInfo f = c.GetType().GetField(field);
+            PropertyInfo p = f == null ? c.GetType().GetProperty(field) : null;
+            Type type = f?.FieldType ?? p.PropertyType;
             GameObject target = At(path, false);
-            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+            object value = type == typeof(GameObject) ? (object)target : target.GetComponent(type);
+            if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
             Transform blank = c.transform.Cast<Transform>().FirstOrDefault(t => t.name == field);
             if (blank != null && blank.gameObject != target) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
