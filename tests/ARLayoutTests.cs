@@ -32,8 +32,7 @@ public class ARLayoutTests : GameTest
     {
         Player.Do("click Canvas/ARUI/BackImage");
         Transform panel = ARCompileUI.Instance.transform;
-        foreach (string t in new[] { "LinkToggle", "VideoToggle", "TextToggle", "MusicToggle" })
-            panel.Find(t).GetComponent<Toggle>().isOn = t == toggle;
+        EventSystem.Click(panel.Find(toggle).gameObject);   // the button types are one group: the others go off
         EventSystem.Click(panel.Find("AddButtonButton").gameObject);
         Runtime.Frame();
         GameObject button = ARUI.Instance.gridObj.transform.Cast<Transform>().Last().gameObject;
