@@ -48,6 +48,7 @@ public class HierarchyTests : GameTest
         Assert.Equal("物体", panel.onObjList.Single(g => g.ButObjList.Contains(cube)).PareObj.name);
         Assert.Same(list, entry.parent.parent);
         Assert.True(entry.gameObject.activeInHierarchy);
+        Assert.Equal("BOX", entry.Find("Text").GetComponent<Text>().text);   // the entry shows the object's name
 
         InputField find = panel.transform.Find("SceneContent/FindInputField").GetComponent<InputField>();
         find.text = "chair";
@@ -58,6 +59,7 @@ public class HierarchyTests : GameTest
         Click(entry, "RenameButton");
         entry.Find("InputField").GetComponent<InputField>().text = "Table";
         Assert.Equal("Table", cube.name);
+        Assert.Equal("Table", entry.Find("Text").GetComponent<Text>().text);
 
         Click(entry, "ExamineButton");
         Assert.False(cube.activeSelf);
