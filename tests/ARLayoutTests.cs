@@ -57,6 +57,8 @@ public class ARLayoutTests : GameTest
         videoPanel.Find("VideoInputField").GetComponent<InputField>().text = all_project.btn_path.Replace("/", "\\") + "Avi\\示例视频.mp4";
         videoPanel.Find("VolumeSlider").GetComponent<Slider>().value = 0.4f;
         AddButton("MusicToggle");
+        Runtime.Frame();
+        Assert.Contains(GameObject.Find("Canvas/InspectorUI/Grid/HierarchyUI").GetComponentsInChildren<Transform>(), t => t.name == "音频按钮1");   // listed: the layout is on layer 5
         EventSystem.Click(GameObject.Find("Canvas/SceneUI/TitleImage/Mask/Grid/scene_to_xml_op"));   // 保存
         Assert.Contains("<Type>audio</Type>", File.ReadAllText(all_project.btn_path + "UICreate.xml"));
 

@@ -75,9 +75,13 @@ public static class Player
                 if (!path.Contains("/")) return prefab;
                 string[] parts = path.Replace('+', ' ').Split('/');
                 Transform parent = parts.Length > 2 ? prefab.transform.Find(string.Join("/", parts.Skip(1).Take(parts.Length - 2))) : prefab.transform;
-                Transform child = parent.Cast<Transform>().FirstOrDefault(c => c.name == parts.Last())
-                    ?? (strict ? new GameObject(parts.Last()) : GameObject.Placeholder(parts.Last())).transform;
-                child.SetParent(parent, false);
+                Transform child = parent.Cast<Transform>().FirstOrDefault(c => c.name == parts.Last());
+                if (child == null)
+                {
+                    child = (strict ? new GameObject(parts.Last()) : GameObject.Placeholder(parts.Last())).transform;
+                    child.gameObject.layer = parent.gameObject.layer;   // on its parent's layer, as a grown child is
+                    child.SetParent(parent, false);
+                }
                 return child.gameObject;
             });
         };
