@@ -44,6 +44,10 @@ public class LightTests : EditorTest
         Panel<Dropdown>("ShadowTypeText/ShadowTypeDropdown").value = 2;
         Assert.Equal(LightShadows.Soft, light.shadows);
         Assert.True(Panel<Transform>("ShadowsType").gameObject.activeSelf);
+        Panel<InputField>("ShadowsType/NearPlaneText/NearPlaneInputField").text = "2";
+        Assert.Equal(2f, light.shadowNearPlane);
+        Assert.Equal(0.2f, Panel<Slider>("ShadowsType/NearPlaneText/NearPlaneSlider").value, 4);   // the slider goes to 10
+        Assert.Equal("2", Panel<InputField>("ShadowsType/NearPlaneText/NearPlaneInputField").text);
 
         Player.Do("set Canvas/AttributeUI/Mask/Grid/MainLightUI/MainLightUI/Panel/Grid/TypeText/TypeDropdown 2");
         Assert.Equal(LightType.Spot, light.type);

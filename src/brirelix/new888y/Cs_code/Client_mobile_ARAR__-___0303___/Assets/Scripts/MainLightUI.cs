@@ -280,7 +280,7 @@ public class MainLightUI : MonoBehaviour
         {
             if (float.TryParse(nearPlaneInputField.text, out float_result))
             {
-                nearPlaneSlider.value = float_result;
+                nearPlaneSlider.value = float_result / 10;
             }
             else
             {
@@ -288,7 +288,7 @@ public class MainLightUI : MonoBehaviour
                 float_result = 0.1f;
                 nearPlaneInputField.text = "0.1";
             }
-            lightObj.GetComponent<Light>().shadowNearPlane = float_result / 10;
+            lightObj.GetComponent<Light>().shadowNearPlane = float_result;
         });
 
         colorButton.onClick.AddListener(delegate
