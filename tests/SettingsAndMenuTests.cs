@@ -39,4 +39,21 @@ public class SettingsAndMenuTests : GameTest
         CreateXml.CreateInstance().GetCreateXml(project, type);
         Assert.Equal(items.Count, (type == "ar" ? CreateXml.typeARDict : CreateXml.typeVRDict).Values.Sum(l => l.Count));
     }
+
+    /// <summary>A project's menu config whose insert menu has an id other than 0 (13, the free one): the toolbar that SceneUI
+    /// builds from it still gives the menu's buttons their op.</summary>
+    [Fact]
+    public void InsertMenuButtonsRunTheirOpUnderAnyMenuId()
+    {
+        OpenProject("VR");
+        string config = File.ReadAllText(Application.dataPath + "/Scripts/xml/Create.config");
+        File.WriteAllText(all_project.btn_path + "Create.config", config.Replace("<lid>0</lid>", "<lid>13</lid>").Replace("<Iid>0</Iid>", "<Iid>13</Iid>"));
+        CreateXml.CreateInstance().GetCreateXml(all_project.btn_path, "vr");
+        LoadScene("UI");
+
+        Player.Do("click Canvas/SceneUI/TitleImage/Mask/Grid/Tool_op");
+        Player.Do("click Canvas/SceneUI/TitleImage/Mask/Grid/Tool_op/Image/Text");   // 3D文字
+        Assert.Equal(GetExml.GetAttribute("3dtext") + "1", ParentObj.parentObjList.Last().name);
+        Assert.False(GameObject.Find("Canvas/SceneUI/TitleImage/Mask/Grid/Tool_op").transform.Find("Image").gameObject.activeSelf);
+    }
 }

@@ -185,6 +185,10 @@ public class SceneUI : MonoBehaviour {
                 {
                     lightInt = int.Parse(item.Lid);
                 }
+                if (item.Iconname == "Insert")
+                {
+                    insertInt = int.Parse(item.Lid);
+                }
             }
 
             str = item.Icontype;
