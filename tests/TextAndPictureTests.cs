@@ -97,6 +97,16 @@ public class TextAndPictureTests : GameTest
         Assert.True(listed.gameObject.activeSelf);
         Assert.Equal("biaoqian", listed.Find("Button").GetComponent<Image>().sprite.texture.name);
         Assert.Equal(Resources.Load<Texture2D>("ziyuan/biaoqian").width, listed.Find("Button").GetComponent<Image>().sprite.texture.width);
+
+        // The button held down for over a second on a panel's plain image, where nothing is selected: no label to delete.
+        EventSystem.PointAt(GameObject.Find("Canvas/InspectorUI"));
+        Runtime.Frame();
+        Input.PressMouse(0);
+        Runtime.Run(1.5f);
+        Input.ReleaseMouse(0);
+        Runtime.Frame();
+        Assert.False(labels.tupian_del.activeSelf);
+        Assert.Empty(Runtime.Errors);
     }
 
     [Fact]

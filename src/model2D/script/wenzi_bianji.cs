@@ -47,10 +47,6 @@ public class wenzi_bianji : MonoBehaviour {
         tupian_bianji.transform.Find("quxiao_Button").GetComponent<Button>().onClick.AddListener(quxiao);
         tupian_bianji.transform.Find("back_Button/Button").GetComponent<Button>().onClick.AddListener(show_back);
         tupian_del.GetComponent<Button>().onClick.AddListener(del);
-    }
-
-    void OnGUI()
-    {
         ziti_color_Button.onClick.AddListener(delegate ()
         {
 
@@ -83,7 +79,11 @@ public class wenzi_bianji : MonoBehaviour {
         ziti_style = tupian_bianji.transform.FindChild("ziti_Style_Dropdown").gameObject.GetComponent<Dropdown>().value;
         ziti_color = tupian_bianji.transform.FindChild("ziti_color_Button").gameObject.GetComponent<Image>().color;
 
-        obj.GetComponent<RectTransform>().sizeDelta = new Vector2(float.Parse(wb_x), float.Parse(wb_y));
+        float size_x, size_y;
+        if (float.TryParse(wb_x, out size_x) && float.TryParse(wb_y, out size_y))
+        {
+            obj.GetComponent<RectTransform>().sizeDelta = new Vector2(size_x, size_y);
+        }
         obj.GetComponent<Image>().sprite = tupian_bianji.transform.FindChild("back_Button").FindChild("Button").GetComponent<Image>().sprite;
         obj.transform.FindChild("Text").gameObject.GetComponent<Text>().text = neirong;
         FontStyle fs = FontStyle.Bold;
@@ -189,7 +189,7 @@ public class wenzi_bianji : MonoBehaviour {
             else
             {
                 //当预存物体的长按时间大于1秒时
-                if (l > 1 && EventSystem.current.currentSelectedGameObject.name.Contains("_2Dwenzi"))
+                if (l > 1 && EventSystem.current.currentSelectedGameObject != null && EventSystem.current.currentSelectedGameObject.name.Contains("_2Dwenzi"))
                 {
                     active_test = false;
                     tupian_del.transform.position = del_obj.transform.position + new Vector3(del_obj.GetComponent<RectTransform>().sizeDelta.x / 2, -del_obj.GetComponent<RectTransform>().sizeDelta.y / 2, 0);
