@@ -110,6 +110,28 @@ public class TextAndPictureTests : GameTest
     }
 
     [Fact]
+    public void Text3DFromTheTextModuleFollowsThePointerOnTheGroundUntilAClickPutsItDown()
+    {
+        LoadScene("UI");
+        Player.Do("click Canvas/wenzi3D/create3D_Button");   // the module's add button
+        Transform text = Made;
+        Assert.Equal("3dtext.txt", text.name);
+
+        Player.Do("mouse 400 300");
+        Runtime.Run(0.5f);
+        Vector3 there = text.position;
+        Assert.Equal(0f, there.y, 4);   // on the ground under the pointer, the text's own box not in the way
+        Runtime.Run(0.5f);
+        Assert.Equal(there, text.position);
+        Player.Do("mouse 400 300 0");   // a click puts it down
+        Player.Do("mouse 600 200");
+        Runtime.Run(0.5f);
+        Assert.Equal(there, text.position);
+        Assert.True(text.GetComponent<BoxCollider>().enabled);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
     public void WeatherButtonShowsTheWeatherPanelAndWaterFlowsWithTheClock()
     {
         LoadScene("UI");

@@ -38,10 +38,6 @@ public class wenzi3D : MonoBehaviour {
         wenzi_bianji.transform.Find("confirm_Button").GetComponent<Button>().onClick.AddListener(confirm);
         wenzi_bianji.transform.Find("quxiao_Button").GetComponent<Button>().onClick.AddListener(quxiao);
         del_but.GetComponent<Button>().onClick.AddListener(shanchu);
-    }
-
-    void OnGUI()
-    {
         ziti_color_Button.onClick.AddListener(delegate ()
         {
 
@@ -107,7 +103,11 @@ public class wenzi3D : MonoBehaviour {
         }
 
         obja.GetComponent<TextMesh>().fontStyle = fs;
-        obja.GetComponent<TextMesh>().fontSize = int.Parse(ziti_size);
+        int size;
+        if (int.TryParse(ziti_size, out size))
+        {
+            obja.GetComponent<TextMesh>().fontSize = size;
+        }
         obj.transform.localScale = new Vector3(obja.GetComponent<MeshRenderer>().bounds.size.x, obj.transform.localScale.y, obja.GetComponent<MeshRenderer>().bounds.size.z);
         
         obja.transform.parent = obj.transform;
@@ -135,9 +135,16 @@ public class wenzi3D : MonoBehaviour {
             }
             
             RaycastHit hit;
+            obj_ls.GetComponent<BoxCollider>().enabled = false;//射线不打到自身
             if (Physics.Raycast(ray, out hit, float.MaxValue, mask.value))
             {
                 obj_ls.transform.position = hit.point;
+            }
+            obj_ls.GetComponent<BoxCollider>().enabled = true;
+            if (Input.GetMouseButtonDown(0))
+            {
+                //点击放下
+                test = false;
             }
 
         }
