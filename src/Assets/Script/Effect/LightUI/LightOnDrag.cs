@@ -60,7 +60,7 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
         {
             //2.1 获取当前节点的某个属性节点
             string _go = go.transform.GetChild(i).gameObject.name;
-            if (_go == string.Format("{0}:{1}", field, value))
+            if (_go.StartsWith(string.Format("{0}:", field)))
             {
                 go.transform.GetChild(i).transform.name = string.Format("{0}:{1}", field, value);
                 return "update";
