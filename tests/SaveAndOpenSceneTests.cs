@@ -176,6 +176,45 @@ public class SaveAndOpenSceneTests : GameTest
         Assert.NotEmpty(parentObjcopy.transform.Find("BOX.obj").GetComponentsInChildren<MeshFilter>());
     }
 
+    /// <summary>A 3D text whose template has no font asset (as the player's art-less one): the scene still opens (issue 26).</summary>
+    [Fact]
+    public void SavedTextWithoutAFontOpens()
+    {
+        Start();
+        parentObjcopy.transform.Find("3dtext.txt").GetComponent<TextMesh>().font = null;
+        Insert("3dtext.txt", "3D文字1").GetComponent<TextMesh>().text = "你好";
+        test_global._a("cyderel.scene_to_xml_op", "active", null);
+
+        Open();
+        TextMesh text = GameObject.Find("ParentObj/3D文字1").GetComponent<TextMesh>();
+        Assert.Equal(("你好", null), (text.text, text.font));
+    }
+
+    /// <summary>A picture with a normal map: opening makes the normal map from the picture's texture; a project picture that
+    /// cannot be read (gone while the loader lists them) leaves the others and the scene to open (issue 26).</summary>
+    [Fact]
+    public void PicturesNormalMapIsMadeFromItsTextureAndAnUnreadablePictureIsPassedOver()
+    {
+        Start();
+        var wood = new Texture2D(2, 1);
+        wood.SetPixels(new[] { Color.red, Color.blue });
+        File.WriteAllBytes(all_project.btn_path + "Texture/wood.png", wood.EncodeToPNG());
+        Material mat = Insert("1x1mian.obj", "图片1").GetComponent<MeshRenderer>().material;
+        mat.mainTexture = wood;
+        mat.mainTexture.name = "wood.png_textured";   // as the picture picker names it
+        mat.SetTexture("_BumpMap", new Texture2D(2, 1) { name = "normal" });
+        test_global._a("cyderel.scene_to_xml_op", "active", null);
+        foreach (Transform child in parentObj.transform) UnityEngine.Object.Destroy(child.gameObject);
+        Runtime.Frame();
+        File.WriteAllBytes(all_project.btn_path + "Texture/gone.png", wood.EncodeToPNG());
+
+        test_global._a("cyderel.xml_to_scene_op", "active");
+        File.Delete(all_project.btn_path + "Texture/gone.png");
+        Assert.True(Runtime.RunUntil(() => cyderel.xml_to_scene_op.cancall == 0), string.Join("\n", Runtime.Errors));
+        Material opened = GameObject.Find("ParentObj/图片1").GetComponent<MeshRenderer>().materials[0];
+        Assert.Equal(wood.GetPixels(), ((Texture2D)opened.GetTexture("_BumpMap")).GetPixels());
+    }
+
     [Fact]
     public void FeedbackPanelOpensShowsTheFormAndCloses()
     {

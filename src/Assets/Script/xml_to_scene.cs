@@ -496,9 +496,7 @@ public class xml_to_scene : MonoBehaviour
                                         Texture2D temp_texture = new Texture2D(obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width,
                                                                obj.GetComponent<MeshRenderer>().materials[j].mainTexture.height,
                                                                TextureFormat.ARGB32, true);
-                                        temp_texture.ReadPixels(new Rect(0, 0,
-                                                                     obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width,
-                                                                     obj.GetComponent<MeshRenderer>().materials[j].mainTexture.height), 0, 0);
+                                        temp_texture.SetPixels((mat.mainTexture as Texture2D).GetPixels());
                                         temp_texture.Apply();
                                         RenderTexture.active = previousrt;
 
@@ -554,7 +552,11 @@ public class xml_to_scene : MonoBehaviour
                                 }
                                 obj.GetComponent<TextMesh>().fontSize = int.Parse(node.Attributes[k + 2].Value);
                                 obj.GetComponent<TextMesh>().anchor = (TextAnchor)int.Parse(node.Attributes[k + 3].Value);
-                                obj.GetComponent<TextMesh>().font.name = node.Attributes[k + 4].Value;
+                                //按保存的字体名给出字体（不改共用字体资源的名字）；没有保存字体名时保留原字体
+                                if (node.Attributes[k + 4].Value != string.Empty && (obj.GetComponent<TextMesh>().font == null || obj.GetComponent<TextMesh>().font.name != node.Attributes[k + 4].Value))
+                                {
+                                    obj.GetComponent<TextMesh>().font = Font.CreateDynamicFontFromOSFont(node.Attributes[k + 4].Value, obj.GetComponent<TextMesh>().fontSize);
+                                }
                                 obj.GetComponent<TextMesh>().fontStyle = (FontStyle)int.Parse(node.Attributes[k + 5].Value);
                                 obj.GetComponent<TextMesh>().text = node.Attributes[k + 6].Value;
                                 k = k + 6;
@@ -681,9 +683,9 @@ public class xml_to_scene : MonoBehaviour
         {
             WWW down = new WWW(dirss[i]);
             yield return down;
+            done++;
             if (down.error == null)
             {
-                done++;
                 dirs.Add(new texture_struct(dirss[i], down.texture));
             }
             else

@@ -13,6 +13,8 @@ namespace UnityEngine
     {
         public Font() { }
         public Font(string name) { this.name = name; }
+        // No fonts are rendered here: the font made from the system's font of that name keeps the name.
+        public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname); }
     }
 }
 
