@@ -91,4 +91,21 @@ public class ObjLoaderTests : GameTest
         Assert.Equal("null.png", mats[0].mainTexture.name);
         Assert.Equal(Color.white, mats[1].color);
     }
+
+    /// <summary>A model of more than 65535 distinct corners loads whole (32-bit indices) (issue 26).</summary>
+    [Fact]
+    public void LargeModelKeepsAllItsVertices()
+    {
+        var obj = new System.Text.StringBuilder();
+        for (int i = 0; i < 21846; i++) obj.Append($"v {i} 0 0\nv {i} 1 0\nv {i} 0 1\nf {3 * i + 1} {3 * i + 2} {3 * i + 3}\n");
+        WriteModel("big", obj.ToString());
+
+        test_global._a("cyderel.create_obj_op", "active");
+        cyderel.create_obj_op.create(all_project.btn_path + "Model/big/big.obj", null);
+        Runtime.Run(0.1f);
+
+        Mesh mesh = parentObj.transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh;
+        Assert.Equal(65538, mesh.vertexCount);
+        Assert.Equal(65537, mesh.triangles.Max());
+    }
 }

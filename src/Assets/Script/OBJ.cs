@@ -292,6 +292,8 @@ public class OBJ : MonoBehaviour
             }
             tris.Add(t);
         }
+        //超过65535个顶点时用32位索引
+        mesh.indexFormat = pos.Count > 65535 ? UnityEngine.Rendering.IndexFormat.UInt32 : UnityEngine.Rendering.IndexFormat.UInt16;
         mesh.SetVertices(pos);
         if (vts.Count > 0)
         {

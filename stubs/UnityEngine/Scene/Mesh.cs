@@ -15,7 +15,18 @@ namespace UnityEngine
 
         public Mesh() { }
 
-        public Vector3[] vertices { get { return (Vector3[])vertexArray.Clone(); } set { vertexArray = (Vector3[])value.Clone(); RecalculateBounds(); } }
+        // As Unity: 16-bit indices (the default) address 65535 vertices at most; more are refused with an error.
+        public Rendering.IndexFormat indexFormat { get; set; }
+        public Vector3[] vertices
+        {
+            get { return (Vector3[])vertexArray.Clone(); }
+            set
+            {
+                if (value.Length > 65535 && indexFormat == Rendering.IndexFormat.UInt16) { Debug.LogError("Mesh.vertices is too large. A mesh may not have more than 65535 vertices."); return; }
+                vertexArray = (Vector3[])value.Clone();
+                RecalculateBounds();
+            }
+        }
         public Vector3[] normals { get { return (Vector3[])normalArray.Clone(); } set { normalArray = (Vector3[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])uvArray.Clone(); } set { uvArray = (Vector2[])value.Clone(); } }
         public int vertexCount { get { return vertexArray.Length; } }
@@ -103,4 +114,9 @@ namespace UnityEngine
             set { meshValue = value; }
         }
     }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum IndexFormat { UInt16, UInt32 }
 }
