@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -98,4 +100,25 @@ public class ARLayoutTests : GameTest
         string[] types = UICreateXml.CreateInstance().typeXmlDataList.Select(r => r.Type).OrderBy(t => t).ToArray();
         Assert.Equal(new[] { "AR", "text", "text" }, types);
     }
+
+    /// <summary>Saved where the decimal separator is a comma, the layout reads back the same places and sizes (issue 26).</summary>
+    [Fact]
+    public void LayoutSavedUnderACommaDecimalCultureReadsBack()
+    {
+        OpenARProject();
+        GameObject link = AddButton("LinkToggle");
+        link.transform.localPosition = new Vector3(40.5f, -20.25f, 0);
+        link.GetComponent<Image>().rectTransform.sizeDelta = new Vector2(120.5f, 40.5f);
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            ARCompileUI.Instance.SetData();
+            UICreateXml.CreateInstance().createXml();   // read again, as the next opening does
+        }
+        finally { Thread.CurrentThread.CurrentCulture = culture; }
+        UICreateXml.xmlData saved = UICreateXml.CreateInstance().typeXmlDataList.Single(r => r.Type == "link").XmlDa;
+        Assert.Equal((new Vector3(40.5f, -20.25f, 0), new Vector2(120.5f, 40.5f)), (saved.Position, saved.Size));
+    }
+
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -141,7 +142,7 @@ public class UICreateXml
             SetNode(item, "PlayType", da.PlayType.ToString());
             SetNode(item, "Position", V3ToStr(da.Position));
             SetNode(item, "Scale", V3ToStr(da.Scale));
-            SetNode(item, "Size", da.Size.x + "," + da.Size.y);
+            SetNode(item, "Size", da.Size.x.ToString(CultureInfo.InvariantCulture) + "," + da.Size.y.ToString(CultureInfo.InvariantCulture));
             SetNode(item, "VolumeValue", da.VolumeValue.ToString());
             xmlMain.AppendChild(item);
         }
@@ -188,7 +189,7 @@ public class UICreateXml
                     da.Scale = StrToV3(xe.InnerText); break;
                 case "Size":
                     string[] size = xe.InnerText.Split(',');
-                    da.Size = new Vector2(float.Parse(size[0]), float.Parse(size[1])); break;
+                    da.Size = new Vector2(float.Parse(size[0], CultureInfo.InvariantCulture), float.Parse(size[1], CultureInfo.InvariantCulture)); break;
                 case "VolumeValue":
                     da.VolumeValue = float.Parse(xe.InnerText); break;
             }
@@ -241,13 +242,13 @@ public class UICreateXml
 
     private string V3ToStr(Vector3 v)
     {
-        return v.x + "," + v.y + "," + v.z;
+        return v.x.ToString(CultureInfo.InvariantCulture) + "," + v.y.ToString(CultureInfo.InvariantCulture) + "," + v.z.ToString(CultureInfo.InvariantCulture);
     }
 
     private Vector3 StrToV3(string str)
     {
         string[] arrayFloat = str.Split(',');
-        return new Vector3(float.Parse(arrayFloat[0]), float.Parse(arrayFloat[1]), float.Parse(arrayFloat[2]));
+        return new Vector3(float.Parse(arrayFloat[0], CultureInfo.InvariantCulture), float.Parse(arrayFloat[1], CultureInfo.InvariantCulture), float.Parse(arrayFloat[2], CultureInfo.InvariantCulture));
     }
     #endregion
 
