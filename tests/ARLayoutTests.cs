@@ -121,4 +121,27 @@ public class ARLayoutTests : GameTest
         Assert.Equal((new Vector3(40.5f, -20.25f, 0), new Vector2(120.5f, 40.5f)), (saved.Position, saved.Size));
     }
 
+    /// <summary>A text in a text-and-picture page keeps the font size chosen for it when the project opens again (issue 26).</summary>
+    [Fact]
+    public void TextContentKeepsItsFontSizeWhenOpenedAgain()
+    {
+        OpenARProject();
+        Player.Do("click Canvas/ARUI/BackImage");
+        Player.Do("click Canvas/AttributeUI/Mask/Grid/ARCompileUI/ARCompileUI/AddTextAndTextureButton");
+        Player.Do("click Canvas/AttributeUI/Mask/Grid/TextAndTextureUI/TextAndTextureUI/InsertionTextButton");
+        TextContainer page = TextEditManager.Instance.opTextContainer;
+        page.containerSize = new Vector2(360, 640);   // the page prefab's size
+        page.operationObj = page.goList.Single();
+        TextEditManager.Instance.dropdown_FontSize.transform.Find("Label").GetComponent<Text>().text = "24";
+        TextEditManager.Instance.SelectFontSize();   // the font size list's choice
+        EventSystem.Click(GameObject.Find("Canvas/SceneUI/TitleImage/Mask/Grid/scene_to_xml_op"));   // 保存
+
+        string project = all_project.btn_path;
+        Restart();
+        all_project.btn_path = project;
+        cyderel.xml_to_scene_op.path = project + "project.xml";
+        OpenARProject(false);
+        GameObject text = TextEditManager.Instance.opTextContainer.goList.Single();
+        Assert.Equal(24, text.transform.Find("Text").GetComponent<Text>().fontSize);
+    }
 }

@@ -129,7 +129,7 @@ public class TextContainer : MonoBehaviour,IPointerDownHandler  {
                 int value = int.Parse(TextEditManager.Instance.dropdown_FontSize.transform.Find("Label").GetComponent<Text>().text);
                 operationObj.transform.Find("Text").GetComponent<Text>().fontSize = value;
                 //数据模型赋值
-                operationObj.GetComponent<EditObj>().dataModel.fontSize = (double)value / containerSize.x;
+                operationObj.GetComponent<EditObj>().dataModel.fontSize = value;
             }          
         }
     }
