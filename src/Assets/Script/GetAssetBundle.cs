@@ -197,15 +197,15 @@ public class GetAssetBundle : MonoBehaviour
 	    }
 
 
-        if (!assetBundleDic.ContainsKey(_name.ToLower()))
-		{
-			assetBundleDic.Add(_name.ToLower(),www.assetBundle);
-		}
-
 		while (!www.isDone)
 		{
 			uiObj.GetComponent<LoginUI>().SetData(www.progress);
 			yield return 1;
+		}
+
+        if (!assetBundleDic.ContainsKey(_name.ToLower()))
+		{
+			assetBundleDic.Add(_name.ToLower(),www.assetBundle);
 		}
 
 		if (assetBundleObjDic.ContainsKey(name))
