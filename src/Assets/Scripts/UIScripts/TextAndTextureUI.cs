@@ -248,9 +248,14 @@ public class TextAndTextureUI : MonoBehaviour
     {
         if (key.ThisObj == null)
         {
+            //数据文件名是XML中这条记录的Path（对象已不在，取不到它的名字）
+            UICreateXml.typeXmlData record = UICreateXml.CreateInstance().typeXmlDataList.Find(item => item.XmlDa.Name == key.Type);
             UICreateXml.CreateInstance().deleteXml(key.Type);
 
-            System.IO.File.Delete(all_project.btn_path + "/Data/" + (key.ThisObj).name);
+            if (record != null)
+            {
+                System.IO.File.Delete(all_project.btn_path + "/Data/" + record.XmlDa.Path);
+            }
         }
         else
         {
