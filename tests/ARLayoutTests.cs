@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -97,5 +99,49 @@ public class ARLayoutTests : GameTest
         UICreateXml.CreateInstance().createXml();
         string[] types = UICreateXml.CreateInstance().typeXmlDataList.Select(r => r.Type).OrderBy(t => t).ToArray();
         Assert.Equal(new[] { "AR", "text", "text" }, types);
+    }
+
+    /// <summary>Saved where the decimal separator is a comma, the layout reads back the same places and sizes (issue 26).</summary>
+    [Fact]
+    public void LayoutSavedUnderACommaDecimalCultureReadsBack()
+    {
+        OpenARProject();
+        GameObject link = AddButton("LinkToggle");
+        link.transform.localPosition = new Vector3(40.5f, -20.25f, 0);
+        link.GetComponent<Image>().rectTransform.sizeDelta = new Vector2(120.5f, 40.5f);
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            ARCompileUI.Instance.SetData();
+            UICreateXml.CreateInstance().createXml();   // read again, as the next opening does
+        }
+        finally { Thread.CurrentThread.CurrentCulture = culture; }
+        UICreateXml.xmlData saved = UICreateXml.CreateInstance().typeXmlDataList.Single(r => r.Type == "link").XmlDa;
+        Assert.Equal((new Vector3(40.5f, -20.25f, 0), new Vector2(120.5f, 40.5f)), (saved.Position, saved.Size));
+    }
+
+    /// <summary>A text in a text-and-picture page keeps the font size chosen for it when the project opens again (issue 26).</summary>
+    [Fact]
+    public void TextContentKeepsItsFontSizeWhenOpenedAgain()
+    {
+        OpenARProject();
+        Player.Do("click Canvas/ARUI/BackImage");
+        Player.Do("click Canvas/AttributeUI/Mask/Grid/ARCompileUI/ARCompileUI/AddTextAndTextureButton");
+        Player.Do("click Canvas/AttributeUI/Mask/Grid/TextAndTextureUI/TextAndTextureUI/InsertionTextButton");
+        TextContainer page = TextEditManager.Instance.opTextContainer;
+        page.containerSize = new Vector2(360, 640);   // the page prefab's size
+        page.operationObj = page.goList.Single();
+        TextEditManager.Instance.dropdown_FontSize.transform.Find("Label").GetComponent<Text>().text = "24";
+        TextEditManager.Instance.SelectFontSize();   // the font size list's choice
+        EventSystem.Click(GameObject.Find("Canvas/SceneUI/TitleImage/Mask/Grid/scene_to_xml_op"));   // 保存
+
+        string project = all_project.btn_path;
+        Restart();
+        all_project.btn_path = project;
+        cyderel.xml_to_scene_op.path = project + "project.xml";
+        OpenARProject(false);
+        GameObject text = TextEditManager.Instance.opTextContainer.goList.Single();
+        Assert.Equal(24, text.transform.Find("Text").GetComponent<Text>().fontSize);
     }
 }
