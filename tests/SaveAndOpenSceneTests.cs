@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -174,6 +176,26 @@ public class SaveAndOpenSceneTests : GameTest
         Open();
         Assert.Equal(before, Scene());
         Assert.NotEmpty(parentObjcopy.transform.Find("BOX.obj").GetComponentsInChildren<MeshFilter>());
+    }
+
+    /// <summary>A scene saved and opened on a machine whose culture writes a decimal comma keeps its places and colours.</summary>
+    [Fact]
+    public void SceneSavedUnderACommaDecimalCultureOpensWithItsPlaces()
+    {
+        Start();
+        GameObject text = Insert("3dtext.txt", "3D文字1");
+        text.GetComponent<MeshRenderer>().material.color = new Color(1f, 0.25f, 0.5f, 1f);
+        Place(text, new Vector3(1.5f, 2.25f, -3f), new Vector3(10f, 20f, 30f), new Vector3(2f, 0.5f, 2f));
+        string[] before = Scene();
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            test_global._a("cyderel.scene_to_xml_op", "active", null);
+            Open();
+        }
+        finally { Thread.CurrentThread.CurrentCulture = culture; }
+        Assert.Equal(before, Scene());
     }
 
     /// <summary>A 3D text whose template has no font asset (as the player's art-less one): the scene still opens (issue 26).</summary>

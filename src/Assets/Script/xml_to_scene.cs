@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -142,19 +143,19 @@ public class xml_to_scene : MonoBehaviour
     {
         Vector3 vector = new Vector3();
         string[] arrayFloat = str.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
-        vector.x = float.Parse(arrayFloat[0]);
-        vector.y = float.Parse(arrayFloat[1]);
-        vector.z = float.Parse(arrayFloat[2]);
+        vector.x = float.Parse(arrayFloat[0], CultureInfo.InvariantCulture);
+        vector.y = float.Parse(arrayFloat[1], CultureInfo.InvariantCulture);
+        vector.z = float.Parse(arrayFloat[2], CultureInfo.InvariantCulture);
         return vector;
     }
     Color str_to_rgb(string str)
     {
         Color color = new Color();
         string[] arrayFloat = str.Replace("RGBA(", string.Empty).Replace(")", string.Empty).Split(',');
-        color.r = float.Parse(arrayFloat[0]);
-        color.g = float.Parse(arrayFloat[1]);
-        color.b = float.Parse(arrayFloat[2]);
-        color.a = float.Parse(arrayFloat[3]);
+        color.r = float.Parse(arrayFloat[0], CultureInfo.InvariantCulture);
+        color.g = float.Parse(arrayFloat[1], CultureInfo.InvariantCulture);
+        color.b = float.Parse(arrayFloat[2], CultureInfo.InvariantCulture);
+        color.a = float.Parse(arrayFloat[3], CultureInfo.InvariantCulture);
         return color;
     }
     public static string get_field_value(GameObject go, string field)

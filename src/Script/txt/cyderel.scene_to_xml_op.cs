@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -252,12 +253,12 @@ namespace cyderel
 
         static string v_to_str(Vector3 v)
         {
-            return "(" + v.x + ", " + v.y + ", " + v.z + ")";
+            return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", v.x, v.y, v.z);
         }
 
         static string c_to_str(Color c)
         {
-            return "RGBA(" + c.r + ", " + c.g + ", " + c.b + ", " + c.a + ")";
+            return string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", c.r, c.g, c.b, c.a);
         }
     }
 }
