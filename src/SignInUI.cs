@@ -30,7 +30,7 @@ public class SignInUI : MonoBehaviour
         loginButton.onClick.AddListener(()=> 
         {
             PlayerPrefs.SetString("username", accountInputField.text);
-            PlayerPrefs.SetString("password", passwordInputField.text);
+            PlayerPrefs.DeleteKey("password");
             StartCoroutine(all_project.Instance.GetAccountIE(accountInputField.text, passwordInputField.text, SceneUI.Instance.logoutButton, SceneUI.Instance.logoutButton.transform.Find("Text").GetComponent<Text>(), errorImage));
         });
         cancelButton.onClick.AddListener(() =>

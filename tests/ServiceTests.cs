@@ -40,6 +40,25 @@ public class ServiceTests : GameTest
         Assert.Equal("...", nick.text);   // StartScript.TextSize cuts it to the button's 30 pixels
         Assert.False(string.IsNullOrEmpty(all_project.userId));
         Assert.True(File.Exists(all_project.filePath + "account.txt"));
+        Assert.DoesNotContain("teach123", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")));
+
+        Restart();   // the next start fills in the account, not the password
+        Transform fields = SignInWindow().Select_project_window_LoginAccount.transform;
+        Assert.Equal("teacher", fields.Find("AccountInputField").GetComponent<InputField>().text);
+        Assert.Equal("", fields.Find("PasswordInputField").GetComponent<InputField>().text);
+    }
+
+    [Fact]
+    public void SignInWhileTheServiceIsDownStopsQuietlyAndWorksOnceItIsBack()
+    {
+        all_project window = SignInWindow();
+        server.Dispose();
+        Assert.Null(SignIn(window, "teacher", "teach123"));
+        Assert.Null(all_project.nickName);
+        Assert.Empty(Runtime.Errors);
+        using (Server.Start(server.Port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
+            Assert.Null(SignIn(window, "teacher", "teach123"));
+        Assert.Equal("李老师", all_project.nickName);
     }
 
     [Fact]
@@ -133,13 +152,31 @@ public class ServiceTests : GameTest
 
         Restart();
         Assert.Null(SignIn(window = SignInWindow(), "teacher", "teach123"));
-        EventSystem.Click(window.ProjectBack.transform.Find("Select_project_window_Open").gameObject);   // 打开: the file dialog
+        Open(window, Work + "/Demo", "Demo.xml");
+        Assert.Equal(made, Scene());
+    }
+
+    /// <summary>打开: a scene file picked in the file dialog.</summary>
+    static void Open(all_project window, string folder, string file)
+    {
+        EventSystem.Click(window.ProjectBack.transform.Find("Select_project_window_Open").gameObject);
         Runtime.Frame();
         Transform dialog = GameObject.Find("Canvas/SaveUI").transform;
-        dialog.Find("PathInputField").GetComponent<InputField>().text = Work + "/Demo";
-        dialog.Find("PathInputField").GetComponent<InputField>().onEndEdit.Invoke(Work + "/Demo");
-        EventSystem.Click(dialog.Find("Hierarchy/Mask/Grid").Cast<Transform>().Single(b => b.gameObject.activeSelf && b.Find("Text").GetComponent<Text>().text == "Demo.xml").gameObject);
+        dialog.Find("PathInputField").GetComponent<InputField>().text = folder;
+        dialog.Find("PathInputField").GetComponent<InputField>().onEndEdit.Invoke(folder);
+        EventSystem.Click(dialog.Find("Hierarchy/Mask/Grid").Cast<Transform>().Single(b => b.gameObject.activeSelf && b.Find("Text").GetComponent<Text>().text == file).gameObject);
         EventSystem.Click(dialog.Find("OpenButton").gameObject);
-        Assert.Equal(made, Scene());
+    }
+
+    [Fact]
+    public void ASceneFileWithoutItsProjectTypeFileLeavesTheProjectWindowOpen()
+    {
+        all_project window = SignInWindow();
+        Assert.Null(SignIn(window, "teacher", "teach123"));
+        Directory.CreateDirectory(Work + "/Old");
+        File.WriteAllText(Work + "/Old/Old.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>");   // no Old.txt beside it
+        Open(window, Work + "/Old", "Old.xml");
+        Runtime.Frame();
+        Assert.True(window.gameObject.activeInHierarchy);
     }
 }

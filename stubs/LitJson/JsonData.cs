@@ -26,6 +26,16 @@ namespace LitJson
             }
         }
 
+        // A dictionary's keys, as LitJson's Keys gives them.
+        public ICollection<string> Keys
+        {
+            get
+            {
+                var obj = token as JObject ?? throw new InvalidOperationException("Instance of JsonData is not a dictionary");
+                return ((IDictionary<string, JToken>)obj).Keys;
+            }
+        }
+
         public JsonData this[int index]
         {
             get

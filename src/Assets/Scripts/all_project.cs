@@ -155,7 +155,7 @@ public class all_project : MonoBehaviour
 			if (Input.GetKeyDown(KeyCode.Return))
 			{
                 PlayerPrefs.SetString("username", accountInputField.text);
-                PlayerPrefs.SetString("password", passwordInputField.text);
+                PlayerPrefs.DeleteKey("password");
                 StartCoroutine(GetAccountIE(accountInputField.text, passwordInputField.text, ProjectBack.transform.Find("Select_project_window_enter").GetComponent<Button>(), ProjectBack.transform.Find("Select_project_window_enter/Text").GetComponent<Text>(), Select_project_window_LoginAccount.transform.Find("Image").GetComponent<Image>()));
 			}
 		});
@@ -219,10 +219,9 @@ public class all_project : MonoBehaviour
             accountInputField.text = string.Empty;
 			passwordInputField.text = string.Empty;
 		}
-        else if (PlayerPrefs.HasKey("username") && PlayerPrefs.HasKey("password"))
+        else if (PlayerPrefs.HasKey("username"))
         {
             accountInputField.text = PlayerPrefs.GetString("username");
-            passwordInputField.text = PlayerPrefs.GetString("password");
         }
 	}
 
@@ -329,7 +328,7 @@ public class all_project : MonoBehaviour
 			else
 			{
                 PlayerPrefs.SetString("username", accountInputField.text);
-                PlayerPrefs.SetString("password", passwordInputField.text);
+                PlayerPrefs.DeleteKey("password");
                 StartCoroutine(GetAccountIE(accountInputField.text, passwordInputField.text, ProjectBack.transform.Find("Select_project_window_enter").GetComponent<Button>(), ProjectBack.transform.Find("Select_project_window_enter/Text").GetComponent<Text>(), Select_project_window_LoginAccount.transform.Find("Image").GetComponent<Image>()));
             }
 		});
@@ -374,8 +373,12 @@ public class all_project : MonoBehaviour
                 else
                 {
                     Debug.Log("访问网页失败！请重试");
-                    yield return null;
+                    yield break;
                 }
+            }
+            else
+            {
+                yield break;
             }
         }
         jd = JsonMapper.ToObject(text);
@@ -399,15 +402,15 @@ public class all_project : MonoBehaviour
                 {
                     jsda = jd["data"];
                     _ima.transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Texture/已登录-1");
-                    if (jsda["nickName"] != null)
+                    if (jsda.Keys.Contains("nickName") && jsda["nickName"] != null)
                     {
                         nickName = jsda["nickName"].ToString();
                     }
-                    else if (jsda["phone"] != null)
+                    else if (jsda.Keys.Contains("phone") && jsda["phone"] != null)
                     {
                         nickName = jsda["phone"].ToString();
                     }
-                    else if (jsda["eMail"] != null)
+                    else if (jsda.Keys.Contains("eMail") && jsda["eMail"] != null)
                     {
                         nickName = jsda["eMail"].ToString();
                     }
@@ -606,17 +609,17 @@ public class all_project : MonoBehaviour
 			{
 				s = File.ReadAllLines(path.Replace(".xml", ".txt"));
 			}
-			if (s.Length > 0)
+			if (s != null && s.Length > 0)
 			{
 				type = s[0];
                 LoginUI.loginUI.SetScene(type, btn_path);
                 inputMessage.mypro_path = btn_path;
+				base.gameObject.SetActive(false);
 			}
 		}
 		catch (Exception)
 		{
 		}
-		base.gameObject.SetActive(false);
 	}
 
 	private void CreateFile(string path, string name, string info)
