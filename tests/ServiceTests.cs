@@ -99,14 +99,21 @@ public class ServiceTests : GameTest
         Assert.True(Runtime.RunUntil(() => File.Exists(all_project.btn_path + "Model/Chair/Chair.obj"), 10));
     }
 
-    [Fact]
-    public void FeedbackReachesTheService()
+    /// <summary>The feedback form of the signed-in editor, with a phone number as the contact.</summary>
+    yijian FeedbackForm()
     {
         SignedInEditor();
         test_global._a("cyderel.yijian_op", "active");
         yijian form = GameObject.Find("Canvas/yijian").GetComponent<yijian>();
         Runtime.Frame();
         form.yj_lianxi.GetComponent<InputField>().text = "13912345678";
+        return form;
+    }
+
+    [Fact]
+    public void FeedbackReachesTheService()
+    {
+        yijian form = FeedbackForm();
         form.yj_neirong.GetComponent<InputField>().text = "希望增加更多模型";
         EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
         Assert.True(Runtime.RunUntil(() => server.Feedback.Count == 1, 10));
@@ -114,6 +121,26 @@ public class ServiceTests : GameTest
         Assert.Equal("希望增加更多模型", server.Feedback[0]["content"]);
         Assert.Equal(all_project.userId, server.Feedback[0]["userId"]);
         Assert.True(form.transform.Find("HintImage/TriumphText").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FeedbackRefusedByTheServiceIsShownAsAnErrorAndAnExpiredTokenIsRenewed()
+    {
+        yijian form = FeedbackForm();   // no content: the service refuses it
+        Transform hint = form.transform.Find("HintImage");
+        EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
+        Runtime.Run(1f);
+        Assert.Empty(server.Feedback);
+        Assert.True(hint.Find("ErrorText").gameObject.activeSelf);
+        Assert.False(hint.Find("TriumphText").gameObject.activeSelf);
+        EventSystem.Click(hint.Find("Button").gameObject);
+        Assert.True(form.yj.activeInHierarchy);   // back to the form
+
+        File.SetLastWriteTime(all_project.filePath + "account.txt", DateTime.Now.AddDays(-1));   // yesterday's token
+        form.yj_neirong.GetComponent<InputField>().text = "希望增加更多模型";
+        EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
+        Assert.True(Runtime.RunUntil(() => server.Feedback.Count == 1, 10));
+        Assert.True(Runtime.RunUntil(() => hint.Find("TriumphText").gameObject.activeSelf, 10));
     }
 
     /// <summary>The editor's objects once the project's scene has loaded: name, and the type of a light.</summary>

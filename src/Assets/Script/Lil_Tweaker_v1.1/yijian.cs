@@ -167,21 +167,18 @@ public class yijian : MonoBehaviour
             }
             else
             {
-                yj.gameObject.SetActive(false);
+                yj.gameObject.SetActive(true);
                 hintImage.gameObject.SetActive(true);
-                hintImage.transform.Find("TriumphText").gameObject.SetActive(true);
-                hintImage.transform.Find("ErrorText").gameObject.SetActive(false);
+                hintImage.transform.Find("TriumphText").gameObject.SetActive(false);
+                hintImage.transform.Find("ErrorText").gameObject.SetActive(true);
                 Debug.Log(jsda["message"].ToString());
             }
         }
         else
         {
             File.Delete(all_project.filePath + "account.txt");
-            yj.gameObject.SetActive(false);
-            hintImage.gameObject.SetActive(true);
-            hintImage.transform.Find("TriumphText").gameObject.SetActive(true);
-            hintImage.transform.Find("ErrorText").gameObject.SetActive(false);
             Debug.Log("重新写入");
+            StartCoroutine(GetWWWIE());
         }
     }
 
