@@ -599,6 +599,10 @@ public class ProjectUI : MonoBehaviour
             }
             titleData.TitleObjList = _obj_list;
         }
+        if (titleList.Contains(titleData))
+        {
+            return; //重新加载的类型: 标题按钮已有监听
+        }
         GameObject title = titleData.TitleObj;
         titleData.TitleObj.GetComponent<Button>().onClick.AddListener(delegate ()
         {

@@ -68,6 +68,24 @@ public class ProjectAssetsTests : GameTest
     }
 
     [Fact]
+    public void ACategoryStillOpensAndClosesAfterAModelInItIsDeleted()
+    {
+        Editor();
+        GameObject title = panel.transform.Find("LocalImage/Mask/ParentGrid/模型/模型").gameObject;
+        EventSystem.Click(title);
+        EventSystem.Click(Tiles("模型").Single(t => t.name == "zhuzi.obj").gameObject);   // picks it for deleting
+        EventSystem.Click(panel.transform.Find("LocalImage/DeleteButton").gameObject);
+        EventSystem.Click(GameObject.Find("Canvas/DeleteHintUI/ConfirmButton"));
+        Runtime.Frame();
+        Assert.Equal(5, Tiles("模型").Length);
+
+        EventSystem.Click(title);
+        Assert.All(Tiles("模型"), t => Assert.False(t.gameObject.activeSelf));
+        EventSystem.Click(title);
+        Assert.All(Tiles("模型"), t => Assert.True(t.gameObject.activeSelf));
+    }
+
+    [Fact]
     public void ImportedPictureIsCopiedIntoTheProjectThroughTheOpenDialogAndListed()
     {
         Editor();
