@@ -62,6 +62,11 @@ public class StartScript
                     continue;
                 }
             }
+            else
+            {
+                SetCopy(_path + "/" + dirs.Name, _goldPath + "/" + dirs.Name, _type);
+                continue;
+            }
             FileSystemInfo[] outInfors = dirs.GetFileSystemInfos();
             foreach (FileSystemInfo item in outInfors)
             {
@@ -87,7 +92,7 @@ public class StartScript
         for (int i = 0; i < go.transform.childCount; i++)
         {
             t = go.transform.GetChild(i).gameObject.name;
-            if (t == (field + ":" + value))
+            if (t.StartsWith(field + ":"))
             {
                 go.transform.GetChild(i).transform.name = field + ":" + value;
                 result = "update";
