@@ -79,6 +79,7 @@ public class FileDialogTests : GameTest
     {
         File.WriteAllText(Path.Combine(Work, "scene.xml"), "<root/>");
         File.WriteAllText(Path.Combine(Work, "notes.txt"), "");
+        Directory.CreateDirectory(Path.Combine(Work, "lessons")).Attributes = FileAttributes.Directory | FileAttributes.ReadOnly;   // a folder shared read-only
         Transform window = OpenDialog("All Files|.xml|"), grid = window.Find("Hierarchy/Mask/Grid");
         string opened = null;
         WindowsTest.OpenEvent += () => opened = WindowsTest.pathStr;
@@ -86,7 +87,7 @@ public class FileDialogTests : GameTest
         Click(window.Find("Project/Mask/Grid"), "/");
         Assert.Contains(Work.Split('/')[1], Labels(grid));
         Type(window, "PathInputField", Work);
-        Assert.Equal(new[] { "Assets", "persistent", "scene.xml" }, Labels(grid));   // only the type asked for
+        Assert.Equal(new[] { "Assets", "lessons", "persistent", "scene.xml" }, Labels(grid));   // only the type asked for
         Click(grid, "scene.xml");
         EventSystem.Click(window.Find("OpenButton").gameObject);
         Runtime.Frame();

@@ -415,7 +415,7 @@ public class WindowsTest : MonoBehaviour
             foreach (var di in dis)
             {
                 //先处理文件夹
-                if (di.Attributes == FileAttributes.Directory)
+                if ((di.Attributes & (FileAttributes.Hidden | FileAttributes.System)) == 0)
 
                 {
                     if (fileButtonList.Count > sum)
