@@ -19,11 +19,11 @@ public class LoginScreen : MonoBehaviour
     private void Awake()
     {
         float aspect = 1.4222223f;
-        if (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height/ System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width > 2)
+        if ((float)System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height/ System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width > 2)
         {
             UnityEngine.Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width * aspect*0.8f),(int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width*0.8f), false);
         }
-        else if (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height > 2)
+        else if ((float)System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height > 2)
         {
             UnityEngine.Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * aspect*0.8f), (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height*0.8f), false);
         }
