@@ -42,10 +42,14 @@ public class ServiceTests : GameTest
         Assert.True(File.Exists(all_project.filePath + "account.txt"));
         Assert.DoesNotContain("teach123", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")));
 
-        Restart();   // the next start fills in the account, not the password
-        Transform fields = SignInWindow().Select_project_window_LoginAccount.transform;
+        File.SetLastWriteTime(all_project.filePath + "account.txt", DateTime.Now.AddDays(-1));   // yesterday's token
+        Restart();   // the next day's start fills in the account, not the password
+        window = SignInWindow();
+        Transform fields = window.Select_project_window_LoginAccount.transform;
         Assert.Equal("teacher", fields.Find("AccountInputField").GetComponent<InputField>().text);
         Assert.Equal("", fields.Find("PasswordInputField").GetComponent<InputField>().text);
+        Assert.Null(SignIn(window, "teacher", "teach123"));
+        Assert.Equal("李老师", all_project.nickName);
     }
 
     [Fact]

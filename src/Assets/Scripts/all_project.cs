@@ -489,6 +489,7 @@ public class all_project : MonoBehaviour
         PlayerPrefs.SetString("password", null);
         _ima.interactable = true;
         passwordInputField.Select();
+        StartCoroutine(GetAccountIE(_username, _password, _ima, _tex, _error));
     }
 
 	public void create_quxiao()
