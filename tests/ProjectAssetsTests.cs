@@ -111,6 +111,18 @@ public class ProjectAssetsTests : GameTest
     }
 
     [Fact]
+    public void OpenWithNoFileChosenImportsNothingAndLeavesNoProgressBar()
+    {
+        Editor();
+        EventSystem.Click(panel.transform.Find("LocalImage/ImportButton").gameObject);
+        Runtime.Frame();
+        EventSystem.Click(WindowsTest.Instance.transform.Find("OpenButton").gameObject);
+        Runtime.Run(0.5f);
+        Assert.Equal(0, cyderel.ProgressBar_op.cancall);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
     public void ModelFoldersGiveTheirDisplayNameAndIconLightFoldersAreLeftOutAndTheFilterHidesOthers()
     {
         string model = Path.Combine(Work, "project", "Model").Replace('\\', '/') + "/";

@@ -595,7 +595,10 @@ public class WindowsTest : MonoBehaviour
 
     public void GetOpen()
     {
-        OnOpenChanged();
+        if (File.Exists(pathStr))
+        {
+            OnOpenChanged();
+        }
         GetClose();
     }
     private void GetNew()
