@@ -40,6 +40,29 @@ public class ServiceTests : GameTest
         Assert.Equal("...", nick.text);   // StartScript.TextSize cuts it to the button's 30 pixels
         Assert.False(string.IsNullOrEmpty(all_project.userId));
         Assert.True(File.Exists(all_project.filePath + "account.txt"));
+        Assert.DoesNotContain("teach123", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")));
+
+        File.SetLastWriteTime(all_project.filePath + "account.txt", DateTime.Now.AddDays(-1));   // yesterday's token
+        Restart();   // the next day's start fills in the account, not the password
+        window = SignInWindow();
+        Transform fields = window.Select_project_window_LoginAccount.transform;
+        Assert.Equal("teacher", fields.Find("AccountInputField").GetComponent<InputField>().text);
+        Assert.Equal("", fields.Find("PasswordInputField").GetComponent<InputField>().text);
+        Assert.Null(SignIn(window, "teacher", "teach123"));
+        Assert.Equal("李老师", all_project.nickName);
+    }
+
+    [Fact]
+    public void SignInWhileTheServiceIsDownStopsQuietlyAndWorksOnceItIsBack()
+    {
+        all_project window = SignInWindow();
+        server.Dispose();
+        Assert.Null(SignIn(window, "teacher", "teach123"));
+        Assert.Null(all_project.nickName);
+        Assert.Empty(Runtime.Errors);
+        using (Server.Start(server.Port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
+            Assert.Null(SignIn(window, "teacher", "teach123"));
+        Assert.Equal("李老师", all_project.nickName);
     }
 
     [Fact]
@@ -80,14 +103,21 @@ public class ServiceTests : GameTest
         Assert.True(Runtime.RunUntil(() => File.Exists(all_project.btn_path + "Model/Chair/Chair.obj"), 10));
     }
 
-    [Fact]
-    public void FeedbackReachesTheService()
+    /// <summary>The feedback form of the signed-in editor, with a phone number as the contact.</summary>
+    yijian FeedbackForm()
     {
         SignedInEditor();
         test_global._a("cyderel.yijian_op", "active");
         yijian form = GameObject.Find("Canvas/yijian").GetComponent<yijian>();
         Runtime.Frame();
         form.yj_lianxi.GetComponent<InputField>().text = "13912345678";
+        return form;
+    }
+
+    [Fact]
+    public void FeedbackReachesTheService()
+    {
+        yijian form = FeedbackForm();
         form.yj_neirong.GetComponent<InputField>().text = "希望增加更多模型";
         EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
         Assert.True(Runtime.RunUntil(() => server.Feedback.Count == 1, 10));
@@ -95,6 +125,26 @@ public class ServiceTests : GameTest
         Assert.Equal("希望增加更多模型", server.Feedback[0]["content"]);
         Assert.Equal(all_project.userId, server.Feedback[0]["userId"]);
         Assert.True(form.transform.Find("HintImage/TriumphText").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FeedbackRefusedByTheServiceIsShownAsAnErrorAndAnExpiredTokenIsRenewed()
+    {
+        yijian form = FeedbackForm();   // no content: the service refuses it
+        Transform hint = form.transform.Find("HintImage");
+        EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
+        Runtime.Run(1f);
+        Assert.Empty(server.Feedback);
+        Assert.True(hint.Find("ErrorText").gameObject.activeSelf);
+        Assert.False(hint.Find("TriumphText").gameObject.activeSelf);
+        EventSystem.Click(hint.Find("Button").gameObject);
+        Assert.True(form.yj.activeInHierarchy);   // back to the form
+
+        File.SetLastWriteTime(all_project.filePath + "account.txt", DateTime.Now.AddDays(-1));   // yesterday's token
+        form.yj_neirong.GetComponent<InputField>().text = "希望增加更多模型";
+        EventSystem.Click(form.transform.Find("yijian/SaveButton").gameObject);
+        Assert.True(Runtime.RunUntil(() => server.Feedback.Count == 1, 10));
+        Assert.True(Runtime.RunUntil(() => hint.Find("TriumphText").gameObject.activeSelf, 10));
     }
 
     /// <summary>The editor's objects once the project's scene has loaded: name, and the type of a light.</summary>
@@ -133,13 +183,31 @@ public class ServiceTests : GameTest
 
         Restart();
         Assert.Null(SignIn(window = SignInWindow(), "teacher", "teach123"));
-        EventSystem.Click(window.ProjectBack.transform.Find("Select_project_window_Open").gameObject);   // 打开: the file dialog
+        Open(window, Work + "/Demo", "Demo.xml");
+        Assert.Equal(made, Scene());
+    }
+
+    /// <summary>打开: a scene file picked in the file dialog.</summary>
+    static void Open(all_project window, string folder, string file)
+    {
+        EventSystem.Click(window.ProjectBack.transform.Find("Select_project_window_Open").gameObject);
         Runtime.Frame();
         Transform dialog = GameObject.Find("Canvas/SaveUI").transform;
-        dialog.Find("PathInputField").GetComponent<InputField>().text = Work + "/Demo";
-        dialog.Find("PathInputField").GetComponent<InputField>().onEndEdit.Invoke(Work + "/Demo");
-        EventSystem.Click(dialog.Find("Hierarchy/Mask/Grid").Cast<Transform>().Single(b => b.gameObject.activeSelf && b.Find("Text").GetComponent<Text>().text == "Demo.xml").gameObject);
+        dialog.Find("PathInputField").GetComponent<InputField>().text = folder;
+        dialog.Find("PathInputField").GetComponent<InputField>().onEndEdit.Invoke(folder);
+        EventSystem.Click(dialog.Find("Hierarchy/Mask/Grid").Cast<Transform>().Single(b => b.gameObject.activeSelf && b.Find("Text").GetComponent<Text>().text == file).gameObject);
         EventSystem.Click(dialog.Find("OpenButton").gameObject);
-        Assert.Equal(made, Scene());
+    }
+
+    [Fact]
+    public void ASceneFileWithoutItsProjectTypeFileLeavesTheProjectWindowOpen()
+    {
+        all_project window = SignInWindow();
+        Assert.Null(SignIn(window, "teacher", "teach123"));
+        Directory.CreateDirectory(Work + "/Old");
+        File.WriteAllText(Work + "/Old/Old.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>");   // no Old.txt beside it
+        Open(window, Work + "/Old", "Old.xml");
+        Runtime.Frame();
+        Assert.True(window.gameObject.activeInHierarchy);
     }
 }

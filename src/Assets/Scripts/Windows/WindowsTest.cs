@@ -415,7 +415,7 @@ public class WindowsTest : MonoBehaviour
             foreach (var di in dis)
             {
                 //先处理文件夹
-                if (di.Attributes == FileAttributes.Directory)
+                if ((di.Attributes & (FileAttributes.Hidden | FileAttributes.System)) == 0)
 
                 {
                     if (fileButtonList.Count > sum)
@@ -595,7 +595,10 @@ public class WindowsTest : MonoBehaviour
 
     public void GetOpen()
     {
-        OnOpenChanged();
+        if (File.Exists(pathStr))
+        {
+            OnOpenChanged();
+        }
         GetClose();
     }
     private void GetNew()
