@@ -176,7 +176,7 @@ public class xml_to_scene : MonoBehaviour
         for (int j = 0; j < go.transform.childCount; j++)
         {
             string objname = go.transform.GetChild(j).gameObject.name;
-            if (objname == (field + ":" + value))
+            if (objname.StartsWith(field + ":"))
             {
                 go.transform.GetChild(j).transform.name = field + ":" + value;
                 return "update";
