@@ -25,6 +25,14 @@ public class WalkthroughTests : GameTest
         Input.ReleaseMouse(0); Runtime.Frame();
     }
 
+    /// <summary>A click with the view turned up to the sky, where no ground is hit; the view turned down again.</summary>
+    static void ClickTheSky()
+    {
+        lightCamera.fc.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+        Click(lightCamera.fc.transform.position + Vector3.up);
+        lightCamera.fc.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+    }
+
     static void Key(KeyCode key) { Input.PressKey(key); Runtime.Frame(); Input.ReleaseKey(key); Runtime.Frame(); }
 
     /// <summary>Posts at A, B and C, the path ended with Esc, then a double click on a post opens its edit panel.</summary>
@@ -38,6 +46,13 @@ public class WalkthroughTests : GameTest
     }
 
     static Vector3 Over(Vector3 p, float height) { return p + new Vector3(0f, height, 0f); }
+
+    /// <summary>The walkthrough op closed and opened again, twice.</summary>
+    static void CloseAndOpenTwice(string op)
+    {
+        for (int i = 0; i < 2; i++) { test_global._a(op, "inactive"); test_global._a(op, "active"); }
+        Runtime.Frame();
+    }
 
     class Close : System.Collections.Generic.IEqualityComparer<Vector3>
     {
@@ -90,6 +105,36 @@ public class WalkthroughTests : GameTest
     }
 
     [Fact]
+    public void VRPathKeepsWorkingAfterItsMiddlePostOrItsOnlyPostIsDeletedAndThePanelReopens()
+    {
+        Editor("Ar_Manyou/VRmanyou");
+        test_global._a("cyderel.manyou_op", "active");
+        Runtime.Frame();
+        LayOutAndOpen(B);
+        manyou panel = GameObject.Find("manyou").GetComponent<manyou>();
+        EventSystem.Click(panel.manyou_edit.transform.Find("del_xian_Button").gameObject);   // B: an arrow now leads from A to C
+        Runtime.Frame();
+        Assert.Equal(1, manyou.all_x_d[0].xd[0].xian.transform.Cast<Transform>().Count(t => t.name.Contains("jiantou")));   // marked as an arrow, as clicks find it
+
+        panel.create();   // a path of one post (a click off the ground adds none), which is then deleted
+        ClickTheSky();
+        Click(A + new Vector3(0f, 0f, 8f));
+        Key(KeyCode.Escape);
+        Runtime.Run(1f);
+        GameObject post = manyou.all_x_d[1].xd.Single().obj_name;
+        Click(post.transform.position);
+        Click(post.transform.position);
+        EventSystem.Click(panel.manyou_edit.transform.Find("del_xian_Button").gameObject);
+        Runtime.Frame();
+        Assert.True(post == null);
+        Assert.Empty(manyou.all_x_d[1].xd);
+
+        CloseAndOpenTwice("cyderel.manyou_op");
+        Assert.Single(GameObject.Find("Canvas").transform.Cast<Transform>(), t => t.name == "manyou_camera");
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
     public void ARPathIsRaisedByItsHeightHandleAndThePreviewLooksAtTheModel()
     {
         Editor("Ar_Manyou/ARmanyou");
@@ -116,6 +161,23 @@ public class WalkthroughTests : GameTest
         Assert.True(Vector3.Angle(flier.forward, model.transform.position - flier.position) < 0.5f);
         EventSystem.Click(panel.manyou_edit.transform.Find("quxiaoyulan_Button").gameObject);
         Assert.True(lightCamera.fc.activeSelf && !panel.m_c.activeSelf);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void ARPathTakesNoPostFromAClickOffTheGroundAndItsPanelGoesWithIt()
+    {
+        Editor("Ar_Manyou/ARmanyou");
+        test_global._a("cyderel.AR_manyou_op", "active");
+        Runtime.Frame();
+        Click(A);
+        ClickTheSky();
+        Click(B);
+        Key(KeyCode.Escape);
+        Assert.Equal(new[] { A, B }.Select(p => Over(p, 0.4f)), AR_manyou.all_x_d[0].xd.Select(d => d.obj_name.transform.position), Near);
+
+        CloseAndOpenTwice("cyderel.AR_manyou_op");
+        Assert.Single(GameObject.Find("Canvas").transform.Cast<Transform>(), t => t.name == "AR_manyou_camera");
         Assert.Empty(Runtime.Errors);
     }
 }

@@ -45,6 +45,7 @@ namespace cyderel
                 GameObject f = go.transform.FindChild("AR_manyou").gameObject;
                 f.transform.parent = GameObject.Find("Canvas").transform;
                 f.name = "AR_manyou_camera";
+                go1 = f;
                 f.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
                 RectTransform rt = f.transform.GetComponent<RectTransform>();
                 rt.offsetMax = new Vector2(0, 0);
@@ -62,6 +63,7 @@ namespace cyderel
             cancall = 0;
 
             Destroy(go);
+            Destroy(go1);
 
         }
 

@@ -198,7 +198,7 @@ public class AR_manyou : MonoBehaviour {
                             float d = Vector3.Distance(all_x_d[i].xd[j + 1].obj_name.transform.position, all_x_d[i].xd[j - 1].obj_name.transform.position);
                             jt_obj.transform.localScale = new Vector3(jt_obj.transform.localScale.x, jt_obj.transform.lossyScale.y, d * 0.1f);
                             jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale = new Vector2(jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale.x, jt_obj.transform.localScale.z);
-                            jt_obj.name = DateTime.Now.Ticks + "xian";
+                            jt_obj.name = DateTime.Now.Ticks + "jiantou";
                             jt_obj.transform.parent = all_x_d[i].xd[j - 1].xian.transform;
                             all_x_d[i].xd[j - 1].two_xian = jt_obj;
                             all_x_d[i].xd[j + 1].first_xian = jt_obj;
@@ -430,7 +430,7 @@ public class AR_manyou : MonoBehaviour {
                 xian.name = DateTime.Now.Ticks + "xian";
                 one_click = onclick.continue1;
             }
-            if (one_click == onclick.continue1)
+            if (one_click == onclick.continue1 && hit.collider != null)
             {
                 zhuang.GetComponent<MeshRenderer>().enabled = true;
                 zhuang_obj = Instantiate(zhuang);

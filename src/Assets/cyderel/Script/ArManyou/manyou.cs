@@ -245,7 +245,7 @@ public class manyou : MonoBehaviour
                                 float l = Vector3.Distance(all_x_d[i].xd[j + 1].obj_name.transform.position, all_x_d[i].xd[j - 1].obj_name.transform.position);
                                 jt_obj.transform.localScale = new Vector3(jt_obj.transform.localScale.x, jt_obj.transform.lossyScale.y, l * 0.1f);
                                 jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale = new Vector2(jt_obj.GetComponent<MeshRenderer>().material.mainTextureScale.x, jt_obj.transform.localScale.z);
-                                jt_obj.name = DateTime.Now.Ticks + "xian";
+                                jt_obj.name = DateTime.Now.Ticks + "jiantou";
                                 jt_obj.transform.parent = all_x_d[i].xd[j - 1].xian.transform;
                                 all_x_d[i].xd[j - 1].two_xian = jt_obj;
                                 all_x_d[i].xd[j + 1].first_xian = jt_obj;
@@ -255,7 +255,10 @@ public class manyou : MonoBehaviour
                             }
                             else if (j == 0)
                             {
-                                all_x_d[i].xd[j + 1].first_xian = null;
+                                if (all_x_d[i].xd.Count > 1)
+                                {
+                                    all_x_d[i].xd[j + 1].first_xian = null;
+                                }
                                 all_x_d[i].xd.RemoveAt(j);
                             }
                             else
@@ -456,7 +459,7 @@ public class manyou : MonoBehaviour
                 one_click = onclick.continue1;
                 
             }
-            if (one_click == onclick.continue1)
+            if (one_click == onclick.continue1 && hitInfo.collider != null)
             {
                 
                 zhuang.GetComponent<MeshRenderer>().enabled = true;

@@ -38,6 +38,7 @@ namespace cyderel {
                 GameObject go2 = go.transform.FindChild("Vr_manyou").gameObject;
                 go2.transform.parent = GameObject.Find("Canvas").transform;
                 go2.name = "manyou_camera";
+                go1 = go2;
                 go2.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
                 RectTransform rt;
                 rt = go2.transform.GetComponent<RectTransform>();
@@ -54,6 +55,7 @@ namespace cyderel {
         {
             cancall = 0;
             Destroy(go);
+            Destroy(go1);
         }
         public static void create()
         {
