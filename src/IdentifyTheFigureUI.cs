@@ -47,7 +47,7 @@ public class IdentifyTheFigureUI : MonoBehaviour
     {
         if (pathInputField.text!= string.Empty)
         {
-            if (pathInputField.text.IndexOf("Texture\\")>0)
+            if (pathInputField.text.IndexOf("Texture\\")>=0)
             {
                 ARCameraInit.Instance.pathStr = pathInputField.text;
             }

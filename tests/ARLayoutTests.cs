@@ -82,6 +82,30 @@ public class ARLayoutTests : GameTest
     }
 
     [Fact]
+    public void RecognitionImageAndModelPlaceChosenButTheSceneNotSavedAreShownAgainOnReopen()
+    {
+        OpenARProject();
+        ChooseRecognition();
+        Player.Do("click Canvas/InspectorUI/Grid/HierarchyUI/SceneContent/Mask/ParentGrid/识别图");
+        Player.Do("type Canvas/AttributeUI/Mask/Grid/IdentifyTheFigureUI/IdentifyTheFigureUI/PathInputField Texture\\null.png");
+        Runtime.Frame();
+        Runtime.Frame();
+        Assert.Equal("Texture\\null.png", UICreateXml.CreateInstance()._identifyData.IdentifyTexture_path);
+
+        string project = all_project.btn_path;
+        Restart();   // reopened with its scene as it was made: empty, so the recognition image and model are laid out again
+        all_project.btn_path = project;
+        cyderel.xml_to_scene_op.path = project + "project.xml";
+        OpenARProject(false);
+        Runtime.Run(1f);
+        Assert.Equal(new Vector3(0.5f, 0, 2), ARCameraInit.Instance.Obj.transform.localPosition);
+        Assert.Equal(new Vector3(0.5f, 0, 2), UICreateXml.CreateInstance()._identifyData.IdentifyObj_Pos);
+        Texture image = GameObject.Find("ParentObj/识别图").GetComponent<MeshRenderer>().materials[0].mainTexture;
+        Assert.Equal("null.png_textured", image.name);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
     public void SavingAgainReplacesEachButtonsRecordAndDropsDeletedOnes()
     {
         OpenARProject();

@@ -191,7 +191,10 @@ public class ARCameraInit : MonoBehaviour
         {
             Obj.transform.localScale = objScale;
         }
-        Obj.transform.localPosition = new Vector3(0, 0, 0);
+        if (objPos == new Vector3(-0.01f, -0.01f, -0.01f))
+        {
+            Obj.transform.localPosition = new Vector3(0, 0, 0);
+        }
         this.Obj = Obj;
 
         if (Instance != null)
@@ -309,6 +312,11 @@ public class ARCameraInit : MonoBehaviour
             www.LoadImageIntoTexture(txt2d);
             textObj2D = txt2d;
             pathStr = url.Replace("file://" + path, string.Empty);
+            if (textureObj != null)
+            {
+                textureObj.GetComponent<MeshRenderer>().materials[0].mainTexture = textObj2D;
+                textureObj.GetComponent<MeshRenderer>().materials[0].mainTexture.name = nameStr + "_textured";
+            }
         }
         else
         {
