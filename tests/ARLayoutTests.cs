@@ -105,6 +105,49 @@ public class ARLayoutTests : GameTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>Adds a content page through ARCompileUI's panel.</summary>
+    GameObject AddContent()
+    {
+        GameObject[] before = ARCompileUI.Instance.textContentDic.Keys.ToArray();
+        Player.Do("click Canvas/ARUI/BackImage");
+        EventSystem.Click(ARCompileUI.Instance.transform.Find("AddTextAndTextureButton").gameObject);
+        Runtime.Frame();
+        return ARCompileUI.Instance.textContentDic.Keys.Except(before).Single();
+    }
+
+    [Fact]
+    public void AContentPageAddedAfterADeletedOneHasANameOfItsOwnSoATextButtonKeepsItsPage()
+    {
+        OpenARProject();
+        GameObject first = AddContent(), second = AddContent();
+        GameObject text = AddButton("TextToggle");
+        EventSystem.Click(TextUI.Instance.transform.Find("AddButtonTextButton").gameObject);   // the page list: the second page
+        Transform entry = SelectSpritetUI.Instance.transform.Find("Mask/Grid").Cast<Transform>()
+            .Last(t => t.gameObject.activeSelf && t.Find("Text").GetComponent<Text>().text == StartScript.SetModifyTheName(second.name));
+        EventSystem.Click(entry.Find("Button").gameObject);
+        ARCompileUI.Instance.Delete(first);
+
+        GameObject third = AddContent();
+        Assert.NotEqual(second.name, third.name);
+        ARCompileUI.Instance.Delete(third);
+        Assert.Equal((second, second.name), (ARCompileUI.Instance.textButDic[text].ContentObj, ARCompileUI.Instance.textButDic[text].ContentName));
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void ALightSelectedInTheListCanBeSelectedThereAgainAfterAClickOnTheScreenDesigner()
+    {
+        OpenARProject();
+        Player.Do("click Canvas/SceneUI/TitleImage/Mask/Grid/MainLight_op");
+        Player.Do("click Canvas/SceneUI/TitleImage/Mask/Grid/MainLight_op/Image/Point");
+        Button entry = HierarchyUI.Instance.onObjList.Single(o => o.ButObj.name.Contains("灯光")).ButList.Single().GetComponent<Button>();
+        EventSystem.Click(entry.gameObject);
+        Assert.False(entry.interactable);   // the one selected
+        Player.Do("click Canvas/ARUI/BackImage");
+        Assert.True(entry.interactable);
+        Assert.Empty(Runtime.Errors);
+    }
+
     [Fact]
     public void SavingAgainReplacesEachButtonsRecordAndDropsDeletedOnes()
     {

@@ -56,7 +56,7 @@ public class PanelTests : GameTest
     }
 
     [Fact]
-    public void ARTextColourIsSetThroughColorWindowAndKeptInItsDataModel()
+    public void ARTextColourAndFontAreSetThroughItsPanelAndKeptInItsDataModel()
     {
         test_global._a("cyderel.ColorWindow_op", "active");
         var item = new GameObject("EditObj_Text(Clone)", typeof(RectTransform));
@@ -78,6 +78,13 @@ public class PanelTests : GameTest
         Assert.Equal(new Color32(51, 102, 153, 255), (Color32)text.color);
         DataModel data = item.GetComponent<EditObj>().dataModel;
         Assert.Equal(new byte[] { 51, 102, 153 }, new[] { data.color_r, data.color_g, data.color_b });
+
+        panel.fontStr = new[] { new Font("Arial"), new Font("SimHei") };   // the prefab's fonts, as its drop-down lists them
+        Dropdown fonts = panel.transform.Find("FontDropdown").GetComponent<Dropdown>();
+        fonts.AddOptions(new List<string> { "Arial", "SimHei" });
+        fonts.value = 1;
+        Assert.Equal(panel.fontStr[1], text.font);
+        Assert.StartsWith("SimHei", data.fontType);
     }
 
     [Fact]

@@ -56,7 +56,7 @@ public class ARHitinfo : MonoBehaviour
             if (onObj.GameObj == gameObj.transform.parent.gameObject && gameObj.name == "BackImage" || onObj.GameObj == gameObj)
             {
                 onObj.ButObj.GetComponent<Button>().interactable = false;
-                break;
+                continue;
             }
 
             for (int b = 0; b < onObj.ButObjList.Count; b++)

@@ -418,7 +418,7 @@ public class ARCompileUI : MonoBehaviour
 
         GameObject prefabGameObject = GameObject.Instantiate(ARUI.Instance.contentImage.gameObject);
         prefabGameObject.transform.localScale = Vector3.one;
-        prefabGameObject.name = "ContentImage" + (textContentDic.Count + 1) + ".txt";
+        prefabGameObject.name = "ContentImage" + (textContentDic.Count + deleteTextContentDic.Count + 1) + ".txt";
         prefabGameObject.transform.SetParent(ARUI.Instance.contentImage.transform.parent.transform);
         prefabGameObject.transform.localPosition = ARUI.Instance.contentImage.transform.localPosition;
         TextEditManager.Instance.SelectContainer(prefabGameObject.GetComponent<TextContainer>());

@@ -87,7 +87,7 @@ public class ARTextUI : MonoBehaviour {
 
         fontDropdown.onValueChanged.AddListener(var => {//字体下拉监听
             text.font = fontStr[fontDropdown.value];
-            text.GetComponent<EditObj>().dataModel.fontType = fontStr[fontDropdown.value].ToString();
+            text.transform.parent.GetComponent<EditObj>().dataModel.fontType = fontStr[fontDropdown.value].ToString();
 
             contentInputField.transform.Find("Text").GetComponent<Text>().font = fontStr[fontDropdown.value];
         });
