@@ -93,7 +93,7 @@ public class ARExportUI : MonoBehaviour
                         }
                         while (objDic.ContainsKey(nameStr))
                         {
-                            if (nameStr == string.Empty)
+                            if (name.name.Replace("name:", string.Empty) == string.Empty)
                             {
                                 sum += 1;
                                 nameStr = t.name + sum;
