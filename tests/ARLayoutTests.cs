@@ -84,6 +84,73 @@ public class ARLayoutTests : GameTest
     }
 
     [Fact]
+    public void RecognitionImageAndModelPlaceChosenButTheSceneNotSavedAreShownAgainOnReopen()
+    {
+        OpenARProject();
+        ChooseRecognition();
+        Player.Do("click Canvas/InspectorUI/Grid/HierarchyUI/SceneContent/Mask/ParentGrid/识别图");
+        Player.Do("type Canvas/AttributeUI/Mask/Grid/IdentifyTheFigureUI/IdentifyTheFigureUI/PathInputField Texture\\null.png");
+        Runtime.Frame();
+        Runtime.Frame();
+        Assert.Equal("Texture\\null.png", UICreateXml.CreateInstance()._identifyData.IdentifyTexture_path);
+
+        string project = all_project.btn_path;
+        Restart();   // reopened with its scene as it was made: empty, so the recognition image and model are laid out again
+        all_project.btn_path = project;
+        cyderel.xml_to_scene_op.path = project + "project.xml";
+        OpenARProject(false);
+        Runtime.Run(1f);
+        Assert.Equal(new Vector3(0.5f, 0, 2), ARCameraInit.Instance.Obj.transform.localPosition);
+        Assert.Equal(new Vector3(0.5f, 0, 2), UICreateXml.CreateInstance()._identifyData.IdentifyObj_Pos);
+        Texture image = GameObject.Find("ParentObj/识别图").GetComponent<MeshRenderer>().materials[0].mainTexture;
+        Assert.Equal("null.png_textured", image.name);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    /// <summary>Adds a content page through ARCompileUI's panel.</summary>
+    GameObject AddContent()
+    {
+        GameObject[] before = ARCompileUI.Instance.textContentDic.Keys.ToArray();
+        Player.Do("click Canvas/ARUI/BackImage");
+        EventSystem.Click(ARCompileUI.Instance.transform.Find("AddTextAndTextureButton").gameObject);
+        Runtime.Frame();
+        return ARCompileUI.Instance.textContentDic.Keys.Except(before).Single();
+    }
+
+    [Fact]
+    public void AContentPageAddedAfterADeletedOneHasANameOfItsOwnSoATextButtonKeepsItsPage()
+    {
+        OpenARProject();
+        GameObject first = AddContent(), second = AddContent();
+        GameObject text = AddButton("TextToggle");
+        EventSystem.Click(TextUI.Instance.transform.Find("AddButtonTextButton").gameObject);   // the page list: the second page
+        Transform entry = SelectSpritetUI.Instance.transform.Find("Mask/Grid").Cast<Transform>()
+            .Last(t => t.gameObject.activeSelf && t.Find("Text").GetComponent<Text>().text == StartScript.SetModifyTheName(second.name));
+        EventSystem.Click(entry.Find("Button").gameObject);
+        ARCompileUI.Instance.Delete(first);
+
+        GameObject third = AddContent();
+        Assert.NotEqual(second.name, third.name);
+        ARCompileUI.Instance.Delete(third);
+        Assert.Equal((second, second.name), (ARCompileUI.Instance.textButDic[text].ContentObj, ARCompileUI.Instance.textButDic[text].ContentName));
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
+    public void ALightSelectedInTheListCanBeSelectedThereAgainAfterAClickOnTheScreenDesigner()
+    {
+        OpenARProject();
+        Player.Do("click Canvas/SceneUI/TitleImage/Mask/Grid/MainLight_op");
+        Player.Do("click Canvas/SceneUI/TitleImage/Mask/Grid/MainLight_op/Image/Point");
+        Button entry = HierarchyUI.Instance.onObjList.Single(o => o.ButObj.name.Contains("灯光")).ButList.Single().GetComponent<Button>();
+        EventSystem.Click(entry.gameObject);
+        Assert.False(entry.interactable);   // the one selected
+        Player.Do("click Canvas/ARUI/BackImage");
+        Assert.True(entry.interactable);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    [Fact]
     public void SavingAgainReplacesEachButtonsRecordAndDropsDeletedOnes()
     {
         OpenARProject();
