@@ -77,6 +77,39 @@ public class CameraAndGizmoTests : GameTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>Each drag is one step of Esc's undo: a drag let go over the panels too, and Esc held down for some frames undoes one step only.</summary>
+    [Theory]
+    [InlineData("Move_op", "position/position_x")]
+    [InlineData("Rotation_op", "rotation/rotation_z")]
+    [InlineData("Scale_op", "scale/scale_x")]
+    public void EachDragIsOneStepOfEscsUndo(string op, string handle)
+    {
+        SelectCube();
+        test_global._a("cyderel." + op, "active");
+        Runtime.Frame();
+        Transform c = cube.transform;
+        Vector3 at = ScreenOf(handle);
+        Drag(at, at + new Vector3(60f, 30f, 0f));
+        Vector3 position = c.position, scale = c.localScale;
+        Quaternion rotation = c.rotation;
+
+        at = ScreenOf(handle);
+        Player.Do($"mouse {at.x} {at.y} 0 down");
+        Player.Do($"mouse {at.x + 60f} {at.y + 30f}");
+        EventSystem.PointAt(GameObject.Find("Canvas"));   // let go over the panels
+        Input.ReleaseMouse(0);
+        Runtime.Frame();
+        Player.Do($"mouse {at.x} {at.y}");
+        Assert.False(c.position == position && c.localScale == scale && Quaternion.Angle(c.rotation, rotation) < 0.01f);
+
+        Input.PressKey(KeyCode.Escape);
+        Runtime.Run(0.1f);
+        Input.ReleaseKey(KeyCode.Escape);
+        Runtime.Frame();
+        Assert.True(c.position == position && c.localScale == scale && Quaternion.Angle(c.rotation, rotation) < 0.01f);
+        Assert.Empty(Runtime.Errors);
+    }
+
     [Fact]
     public void TheToolOpsShowTheirHandlesAndTurnOnTheirController()
     {

@@ -82,6 +82,31 @@ public class SelectionTests : EditorTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>Esc after another model was selected by a click undoes the drag of the one dragged, and leaves the other where it is.</summary>
+    [Fact]
+    public void EscAfterSelectingAnotherModelUndoesTheDragOfTheOneDragged()
+    {
+        GameObject cube = InsertCube(), other = InsertCube();
+        cube.transform.localPosition = new Vector3(1.5f, 0, 0);
+        other.transform.localPosition = new Vector3(-1.5f, 0, 0);
+        GameObject gizmo = GameObject.Find("transform");
+        ClickAt(ScreenOf(cube.transform.position));
+        EventSystem.Click(Toolbar("Move_op").gameObject);
+        Runtime.Frame();
+        Vector3 start = cube.transform.position, at = ScreenOf(gizmo.transform.Find("position/position_x").position);
+        Player.Do($"mouse {at.x} {at.y} 0 down");
+        Player.Do($"mouse {at.x + 80f} {at.y}");
+        Player.Do($"mouse {at.x + 80f} {at.y} 0 up");
+        Assert.False(cube.transform.position == start);
+
+        ClickAt(ScreenOf(other.transform.position));
+        Assert.Same(other, gizmo.GetComponent<PosControl>().target_obj);
+        Player.Do("key Escape");
+        Assert.True(cube.transform.position == start);
+        Assert.True(other.transform.localPosition == new Vector3(-1.5f, 0, 0));
+        Assert.Empty(Runtime.Errors);
+    }
+
     /// <summary>A sound and a picture from the toolbar (their templates under ParentObjcopy): listed in the hierarchy and selected by a click.</summary>
     [Fact]
     public void SoundAndPictureInsertedFromTheToolbarAreListedAndSelectedByAClick()

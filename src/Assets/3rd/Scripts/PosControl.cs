@@ -47,11 +47,12 @@ public class PosControl : MonoBehaviour
 
     void Update()
     {
-        if (EventSystem.current.IsPointerOverGameObject())
+        //在UI上松开鼠标也要结束拖动
+        if (EventSystem.current.IsPointerOverGameObject() && !Input.GetMouseButtonUp(0))
             return;
 
         //esc key, rollback
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             action_backup.rollback_action();
             this.transform.position = target_obj.transform.position;
@@ -121,6 +122,7 @@ public class PosControl : MonoBehaviour
 
             // log the action.
             action_backup.add_action(target_obj, action_backup.tem_op);
+            action_backup.tem_op = null;
         }
 
         if (Input.GetMouseButton(0) && (is_position_x || is_position_y || is_position_z))

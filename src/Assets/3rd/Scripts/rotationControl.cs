@@ -48,11 +48,12 @@ public class rotationControl : MonoBehaviour
 
     void Update()
     {
-        if (EventSystem.current.IsPointerOverGameObject())
+        //在UI上松开鼠标也要结束拖动
+        if (EventSystem.current.IsPointerOverGameObject() && !Input.GetMouseButtonUp(0))
             return;
 
         //esc key, rollback
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             action_backup.rollback_action();
             this.transform.position = target_obj.transform.position;
@@ -122,6 +123,7 @@ public class rotationControl : MonoBehaviour
 
             // log the action.
             action_backup.add_action(target_obj, action_backup.tem_op);
+            action_backup.tem_op = null;
         }
 
         if (Input.GetMouseButton(0) && (is_rotation_x || is_rotation_y || is_rotation_z))

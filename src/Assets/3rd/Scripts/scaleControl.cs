@@ -49,18 +49,21 @@ public class scaleControl : MonoBehaviour
         scale_y = transform.Find("scale/scale_y").gameObject;
         scale_z = transform.Find("scale/scale_z").gameObject;
 
-        action_backup.go_init(); 
+        //第一次开启时才建栈，不清掉其他控制器已记录的操作
+        if (action_backup.st == null)
+            action_backup.go_init();
     }
 
     // Update is called once per frame
 
     void Update()
     {
-        if (EventSystem.current.IsPointerOverGameObject())
+        //在UI上松开鼠标也要结束拖动
+        if (EventSystem.current.IsPointerOverGameObject() && !Input.GetMouseButtonUp(0))
             return;
 
         //esc key, rollback
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             action_backup.rollback_action();
             this.transform.position = target_obj.transform.position;
@@ -150,6 +153,7 @@ public class scaleControl : MonoBehaviour
 
             // log the action.
             action_backup.add_action(target_obj, action_backup.tem_op);
+            action_backup.tem_op = null;
         }
 
         if (Input.GetMouseButton(0))
