@@ -110,6 +110,33 @@ public class CameraAndGizmoTests : GameTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>A move, then a turn with the rotate tool picked after the move tool: Esc undoes the turn, then the move, also once the scale tool is picked.</summary>
+    [Fact]
+    public void EscUndoesTheDragsOfEachToolInTurn()
+    {
+        SelectCube();
+        test_global._a("cyderel.Move_op", "active");
+        Runtime.Frame();
+        Vector3 at = ScreenOf("position/position_x");
+        Drag(at, at + new Vector3(60f, 0f, 0f));
+        Vector3 moved = cube.transform.position;
+        test_global._a("cyderel.Rotation_op", "active");
+        Runtime.Frame();
+        Vector3 centre = ScreenOf(cube.transform.position);
+        at = ScreenOf("rotation/rotation_z");
+        Drag(at, centre + Quaternion.Euler(0f, 0f, 90f) * (at - centre));
+        Assert.True(Quaternion.Angle(Quaternion.identity, cube.transform.rotation) > 45f);
+
+        Esc();
+        Assert.True(Quaternion.Angle(Quaternion.identity, cube.transform.rotation) < 0.01f);
+        Assert.True(cube.transform.position == moved);
+        test_global._a("cyderel.Scale_op", "active");
+        Runtime.Frame();
+        Esc();
+        Assert.True(cube.transform.position == new Vector3(0f, 1f, 0f));
+        Assert.Empty(Runtime.Errors);
+    }
+
     [Fact]
     public void TheToolOpsShowTheirHandlesAndTurnOnTheirController()
     {

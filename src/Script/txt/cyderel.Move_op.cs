@@ -46,6 +46,8 @@ namespace cyderel
 
 
             GameObject.Find("transform").transform.GetComponent<PosControl>().enabled = true;
+            GameObject.Find("transform").transform.GetComponent<rotationControl>().enabled = false;
+            GameObject.Find("transform").transform.GetComponent<scaleControl>().enabled = false;
             GameObject.Find("transform").transform.FindChild("position").gameObject.SetActive(true);
             GameObject.Find("transform").transform.FindChild("rotation").gameObject.SetActive(false);
             GameObject.Find("transform").transform.FindChild("scale").gameObject.SetActive(false);

@@ -49,8 +49,13 @@ namespace cyderel
             Hitinfo.is_scale = false;
             Hitinfo.is_move = false;
             Hitinfo.is_rotation = true;
-            GameObject.Find("transform").transform.localRotation = Quaternion.Euler(GameObject.Find("transform").transform.GetComponent<rotationControl>().target_obj.transform.eulerAngles);
+            if (GameObject.Find("transform").transform.GetComponent<rotationControl>().target_obj != null)
+            {
+                GameObject.Find("transform").transform.localRotation = Quaternion.Euler(GameObject.Find("transform").transform.GetComponent<rotationControl>().target_obj.transform.eulerAngles);
+            }
             GameObject.Find("transform").transform.GetComponent<rotationControl>().enabled = !false;
+            GameObject.Find("transform").transform.GetComponent<PosControl>().enabled = false;
+            GameObject.Find("transform").transform.GetComponent<scaleControl>().enabled = false;
             GameObject.Find("transform").transform.FindChild("position").gameObject.SetActive(false);
             GameObject.Find("transform").transform.FindChild("rotation").gameObject.SetActive(true);
             GameObject.Find("transform").transform.FindChild("scale").gameObject.SetActive(false);

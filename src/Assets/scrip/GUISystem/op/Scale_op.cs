@@ -53,6 +53,8 @@ namespace cyderel
 
             GameObject.Find("transform").transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
             GameObject.Find("transform").transform.GetComponent<scaleControl>().enabled = !false;
+            GameObject.Find("transform").transform.GetComponent<PosControl>().enabled = false;
+            GameObject.Find("transform").transform.GetComponent<rotationControl>().enabled = false;
             GameObject.Find("transform").transform.FindChild("position").gameObject.SetActive(false);
             GameObject.Find("transform").transform.FindChild("rotation").gameObject.SetActive(false);
             GameObject.Find("transform").transform.FindChild("scale").gameObject.SetActive(true);
