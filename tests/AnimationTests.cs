@@ -73,6 +73,61 @@ public class AnimationTests : GameTest
         Assert.Equal(new Vector3(1, 0, 0), cube.transform.position);
     }
 
+    /// <summary>A looping move pressed again starts over from where it started; restore stops it there; an axis field cleared
+    /// since the last preview is no longer turned by.</summary>
+    [Fact]
+    public void MovePreviewPressedAgainStartsOverRestoreStopsItAndAClearedAxisIsNotTurnedBy()
+    {
+        Test_ move = Panel<Test_>("Move");
+        cube.transform.position = new Vector3(1, 0, 0);
+        move.input_y.text = "0";
+        move.input_z.text = "0";
+        move.input_distance.text = "4";
+        move.input_times.text = "2";   // loops for ever
+
+        Click(move, "PreviewButton");
+        Runtime.Run(1f);
+        Click(move, "PreviewButton");
+        Runtime.Run(1f);
+        Assert.Equal(3f, cube.transform.position.x, 2);
+        Click(move, "RestoreButton");
+        Runtime.Run(1f);
+        Assert.Equal(new Vector3(1, 0, 0), cube.transform.position);
+
+        // 60° given for x while y is the free axis, then x cleared and y given: along x by the whole distance again.
+        move.cycle.GetComponent<Dropdown>().value = 1;
+        move.input_x.text = "60";
+        move.input_y.text = "";
+        Click(move, "PreviewButton");
+        Runtime.Run(3f);
+        Click(move, "RestoreButton");
+        move.input_x.text = "";
+        move.input_y.text = "0";
+        Click(move, "PreviewButton");
+        Runtime.Run(3f);
+        Assert.Equal(new Vector3(5, 0, 0), cube.transform.position);
+    }
+
+    /// <summary>A looping turn pressed again starts over from the angle it started at; restore stops it there.</summary>
+    [Fact]
+    public void RotatePreviewPressedAgainStartsOverAndRestoreStopsIt()
+    {
+        ui_rotate rotate = Panel<ui_rotate>("Rotate");
+        rotate.input_x.text = "0";
+        rotate.input_z.text = "0";
+        rotate.input_du.text = "90";
+        rotate.input_times.text = "2";   // loops for ever
+
+        Click(rotate, "PreviewButton");
+        Runtime.Run(1f);
+        Click(rotate, "PreviewButton");
+        Runtime.Run(1f);
+        Assert.Equal(45f, cube.transform.eulerAngles.y, 1);
+        Click(rotate, "RestoreButton");
+        Runtime.Run(1f);
+        Assert.Equal(Quaternion.identity, cube.transform.localRotation);
+    }
+
     [Fact]
     public void RotatePreviewTurnsWholeTurnsAndDegreesAboutTheFreeAxis()
     {

@@ -254,6 +254,7 @@ public class ui_zoom : MonoBehaviour
         {
             return;
         }
+        DOTween.Kill(obj.transform);    //停下还在播的预览，免得它又改回去
         obj.transform.localScale = restore;
         obj.transform.position = po;
     }

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's Tween, Tweener and ABSSequentiable (the plug-in is not served here): a tween runs on the stand-in
-// clock, frame by frame, with its delay, easing, loops, relative end value and completion callback.
+// clock, frame by frame, with its delay, easing, loops, relative end value, id and completion callback.
 using System;
 using UnityEngine;
 
@@ -14,7 +14,7 @@ namespace DG.Tweening
 
     public abstract class Tween : Core.ABSSequentiable
     {
-        internal object target;
+        internal object target, id;
         internal float duration, delay;
         internal int loops = 1;
         internal LoopType loopType;
@@ -129,6 +129,7 @@ namespace DG.Tweening
         }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (!t.started) t.delay = delay; return t; }
         public static T SetRelative<T>(this T t) where T : Tween { if (!t.started) t.isRelative = true; return t; }
+        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 }

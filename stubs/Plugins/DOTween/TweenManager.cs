@@ -1,4 +1,4 @@
-// Stand-in for DOTween's tween manager and its Transform shortcuts (the plug-in is not served here): every frame of the
+// Stand-in for DOTween's tween manager, DOTween.Kill and its Transform shortcuts (the plug-in is not served here): every frame of the
 // stand-in clock, before the scripts' Update, it moves all live tweens on; a tween whose target was destroyed is killed.
 using System;
 using System.Collections.Generic;
@@ -47,6 +47,20 @@ namespace DG.Tweening
                 if (t.target == target && t.playing) { t.Pause(); n++; }
             return n;
         }
+
+        internal static int Kill(object targetOrId)
+        {
+            int n = 0;
+            foreach (Tween t in tweens.ToArray())
+                if (t.target == targetOrId || t.id == targetOrId) { t.Kill(); n++; }
+            return n;
+        }
+    }
+
+    public static class DOTween
+    {
+        // Kills the live tweens of that target or id; gives how many.
+        public static int Kill(object targetOrId) { return TweenManager.Kill(targetOrId); }
     }
 
     public static class ShortcutExtensions

@@ -107,6 +107,10 @@ public class Test_ : MonoBehaviour
     public void preview()
     {
         previewCount = previewCount + 1;
+        if (DOTween.Kill(this) > 0)
+        {
+            obj.transform.position = restore;    //上一次预览还没停：先回到它开始时的位置
+        }
         restore = obj.transform.position;
         if (input_distance.transform.Find("Text").gameObject.transform.GetComponent<Text>().text == string.Empty || input_times.transform.Find("Text").gameObject.transform.GetComponent<Text>().text == string.Empty)
         {
@@ -148,28 +152,31 @@ public class Test_ : MonoBehaviour
         {
             if (movemode.GetComponent<Dropdown>().value == 0)
             {
-                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.Linear).SetRelative().SetLoops(-1);
+                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.Linear).SetRelative().SetLoops(-1).SetId(this);
             }
             else
             {
-                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.InOutSine).SetRelative().SetLoops(-1);
+                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.InOutSine).SetRelative().SetLoops(-1).SetId(this);
             }
         }
         else
         {
             if (movemode.GetComponent<Dropdown>().value == 0)
             {
-                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.Linear).SetRelative().SetLoops(1);
+                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.Linear).SetRelative().SetLoops(1).SetId(this);
             }
             else
             {
-                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.InOutSine).SetRelative().SetLoops(1);
+                obj.transform.DOMove(new Vector3(distance_x, distance_y, distance_z), float.Parse(input_times.text)).SetEase(Ease.InOutSine).SetRelative().SetLoops(1).SetId(this);
             }
         }
     }
 
     void pianyi()
     {
+        temp_x = 0;    //空着的轴不偏转，不沿用上次预览的角度
+        temp_y = 0;
+        temp_z = 0;
         if (input_x.text != string.Empty)
         {
             temp_x = float.Parse(input_x.text);
@@ -288,6 +295,7 @@ public class Test_ : MonoBehaviour
         }
         else
         {
+            DOTween.Kill(this);
             obj.transform.position = restore;
         }
     }

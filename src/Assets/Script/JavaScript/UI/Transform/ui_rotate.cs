@@ -103,6 +103,10 @@ public class ui_rotate : MonoBehaviour
     public void Getpreview()
     {
         previewCount = previewCount + 1;
+        if (DOTween.Kill(this) > 0)
+        {
+            obj.transform.localRotation = Quaternion.Euler(restore.x, restore.y, restore.z);    //上一次预览还没停：先回到它开始时的角度
+        }
         restore = obj.transform.localEulerAngles;
         if (input_times.transform.Find("Text").gameObject.transform.GetComponent<Text>().text == string.Empty)
         {
@@ -222,22 +226,22 @@ public class ui_rotate : MonoBehaviour
             {
                 if (cycle.GetComponent<Dropdown>().value == 1)
                     {
-                    obj.transform.DORotate(new Vector3(theangle, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative();
+                    obj.transform.DORotate(new Vector3(theangle, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative().SetId(this);
                     }
                     else
                     {
-                    obj.transform.DORotate(new Vector3(theangle, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative();
+                    obj.transform.DORotate(new Vector3(theangle, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative().SetId(this);
                 }
             }
             else
             {
                 if (cycle.GetComponent<Dropdown>().value == 1)
                 {
-                    obj.transform.DORotate(new Vector3(theangle * -1, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative();
+                    obj.transform.DORotate(new Vector3(theangle * -1, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative().SetId(this);
                 }
                 else
                 {
-                    obj.transform.DORotate(new Vector3(theangle * -1, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative();
+                    obj.transform.DORotate(new Vector3(theangle * -1, 0, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative().SetId(this);
                 }
             }
         }
@@ -247,22 +251,22 @@ public class ui_rotate : MonoBehaviour
             {
                 if (cycle.GetComponent<Dropdown>().value == 1)
                 {
-                    obj.transform.DORotate(new Vector3(0, theangle, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, theangle, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative().SetId(this);
                 }
                 else
                 {
-                    obj.transform.DORotate(new Vector3(0, theangle, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, theangle, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative().SetId(this);
                 }
             }
             else
             {
                 if (cycle.GetComponent<Dropdown>().value == 1)
                 {
-                    obj.transform.DORotate(new Vector3(0, theangle * -1, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, theangle * -1, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative().SetId(this);
                 }
                 else
                 {
-                    obj.transform.DORotate(new Vector3(0, theangle * -1, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, theangle * -1, 0), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative().SetId(this);
                 }
             }
         }
@@ -272,22 +276,22 @@ public class ui_rotate : MonoBehaviour
             {
                 if (cycle.GetComponent<Dropdown>().value == 1)
                 {
-                    obj.transform.DORotate(new Vector3(0, 0,theangle), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, 0,theangle), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative().SetId(this);
                 }
                 else
                 {
-                    obj.transform.DORotate(new Vector3(0, 0,theangle), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, 0,theangle), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative().SetId(this);
                 }
             }
             else
             {
                 if (cycle.GetComponent<Dropdown>().value == 1)
                 {
-                    obj.transform.DORotate(new Vector3(0, 0, theangle * -1), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, 0, theangle * -1), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(1).SetRelative().SetId(this);
                 }
                 else
                 {
-                    obj.transform.DORotate(new Vector3(0, 0, theangle * -1), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative();
+                    obj.transform.DORotate(new Vector3(0, 0, theangle * -1), float.Parse(input_times.text), RotateMode.Fast).SetEase(type).SetLoops(-1).SetRelative().SetId(this);
                 }
             }
         }
@@ -321,6 +325,7 @@ public class ui_rotate : MonoBehaviour
         }
         else
         {
+            DOTween.Kill(this);
             obj.transform.localRotation = Quaternion.Euler(restore.x, restore.y, restore.z);
         }
     }
