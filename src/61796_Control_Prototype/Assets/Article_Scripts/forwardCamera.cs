@@ -587,6 +587,14 @@ public class forwardCamera : MonoBehaviour {
 				{
 						Cone__Z.transform.GetComponent<Renderer>().material.color = Color.grey;
 				}
+		} else		//什么都没指到：锥体都回到原色
+		{
+				Cone_X.transform.GetComponent<Renderer>().material.color = Color.red;
+				Cone_Y.transform.GetComponent<Renderer>().material.color = Color.green;
+				Cone_Z.transform.GetComponent<Renderer>().material.color = Color.blue;
+				Cone__X.transform.GetComponent<Renderer>().material.color = Color.grey;
+				Cone__Y.transform.GetComponent<Renderer>().material.color = Color.grey;
+				Cone__Z.transform.GetComponent<Renderer>().material.color = Color.grey;
 		}
 	}
 
