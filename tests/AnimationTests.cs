@@ -153,7 +153,7 @@ public class AnimationTests : GameTest
     [InlineData(0f, 2, 1, 1, 0.5f)]   // along +X: grows that way only, so its centre moves half the growth
     [InlineData(0.5f, 2, 1, 1, -0.5f)] // along -X
     [InlineData(1f, 2, 2, 2, 0f)]     // the last notch: evenly about the centre
-    public void ZoomPreviewGrowsTheWayTheDirectionSliderPoints(float slider, float sx, float sy, float sz, float x)
+    public void ZoomPreviewGrowsTheWayTheDirectionSliderPointsAndStartsOverWhenPressedAgain(float slider, float sx, float sy, float sz, float x)
     {
         ui_zoom zoom = Panel<ui_zoom>("Scale");
         zoom.transform.Find("TheAngle/Slider_TheAngle").GetComponent<Slider>().value = slider;
@@ -167,5 +167,15 @@ public class AnimationTests : GameTest
         Click(zoom, "RestoreButton");
         Assert.Equal(Vector3.one, cube.transform.localScale);
         Assert.Equal(Vector3.zero, cube.transform.position);
+
+        // pressed again halfway: it starts over from the first size, and restore goes back to it
+        Click(zoom, "PreviewButton");
+        Runtime.Run(0.5f);
+        Click(zoom, "PreviewButton");
+        Runtime.Run(1.5f);
+        Assert.Equal(new Vector3(sx, sy, sz), cube.transform.localScale);
+        Assert.Equal(new Vector3(x, 0, 0), cube.transform.position);
+        Click(zoom, "RestoreButton");
+        Assert.Equal(Vector3.one, cube.transform.localScale);
     }
 }

@@ -55,6 +55,11 @@ public class ui_zoom : MonoBehaviour
     public void GetPreview()   
     {
         previewCount = previewCount + 1 ;
+        if (DOTween.Kill(this) > 0)//如果上一次预览还没停,先回到它开始时的大小和位置.
+        {
+            obj.transform.localScale = restore;
+            obj.transform.position = po;
+        }
 
         restore = obj.transform.localScale;
         po = obj.transform.position;
@@ -143,7 +148,7 @@ public class ui_zoom : MonoBehaviour
         if (direction == "X")//如果是X正方向
         {
             obj.transform.DOMove(new Vector3((tempAfterscaling - obj.transform.localScale.x) * 0.5f, 0, 0), float.Parse(input_times.text), false)
-             .SetRelative()
+             .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
 
@@ -151,7 +156,7 @@ public class ui_zoom : MonoBehaviour
         else if (direction == "Y")//如果是Y正方向
         {
             obj.transform.DOMove(new Vector3(0, (tempAfterscaling - obj.transform.localScale.y) * 0.5f, 0), float.Parse(input_times.text), false)
-                .SetRelative()
+                .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
 
@@ -159,7 +164,7 @@ public class ui_zoom : MonoBehaviour
         else if (direction == "Z")//如果是Z正方向
         {
             obj.transform.DOMove(new Vector3(0, 0, (tempAfterscaling - obj.transform.localScale.z) * 0.5f), float.Parse(input_times.text), false)
-                .SetRelative()
+                .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
 
@@ -167,7 +172,7 @@ public class ui_zoom : MonoBehaviour
         else if (direction == "-X")//如果是X负方向
         {
             obj.transform.DOMove(new Vector3((obj.transform.localScale.x - tempAfterscaling) * 0.5f, 0, 0), float.Parse(input_times.text), false)
-                .SetRelative()
+                .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
 
@@ -175,14 +180,14 @@ public class ui_zoom : MonoBehaviour
         else if (direction == "-Y")//如果是Y负方向
         {
             obj.transform.DOMove(new Vector3(0, (obj.transform.localScale.y - tempAfterscaling) * 0.5f, 0), float.Parse(input_times.text), false)
-                .SetRelative()
+                .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
         }
         else if (direction == "-Z")//如果是Z负方向
         {
             obj.transform.DOMove(new Vector3(0, 0, (obj.transform.localScale.z - tempAfterscaling) * 0.5f), float.Parse(input_times.text), false)
-                .SetRelative()
+                .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
 
@@ -193,7 +198,7 @@ public class ui_zoom : MonoBehaviour
         if (direction == "X" || direction == "-X")//如果是X正方向或者X负方向
         {
             obj.transform.DOScale(new Vector3(tempAfterscaling - obj.transform.localScale.x, 0, 0), float.Parse(input_times.text))//例如：如果之前X的值为1，现在要X的值变成4，那么就是4-1=3,
-                .SetRelative()                                                                           //然后就是物体从初始值1的位置,缩放到4，而不是从原点缩放到4.
+                .SetRelative().SetId(this)                                                                           //然后就是物体从初始值1的位置,缩放到4，而不是从原点缩放到4.
                 .SetLoops(1)
                 .SetEase(type);
 
@@ -201,14 +206,14 @@ public class ui_zoom : MonoBehaviour
         else if (direction == "Y" || direction == "-Y")//如果是Y正方向或者Y负方向
         {
             obj.transform.DOScale(new Vector3(0, tempAfterscaling - obj.transform.localScale.y, 0), float.Parse(input_times.text))
-                .SetRelative()
+                .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
         }
         else if (direction == "Z" || direction == "-Z")//如果是Z正方向或者Z负方向
         {
             obj.transform.DOScale(new Vector3(0, 0, tempAfterscaling - obj.transform.localScale.z), float.Parse(input_times.text))
-                .SetRelative()
+                .SetRelative().SetId(this)
                 .SetLoops(1)
                 .SetEase(type);
         }
@@ -218,7 +223,7 @@ public class ui_zoom : MonoBehaviour
         else 
         {
              obj.transform.DOScale(new Vector3(tempAfterscaling_x - obj.transform.localScale.x, tempAfterscaling_y - obj.transform.localScale.y, tempAfterscaling_z - obj.transform.localScale.z), float.Parse(input_times.text))
-                 .SetRelative()
+                 .SetRelative().SetId(this)
                  .SetLoops(1)
                  .SetEase(type);
         }
@@ -254,7 +259,7 @@ public class ui_zoom : MonoBehaviour
         {
             return;
         }
-        DOTween.Kill(obj.transform);    //停下还在播的预览，免得它又改回去
+        DOTween.Kill(this);//停下还在播的预览,免得它又改回去.
         obj.transform.localScale = restore;
         obj.transform.position = po;
     }
