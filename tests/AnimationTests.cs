@@ -73,6 +73,61 @@ public class AnimationTests : GameTest
         Assert.Equal(new Vector3(1, 0, 0), cube.transform.position);
     }
 
+    /// <summary>A looping move pressed again starts over from where it started; restore stops it there; an axis field cleared
+    /// since the last preview is no longer turned by.</summary>
+    [Fact]
+    public void MovePreviewPressedAgainStartsOverRestoreStopsItAndAClearedAxisIsNotTurnedBy()
+    {
+        Test_ move = Panel<Test_>("Move");
+        cube.transform.position = new Vector3(1, 0, 0);
+        move.input_y.text = "0";
+        move.input_z.text = "0";
+        move.input_distance.text = "4";
+        move.input_times.text = "2";   // loops for ever
+
+        Click(move, "PreviewButton");
+        Runtime.Run(1f);
+        Click(move, "PreviewButton");
+        Runtime.Run(1f);
+        Assert.Equal(3f, cube.transform.position.x, 2);
+        Click(move, "RestoreButton");
+        Runtime.Run(1f);
+        Assert.Equal(new Vector3(1, 0, 0), cube.transform.position);
+
+        // 60° given for x while y is the free axis, then x cleared and y given: along x by the whole distance again.
+        move.cycle.GetComponent<Dropdown>().value = 1;
+        move.input_x.text = "60";
+        move.input_y.text = "";
+        Click(move, "PreviewButton");
+        Runtime.Run(3f);
+        Click(move, "RestoreButton");
+        move.input_x.text = "";
+        move.input_y.text = "0";
+        Click(move, "PreviewButton");
+        Runtime.Run(3f);
+        Assert.Equal(new Vector3(5, 0, 0), cube.transform.position);
+    }
+
+    /// <summary>A looping turn pressed again starts over from the angle it started at; restore stops it there.</summary>
+    [Fact]
+    public void RotatePreviewPressedAgainStartsOverAndRestoreStopsIt()
+    {
+        ui_rotate rotate = Panel<ui_rotate>("Rotate");
+        rotate.input_x.text = "0";
+        rotate.input_z.text = "0";
+        rotate.input_du.text = "90";
+        rotate.input_times.text = "2";   // loops for ever
+
+        Click(rotate, "PreviewButton");
+        Runtime.Run(1f);
+        Click(rotate, "PreviewButton");
+        Runtime.Run(1f);
+        Assert.Equal(45f, cube.transform.eulerAngles.y, 1);
+        Click(rotate, "RestoreButton");
+        Runtime.Run(1f);
+        Assert.Equal(Quaternion.identity, cube.transform.localRotation);
+    }
+
     [Fact]
     public void RotatePreviewTurnsWholeTurnsAndDegreesAboutTheFreeAxis()
     {
@@ -98,7 +153,7 @@ public class AnimationTests : GameTest
     [InlineData(0f, 2, 1, 1, 0.5f)]   // along +X: grows that way only, so its centre moves half the growth
     [InlineData(0.5f, 2, 1, 1, -0.5f)] // along -X
     [InlineData(1f, 2, 2, 2, 0f)]     // the last notch: evenly about the centre
-    public void ZoomPreviewGrowsTheWayTheDirectionSliderPoints(float slider, float sx, float sy, float sz, float x)
+    public void ZoomPreviewGrowsTheWayTheDirectionSliderPointsAndStartsOverWhenPressedAgain(float slider, float sx, float sy, float sz, float x)
     {
         ui_zoom zoom = Panel<ui_zoom>("Scale");
         zoom.transform.Find("TheAngle/Slider_TheAngle").GetComponent<Slider>().value = slider;
@@ -112,5 +167,15 @@ public class AnimationTests : GameTest
         Click(zoom, "RestoreButton");
         Assert.Equal(Vector3.one, cube.transform.localScale);
         Assert.Equal(Vector3.zero, cube.transform.position);
+
+        // pressed again halfway: it starts over from the first size, and restore goes back to it
+        Click(zoom, "PreviewButton");
+        Runtime.Run(0.5f);
+        Click(zoom, "PreviewButton");
+        Runtime.Run(1.5f);
+        Assert.Equal(new Vector3(sx, sy, sz), cube.transform.localScale);
+        Assert.Equal(new Vector3(x, 0, 0), cube.transform.position);
+        Click(zoom, "RestoreButton");
+        Assert.Equal(Vector3.one, cube.transform.localScale);
     }
 }

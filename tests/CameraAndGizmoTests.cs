@@ -77,6 +77,66 @@ public class CameraAndGizmoTests : GameTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>Each drag is one step of Esc's undo: a drag let go over the panels too, and Esc held down for some frames undoes one step only.</summary>
+    [Theory]
+    [InlineData("Move_op", "position/position_x")]
+    [InlineData("Rotation_op", "rotation/rotation_z")]
+    [InlineData("Scale_op", "scale/scale_x")]
+    public void EachDragIsOneStepOfEscsUndo(string op, string handle)
+    {
+        SelectCube();
+        test_global._a("cyderel." + op, "active");
+        Runtime.Frame();
+        Transform c = cube.transform;
+        Vector3 at = ScreenOf(handle);
+        Drag(at, at + new Vector3(60f, 30f, 0f));
+        Vector3 position = c.position, scale = c.localScale;
+        Quaternion rotation = c.rotation;
+
+        at = ScreenOf(handle);
+        Player.Do($"mouse {at.x} {at.y} 0 down");
+        Player.Do($"mouse {at.x + 60f} {at.y + 30f}");
+        EventSystem.PointAt(GameObject.Find("Canvas"));   // let go over the panels
+        Input.ReleaseMouse(0);
+        Runtime.Frame();
+        Player.Do($"mouse {at.x} {at.y}");
+        Assert.False(c.position == position && c.localScale == scale && Quaternion.Angle(c.rotation, rotation) < 0.01f);
+
+        Input.PressKey(KeyCode.Escape);
+        Runtime.Run(0.1f);
+        Input.ReleaseKey(KeyCode.Escape);
+        Runtime.Frame();
+        Assert.True(c.position == position && c.localScale == scale && Quaternion.Angle(c.rotation, rotation) < 0.01f);
+        Assert.Empty(Runtime.Errors);
+    }
+
+    /// <summary>A move, then a turn with the rotate tool picked after the move tool: Esc undoes the turn, then the move, also once the scale tool is picked.</summary>
+    [Fact]
+    public void EscUndoesTheDragsOfEachToolInTurn()
+    {
+        SelectCube();
+        test_global._a("cyderel.Move_op", "active");
+        Runtime.Frame();
+        Vector3 at = ScreenOf("position/position_x");
+        Drag(at, at + new Vector3(60f, 0f, 0f));
+        Vector3 moved = cube.transform.position;
+        test_global._a("cyderel.Rotation_op", "active");
+        Runtime.Frame();
+        Vector3 centre = ScreenOf(cube.transform.position);
+        at = ScreenOf("rotation/rotation_z");
+        Drag(at, centre + Quaternion.Euler(0f, 0f, 90f) * (at - centre));
+        Assert.True(Quaternion.Angle(Quaternion.identity, cube.transform.rotation) > 45f);
+
+        Esc();
+        Assert.True(Quaternion.Angle(Quaternion.identity, cube.transform.rotation) < 0.01f);
+        Assert.True(cube.transform.position == moved);
+        test_global._a("cyderel.Scale_op", "active");
+        Runtime.Frame();
+        Esc();
+        Assert.True(cube.transform.position == new Vector3(0f, 1f, 0f));
+        Assert.Empty(Runtime.Errors);
+    }
+
     [Fact]
     public void TheToolOpsShowTheirHandlesAndTurnOnTheirController()
     {
