@@ -60,24 +60,40 @@ public class ServiceTests : GameTest
         LoadScene("UI");
     }
 
-    [Fact]
-    public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
+    /// <summary>The online resources of the signed-in AR editor, opened on the first page of goods: its tiles.</summary>
+    Transform[] Catalogue()
     {
         SignedInEditor();
         Assert.True(Runtime.RunUntil(() => DataBase.Instance.typeStrDic.Count == 2, 10));   // the AR categories of the service's data
         test_global._a("cyderel.Environment_op", "active");
-        Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
-        Assert.Equal(new[] { "木制", "办公" }, DataBase.Instance.typeStrDic["家具"].Single(c => c.CategoryName == "椅子").LableList);
-
         Transform grid = GameObject.Find("Canvas/EnvironmentObjUI/Mask/Grid/ContentMask/ContentGrid").transform;
         Func<Transform[]> shown = () => grid.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name != "ContentParent").ToArray();
         Assert.True(Runtime.RunUntil(() => shown().Length == 4 && shown().All(t => t.GetComponent<DownLoad>().ch_name != ""), 10));
-        Assert.Equal(new[] { "木椅", "办公椅", "长凳", "摇椅" }, shown().Select(t => t.GetComponent<DownLoad>().ch_name));
+        return shown();
+    }
+
+    [Fact]
+    public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
+    {
+        Transform[] shown = Catalogue();
+        Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "木制", "办公" }, DataBase.Instance.typeStrDic["家具"].Single(c => c.CategoryName == "椅子").LableList);
+        Assert.Equal(new[] { "木椅", "办公椅", "长凳", "摇椅" }, shown.Select(t => t.GetComponent<DownLoad>().ch_name));
         Assert.Equal("共2页，跳转至:", GameObject.Find("Canvas/EnvironmentObjUI/PageGrid/GoToImage/Text").GetComponent<Text>().text);
 
-        Transform chair = shown()[0];
+        // to the second page and back: the tiles are used again, and a click downloads once
+        Transform chair = shown[0];
+        EventSystem.Click(GameObject.Find("Canvas/EnvironmentObjUI/PageGrid/PageDownButton"));
+        Assert.True(Runtime.RunUntil(() => chair.GetComponent<DownLoad>().ch_name == "高脚凳", 10));
+        EventSystem.Click(GameObject.Find("Canvas/EnvironmentObjUI/PageGrid/PageUpButton"));
+        Assert.True(Runtime.RunUntil(() => chair.GetComponent<DownLoad>().ch_name == "木椅", 10));
+        Runtime.Run(1);
         EventSystem.Click(chair.Find("DownLoadButton").gameObject);
-        Assert.True(Runtime.RunUntil(() => File.Exists(all_project.btn_path + "Model/Chair/Chair.obj"), 10));
+        Assert.True(Runtime.RunUntil(() => chair.Find("CompleteImage").gameObject.activeSelf, 10));
+        Assert.True(File.Exists(all_project.btn_path + "Model/Chair/Chair.obj"));
+        Assert.Equal("木椅", File.ReadAllText(all_project.btn_path + "Model/Chair/Name.txt"));
+        Runtime.Run(1);
+        Assert.Single(server.Requests, "/arvr-web/f/models/Chair.zip");
     }
 
     [Fact]

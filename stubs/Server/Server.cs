@@ -18,6 +18,7 @@ public class Server : IDisposable
     public string Url => "http://127.0.0.1:" + Port;
     public string FeedbackDir { get; }
     public List<Dictionary<string, string>> Feedback { get; } = new List<Dictionary<string, string>>();
+    public List<string> Requests { get; } = new List<string>();   // the paths asked for, in order
 
     readonly string dataDir;
     readonly HttpListener listener = new HttpListener();
@@ -105,6 +106,7 @@ public class Server : IDisposable
             Dictionary<string, string> form = ReadForm(request);
             string path = request.Url.AbsolutePath;
             string token = request.QueryString["token"];
+            lock (Requests) Requests.Add(path);
             Console.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery + (form.Count > 0 ? " " + string.Join("&", form.Select(f => f.Key + "=" + (f.Key == "password" ? "***" : f.Value))) : ""));
             if (path == "/api/token")
                 Send(response, 200, IssueToken());

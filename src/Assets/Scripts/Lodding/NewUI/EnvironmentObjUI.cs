@@ -238,6 +238,10 @@ public class EnvironmentObjUI : MonoBehaviour
                     Destroy(wc);
                 }
 
+                typeObjDic.Clear();
+                gameObjList.Clear();
+                tagObjList.Clear();
+
                 SetTypeButton();
             }
         }
@@ -288,7 +292,7 @@ public class EnvironmentObjUI : MonoBehaviour
                 k = k > b.LableList.Count ? k : b.LableList.Count;
             }
 
-            typeObjDic.Add(go,null);
+            typeObjDic.Add(go, new List<GameObject>());
         }
 
         for(int j = 0; j < i; j++)
@@ -674,6 +678,7 @@ public class EnvironmentObjUI : MonoBehaviour
             }
         }
 
+        goodsObjList[j].transform.Find("DownLoadButton").GetComponent<Button>().onClick.RemoveAllListeners();
         goodsObjList[j].transform.Find("DownLoadButton").GetComponent<Button>().onClick.AddListener(()=> {
             goodsObjList[j].transform.Find("DownLoadButton").gameObject.SetActive(false);
             goodsObjList[j].transform.Find("DownLoadButton").GetComponent<Button>().enabled = false;
