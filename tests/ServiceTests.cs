@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -94,6 +96,28 @@ public class ServiceTests : GameTest
         Assert.Equal("木椅", File.ReadAllText(all_project.btn_path + "Model/Chair/Name.txt"));
         Runtime.Run(1);
         Assert.Single(server.Requests, "/arvr-web/f/models/Chair.zip");
+    }
+
+    /// <summary>The service stops answering during a download (13 seconds, the player at ten frames a second), then drops it.</summary>
+    [Fact]
+    public void ADownloadKeepsItsBarUntilItEndsAndOneThatFailsOffersTheDownloadAgain()
+    {
+        Transform chair = Catalogue()[0];
+        server.Dispose();
+        TcpListener silent = new TcpListener(IPAddress.Loopback, server.Port);
+        silent.Start();
+        EventSystem.Click(chair.Find("DownLoadButton").gameObject);
+        Runtime.FrameTime = 0.1f;
+        try { Runtime.Run(13); }
+        finally { Runtime.FrameTime = 0.02f; }
+        Assert.True(chair.Find("SliderBackImage").gameObject.activeSelf);
+        Assert.False(chair.Find("CompleteImage").gameObject.activeSelf);
+
+        silent.Stop();
+        Assert.True(Runtime.RunUntil(() => chair.Find("DownLoadButton").gameObject.activeSelf, 5));
+        Assert.False(chair.Find("SliderBackImage").gameObject.activeSelf);
+        Assert.False(chair.Find("CompleteImage").gameObject.activeSelf);
+        Assert.False(Directory.Exists(all_project.btn_path + "Model/Chair"));
     }
 
     [Fact]

@@ -71,7 +71,7 @@ public class DownLoad : MonoBehaviour
     {
         if (imaObj != null)
         {
-            if (mtlPro < 85f)
+            if (mtlPro < 100f)
             {
                 fillObj.transform.Find("SliderImage").GetComponent<Image>().fillAmount = mtlPro * 0.01f;
                 fillObj.transform.Find("SliderText").GetComponent<Text>().text = (int)(fillObj.transform.Find("SliderImage").GetComponent<Image>().fillAmount * 100) + "%";
@@ -166,7 +166,10 @@ public class DownLoad : MonoBehaviour
         else
         {
             Debug.Log("出错了！");
-            StartCoroutine(SetDownLoad(model_path, file_name));
+            fillObj.SetActive(false);
+            putinObj.SetActive(true);
+            putinObj.GetComponent<Button>().enabled = true;
+            imaObj = null;
         }
         yield return null;
     }
