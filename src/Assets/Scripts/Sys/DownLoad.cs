@@ -112,7 +112,7 @@ public class DownLoad : MonoBehaviour
                 && IsInModelFolder(file_name)
                 && IsInModelFolder(file_name.Replace(".zip", string.Empty) + "/Name.txt"))
             {
-                StartCoroutine(SetDownLoad(model_path, file_name));
+                StartCoroutine(SetDownLoad(model_path, file_name, ch_name));
             }
         }
 
@@ -131,7 +131,7 @@ public class DownLoad : MonoBehaviour
             return false;
         }
     }
-    IEnumerator SetDownLoad(string model_path, string file_name)
+    IEnumerator SetDownLoad(string model_path, string file_name, string ch_name)
     {
         WWW www = new WWW(model_path);
 
