@@ -120,6 +120,26 @@ public class ServiceTests : GameTest
         Assert.False(Directory.Exists(all_project.btn_path + "Model/Chair"));
     }
 
+    /// <summary>The online resources open empty, without errors, when the service refuses the label list (an address it does not have), and when it is gone (no token).</summary>
+    [Fact]
+    public void TheOnlineResourcesOpenEmptyWhenTheServiceCannotGiveTheCatalogue()
+    {
+        string settings = Path.Combine(Application.streamingAssetsPath, "Exml.xml");
+        File.WriteAllText(settings, File.ReadAllText(settings).Replace("/f/goods/lables", "/f/goods/none"));
+        foreach (bool gone in new[] { false, true })
+        {
+            if (gone) { Restart(); server.Dispose(); }
+            LoginUI.value = "VR";
+            LoadScene("UI");
+            Runtime.Run(2);
+            test_global._a("cyderel.Environment_op", "active");
+            Runtime.Run(1);
+            Assert.Empty(DataBase.Instance.typeStrDic);
+            Assert.Equal(new[] { "TypeAButton" }, GameObject.Find("Canvas/EnvironmentObjUI/Mask/Grid/TypeContentGrid/TypeAGrid").transform.Cast<Transform>().Select(t => t.name));
+            Assert.Empty(Runtime.Errors);
+        }
+    }
+
     [Fact]
     public void FeedbackReachesTheService()
     {

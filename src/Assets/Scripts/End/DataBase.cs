@@ -67,6 +67,10 @@ public class DataBase : MonoBehaviour {
         {
             str = www.text;
         }
+        else
+        {
+            yield break;
+        }
         JsonData jd = JsonMapper.ToObject(str);
         JsonData jsd = jd["response"];
         JsonData jsda = jsd["content"];
@@ -86,7 +90,7 @@ public class DataBase : MonoBehaviour {
         }
         if (startInt == 0 && endInt == 0)
         {
-            yield return 1;
+            yield break;
         }
         WWWForm wwwform = new WWWForm();
         wwwform.AddField("start", startInt + 1);
@@ -95,6 +99,10 @@ public class DataBase : MonoBehaviour {
         while (!www.isDone)
         {
             yield return 1;
+        }
+        if (www.error != null)
+        {
+            yield break;
         }
         strInit = www.text;
         JsonData jsonData = JsonMapper.ToObject(strInit);
@@ -133,7 +141,7 @@ public class DataBase : MonoBehaviour {
         yield return StartCoroutine(SetGoodsTypes(_code));
         if (startInt == 0 && endInt == 0)
         {
-            yield return 1;
+            yield break;
         }
         WWWForm wwwform = new WWWForm();
         wwwform.AddField("start", startInt + 1);
@@ -142,6 +150,10 @@ public class DataBase : MonoBehaviour {
         while (!www.isDone)
         {
             yield return 1;
+        }
+        if (www.error != null)
+        {
+            yield break;
         }
         strInit = www.text;
         JsonData jsonData = JsonMapper.ToObject(strInit);
