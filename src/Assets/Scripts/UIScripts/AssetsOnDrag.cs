@@ -16,7 +16,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
         transform = 8
     }
 
-    private Texture2D _texture = new Texture2D(4, 4);
+    private Texture2D _texture;
 
     /// <summary>
     /// 赋值Layer中创建的Material
@@ -75,6 +75,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
         canvasObj = GameObject.Find("Canvas").gameObject;
         transformObj = GameObject.Find("transform").gameObject;
         mouseMove = new Vector3(-1.1f, -1.1f, -1.1f);
+        _texture = new Texture2D(4, 4);
     }
 
     void Start () {
@@ -211,7 +212,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
                 if (objName.IndexOf(".mp3") >= 1)
                 {
                     prefabObj.tag = "mp3";
-                    prefabObj.GetComponent<MusicPlayer>().path = name;
+                    prefabObj.AddComponent<MusicPlayer>().path = name;
                 }
                 else if (objName.IndexOf(".avi") >= 1)
                 {
@@ -307,8 +308,11 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
             else
             {
                 BoxCollider bc = vtransform.gameObject.AddComponent<BoxCollider>();
-                bc.center = vtransform.gameObject.GetComponent<Renderer>().bounds.center;
-                bc.size = vtransform.gameObject.GetComponent<Renderer>().bounds.size;
+                if (vtransform.gameObject.GetComponent<Renderer>() != null)
+                {
+                    bc.center = vtransform.gameObject.GetComponent<Renderer>().bounds.center;
+                    bc.size = vtransform.gameObject.GetComponent<Renderer>().bounds.size;
+                }
             }
             vtransform.position = tPosition;
             vtransform.rotation = tRotation;
