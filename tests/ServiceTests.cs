@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -83,24 +85,82 @@ public class ServiceTests : GameTest
         LoadScene("UI");
     }
 
-    [Fact]
-    public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
+    /// <summary>The online resources of the signed-in AR editor, opened on the first page of goods: its tiles.</summary>
+    Transform[] Catalogue()
     {
         SignedInEditor();
         Assert.True(Runtime.RunUntil(() => DataBase.Instance.typeStrDic.Count == 2, 10));   // the AR categories of the service's data
         test_global._a("cyderel.Environment_op", "active");
-        Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
-        Assert.Equal(new[] { "木制", "办公" }, DataBase.Instance.typeStrDic["家具"].Single(c => c.CategoryName == "椅子").LableList);
-
         Transform grid = GameObject.Find("Canvas/EnvironmentObjUI/Mask/Grid/ContentMask/ContentGrid").transform;
         Func<Transform[]> shown = () => grid.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name != "ContentParent").ToArray();
         Assert.True(Runtime.RunUntil(() => shown().Length == 4 && shown().All(t => t.GetComponent<DownLoad>().ch_name != ""), 10));
-        Assert.Equal(new[] { "木椅", "办公椅", "长凳", "摇椅" }, shown().Select(t => t.GetComponent<DownLoad>().ch_name));
+        return shown();
+    }
+
+    [Fact]
+    public void TheCatalogueShowsTheFirstPageOfGoodsAndDownloadsAModelIntoTheProject()
+    {
+        Transform[] shown = Catalogue();
+        Assert.Equal(new[] { "交通", "家具" }, DataBase.Instance.typeStrDic.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "木制", "办公" }, DataBase.Instance.typeStrDic["家具"].Single(c => c.CategoryName == "椅子").LableList);
+        Assert.Equal(new[] { "木椅", "办公椅", "长凳", "摇椅" }, shown.Select(t => t.GetComponent<DownLoad>().ch_name));
         Assert.Equal("共2页，跳转至:", GameObject.Find("Canvas/EnvironmentObjUI/PageGrid/GoToImage/Text").GetComponent<Text>().text);
 
-        Transform chair = shown()[0];
+        // to the second page and back: the tiles are used again, and a click downloads once
+        Transform chair = shown[0];
+        EventSystem.Click(GameObject.Find("Canvas/EnvironmentObjUI/PageGrid/PageDownButton"));
+        Assert.True(Runtime.RunUntil(() => chair.GetComponent<DownLoad>().ch_name == "高脚凳", 10));
+        EventSystem.Click(GameObject.Find("Canvas/EnvironmentObjUI/PageGrid/PageUpButton"));
+        Assert.True(Runtime.RunUntil(() => chair.GetComponent<DownLoad>().ch_name == "木椅", 10));
+        Runtime.Run(1);
         EventSystem.Click(chair.Find("DownLoadButton").gameObject);
-        Assert.True(Runtime.RunUntil(() => File.Exists(all_project.btn_path + "Model/Chair/Chair.obj"), 10));
+        Assert.True(Runtime.RunUntil(() => chair.Find("CompleteImage").gameObject.activeSelf, 10));
+        Assert.True(File.Exists(all_project.btn_path + "Model/Chair/Chair.obj"));
+        Assert.Equal("木椅", File.ReadAllText(all_project.btn_path + "Model/Chair/Name.txt"));
+        Runtime.Run(1);
+        Assert.Single(server.Requests, "/arvr-web/f/models/Chair.zip");
+    }
+
+    /// <summary>The service stops answering during a download (13 seconds, the player at ten frames a second), then drops it.</summary>
+    [Fact]
+    public void ADownloadKeepsItsBarUntilItEndsAndOneThatFailsOffersTheDownloadAgain()
+    {
+        Transform chair = Catalogue()[0];
+        server.Dispose();
+        TcpListener silent = new TcpListener(IPAddress.Loopback, server.Port);
+        silent.Start();
+        EventSystem.Click(chair.Find("DownLoadButton").gameObject);
+        Runtime.FrameTime = 0.1f;
+        try { Runtime.Run(13); }
+        finally { Runtime.FrameTime = 0.02f; }
+        Assert.True(chair.Find("SliderBackImage").gameObject.activeSelf);
+        Assert.False(chair.Find("CompleteImage").gameObject.activeSelf);
+
+        silent.Stop();
+        Assert.True(Runtime.RunUntil(() => chair.Find("DownLoadButton").gameObject.activeSelf, 5));
+        Assert.False(chair.Find("SliderBackImage").gameObject.activeSelf);
+        Assert.False(chair.Find("CompleteImage").gameObject.activeSelf);
+        Assert.False(Directory.Exists(all_project.btn_path + "Model/Chair"));
+    }
+
+    /// <summary>The online resources open empty, without errors, when the service refuses the label list (an address it does not have), and when it is gone (no token).</summary>
+    [Fact]
+    public void TheOnlineResourcesOpenEmptyWhenTheServiceCannotGiveTheCatalogue()
+    {
+        string settings = Path.Combine(Application.streamingAssetsPath, "Exml.xml");
+        File.WriteAllText(settings, File.ReadAllText(settings).Replace("/f/goods/lables", "/f/goods/none"));
+        foreach (bool gone in new[] { false, true })
+        {
+            if (gone) { Restart(); server.Dispose(); }
+            LoginUI.value = "VR";
+            LoadScene("UI");
+            Runtime.Run(2);
+            test_global._a("cyderel.Environment_op", "active");
+            Runtime.Run(1);
+            Assert.Empty(DataBase.Instance.typeStrDic);
+            Assert.Equal(new[] { "TypeAButton" }, GameObject.Find("Canvas/EnvironmentObjUI/Mask/Grid/TypeContentGrid/TypeAGrid").transform.Cast<Transform>().Select(t => t.name));
+            Assert.Empty(Runtime.Errors);
+        }
     }
 
     /// <summary>The feedback form of the signed-in editor, with a phone number as the contact.</summary>

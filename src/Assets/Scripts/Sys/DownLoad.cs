@@ -71,7 +71,7 @@ public class DownLoad : MonoBehaviour
     {
         if (imaObj != null)
         {
-            if (mtlPro < 85f)
+            if (mtlPro < 100f)
             {
                 fillObj.transform.Find("SliderImage").GetComponent<Image>().fillAmount = mtlPro * 0.01f;
                 fillObj.transform.Find("SliderText").GetComponent<Text>().text = (int)(fillObj.transform.Find("SliderImage").GetComponent<Image>().fillAmount * 100) + "%";
@@ -112,7 +112,7 @@ public class DownLoad : MonoBehaviour
                 && IsInModelFolder(file_name)
                 && IsInModelFolder(file_name.Replace(".zip", string.Empty) + "/Name.txt"))
             {
-                StartCoroutine(SetDownLoad(model_path, file_name));
+                StartCoroutine(SetDownLoad(model_path, file_name, ch_name));
             }
         }
 
@@ -131,7 +131,7 @@ public class DownLoad : MonoBehaviour
             return false;
         }
     }
-    IEnumerator SetDownLoad(string model_path, string file_name)
+    IEnumerator SetDownLoad(string model_path, string file_name, string ch_name)
     {
         WWW www = new WWW(model_path);
 
@@ -166,7 +166,10 @@ public class DownLoad : MonoBehaviour
         else
         {
             Debug.Log("出错了！");
-            StartCoroutine(SetDownLoad(model_path, file_name));
+            fillObj.SetActive(false);
+            putinObj.SetActive(true);
+            putinObj.GetComponent<Button>().enabled = true;
+            imaObj = null;
         }
         yield return null;
     }
