@@ -140,5 +140,12 @@ public class TextAndPictureTests : GameTest
         Runtime.Frame();
         Assert.Empty(GameObject.FindGameObjectsWithTag("copyTarget"));
         Assert.Single(target.transform.Cast<Transform>());
+
+        // a group whose meshes are only on its children: the copy's children glow
+        GameObject group = new GameObject("group");
+        GameObject.CreatePrimitive(PrimitiveType.Cube).transform.SetParent(group.transform);
+        hint.anxia(group);
+        copy = GameObject.FindGameObjectsWithTag("copyTarget").Single();
+        Assert.Same(glow, copy.transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial);
     }
 }

@@ -35,12 +35,15 @@ public class WuPinTiShi : MonoBehaviour {
 
         
         Material mat = GetComponent<MeshRenderer>().material;
-        var mats = new Material[copyTarget.GetComponent<MeshRenderer>().materials.Length];
-        for (int i = 0; i < copyTarget.GetComponent<MeshRenderer>().materials.Length; i++)
+        if (copyTarget.GetComponent<MeshRenderer>() != null)
         {
-            mats[i] = mat;
+            var mats = new Material[copyTarget.GetComponent<MeshRenderer>().materials.Length];
+            for (int i = 0; i < copyTarget.GetComponent<MeshRenderer>().materials.Length; i++)
+            {
+                mats[i] = mat;
+            }
+            copyTarget.GetComponent<MeshRenderer>().materials = mats;
         }
-        copyTarget.GetComponent<MeshRenderer>().materials = mats;
 
         
         if (copyTarget.GetComponent<MeshCollider>())
