@@ -82,6 +82,23 @@ public class SelectionTests : EditorTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>The inspector's sync switch turned on for one model stays on when a model not synchronised is selected next.</summary>
+    [Fact]
+    public void SyncSwitchOfAModelStaysWhenAnotherModelIsSelected()
+    {
+        GameObject cube = InsertCube(), other = InsertCube();
+        other.transform.localPosition = new Vector3(3f, 0, 0);
+        ClickAt(ScreenOf(cube.transform.position));
+        EventSystem.Click(Canvas("AttributeUI/Toggle").gameObject);
+        Assert.NotNull(cube.transform.Find("synchro:true"));
+
+        ClickAt(ScreenOf(other.transform.position));
+        Assert.Same(other, HierarchyUI.Instance.lockObj);
+        Assert.False(Canvas("AttributeUI/Toggle").GetComponent<Toggle>().isOn);
+        Assert.NotNull(cube.transform.Find("synchro:true"));
+        Assert.NotNull(other.transform.Find("synchro:false"));
+    }
+
     /// <summary>A sound and a picture from the toolbar (their templates under ParentObjcopy): listed in the hierarchy and selected by a click.</summary>
     [Fact]
     public void SoundAndPictureInsertedFromTheToolbarAreListedAndSelectedByAClick()

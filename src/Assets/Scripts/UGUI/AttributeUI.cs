@@ -235,11 +235,11 @@ public class AttributeUI : MonoBehaviour {
     public void SetTransform(GameObject obj, string _name) {
 
         if (obj && null != obj.transform.Find("synchro:false")) {
+            thisGameObj = obj;
             toggle.isOn = false;
-            thisGameObj = obj;
         } else if(obj && null != obj.transform.Find("synchro:true")) {
-            toggle.isOn = true;
             thisGameObj = obj;
+            toggle.isOn = true;
         }
 
         RectTransform rectTransform = prefabGrid.GetComponent<Image>().rectTransform;
