@@ -70,14 +70,21 @@ public class SmallPartsTests : GameTest
         AddPos move = cube.GetComponent<AddPos>();
         Assert.Equal(5f, move.distanceFlo);
 
-        AttributeUI.Instance.SetObject(ball);
+        AttributeUI.Instance.SetObject(ball);   // the ball gets a move animation of its own
+        Runtime.Frame();
+        foreach (string button in new[] { "Button", "Input/Grid/arrowsleftImage/Move" })
+            EventSystem.Click(inspector.transform.Find("Mask/Grid/Addmodule/" + button).gameObject);
+        Runtime.Frame();
+        ball.GetComponent<AddPos>().Pos.input_distance.text = "7";
         panel.input_distance.text = "0"; // the panel shows something else meanwhile
         AttributeUI.Instance.SetObject(cube);
         Assert.Same(panel, move.Pos);
+        Assert.Equal(new[] { panel }, inspector.GetComponentsInChildren<Test_>());   // its own panel only
         Assert.Equal("5", panel.input_distance.text);
         panel.input_times.text = "3";
         Runtime.Frame();
         Assert.Equal(3f, move.timeFlo);
+        Assert.Equal(7f, ball.GetComponent<AddPos>().distanceFlo);
     }
 
     [Theory]

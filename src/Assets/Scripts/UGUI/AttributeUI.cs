@@ -271,15 +271,15 @@ public class AttributeUI : MonoBehaviour {
                 TransformUI.Instance.SetOBJ(obj, _name);
 
 			foreach (Transform child_ in prefabGrid.transform) {
-				if(child_.gameObject.name == "Rotate" && null != obj.GetComponent<AddRot>( ) ){
+				if(child_.gameObject.name == "Rotate" && null != obj.GetComponent<AddRot>( ) && child_.transform.Find("Rotate").GetComponent<ui_rotate>( ).obj == obj){
 					child_.gameObject.SetActive(true);
 					obj.GetComponent<AddRot>( ).Set(child_.transform.Find("Rotate").GetComponent<ui_rotate>( ));
 				}
-				if(child_.gameObject.name == "Scale" && null != obj.GetComponent<AddSca>( )){
+				if(child_.gameObject.name == "Scale" && null != obj.GetComponent<AddSca>( ) && child_.transform.Find("Zoom").GetComponent<ui_zoom>( ).obj == obj){
 					child_.gameObject.SetActive(true);
 					obj.GetComponent<AddSca>( ).Set(child_.transform.Find("Zoom").GetComponent<ui_zoom>( ));
 				}
-				if(child_.gameObject.name == "Move" && null != obj.GetComponent<AddPos>( )){
+				if(child_.gameObject.name == "Move" && null != obj.GetComponent<AddPos>( ) && child_.transform.Find("Move").GetComponent<Test_>( ).obj == obj){
 					child_.gameObject.SetActive(true);
 					obj.GetComponent<AddPos>( ).Set(child_.transform.Find("Move").GetComponent<Test_>( ));
 				}
