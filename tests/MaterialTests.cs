@@ -34,18 +34,26 @@ public class MaterialTests : EditorTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>A model of two materials: each material's section sets its own material's tiling and offset.</summary>
     [Fact]
     public void MaterialsPanelListsTheSelectedModelsMaterialsAndItsCloseButtonClosesIt()
     {
         GameObject cube = InsertCube();
+        MeshRenderer renderer = cube.GetComponent<MeshRenderer>();
+        renderer.materials = new[] { renderer.materials[0], new Material(renderer.materials[0]) { name = "glass" } };
         ClickAt(ScreenOf(cube.transform.position));
         EventSystem.Click(Canvas("SceneUI/ToolbarImage/Mask2/Grid/Materials_op").gameObject);
         Runtime.Frame();
         GameObject panel = Canvas("MaterialsUI").gameObject;
         Assert.True(panel.activeSelf);
-        Material material = cube.GetComponent<MeshRenderer>().materials[0];
-        Transform listed = Canvas("MaterialsUI/Grid/Panel").Cast<Transform>().Single(t => t.name == "IconButton(Clone)");
-        Assert.Equal(material.name, listed.Find("IconMaterialNameText").GetComponent<Text>().text);
+        Material[] materials = renderer.materials;
+        Transform[] listed = Canvas("MaterialsUI/Grid/Panel").Cast<Transform>().Where(t => t.name == "IconButton(Clone)").ToArray();
+        Assert.Equal(materials.Select(m => m.name), listed.Select(t => t.Find("IconMaterialNameText").GetComponent<Text>().text));
+        Transform[] sections = Canvas("MaterialsUI/Grid/Panel").Cast<Transform>().Where(t => t.name == "Image(Clone)").ToArray();
+        sections[0].Find("TilingXInputField/InputField").GetComponent<InputField>().text = "2";
+        sections[1].Find("OffsetYInputField/InputField").GetComponent<InputField>().text = "0.5";
+        Assert.Equal((new Vector2(2, 1), Vector2.zero), (materials[0].mainTextureScale, materials[0].mainTextureOffset));
+        Assert.Equal((Vector2.one, new Vector2(0, 0.5f)), (materials[1].mainTextureScale, materials[1].mainTextureOffset));
         Assert.Empty(Runtime.Errors);
 
         EventSystem.Click(Canvas("MaterialsUI/CloseButton").gameObject);

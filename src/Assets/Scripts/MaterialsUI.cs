@@ -51,54 +51,6 @@ public class MaterialsUI : MonoBehaviour
         albedoButton.onClick.AddListener(delegate ()
         {
         });
-
-        tilingXInputField.onValueChanged.AddListener(delegate(string var)
-        {
-            if (float.TryParse(tilingXInputField.text, out float_out) == true)
-            {
-                mat.mainTextureScale = new Vector2(float_out, mat.mainTextureScale.y);
-            }
-            else
-            {
-                tilingXInputField.text = mat.mainTextureScale.x.ToString();
-            }
-        });
-
-        tilingYInputField.onValueChanged.AddListener(delegate (string var)
-        {
-            if (float.TryParse(tilingYInputField.text, out float_out) == true)
-            {
-                mat.mainTextureScale = new Vector2(mat.mainTextureScale.x, float_out);
-            }
-            else
-            {
-                tilingYInputField.text = mat.mainTextureScale.y.ToString();
-            }
-        });
-
-        offsetXInputField.onValueChanged.AddListener(delegate (string var)
-        {
-            if (float.TryParse(offsetXInputField.text, out float_out) == true)
-            {
-                mat.mainTextureOffset = new Vector2(float_out, mat.mainTextureOffset.y);
-            }
-            else
-            {
-                offsetXInputField.text = mat.mainTextureOffset.x.ToString();
-            }
-        });
-
-        offsetYInputField.onValueChanged.AddListener(delegate (string var)
-        {
-            if (float.TryParse(offsetYInputField.text, out float_out) == true)
-            {
-                mat.mainTextureOffset = new Vector2(mat.mainTextureOffset.x, float_out);
-            }
-            else
-            {
-                offsetYInputField.text = mat.mainTextureOffset.y.ToString();
-            }
-        });
     }
 
 	void Update ()
@@ -162,6 +114,55 @@ public class MaterialsUI : MonoBehaviour
         offsetXInputField.text = _material.mainTextureOffset.x.ToString();
         offsetYInputField.text = _material.mainTextureOffset.y.ToString();
 
+        // 每个材质面板的平铺和偏移只改它自己的材质
+        InputField tilingX = tilingXInputField, tilingY = tilingYInputField, offsetX = offsetXInputField, offsetY = offsetYInputField;
+        tilingX.onValueChanged.AddListener(delegate(string var)
+        {
+            if (float.TryParse(tilingX.text, out float_out) == true)
+            {
+                _material.mainTextureScale = new Vector2(float_out, _material.mainTextureScale.y);
+            }
+            else
+            {
+                tilingX.text = _material.mainTextureScale.x.ToString();
+            }
+        });
+
+        tilingY.onValueChanged.AddListener(delegate (string var)
+        {
+            if (float.TryParse(tilingY.text, out float_out) == true)
+            {
+                _material.mainTextureScale = new Vector2(_material.mainTextureScale.x, float_out);
+            }
+            else
+            {
+                tilingY.text = _material.mainTextureScale.y.ToString();
+            }
+        });
+
+        offsetX.onValueChanged.AddListener(delegate (string var)
+        {
+            if (float.TryParse(offsetX.text, out float_out) == true)
+            {
+                _material.mainTextureOffset = new Vector2(float_out, _material.mainTextureOffset.y);
+            }
+            else
+            {
+                offsetX.text = _material.mainTextureOffset.x.ToString();
+            }
+        });
+
+        offsetY.onValueChanged.AddListener(delegate (string var)
+        {
+            if (float.TryParse(offsetY.text, out float_out) == true)
+            {
+                _material.mainTextureOffset = new Vector2(_material.mainTextureOffset.x, float_out);
+            }
+            else
+            {
+                offsetY.text = _material.mainTextureOffset.y.ToString();
+            }
+        });
     }
 
     public class MaterialObj
