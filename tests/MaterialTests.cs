@@ -34,6 +34,18 @@ public class MaterialTests : EditorTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>A model whose part holds its mesh in a single child of its own: that mesh's material is listed for editing.</summary>
+    [Fact]
+    public void MaterialSectionListsTheMaterialOfAPartsOnlyMesh()
+    {
+        GameObject model = new GameObject("chair"), part = new GameObject("seat");
+        part.transform.SetParent(model.transform);
+        GameObject.CreatePrimitive(PrimitiveType.Cube).transform.SetParent(part.transform);
+        AttributeUI.Instance.SetObject(model);
+        Assert.Equal(new[] { "元素1" }, CompileUI.Instance.transform.Find("Mask/Grid").Cast<Transform>()
+            .Where(t => t.name == "1" || t.name == "2").Select(t => t.Find("Label").GetComponent<Text>().text));
+    }
+
     /// <summary>A model of two materials: each material's section sets its own material's tiling and offset.</summary>
     [Fact]
     public void MaterialsPanelListsTheSelectedModelsMaterialsAndItsCloseButtonClosesIt()
