@@ -20,7 +20,8 @@ public class SoundAndVideoTests : GameTest
 
     static void Wav(string file, int seconds)
     {
-        using (var w = new WaveFileWriter(file, new WaveFormat(8000, 16, 1))) w.Write(new byte[16000 * seconds], 0, 16000 * seconds);
+        using (var w = new WaveFileWriter(file, new WaveFormat(8000, 16, 1)))
+            for (int i = 0; i < 8000 * seconds; i++) w.WriteSample(0.5f);
     }
 
     static void Click(Component panel, string button) { EventSystem.Click(panel.transform.Find(button).gameObject); }
@@ -37,6 +38,9 @@ public class SoundAndVideoTests : GameTest
         ui.nameInputField.text = "beep.wav";
         Assert.Equal("beep.wav", player.path);
         Assert.Equal(2f, output.clip.length, 3);
+        float[] heard = new float[16000];   // the file's samples, to be heard
+        output.clip.GetData(heard, 0);
+        Assert.All(heard, s => Assert.Equal(0.5f, s, 3));
 
         Click(ui, "PlayButton");
         Runtime.Run(0.5f);

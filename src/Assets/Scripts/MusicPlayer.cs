@@ -19,7 +19,7 @@ public class MusicPlayer : MonoBehaviour
 
     #region 加载
     /// <summary>
-    /// 加载音乐: 读出声音文件的声道、采样率和长度, 交给 AudioSource, 从头播放
+    /// 加载音乐: 读出声音文件的声道、采样率、长度和采样数据, 交给 AudioSource, 从头播放
     /// </summary>
     public void load()
     {
@@ -35,6 +35,7 @@ public class MusicPlayer : MonoBehaviour
         try
         {
             int samples = 0, channels = 1, frequency = 44100;
+            float[] data = null;
             if (Path.GetExtension(file).ToLower() == ".wav")
             {
                 using (WaveFileReader reader = new WaveFileReader(file))
@@ -42,6 +43,8 @@ public class MusicPlayer : MonoBehaviour
                     samples = (int)reader.SampleCount;
                     channels = reader.WaveFormat.Channels;
                     frequency = reader.WaveFormat.SampleRate;
+                    data = new float[samples * channels];
+                    reader.ToSampleProvider().Read(data, 0, data.Length);
                 }
             }
             else
@@ -64,6 +67,10 @@ public class MusicPlayer : MonoBehaviour
                 }
             }
             source.clip = AudioClip.Create(path, samples, channels, frequency, false);
+            if (data != null)
+            {
+                source.clip.SetData(data, 0);
+            }
         }
         catch (Exception e)
         {

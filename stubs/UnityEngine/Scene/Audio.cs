@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.AudioSource, AudioClip and AudioListener (the engine is not rebuilt here): no sound
-// is made; a source keeps its settings, and its play state and position follow the stand-in clock.
+// is made; a clip keeps its sample data, a source keeps its settings, and its play state and position follow the stand-in clock.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -15,7 +15,22 @@ namespace UnityEngine
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samplesValue = lengthSamples, channelsValue = channels, frequencyValue = frequency };
+            return new AudioClip { name = name, samplesValue = lengthSamples, channelsValue = channels, frequencyValue = frequency, data = new float[lengthSamples * channels] };
+        }
+
+        // The sample data, interleaved by channel, as Unity keeps it: SetData and GetData copy from and to it at a sample offset.
+        float[] data;
+
+        public bool SetData(float[] data, int offsetSamples)
+        {
+            System.Array.Copy(data, 0, this.data, offsetSamples * channelsValue, System.Math.Min(data.Length, this.data.Length - offsetSamples * channelsValue));
+            return true;
+        }
+
+        public bool GetData(float[] data, int offsetSamples)
+        {
+            System.Array.Copy(this.data, offsetSamples * channelsValue, data, 0, System.Math.Min(data.Length, this.data.Length - offsetSamples * channelsValue));
+            return true;
         }
     }
 
