@@ -92,6 +92,18 @@ public class ProjectAssetsTests : GameTest
         Assert.False(dialog);
     }
 
+    /// <summary>The import's progress bar (OpenEvent's first step) slides a tenth every tenth of a second.</summary>
+    [Fact]
+    public void ImportProgressBarSlidesGraduallyTowardsItsTotal()
+    {
+        Editor();
+        test_global._a("cyderel.ProgressBar_op", "active", null);
+        ProgressBarUI_fileUI.Instance.SetSlider(100);
+        Runtime.Run(0.55f);
+        Assert.Equal(0.5f, GameObject.Find("Canvas/ProgressBarUI_file/BackImage/BackSlider").GetComponent<Slider>().value, 3);
+        test_global._a("cyderel.ProgressBar_op", "inactive", null);
+    }
+
     [Fact]
     public void ModelFoldersGiveTheirDisplayNameAndIconLightFoldersAreLeftOutAndTheFilterHidesOthers()
     {

@@ -36,7 +36,7 @@ public class ProgressBarUI_fileUI : MonoBehaviour
     /// <returns></returns>
     IEnumerator GetSlider(float sum) 
     {
-        if (backSlider.value * 100 <= sum)
+        while (backSlider.value * 100 <= sum)
         {
             yield return new WaitForSeconds(0.1f);
             backSlider.value += 0.1f;
