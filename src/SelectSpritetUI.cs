@@ -174,6 +174,10 @@ public class SelectSpritetUI : MonoBehaviour
                             {
                                 ima.sprite.name = gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture.name + "_textured";
                             }
+                            else
+                            {
+                                ima.sprite.name = gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture.name;
+                            }
                             if (tex != null)
                             {
                                 tex.text = ima.sprite.name.Replace("_textured", string.Empty);

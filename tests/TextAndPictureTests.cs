@@ -73,6 +73,16 @@ public class TextAndPictureTests : GameTest
         Assert.Equal("wood.png_textured", texture.name);
         Assert.Equal("wood.png", panel.Find("NameInputField").GetComponent<InputField>().text);
         Assert.False(picker.gameObject.activeSelf);
+
+        // the same picture chosen next for an image with its path field, as the AR panels ask
+        Image image = new GameObject("image").AddComponent<Image>();
+        InputField path = new GameObject("path").AddComponent<InputField>();
+        new GameObject("Placeholder").AddComponent<Text>().transform.SetParent(path.transform);
+        SelectSpritetUI.Instance.SetTexture(null, string.Empty, image, path, true);
+        Runtime.Frame();
+        Player.Do($"click Canvas/SelectSpritetUI/Mask/Grid/{project}Texture/wood.png/Button");
+        Assert.Same(texture, image.sprite.texture);
+        Assert.Equal("wood.png", path.text);
     }
 
     [Fact]
