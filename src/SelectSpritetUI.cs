@@ -34,6 +34,8 @@ public class SelectSpritetUI : MonoBehaviour
     private InputField findInputField;
     private List<GameObject> selectScriptObjList = new List<GameObject>();
     private Dictionary<string, List<GameObject>> selectDic = new Dictionary<string, List<GameObject>>();
+    //本地材质列表是否按识别图筛选过
+    private bool identifyList;
 
     private void Awake()
     {
@@ -113,8 +115,9 @@ public class SelectSpritetUI : MonoBehaviour
                 }
             }
         }
-        if (ProjectUI.Instance.textureDic.Count != selectScriptObjList.Count)
+        if (ProjectUI.Instance.textureDic.Count != selectScriptObjList.Count || identifyList != (name == "识别图"))
         {
+            identifyList = name == "识别图";
             foreach (var item in selectDic)
             {
                 if (item.Key == nameText.text)

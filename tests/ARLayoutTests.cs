@@ -81,6 +81,26 @@ public class ARLayoutTests : GameTest
         Assert.Empty(Runtime.Errors);
     }
 
+    /// <summary>The recognition image is picked among the project's pictures but its .png ones, also after the picker has
+    /// listed them all for a button's image.</summary>
+    [Fact]
+    public void RecognitionImagePickerLeavesOutPngPicturesListedForAButton()
+    {
+        OpenARProject();
+        File.WriteAllBytes(all_project.btn_path + "Texture/logo.png", new Texture2D(2, 2).EncodeToPNG());
+        ProjectUI.Instance.GetTexture();   // as an import does
+        string[] Listed() { return SelectSpritetUI.Instance.transform.Find("Mask/Grid").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => Path.GetFileName(t.name)).ToArray(); }
+
+        Player.Do("click Canvas/ARUI/ReturnButton");
+        Player.Do("click Canvas/AttributeUI/Mask/Grid/ButtonEditorUI/ButtonEditorUI/AddTextureButton");
+        Assert.Contains("logo.png", Listed());
+        Player.Do("click Canvas/SelectSpritetUI/CloseButton");
+        Player.Do("click Canvas/InspectorUI/Grid/HierarchyUI/SceneContent/Mask/ParentGrid/识别图");
+        Player.Do("click Canvas/AttributeUI/Mask/Grid/IdentifyTheFigureUI/IdentifyTheFigureUI/AddButton");
+        Assert.Contains("光环4.jpg", Listed());
+        Assert.DoesNotContain("logo.png", Listed());
+    }
+
     [Fact]
     public void SavingAgainReplacesEachButtonsRecordAndDropsDeletedOnes()
     {
