@@ -99,6 +99,13 @@ public class SoundAndVideoTests : GameTest
         Assert.True(output.isPlaying);
     }
 
+    /// <summary>SoundUI's \u codes turn back into their characters; a path's \users is no code and stays.</summary>
+    [Fact]
+    public void UnicodeCodesTurnBackIntoCharactersInAUsersPath()
+    {
+        Assert.Equal(@"C:\users\声音.mp3", SoundUI.UnicodeToGB(@"C:\users\" + SoundUI.StringToUnicode("声音") + ".mp3"));
+    }
+
     [Fact]
     public void VideoKeepsItsSettingsAndTheRelatedObjectStartsIt()
     {

@@ -180,7 +180,7 @@ public class SoundUI : MonoBehaviour {
     public static string UnicodeToGB(string text)
     {
         //匹配汉字Unicode编码的正则表达式 
-        MatchCollection mc = Regex.Matches(text, @"\\u([\w]{4})");
+        MatchCollection mc = Regex.Matches(text, @"\\u([0-9a-fA-F]{4})");
         if (mc != null && mc.Count > 0)
         {
             foreach (Match m in mc)
