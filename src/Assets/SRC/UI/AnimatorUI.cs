@@ -11,7 +11,7 @@ public class AnimatorUI : MonoBehaviour
     private GameObject parentGO;
     private ARCompileUI.VideoAttribute videoAttribute;
 
-    private int weizi;
+    private int weizi = -2;
 
     private string url;
     private Text path;
