@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using NAudio.Wave;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -70,7 +72,7 @@ public class SoundAndVideoTests : GameTest
     }
 
     [Fact]
-    public void LoadReadsMp3FramesSkipsBadFilesAndPlayTakesANewPath()
+    public void LoadDecodesMp3SkipsBadFilesAndPlayTakesANewPath()
     {
         LoadScene("UI");   // the editor on a new project (its Source folder holds the sounds)
         Panel<SoundUI>("SoundUI");
@@ -85,6 +87,14 @@ public class SoundAndVideoTests : GameTest
         Assert.Equal(2304, output.clip.samples);
         Assert.Equal(44100, output.clip.frequency);
         Assert.Equal(1, output.clip.channels);
+        // A tone (a quarter second of 440 Hz at 22.05 kHz, mono): its decoded samples are in the clip, to be heard.
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tone.mp3"), Source + "tone.mp3");
+        player.path = "tone.mp3";
+        player.load();
+        float[] heard = new float[output.clip.samples];
+        output.clip.GetData(heard, 0);
+        Assert.Equal(22050, output.clip.frequency);
+        Assert.True(heard.Max(Math.Abs) > 0.3f);
 
         File.WriteAllText(Source + "bad.wav", "not a wave file");
         player.path = "bad.wav";

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using NAudio.Wave;
+using NLayer;
 using UnityEngine;
 
 /// <summary>
-/// 音乐播放: 用 NAudio 打开 path 处的声音文件 (工程 Source 文件夹下), 在同一物体的 AudioSource 上播放、暂停、停止, 调节音量
+/// 音乐播放: 用 NAudio (wav) 和 NLayer (mp3) 打开 path 处的声音文件 (工程 Source 文件夹下), 在同一物体的 AudioSource 上播放、暂停、停止, 调节音量
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
 public class MusicPlayer : MonoBehaviour
@@ -49,17 +52,20 @@ public class MusicPlayer : MonoBehaviour
             }
             else
             {
-                // mp3: 逐帧读帧头 (Mp3FileReader 解码要用 Windows 的 ACM)
-                using (FileStream stream = File.OpenRead(file))
+                // mp3: NLayer 解码 (NAudio 的 Mp3FileReader 解码要用 Windows 的 ACM)
+                using (MpegFile reader = new MpegFile(file))
                 {
-                    Id3v2Tag.ReadTag(stream);
-                    Mp3Frame frame;
-                    while ((frame = Mp3Frame.LoadFromStream(stream, false)) != null)
+                    channels = reader.Channels;
+                    frequency = reader.SampleRate;
+                    List<float> all = new List<float>();
+                    float[] buffer = new float[4096];
+                    int read;
+                    while ((read = reader.ReadSamples(buffer, 0, buffer.Length)) > 0)
                     {
-                        samples += frame.SampleCount;
-                        channels = frame.ChannelMode == ChannelMode.Mono ? 1 : 2;
-                        frequency = frame.SampleRate;
+                        all.AddRange(buffer.Take(read));
                     }
+                    data = all.ToArray();
+                    samples = data.Length / channels;
                 }
                 if (samples == 0)
                 {
