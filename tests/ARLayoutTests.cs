@@ -154,6 +154,17 @@ public class ARLayoutTests : GameTest
         ARCompileUI.Instance.Delete(third);
         Assert.Equal((second, second.name), (ARCompileUI.Instance.textButDic[text].ContentObj, ARCompileUI.Instance.textButDic[text].ContentName));
         Assert.Empty(Runtime.Errors);
+
+        // saved and opened again: the page keeps its name, so the text button its page, and a page added then has its own
+        string page = second.name, project = all_project.btn_path;
+        EventSystem.Click(GameObject.Find("Canvas/SceneUI/TitleImage/Mask/Grid/scene_to_xml_op"));   // 保存
+        Restart();
+        all_project.btn_path = project;
+        cyderel.xml_to_scene_op.path = project + "project.xml";
+        OpenARProject(false);
+        second = ARCompileUI.Instance.textContentDic.Keys.Single();
+        Assert.Equal((page, second), (second.name, ARCompileUI.Instance.textButDic.Values.Single().ContentObj));
+        Assert.NotEqual(page, AddContent().name);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using UnityEngine.Events;
 
@@ -419,6 +420,10 @@ public class ARCompileUI : MonoBehaviour
         GameObject prefabGameObject = GameObject.Instantiate(ARUI.Instance.contentImage.gameObject);
         prefabGameObject.transform.localScale = Vector3.one;
         prefabGameObject.name = "ContentImage" + (textContentDic.Count + deleteTextContentDic.Count + 1) + ".txt";
+        for (int n = textContentDic.Count + deleteTextContentDic.Count + 2; textContentDic.Keys.Any(k => k.name == prefabGameObject.name); n++)
+        {
+            prefabGameObject.name = "ContentImage" + n + ".txt";   //打开的工程里的页保留保存时的名字: 新页不取已有页的名字
+        }
         prefabGameObject.transform.SetParent(ARUI.Instance.contentImage.transform.parent.transform);
         prefabGameObject.transform.localPosition = ARUI.Instance.contentImage.transform.localPosition;
         TextEditManager.Instance.SelectContainer(prefabGameObject.GetComponent<TextContainer>());
@@ -631,6 +636,7 @@ public class ARCompileUI : MonoBehaviour
             else if (item.Type == "Contenttext")
             {
                 GameObject textImageButton = SetAddContentButton();
+                textImageButton.name = item.XmlDa.Path;   //保存时的页名, 文本按钮按它绑定
                 textImageButton.transform.SetSiblingIndex(item.XmlDa.SiblingIndex);
                 textContentDic[textImageButton].BackName = item.XmlDa.ButtonName;
                 textContentDic[textImageButton].Volume = item.XmlDa.VolumeValue;
