@@ -72,8 +72,8 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
 
     void Awake()
     {
-        canvasObj = GameObject.Find("Canvas").gameObject;
-        transformObj = GameObject.Find("transform").gameObject;
+        canvasObj = GameObject.Find("Canvas");
+        transformObj = GameObject.Find("transform");
         mouseMove = new Vector3(-1.1f, -1.1f, -1.1f);
         _texture = new Texture2D(4, 4);
     }
@@ -176,7 +176,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
                     }
                 }
                 Vector3 newPosition = new Vector3(mouseMove.x, mouseMove.y + 0.1f, mouseMove.z);
-                GameObject cloneObj = SetLightType(newPosition).transform.gameObject;
+                GameObject cloneObj = SetLightType(newPosition);
 
                 mouseMove = new Vector3(-1.1f, -1.1f, -1.1f);
                 if (texture != null)
@@ -292,8 +292,8 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
                 foreach (var mf in mfs)
                     center += mf.bounds.center;
 
-                if (vtransform.transform.childCount != 0)
-                    center /= vtransform.transform.childCount;
+                if (vtransform.childCount != 0)
+                    center /= vtransform.childCount;
                 else
                     center = Vector3.zero;
                 var chilbounds = new Bounds(center, Vector3.zero);

@@ -159,7 +159,7 @@ public class TextUI : MonoBehaviour
             ARUI.Instance.SetImgae(textureObj.GetComponent<Image>(), uiXmlData.ButtonPath);
         }
 
-        textureObj.gameObject.SetActive(true);
+        textureObj.SetActive(true);
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public class TextureUI : MonoBehaviour
     {
         parentGO = this.gameObject;
         Instance = GetComponent<TextureUI>();
-        createObj = GameObject.Find(@"ParentObjcopy/1x1mian.obj").gameObject;
+        createObj = GameObject.Find(@"ParentObjcopy/1x1mian.obj");
         selectButton = parentGO.transform.Find("SelectButton").GetComponent<Button>();
         input = parentGO.transform.Find("NameInputField").GetComponent<InputField>();
     }
