@@ -236,7 +236,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
 
 
 
-            prefabObj.layer = 8;
+            prefabObj.layer = (int)EnumObjLayer.transform;
             ParentObj.Instance.SetParent(null, prefabObj);
 
         }
@@ -322,7 +322,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
             StartScript.insert_value(childObj, "uuid", System.Guid.NewGuid().ToString());
             StartScript.insert_value(childObj, "synchro", "false");
             StartScript.insert_value(childObj, "name", name);
-            childObj.layer = 8;
+            childObj.layer = (int)EnumObjLayer.transform;
             ParentObj.Instance.SetParent(null, childObj);
 
             return childObj;
