@@ -176,7 +176,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
                     }
                 }
                 Vector3 newPosition = new Vector3(mouseMove.x, mouseMove.y + 0.1f, mouseMove.z);
-                GameObject cloneObj = SetLightType(newPosition);
+                GameObject cloneObj = CreateObj(newPosition);
 
                 mouseMove = new Vector3(-1.1f, -1.1f, -1.1f);
                 if (texture != null)
@@ -192,7 +192,7 @@ public class AssetsOnDrag : MonoBehaviour, IPointerDownHandler, IDragHandler,IPo
     }
 
     #endregion
-    public GameObject SetLightType(Vector3 now_postion)
+    public GameObject CreateObj(Vector3 now_postion)
     {
         lightObjList = new List<GameObject>();
         GameObject prefabObj = null;
