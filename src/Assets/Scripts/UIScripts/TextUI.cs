@@ -15,7 +15,7 @@ public class TextUI : MonoBehaviour
     /// <summary>
     /// 文字对象
     /// </summary>
-    private GameObject textureObj;
+    private GameObject textButtonObj;
 
     /// <summary>
     /// 添加文字按钮
@@ -64,25 +64,25 @@ public class TextUI : MonoBehaviour
         //设置文字
         addButtonTextButton.onClick.AddListener(() =>
         {
-            SelectSpritetUI.Instance.SetTextAndTexture(textInputField,textureObj);
+            SelectSpritetUI.Instance.SetTextAndTexture(textInputField,textButtonObj);
         });
 
         //添加贴图
         addButtonTexturePathButton.onClick.AddListener(() =>
         {
-            SelectSpritetUI.Instance.SetTexture(null,string.Empty, textureObj.GetComponent<Image>(), buttonTextureInputField, true);
+            SelectSpritetUI.Instance.SetTexture(null,string.Empty, textButtonObj.GetComponent<Image>(), buttonTextureInputField, true);
         });
 
         buttonTextureInputField.onValueChanged.AddListener(var =>
         {
-            if(textureObj != null)
+            if(textButtonObj != null)
             {
-                if (ARCompileUI.Instance.textButDic.ContainsKey(textureObj))
+                if (ARCompileUI.Instance.textButDic.ContainsKey(textButtonObj))
                 {
                     if (buttonTextureInputField.transform.Find("Placeholder").GetComponent<Text>().text != "Enter text...")
                     {
-                        ARCompileUI.Instance.textButDic[textureObj].BackName = var;
-                        ARCompileUI.Instance.textButDic[textureObj].BackPath = buttonTextureInputField.transform.Find("Placeholder").GetComponent<Text>().text.Replace(all_project.btn_path.Replace("/", "\\"), string.Empty);
+                        ARCompileUI.Instance.textButDic[textButtonObj].BackName = var;
+                        ARCompileUI.Instance.textButDic[textButtonObj].BackPath = buttonTextureInputField.transform.Find("Placeholder").GetComponent<Text>().text.Replace(all_project.btn_path.Replace("/", "\\"), string.Empty);
                     }
                 }              
             }        
@@ -149,42 +149,42 @@ public class TextUI : MonoBehaviour
        
         buttonTextureInputField.text = uiXmlData.ButtonName;
 
-        textureObj.transform.localPosition = uiXmlData.Position;
-        textureObj.transform.localScale = uiXmlData.Scale;
-        textureObj.transform.SetSiblingIndex(uiXmlData.SiblingIndex);
+        textButtonObj.transform.localPosition = uiXmlData.Position;
+        textButtonObj.transform.localScale = uiXmlData.Scale;
+        textButtonObj.transform.SetSiblingIndex(uiXmlData.SiblingIndex);
          
         if(uiXmlData.ButtonPath != string.Empty && uiXmlData.ButtonPath != null)
         {
             buttonTextureInputField.transform.Find("Placeholder").GetComponent<Text>().text = uiXmlData.ButtonPath;
-            ARUI.Instance.SetImgae(textureObj.GetComponent<Image>(), uiXmlData.ButtonPath);
+            ARUI.Instance.SetImgae(textButtonObj.GetComponent<Image>(), uiXmlData.ButtonPath);
         }
 
-        textureObj.SetActive(true);
+        textButtonObj.SetActive(true);
     }
 
     /// <summary>
     /// 传入文本对象
     /// </summary>
-    /// <param name="_textureObj">文本对象</param>
-    public void SetOBJ(GameObject _textureObj)
+    /// <param name="_textButtonObj">文本对象</param>
+    public void SetOBJ(GameObject _textButtonObj)
     {
         typeDropdown.value = 2;
-        textureObj = _textureObj;
+        textButtonObj = _textButtonObj;
 
         buttonTextureInputField.transform.Find("Placeholder").GetComponent<Text>().text = "Enter text...";
 
-        if (ARCompileUI.Instance.textButDic[_textureObj].BackName != null)
+        if (ARCompileUI.Instance.textButDic[_textButtonObj].BackName != null)
         {
-            buttonTextureInputField.text = ARCompileUI.Instance.textButDic[_textureObj].BackName;
+            buttonTextureInputField.text = ARCompileUI.Instance.textButDic[_textButtonObj].BackName;
         }
         else
         {
             buttonTextureInputField.text = string.Empty;
         }
       
-        if(ARCompileUI.Instance.textButDic[_textureObj].ContentObj != null)
+        if(ARCompileUI.Instance.textButDic[_textButtonObj].ContentObj != null)
         {
-            textInputField.text = ARCompileUI.Instance.textButDic[_textureObj].ContentObj.name;
+            textInputField.text = ARCompileUI.Instance.textButDic[_textButtonObj].ContentObj.name;
         }
         else
         {
