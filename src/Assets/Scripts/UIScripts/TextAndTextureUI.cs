@@ -335,10 +335,10 @@ public class TextAndTextureUI : MonoBehaviour
     /// <summary>
     /// 传入文本对象
     /// </summary>
-    /// <param name="_textureObj">文本对象</param>
-    public void SetOBJ(GameObject _textureObj)
+    /// <param name="_contentObj">文本对象</param>
+    public void SetOBJ(GameObject _contentObj)
     {
-        contentObj = _textureObj;    
+        contentObj = _contentObj;    
         volumeSlider.value = contentObj.GetComponent<Image>().color.a;
     }
 }
