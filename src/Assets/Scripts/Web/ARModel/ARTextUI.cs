@@ -180,11 +180,11 @@ public class ARTextUI : MonoBehaviour {
     }
 
     //位置插入编辑物体引用并将数据反映到UI上
-    public void SetOBJ(GameObject _texture)
+    public void SetOBJ(GameObject _textObj)
     {
         parentGO.SetActive(true);//添加进来先默认激活
-        textureObj = _texture;//拷贝物体
-        text = _texture.transform.Find("Text").gameObject.GetComponent<Text>();//获取物体上的组件
+        textureObj = _textObj;//拷贝物体
+        text = _textObj.transform.Find("Text").gameObject.GetComponent<Text>();//获取物体上的组件
         if (typeDic.ContainsKey(text.font.name.ToString()))//查看返回的值是否包含在字典中的key里
         {
             fontDropdown.value = typeDic[text.font.name.ToString()];//将字典中对应的value赋值下拉列表
