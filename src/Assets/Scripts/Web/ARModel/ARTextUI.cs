@@ -185,9 +185,9 @@ public class ARTextUI : MonoBehaviour {
         parentGO.SetActive(true);//添加进来先默认激活
         textureObj = _textObj;//拷贝物体
         text = _textObj.transform.Find("Text").gameObject.GetComponent<Text>();//获取物体上的组件
-        if (typeDic.ContainsKey(text.font.name.ToString()))//查看返回的值是否包含在字典中的key里
+        if (typeDic.ContainsKey(text.font.name))//查看返回的值是否包含在字典中的key里
         {
-            fontDropdown.value = typeDic[text.font.name.ToString()];//将字典中对应的value赋值下拉列表
+            fontDropdown.value = typeDic[text.font.name];//将字典中对应的value赋值下拉列表
         }
 
         if (sizeDic.ContainsKey(text.fontSize.ToString()))
