@@ -9,7 +9,7 @@ public class AR_manyou_camera : MonoBehaviour {
     float d_time, d_time1, jishi, jishi1;
     int count, count1;
     float len;
-    public static  bool test=false;
+    public static  bool playing=false;
     public static GameObject targer;
     bool xunhuan;
     void Start () {
@@ -17,7 +17,7 @@ public class AR_manyou_camera : MonoBehaviour {
 	}
     public void camera_manyou(GameObject obj)
     {
-        test = false;
+        playing = false;
         count = 0;
         count1 = 0;
         list.Clear();
@@ -61,7 +61,7 @@ public class AR_manyou_camera : MonoBehaviour {
    
         this.gameObject.transform.eulerAngles = list[0].transform.eulerAngles;
         this.gameObject.transform.position = list[0].transform.position + new Vector3(0, 10, 0);
-         test = true;
+         playing = true;
 
        
 
@@ -75,7 +75,7 @@ public class AR_manyou_camera : MonoBehaviour {
     void FixedUpdate()
     {       
 
-        if (test)
+        if (playing)
         {
 
             if (jishi + d_time <= Time.time)
@@ -97,7 +97,7 @@ public class AR_manyou_camera : MonoBehaviour {
                 }
                 else if (xunhuan == true)
                 {
-                    test = false;
+                    playing = false;
                     jishi = 0;
                     jishi1 = 0;
                     d_time = 0;
@@ -107,7 +107,7 @@ public class AR_manyou_camera : MonoBehaviour {
 
                     this.gameObject.transform.eulerAngles = list[0].transform.eulerAngles;
                     this.gameObject.transform.position = list[0].transform.position  + new Vector3(0, 10, 0);
-                    test = true;
+                    playing = true;
                 }
             }
         }
