@@ -28,7 +28,7 @@ public class AR_manyou : MonoBehaviour {
     public static List<xian_table> all_x_d = new List<xian_table>();
     public static GameObject obj = null;
     GameObject go;
-    float l;
+    float hoverTime;
     bool yidong;
     GameObject yd_obj;
     Vector3 c_vec;
@@ -266,11 +266,11 @@ public class AR_manyou : MonoBehaviour {
             if (hit.collider.gameObject != go)
             {
                 go = hit.collider.gameObject;
-                l = 0;
+                hoverTime = 0;
             }
             else
             {
-                l += Time.deltaTime;
+                hoverTime += Time.deltaTime;
             }
            
             if (!yidong)
@@ -332,12 +332,12 @@ public class AR_manyou : MonoBehaviour {
                         Destroy(jt_obj);
                         zhuang_obj = null;
                         x_d[x_d.Count - 1].two_xian = null;
-                        List<xian_data> l = new List<xian_data>();
+                        List<xian_data> path_data = new List<xian_data>();
                         for (int i = 0; i < x_d.Count; i++)
                         {
-                            l.Add(new xian_data(x_d[i].obj_name, x_d[i].first_xian,x_d[i].two_xian,xian));
+                            path_data.Add(new xian_data(x_d[i].obj_name, x_d[i].first_xian,x_d[i].two_xian,xian));
                         }
-                        all_x_d.Add(new xian_table(30,false, l));
+                        all_x_d.Add(new xian_table(30,false, path_data));
                         x_d.Clear();
 
             }
@@ -403,7 +403,7 @@ public class AR_manyou : MonoBehaviour {
                     else
                     {
                         yc_tm = Time.time;
-                        if (l > 0.5f)
+                        if (hoverTime > 0.5f)
                         {
                             if (hit.collider.name.Contains("dian"))
                             {
