@@ -185,10 +185,10 @@ public class ARUI : MonoBehaviour {
     public void SetImgae(Image _ima, string _path)
     {
         ARCameraInit.Instance.SetPathList(_path, _path);
-        StartCoroutine(GetPath(_ima, _path));
+        StartCoroutine(LoadImage(_ima, _path));
     }
 
-    IEnumerator GetPath(Image _ima, string _path)
+    IEnumerator LoadImage(Image _ima, string _path)
     {
         // 为窗体上的IMAGE直接加载本地图片
         _ima.gameObject.SetActive(true);
