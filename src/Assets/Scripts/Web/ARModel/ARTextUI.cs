@@ -105,9 +105,9 @@ public class ARTextUI : MonoBehaviour {
             isBold = !isBold;//切换加粗状态
             boldButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Texture/AR/Bold" + (isBold == false ? 1 : 2));
             //设置高亮图片
-            SpriteState s = boldButton.GetComponent<Button>().spriteState;
+            SpriteState s = boldButton.spriteState;
             s.highlightedSprite = Resources.Load("Texture/AR/Bold" + (isBold == false ? 1 : 2), typeof(Sprite)) as Sprite;
-            boldButton.GetComponent<Button>().spriteState = s;//最后赋值按钮
+            boldButton.spriteState = s;//最后赋值按钮
             GetFont();
         });
 
@@ -115,9 +115,9 @@ public class ARTextUI : MonoBehaviour {
             isItalic = !isItalic;//切换倾斜状态
             italicButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Texture/AR/Italic" + (isItalic == false ? 1 : 2));
             //设置高亮图片
-            SpriteState s = italicButton.GetComponent<Button>().spriteState;
+            SpriteState s = italicButton.spriteState;
             s.highlightedSprite = Resources.Load("Texture/AR/Italic" + (isItalic == false ? 1 : 2), typeof(Sprite)) as Sprite;
-            italicButton.GetComponent<Button>().spriteState = s;//最后赋值按钮
+            italicButton.spriteState = s;//最后赋值按钮
             GetFont();
         });
 

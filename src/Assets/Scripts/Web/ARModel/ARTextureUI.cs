@@ -37,7 +37,7 @@ public class ARTextureUI : MonoBehaviour {
         volumeSlider.onValueChanged.AddListener(var => {
             if(ima != null)
             {
-                ima.GetComponent<Image>().color = new Color(ima.GetComponent<Image>().color.r, ima.GetComponent<Image>().color.g, ima.GetComponent<Image>().color.b, var);
+                ima.color = new Color(ima.color.r, ima.color.g, ima.color.b, var);
                 volumeText.text = (var * 100f).ToString("#0");
             }
         });
