@@ -198,11 +198,11 @@ public class TextAndTextureUI : MonoBehaviour
 
                 volumeText.text = (volumeSlider.value * 100).ToString("#0") + "%";
 
-                foreach (KeyValuePair<GameObject, ContentTextAttribute> temp in ARCompileUI.Instance.textContentDic)
+                foreach (KeyValuePair<GameObject, ContentTextAttribute> page in ARCompileUI.Instance.textContentDic)
                 {
-                    if (temp.Value.ThisObj == contentObj)
+                    if (page.Value.ThisObj == contentObj)
                     {
-                        temp.Value.Volume = contentObj.GetComponent<Image>().color.a;
+                        page.Value.Volume = contentObj.GetComponent<Image>().color.a;
                     }
                 }
             }
