@@ -168,9 +168,9 @@ public class AttributeUI : MonoBehaviour {
             () => {
                 arrowsleftImage.gameObject.SetActive(!arrowsleftImage.gameObject.activeSelf);
                 if (arrowsleftImage.gameObject.activeSelf) {
-                    arrowsleftButton.transform.Find("Datatotrigger").transform.localRotation = Quaternion.Euler(0, 0, 0);
+                    arrowsleftButton.transform.Find("Datatotrigger").localRotation = Quaternion.Euler(0, 0, 0);
                 } else {
-                    arrowsleftButton.transform.Find("Datatotrigger").transform.localRotation = Quaternion.Euler(0, 0, 90);
+                    arrowsleftButton.transform.Find("Datatotrigger").localRotation = Quaternion.Euler(0, 0, 90);
                 }
             }
         );
@@ -222,7 +222,7 @@ public class AttributeUI : MonoBehaviour {
         StartScript.SetScrollSensitivity(scroll);
 
         addmodule.transform.parent.gameObject.SetActive(true);
-        addmodule.transform.parent.transform.SetSiblingIndex(prefabGrid.transform.childCount);
+        addmodule.transform.parent.SetSiblingIndex(prefabGrid.transform.childCount);
 
         if (Input.GetMouseButtonDown(0) && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()) {
             inputObj.SetActive(false);
@@ -271,17 +271,17 @@ public class AttributeUI : MonoBehaviour {
                 TransformUI.Instance.SetOBJ(obj, _name);
 
 			foreach (Transform child_ in prefabGrid.transform) {
-				if(child_.gameObject.name == "Rotate" && null != obj.GetComponent<AddRot>( ) && child_.transform.Find("Rotate").GetComponent<ui_rotate>( ).obj == obj){
+				if(child_.gameObject.name == "Rotate" && null != obj.GetComponent<AddRot>( ) && child_.Find("Rotate").GetComponent<ui_rotate>( ).obj == obj){
 					child_.gameObject.SetActive(true);
-					obj.GetComponent<AddRot>( ).Set(child_.transform.Find("Rotate").GetComponent<ui_rotate>( ));
+					obj.GetComponent<AddRot>( ).Set(child_.Find("Rotate").GetComponent<ui_rotate>( ));
 				}
-				if(child_.gameObject.name == "Scale" && null != obj.GetComponent<AddSca>( ) && child_.transform.Find("Zoom").GetComponent<ui_zoom>( ).obj == obj){
+				if(child_.gameObject.name == "Scale" && null != obj.GetComponent<AddSca>( ) && child_.Find("Zoom").GetComponent<ui_zoom>( ).obj == obj){
 					child_.gameObject.SetActive(true);
-					obj.GetComponent<AddSca>( ).Set(child_.transform.Find("Zoom").GetComponent<ui_zoom>( ));
+					obj.GetComponent<AddSca>( ).Set(child_.Find("Zoom").GetComponent<ui_zoom>( ));
 				}
-				if(child_.gameObject.name == "Move" && null != obj.GetComponent<AddPos>( ) && child_.transform.Find("Move").GetComponent<Test_>( ).obj == obj){
+				if(child_.gameObject.name == "Move" && null != obj.GetComponent<AddPos>( ) && child_.Find("Move").GetComponent<Test_>( ).obj == obj){
 					child_.gameObject.SetActive(true);
-					obj.GetComponent<AddPos>( ).Set(child_.transform.Find("Move").GetComponent<Test_>( ));
+					obj.GetComponent<AddPos>( ).Set(child_.Find("Move").GetComponent<Test_>( ));
 				}
 			}
 
