@@ -59,8 +59,8 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
         for (int i = 0; i < go.transform.childCount; i++)
         {
             //2.1 获取当前节点的某个属性节点
-            string _go = go.transform.GetChild(i).gameObject.name;
-            if (_go.StartsWith(string.Format("{0}:", field)))
+            string objname = go.transform.GetChild(i).gameObject.name;
+            if (objname.StartsWith(string.Format("{0}:", field)))
             {
                 go.transform.GetChild(i).transform.name = string.Format("{0}:{1}", field, value);
                 return "update";
