@@ -33,9 +33,9 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
     }
     private void Awake()
     {
-        canvasObj = GameObject.Find("Canvas").gameObject;
+        canvasObj = GameObject.Find("Canvas");
         panelLightObj = canvasObj.transform.Find("PanelLightObj").gameObject;
-        transformObj = GameObject.Find("transform").gameObject;
+        transformObj = GameObject.Find("transform");
         mouseMove = new Vector3(-1.1f, -1.1f, -1.1f);
     }
    
@@ -62,7 +62,7 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
             string objname = go.transform.GetChild(i).gameObject.name;
             if (objname.StartsWith(string.Format("{0}:", field)))
             {
-                go.transform.GetChild(i).transform.name = string.Format("{0}:{1}", field, value);
+                go.transform.GetChild(i).name = string.Format("{0}:{1}", field, value);
                 return "update";
             }
         }
@@ -77,7 +77,7 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
     public void SetLightType(string name)
     {
         lightObjList = new List<GameObject>();
-        prefabLightObj = Instantiate(panelLightObj) as GameObject;
+        prefabLightObj = Instantiate(panelLightObj);
         prefabLightObj.SetActive(true);
         prefabLightObj.layer = 8;
         prefabLightObj.tag = tagString;
