@@ -79,7 +79,7 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
         lightObjList = new List<GameObject>();
         prefabLightObj = Instantiate(panelLightObj);
         prefabLightObj.SetActive(true);
-        prefabLightObj.layer = 8;
+        prefabLightObj.layer = (int)EnumObjLayer.transform;
         prefabLightObj.tag = tagString;
         //灯光及其各部分都要保存
         foreach (Transform part in prefabLightObj.transform)
