@@ -29,7 +29,7 @@ public class LoginUI : MonoBehaviour
     {
         parentGO = this.gameObject;
         loginUI = parentGO.GetComponent<LoginUI>();
-        canvas = GameObject.Find("Canvas").gameObject;
+        canvas = GameObject.Find("Canvas");
         filledImage = parentGO.transform.Find("FilledImage/Image").GetComponent<Image>();
         loginText = parentGO.transform.Find("Text").GetComponent<Text>();
         StartCoroutine(SetInit());
@@ -42,7 +42,7 @@ public class LoginUI : MonoBehaviour
          {
              yield return 1;
          }
-         go = GameObject.Find("Container/Cube").gameObject;
+         go = GameObject.Find("Container/Cube");
          go.GetComponent<MeshRenderer>().enabled = true;
     }
     void Start()
