@@ -126,7 +126,7 @@ public class GetAssetBundle : MonoBehaviour
 	IEnumerator GetABIE(string name){
 		
 		
-	    string _name;
+	    string bundleName;
 		switch (name)
 		{
 		case "AnimatorObj":
@@ -137,63 +137,63 @@ public class GetAssetBundle : MonoBehaviour
 		case "xyplan":
 		case "xzplan":
 		case "yzplan":
-			_name = "UIPrefabs";
+			bundleName = "UIPrefabs";
 			break;
 		case "ar_publish":
 		case "EditObj_Image":
 		case "EditObj_Text":
-			_name = "VRPrefabs";
+			bundleName = "VRPrefabs";
 			break;
 		case "ARHelpUI":
 		case "HelpUI":
-			_name = "HelpPrefabs";
+			bundleName = "HelpPrefabs";
 			break;
 		case "Galaxy_star":
-			_name = "Particles";
+			bundleName = "Particles";
 			break;
 		case "AttributeUI":
 		case "Move":
 		case "Rotate":
 		case "Zoom":
-			_name = "AttributeUI";
+			bundleName = "AttributeUI";
 			break;
 		case "ColorUI":
 		case "ColorWindow":
-			_name = "ColorUI";
+			bundleName = "ColorUI";
 			break;
 		case "Manager":
 		case "MaterialsUI":
 		case "ToggleUI":
 		case "URL":
 		case "VideoObject":
-			_name = "PublicAttribute";
+			bundleName = "PublicAttribute";
 			break;
 		case "ProgressBarUI":
 		case "ProgressBarUI_ar":
 		case "ProgressBarUI_file":
 		case "ProgressBarUI_obj":
 		case "ProgressBarUI_xml_loader":
-			_name = "ProgressBarUI";
+			bundleName = "ProgressBarUI";
 			break;
 		case "Select_project_window_Bg":
 		case "SignInUI":
-			_name = "LoginTweenUI";
+			bundleName = "LoginTweenUI";
 			break;
 		default:
-			_name = name;
+			bundleName = name;
 			break;
 	    }
 
 	    WWW www;
 
-	    if (_name.Contains("_asset"))
+	    if (bundleName.Contains("_asset"))
 	    {
 	        yield return null;
-	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + _name.ToLower() + ".unity3d");
+	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + bundleName.ToLower() + ".unity3d");
 	    }
 	    else
 	    {
-	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + _name.ToLower() + "_prefab.unity3d");
+	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + bundleName.ToLower() + "_prefab.unity3d");
 	    }
 
 
@@ -203,19 +203,19 @@ public class GetAssetBundle : MonoBehaviour
 			yield return 1;
 		}
 
-        if (!assetBundleDic.ContainsKey(_name.ToLower()))
+        if (!assetBundleDic.ContainsKey(bundleName.ToLower()))
 		{
-			assetBundleDic.Add(_name.ToLower(),www.assetBundle);
+			assetBundleDic.Add(bundleName.ToLower(),www.assetBundle);
 		}
 
 		if (assetBundleObjDic.ContainsKey(name))
 		{
-			assetBundleObjDic[name] = assetBundleDic[_name.ToLower()].LoadAsset(name);
+			assetBundleObjDic[name] = assetBundleDic[bundleName.ToLower()].LoadAsset(name);
 			
 		}
 		else
 		{
-			assetBundleObjDic.Add(name, assetBundleDic[_name.ToLower()].LoadAsset(name));
+			assetBundleObjDic.Add(name, assetBundleDic[bundleName.ToLower()].LoadAsset(name));
 		}
 
         yield return null;
