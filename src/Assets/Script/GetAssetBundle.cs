@@ -54,13 +54,13 @@ public class GetAssetBundle : MonoBehaviour
 	}
 
 	IEnumerator GetTable(){
-		WWW www4 = new WWW("file://" + Application.streamingAssetsPath + "/logintexture_asset.unity3d");
-		yield return www4;
-		assetObj = www4.assetBundle;
-		WWW www3 = new WWW("file://" + Application.streamingAssetsPath + "/loginui_prefab.unity3d");
-		yield return www3;
+		WWW wwwLoginTexture = new WWW("file://" + Application.streamingAssetsPath + "/logintexture_asset.unity3d");
+		yield return wwwLoginTexture;
+		assetObj = wwwLoginTexture.assetBundle;
+		WWW wwwLoginUI = new WWW("file://" + Application.streamingAssetsPath + "/loginui_prefab.unity3d");
+		yield return wwwLoginUI;
 
-		uiObj = GameObject.Instantiate(www3.assetBundle.LoadAsset("LoginUI")) as GameObject;
+		uiObj = GameObject.Instantiate(wwwLoginUI.assetBundle.LoadAsset("LoginUI")) as GameObject;
 		uiObj.name = "LoginUI";
 		uiObj.transform.parent = GameObject.Find("Canvas").transform;
 		uiObj.transform.localPosition = Vector3.zero;
@@ -95,15 +95,15 @@ public class GetAssetBundle : MonoBehaviour
 
 		yield return new WaitForSeconds(0.2f);
 
-		WWW www2 = new WWW("file://" + Application.streamingAssetsPath + "/TableText/TextureTable.txt");
+		WWW wwwTextureTable = new WWW("file://" + Application.streamingAssetsPath + "/TableText/TextureTable.txt");
 
-		while (!www2.isDone)
+		while (!wwwTextureTable.isDone)
 		{
-			uiObj.GetComponent<LoginUI>().SetData(www2.progress);
+			uiObj.GetComponent<LoginUI>().SetData(wwwTextureTable.progress);
 			yield return 1;
 		}
 
-		strtext = www2.text;
+		strtext = wwwTextureTable.text;
 		strtext = strtext.Replace("\r\n"," ");
 		assetBundleStr = strtext.Split(' ');
 		yield return assetBundleStr;
