@@ -44,8 +44,7 @@ public class GetAssetBundle : MonoBehaviour
 			
 			return assetBundleTextureDic[name];
 		}
-		Texture2D tex2D = new Texture2D(10,10);
-		return tex2D;
+		return new Texture2D(10,10);
 	}
 
 	// Update is called once per frame
