@@ -45,9 +45,9 @@ public class Test_ : MonoBehaviour
     float distance_x = 0f;
     float distance_y = 0f;
     float distance_z = 0f;
-    float temp_x = 0;
-    float temp_y = 0;
-    float temp_z = 0;
+    float angle_x = 0;
+    float angle_y = 0;
+    float angle_z = 0;
     Vector3 myValue = new Vector3(0.0f, 0.0f, 0.0f);
 
     #region Start、Update
@@ -174,103 +174,103 @@ public class Test_ : MonoBehaviour
 
     void pianyi()
     {
-        temp_x = 0;    //空着的轴不偏转，不沿用上次预览的角度
-        temp_y = 0;
-        temp_z = 0;
+        angle_x = 0;    //空着的轴不偏转，不沿用上次预览的角度
+        angle_y = 0;
+        angle_z = 0;
         if (input_x.text != string.Empty)
         {
-            temp_x = float.Parse(input_x.text);
+            angle_x = float.Parse(input_x.text);
         }
         if (input_y.text != string.Empty)
         {
-            temp_y = float.Parse(input_y.text);
+            angle_y = float.Parse(input_y.text);
         }
         if (input_z.text != string.Empty)
         {
-            temp_z = float.Parse(input_z.text);
+            angle_z = float.Parse(input_z.text);
         }
         if (input_x.text == string.Empty)
         {
             if (Toggle_X.GetComponent<Toggle>().isOn == true)
             {
-                distance_x = Mathf.Cos(Mathf.PI * temp_x / 180) * float.Parse(input_distance.text);
+                distance_x = Mathf.Cos(Mathf.PI * angle_x / 180) * float.Parse(input_distance.text);
             }
             else
             {
-                distance_x = Mathf.Cos(Mathf.PI * temp_x / 180) * float.Parse(input_distance.text) * -1;
+                distance_x = Mathf.Cos(Mathf.PI * angle_x / 180) * float.Parse(input_distance.text) * -1;
             }
 
 
             if (Toggle_Y.GetComponent<Toggle>().isOn == true)
             {
-                distance_y = Mathf.Cos(Mathf.PI * temp_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_y / 180);
+                distance_y = Mathf.Cos(Mathf.PI * angle_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_y / 180);
             }
             else
             {
-                distance_y = Mathf.Cos(Mathf.PI * temp_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_y / 180) * -1;
+                distance_y = Mathf.Cos(Mathf.PI * angle_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_y / 180) * -1;
             }
 
             if (Toggle_Z.GetComponent<Toggle>().isOn == true)
             {
-                distance_z = Mathf.Cos(Mathf.PI * temp_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_z / 180);
+                distance_z = Mathf.Cos(Mathf.PI * angle_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_z / 180);
             }
             else
             {
-                distance_z = Mathf.Cos(Mathf.PI * temp_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_z / 180) * -1;
+                distance_z = Mathf.Cos(Mathf.PI * angle_x / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_z / 180) * -1;
             }
         }
         if (input_y.text == string.Empty)
         {
             if (Toggle_Y.GetComponent<Toggle>().isOn == true)
             {
-                distance_y = Mathf.Cos(Mathf.PI * temp_y / 180) * float.Parse(input_distance.text);
+                distance_y = Mathf.Cos(Mathf.PI * angle_y / 180) * float.Parse(input_distance.text);
             }
             else
             {
-                distance_y = Mathf.Cos(Mathf.PI * temp_y / 180) * float.Parse(input_distance.text) * -1;
+                distance_y = Mathf.Cos(Mathf.PI * angle_y / 180) * float.Parse(input_distance.text) * -1;
             }
             if (Toggle_Z.GetComponent<Toggle>().isOn == true)
             {
-                distance_z = Mathf.Cos(Mathf.PI * temp_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_z / 180);
+                distance_z = Mathf.Cos(Mathf.PI * angle_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_z / 180);
             }
             else
             {
-                distance_z = Mathf.Cos(Mathf.PI * temp_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_z / 180) * -1;
+                distance_z = Mathf.Cos(Mathf.PI * angle_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_z / 180) * -1;
             }
             if (Toggle_X.GetComponent<Toggle>().isOn == true)
             {
-                distance_x = Mathf.Cos(Mathf.PI * temp_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_x / 180);
+                distance_x = Mathf.Cos(Mathf.PI * angle_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_x / 180);
             }
             else
             {
-                distance_x = Mathf.Cos(Mathf.PI * temp_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_x / 180) * -1;
+                distance_x = Mathf.Cos(Mathf.PI * angle_y / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_x / 180) * -1;
             }
         }
         if (input_z.text == string.Empty)
         {
             if (Toggle_Z.GetComponent<Toggle>().isOn == true)
             {
-                distance_z = Mathf.Cos(Mathf.PI * temp_z / 180) * float.Parse(input_distance.text);
+                distance_z = Mathf.Cos(Mathf.PI * angle_z / 180) * float.Parse(input_distance.text);
             }
             else
             {
-                distance_z = Mathf.Cos(Mathf.PI * temp_z / 180) * float.Parse(input_distance.text) * -1;
+                distance_z = Mathf.Cos(Mathf.PI * angle_z / 180) * float.Parse(input_distance.text) * -1;
             }
             if (Toggle_X.GetComponent<Toggle>().isOn == true)
             {
-                distance_x = Mathf.Cos(Mathf.PI * temp_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_x / 180);
+                distance_x = Mathf.Cos(Mathf.PI * angle_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_x / 180);
             }
             else
             {
-                distance_x = Mathf.Cos(Mathf.PI * temp_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_x / 180) * -1;
+                distance_x = Mathf.Cos(Mathf.PI * angle_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_x / 180) * -1;
             }
             if (Toggle_Y.GetComponent<Toggle>().isOn == true)
             {
-                distance_y = Mathf.Cos(Mathf.PI * temp_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_y / 180);
+                distance_y = Mathf.Cos(Mathf.PI * angle_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_y / 180);
             }
             else
             {
-                distance_y = Mathf.Cos(Mathf.PI * temp_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * temp_y / 180) * -1;
+                distance_y = Mathf.Cos(Mathf.PI * angle_z / 180) * float.Parse(input_distance.text) * Mathf.Sin(Mathf.PI * angle_y / 180) * -1;
             }
         }
     }
