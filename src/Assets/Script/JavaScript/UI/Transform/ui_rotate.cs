@@ -134,7 +134,7 @@ public class ui_rotate : MonoBehaviour
                 }
                 Gettheangle();
 
-                gg();
+                pianyi();
                     leixing();
         }
         emptyAxisCount = 0;
@@ -151,14 +151,14 @@ public class ui_rotate : MonoBehaviour
     {
         if (movemode.GetComponent<Dropdown>().value == 0)
         {
-            dd(Ease.Linear);
+            xuanzhuan(Ease.Linear);
         }
         else
         {
-            dd(Ease.InOutSine);
+            xuanzhuan(Ease.InOutSine);
         }
     }
-    private void gg()
+    private void pianyi()
     {
         if (input_x.text == string.Empty)
         {
@@ -218,7 +218,7 @@ public class ui_rotate : MonoBehaviour
             }
         }
     }
-    private void dd(Ease type)
+    private void xuanzhuan(Ease type)
     {
         if (input_x.text == string.Empty)
         {
