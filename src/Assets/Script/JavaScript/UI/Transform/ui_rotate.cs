@@ -312,7 +312,7 @@ public class ui_rotate : MonoBehaviour
         }
         else if (input_quan.text == string.Empty && input_du.text == string.Empty)
         {
-            theangle = slider_theangle.GetComponent<Slider>().value * 360;
+            theangle = slider_theangle.value * 360;
         }
     }
 
