@@ -23,7 +23,7 @@ public class WuPinTiShi : MonoBehaviour {
         target = obj1;
         print(target);
         if(copyTarget!=null)
-            GameObject.Destroy(copyTarget.gameObject);
+            GameObject.Destroy(copyTarget);
         GameObject[] copys = GameObject.FindGameObjectsWithTag("copyTarget");
         for (int i = 0;i < copys.Length; i++)
         {
@@ -70,7 +70,7 @@ public class WuPinTiShi : MonoBehaviour {
     public void qilai()
     {
         if (copyTarget != null)
-            GameObject.Destroy(copyTarget.gameObject);
+            GameObject.Destroy(copyTarget);
         GameObject[] copys = GameObject.FindGameObjectsWithTag("copyTarget");
         for (int i = 0; i < copys.Length; i++)
         {
