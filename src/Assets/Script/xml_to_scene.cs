@@ -62,13 +62,13 @@ public class xml_to_scene : MonoBehaviour
 
     IEnumerator go_loader()
     {
-        for (int i = 0; i < dirss.Count; i++)
+        for (int i = 0; i < image_list.Count; i++)
         {
-            WWW down = new WWW(dirss[i]);
+            WWW down = new WWW(image_list[i]);
             yield return down;
             if (down.error == null)
             {
-                dirs.Add(new texture_struct(dirss[i], down.texture));
+                texture_list.Add(new texture_struct(image_list[i], down.texture));
             }
             else
             {
@@ -131,8 +131,8 @@ public class xml_to_scene : MonoBehaviour
         }
     }
 
-    public static List<texture_struct> dirs = new List<texture_struct>();
-    public static List<string> dirss = new List<string>();
+    public static List<texture_struct> texture_list = new List<texture_struct>();
+    public static List<string> image_list = new List<string>();
 
     public static void _a(string classname, string methed, object[] obj)
     {
@@ -298,7 +298,7 @@ public class xml_to_scene : MonoBehaviour
             {
                 if (Path.GetExtension(s) == ".jpg" || Path.GetExtension(s) == ".png")
                 {
-                    dirss.Add("file://" + s.Replace("/", "\\"));
+                    image_list.Add("file://" + s.Replace("/", "\\"));
                 }
             }
         }
@@ -474,13 +474,13 @@ public class xml_to_scene : MonoBehaviour
                                     m++;
                                     if (node.Attributes[k + 3 + j * 6 + m].Value.Contains("_texture"))
                                     {
-                                        for (int i2 = 0; i2 < dirs.Count; i2++)
+                                        for (int i2 = 0; i2 < texture_list.Count; i2++)
                                         {
-                                            Debug.Log(dirs[i2].name);
-                                            if (dirs[i2].name == ("file://" + all_project.btn_path.Replace("/", "\\") + "Texture\\" + (node.Attributes[k + 3 + j * 6 + m].Value.Replace("_textured", string.Empty))))
+                                            Debug.Log(texture_list[i2].name);
+                                            if (texture_list[i2].name == ("file://" + all_project.btn_path.Replace("/", "\\") + "Texture\\" + (node.Attributes[k + 3 + j * 6 + m].Value.Replace("_textured", string.Empty))))
                                             {
-                                                mat.SetTexture("_MainTex", dirs[i2].td);
-                                                ARCameraInit.Instance.SetPathList(dirs[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty), dirs[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty));
+                                                mat.SetTexture("_MainTex", texture_list[i2].td);
+                                                ARCameraInit.Instance.SetPathList(texture_list[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty), texture_list[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty));
                                                 mat.mainTexture.name = node.Attributes[k + 3 + j * 6 + m].Value;
                                             }
                                         }
@@ -680,14 +680,14 @@ public class xml_to_scene : MonoBehaviour
         loading_bar.transform.FindChild("ProgressBarUI_xml_loader").GetComponent<DG.Tweening.DOTweenAnimation>().DOPlayForward();
         yield return new WaitForSeconds(1);
 
-        for (int i = 0; i < dirss.Count; i++)
+        for (int i = 0; i < image_list.Count; i++)
         {
-            WWW down = new WWW(dirss[i]);
+            WWW down = new WWW(image_list[i]);
             yield return down;
             done++;
             if (down.error == null)
             {
-                dirs.Add(new texture_struct(dirss[i], down.texture));
+                texture_list.Add(new texture_struct(image_list[i], down.texture));
             }
             else
             {
@@ -699,7 +699,7 @@ public class xml_to_scene : MonoBehaviour
         loading_bar.transform.FindChild("ProgressBarUI_xml_loader/BackSlider").GetComponent<Slider>().value = 0f;
         yield return 1;
 
-        while (done != dirss.Count)
+        while (done != image_list.Count)
         {
             yield return new WaitForFixedUpdate();
         }
