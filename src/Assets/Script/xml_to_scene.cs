@@ -744,12 +744,12 @@ public class xml_to_scene : MonoBehaviour
                 }
                 else
                 {
-                    GameObject objs = new GameObject();
-                    objs.transform.parent = GameObject.Find("ParentObjcopy").transform;
-                    objs.name = xnl[i].Attributes[0].Value;
-                    objs.AddComponent<OBJ>().objPath = all_project.btn_path + "Model/" + xnl[i].Attributes[0].Value.Replace(".obj", "") + "/" + xnl[i].Attributes[0].Value;
-                    objs.GetComponent<OBJ>().usemultobj = true;
-                    objs.GetComponent<OBJ>().go_load();
+                    GameObject modelObj = new GameObject();
+                    modelObj.transform.parent = GameObject.Find("ParentObjcopy").transform;
+                    modelObj.name = xnl[i].Attributes[0].Value;
+                    modelObj.AddComponent<OBJ>().objPath = all_project.btn_path + "Model/" + xnl[i].Attributes[0].Value.Replace(".obj", "") + "/" + xnl[i].Attributes[0].Value;
+                    modelObj.GetComponent<OBJ>().usemultobj = true;
+                    modelObj.GetComponent<OBJ>().go_load();
                 }
             }
         }
