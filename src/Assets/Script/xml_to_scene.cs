@@ -494,27 +494,27 @@ public class xml_to_scene : MonoBehaviour
                                         RenderTexture previousrt = RenderTexture.active;
                                         RenderTexture.active = mat.mainTexture as RenderTexture;
 
-                                        Texture2D temp_texture = new Texture2D(obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width,
+                                        Texture2D bump_texture = new Texture2D(obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width,
                                                                obj.GetComponent<MeshRenderer>().materials[j].mainTexture.height,
                                                                TextureFormat.ARGB32, true);
-                                        temp_texture.SetPixels((mat.mainTexture as Texture2D).GetPixels());
-                                        temp_texture.Apply();
+                                        bump_texture.SetPixels((mat.mainTexture as Texture2D).GetPixels());
+                                        bump_texture.Apply();
                                         RenderTexture.active = previousrt;
 
                                         for (int i2 = 0; i2 < obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width; i2++)
                                         {
                                             for (int i3 = 0; i3 < obj.GetComponent<MeshRenderer>().materials[j].mainTexture.height; i3++)
                                             {
-                                                color.r = temp_texture.GetPixel(i2, i3).r;
-                                                color.g = temp_texture.GetPixel(i2, i3).g;
-                                                color.b = temp_texture.GetPixel(i2, i3).b;
-                                                color.a = temp_texture.GetPixel(i2, i3).a;
-                                                temp_texture.SetPixel(i2, i3, color);
+                                                color.r = bump_texture.GetPixel(i2, i3).r;
+                                                color.g = bump_texture.GetPixel(i2, i3).g;
+                                                color.b = bump_texture.GetPixel(i2, i3).b;
+                                                color.a = bump_texture.GetPixel(i2, i3).a;
+                                                bump_texture.SetPixel(i2, i3, color);
                                             }
                                         }
-                                        temp_texture.Apply();
+                                        bump_texture.Apply();
                                         RenderTexture.active = previousrt;
-                                        mat.SetTexture("_BumpMap", temp_texture);
+                                        mat.SetTexture("_BumpMap", bump_texture);
                                     }
                                     if (mat.color.a < 1)
                                     {
