@@ -178,7 +178,7 @@ public class xml_to_scene : MonoBehaviour
             string objname = go.transform.GetChild(j).gameObject.name;
             if (objname.StartsWith(field + ":"))
             {
-                go.transform.GetChild(j).transform.name = field + ":" + value;
+                go.transform.GetChild(j).name = field + ":" + value;
                 return "update";
             }
         }
@@ -199,7 +199,7 @@ public class xml_to_scene : MonoBehaviour
         xmlDocument.XmlResolver = null;
         xmlDocument.Load(path);
 
-        GameObject parent = GameObject.Find("ParentObj").gameObject;
+        GameObject parent = GameObject.Find("ParentObj");
         XmlNode root = xmlDocument.SelectSingleNode("root");
         XmlNodeList scenes;
         if (short_xml)
@@ -321,7 +321,7 @@ public class xml_to_scene : MonoBehaviour
             {
                 int i = 0;
                 obj.name = node.Attributes[0].Value;
-                obj.tag = node.Attributes[1].Value.ToString();
+                obj.tag = node.Attributes[1].Value;
                 obj.layer = int.Parse(node.Attributes[2].Value);
                 obj.SetActive(bool.Parse(node.Attributes[3].Value));
                 for (int k = 0; k < node.Attributes.Count; k++)
