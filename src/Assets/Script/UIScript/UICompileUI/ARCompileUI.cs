@@ -424,7 +424,7 @@ public class ARCompileUI : MonoBehaviour
         {
             prefabGameObject.name = "ContentImage" + n + ".txt";   //打开的工程里的页保留保存时的名字: 新页不取已有页的名字
         }
-        prefabGameObject.transform.SetParent(ARUI.Instance.contentImage.transform.parent.transform);
+        prefabGameObject.transform.SetParent(ARUI.Instance.contentImage.transform.parent);
         prefabGameObject.transform.localPosition = ARUI.Instance.contentImage.transform.localPosition;
         TextEditManager.Instance.SelectContainer(prefabGameObject.GetComponent<TextContainer>());
         prefabGameObject.SetActive(true);
@@ -522,7 +522,7 @@ public class ARCompileUI : MonoBehaviour
         }
         uiXmlData.Position = this.gameObject.transform.localPosition;
         uiXmlData.Scale = this.gameObject.transform.localScale;
-        uiXmlData.SiblingIndex = this.gameObject.transform.parent.transform.GetSiblingIndex();
+        uiXmlData.SiblingIndex = this.gameObject.transform.parent.GetSiblingIndex();
         uiXmlData.Size = this.gameObject.GetComponent<Image>().rectTransform.sizeDelta;
         uiXmlData.Type = "AR";
         uiXmlData.VolumeValue = backAlphaSlider.value;
