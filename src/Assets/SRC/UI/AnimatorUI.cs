@@ -84,7 +84,7 @@ public class AnimatorUI : MonoBehaviour
                 //这里先把该button置顶，再播放动画
                 weizi = textureObj.transform.GetSiblingIndex();
                 textureObj.transform.SetSiblingIndex(GameObject.Find("ARUI").transform.childCount);
-                textureObj.transform.Find("AnimatorObj").transform.position =
+                textureObj.transform.Find("AnimatorObj").position =
                     GameObject.Find("ARUI/BackImage").transform.position;
                 textureObj.transform.Find("AnimatorObj").gameObject.SetActive(true);
                 textureObj.transform.Find("AnimatorObj").gameObject.GetComponent<MediaPlayer>().Play();
@@ -147,10 +147,10 @@ public class AnimatorUI : MonoBehaviour
     private void Update()
     {
         if (textureObj != null && null != GameObject.Find("ARUI/BackImage") &&
-            textureObj.transform.Find("AnimatorObj").transform.position !=
+            textureObj.transform.Find("AnimatorObj").position !=
             GameObject.Find("ARUI/BackImage").transform.position)
         {
-            textureObj.transform.Find("AnimatorObj").transform.position =
+            textureObj.transform.Find("AnimatorObj").position =
                 GameObject.Find("ARUI/BackImage").transform.position;
         }
     }
@@ -207,7 +207,7 @@ public class AnimatorUI : MonoBehaviour
         uiXmlData = _uiXmlData;
 
         buttonTextureInputField.text = uiXmlData.ButtonName;
-        textureObj.gameObject.SetActive(true);
+        textureObj.SetActive(true);
 
 
         volumeSlider.value = uiXmlData.VolumeValue;
