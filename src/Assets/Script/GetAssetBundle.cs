@@ -44,8 +44,7 @@ public class GetAssetBundle : MonoBehaviour
 			
 			return assetBundleTextureDic[name];
 		}
-		Texture2D tex2D = new Texture2D(10,10);
-		return tex2D;
+		return new Texture2D(10,10);
 	}
 
 	// Update is called once per frame
@@ -54,13 +53,13 @@ public class GetAssetBundle : MonoBehaviour
 	}
 
 	IEnumerator GetTable(){
-		WWW www4 = new WWW("file://" + Application.streamingAssetsPath + "/logintexture_asset.unity3d");
-		yield return www4;
-		assetObj = www4.assetBundle;
-		WWW www3 = new WWW("file://" + Application.streamingAssetsPath + "/loginui_prefab.unity3d");
-		yield return www3;
+		WWW wwwLoginTexture = new WWW("file://" + Application.streamingAssetsPath + "/logintexture_asset.unity3d");
+		yield return wwwLoginTexture;
+		assetObj = wwwLoginTexture.assetBundle;
+		WWW wwwLoginUI = new WWW("file://" + Application.streamingAssetsPath + "/loginui_prefab.unity3d");
+		yield return wwwLoginUI;
 
-		uiObj = GameObject.Instantiate(www3.assetBundle.LoadAsset("LoginUI")) as GameObject;
+		uiObj = GameObject.Instantiate(wwwLoginUI.assetBundle.LoadAsset("LoginUI")) as GameObject;
 		uiObj.name = "LoginUI";
 		uiObj.transform.parent = GameObject.Find("Canvas").transform;
 		uiObj.transform.localPosition = Vector3.zero;
@@ -95,15 +94,15 @@ public class GetAssetBundle : MonoBehaviour
 
 		yield return new WaitForSeconds(0.2f);
 
-		WWW www2 = new WWW("file://" + Application.streamingAssetsPath + "/TableText/TextureTable.txt");
+		WWW wwwTextureTable = new WWW("file://" + Application.streamingAssetsPath + "/TableText/TextureTable.txt");
 
-		while (!www2.isDone)
+		while (!wwwTextureTable.isDone)
 		{
-			uiObj.GetComponent<LoginUI>().SetData(www2.progress);
+			uiObj.GetComponent<LoginUI>().SetData(wwwTextureTable.progress);
 			yield return 1;
 		}
 
-		strtext = www2.text;
+		strtext = wwwTextureTable.text;
 		strtext = strtext.Replace("\r\n"," ");
 		assetBundleStr = strtext.Split(' ');
 		yield return assetBundleStr;
@@ -126,7 +125,7 @@ public class GetAssetBundle : MonoBehaviour
 	IEnumerator GetABIE(string name){
 		
 		
-	    string _name;
+	    string bundleName;
 		switch (name)
 		{
 		case "AnimatorObj":
@@ -137,63 +136,63 @@ public class GetAssetBundle : MonoBehaviour
 		case "xyplan":
 		case "xzplan":
 		case "yzplan":
-			_name = "UIPrefabs";
+			bundleName = "UIPrefabs";
 			break;
 		case "ar_publish":
 		case "EditObj_Image":
 		case "EditObj_Text":
-			_name = "VRPrefabs";
+			bundleName = "VRPrefabs";
 			break;
 		case "ARHelpUI":
 		case "HelpUI":
-			_name = "HelpPrefabs";
+			bundleName = "HelpPrefabs";
 			break;
 		case "Galaxy_star":
-			_name = "Particles";
+			bundleName = "Particles";
 			break;
 		case "AttributeUI":
 		case "Move":
 		case "Rotate":
 		case "Zoom":
-			_name = "AttributeUI";
+			bundleName = "AttributeUI";
 			break;
 		case "ColorUI":
 		case "ColorWindow":
-			_name = "ColorUI";
+			bundleName = "ColorUI";
 			break;
 		case "Manager":
 		case "MaterialsUI":
 		case "ToggleUI":
 		case "URL":
 		case "VideoObject":
-			_name = "PublicAttribute";
+			bundleName = "PublicAttribute";
 			break;
 		case "ProgressBarUI":
 		case "ProgressBarUI_ar":
 		case "ProgressBarUI_file":
 		case "ProgressBarUI_obj":
 		case "ProgressBarUI_xml_loader":
-			_name = "ProgressBarUI";
+			bundleName = "ProgressBarUI";
 			break;
 		case "Select_project_window_Bg":
 		case "SignInUI":
-			_name = "LoginTweenUI";
+			bundleName = "LoginTweenUI";
 			break;
 		default:
-			_name = name;
+			bundleName = name;
 			break;
 	    }
 
 	    WWW www;
 
-	    if (_name.Contains("_asset"))
+	    if (bundleName.Contains("_asset"))
 	    {
 	        yield return null;
-	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + _name.ToLower() + ".unity3d");
+	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + bundleName.ToLower() + ".unity3d");
 	    }
 	    else
 	    {
-	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + _name.ToLower() + "_prefab.unity3d");
+	        www = new WWW("file://" + Application.streamingAssetsPath + "/" + bundleName.ToLower() + "_prefab.unity3d");
 	    }
 
 
@@ -203,19 +202,19 @@ public class GetAssetBundle : MonoBehaviour
 			yield return 1;
 		}
 
-        if (!assetBundleDic.ContainsKey(_name.ToLower()))
+        if (!assetBundleDic.ContainsKey(bundleName.ToLower()))
 		{
-			assetBundleDic.Add(_name.ToLower(),www.assetBundle);
+			assetBundleDic.Add(bundleName.ToLower(),www.assetBundle);
 		}
 
 		if (assetBundleObjDic.ContainsKey(name))
 		{
-			assetBundleObjDic[name] = assetBundleDic[_name.ToLower()].LoadAsset(name);
+			assetBundleObjDic[name] = assetBundleDic[bundleName.ToLower()].LoadAsset(name);
 			
 		}
 		else
 		{
-			assetBundleObjDic.Add(name, assetBundleDic[_name.ToLower()].LoadAsset(name));
+			assetBundleObjDic.Add(name, assetBundleDic[bundleName.ToLower()].LoadAsset(name));
 		}
 
         yield return null;

@@ -62,13 +62,13 @@ public class xml_to_scene : MonoBehaviour
 
     IEnumerator go_loader()
     {
-        for (int i = 0; i < dirss.Count; i++)
+        for (int i = 0; i < image_list.Count; i++)
         {
-            WWW down = new WWW(dirss[i]);
+            WWW down = new WWW(image_list[i]);
             yield return down;
             if (down.error == null)
             {
-                dirs.Add(new texture_struct(dirss[i], down.texture));
+                texture_list.Add(new texture_struct(image_list[i], down.texture));
             }
             else
             {
@@ -131,8 +131,8 @@ public class xml_to_scene : MonoBehaviour
         }
     }
 
-    public static List<texture_struct> dirs = new List<texture_struct>();
-    public static List<string> dirss = new List<string>();
+    public static List<texture_struct> texture_list = new List<texture_struct>();
+    public static List<string> image_list = new List<string>();
 
     public static void _a(string classname, string methed, object[] obj)
     {
@@ -178,7 +178,7 @@ public class xml_to_scene : MonoBehaviour
             string objname = go.transform.GetChild(j).gameObject.name;
             if (objname.StartsWith(field + ":"))
             {
-                go.transform.GetChild(j).transform.name = field + ":" + value;
+                go.transform.GetChild(j).name = field + ":" + value;
                 return "update";
             }
         }
@@ -199,7 +199,7 @@ public class xml_to_scene : MonoBehaviour
         xmlDocument.XmlResolver = null;
         xmlDocument.Load(path);
 
-        GameObject parent = GameObject.Find("ParentObj").gameObject;
+        GameObject parent = GameObject.Find("ParentObj");
         XmlNode root = xmlDocument.SelectSingleNode("root");
         XmlNodeList scenes;
         if (short_xml)
@@ -298,7 +298,7 @@ public class xml_to_scene : MonoBehaviour
             {
                 if (Path.GetExtension(s) == ".jpg" || Path.GetExtension(s) == ".png")
                 {
-                    dirss.Add("file://" + s.Replace("/", "\\"));
+                    image_list.Add("file://" + s.Replace("/", "\\"));
                 }
             }
         }
@@ -321,7 +321,7 @@ public class xml_to_scene : MonoBehaviour
             {
                 int i = 0;
                 obj.name = node.Attributes[0].Value;
-                obj.tag = node.Attributes[1].Value.ToString();
+                obj.tag = node.Attributes[1].Value;
                 obj.layer = int.Parse(node.Attributes[2].Value);
                 obj.SetActive(bool.Parse(node.Attributes[3].Value));
                 for (int k = 0; k < node.Attributes.Count; k++)
@@ -474,13 +474,13 @@ public class xml_to_scene : MonoBehaviour
                                     m++;
                                     if (node.Attributes[k + 3 + j * 6 + m].Value.Contains("_texture"))
                                     {
-                                        for (int i2 = 0; i2 < dirs.Count; i2++)
+                                        for (int i2 = 0; i2 < texture_list.Count; i2++)
                                         {
-                                            Debug.Log(dirs[i2].name);
-                                            if (dirs[i2].name == ("file://" + all_project.btn_path.Replace("/", "\\") + "Texture\\" + (node.Attributes[k + 3 + j * 6 + m].Value.Replace("_textured", string.Empty))))
+                                            Debug.Log(texture_list[i2].name);
+                                            if (texture_list[i2].name == ("file://" + all_project.btn_path.Replace("/", "\\") + "Texture\\" + (node.Attributes[k + 3 + j * 6 + m].Value.Replace("_textured", string.Empty))))
                                             {
-                                                mat.SetTexture("_MainTex", dirs[i2].td);
-                                                ARCameraInit.Instance.SetPathList(dirs[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty), dirs[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty));
+                                                mat.SetTexture("_MainTex", texture_list[i2].td);
+                                                ARCameraInit.Instance.SetPathList(texture_list[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty), texture_list[i2].name.Replace("file://" + all_project.btn_path.Replace("/", "\\"), string.Empty));
                                                 mat.mainTexture.name = node.Attributes[k + 3 + j * 6 + m].Value;
                                             }
                                         }
@@ -494,27 +494,27 @@ public class xml_to_scene : MonoBehaviour
                                         RenderTexture previousrt = RenderTexture.active;
                                         RenderTexture.active = mat.mainTexture as RenderTexture;
 
-                                        Texture2D temp_texture = new Texture2D(obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width,
+                                        Texture2D bump_texture = new Texture2D(obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width,
                                                                obj.GetComponent<MeshRenderer>().materials[j].mainTexture.height,
                                                                TextureFormat.ARGB32, true);
-                                        temp_texture.SetPixels((mat.mainTexture as Texture2D).GetPixels());
-                                        temp_texture.Apply();
+                                        bump_texture.SetPixels((mat.mainTexture as Texture2D).GetPixels());
+                                        bump_texture.Apply();
                                         RenderTexture.active = previousrt;
 
                                         for (int i2 = 0; i2 < obj.GetComponent<MeshRenderer>().materials[j].mainTexture.width; i2++)
                                         {
                                             for (int i3 = 0; i3 < obj.GetComponent<MeshRenderer>().materials[j].mainTexture.height; i3++)
                                             {
-                                                color.r = temp_texture.GetPixel(i2, i3).r;
-                                                color.g = temp_texture.GetPixel(i2, i3).g;
-                                                color.b = temp_texture.GetPixel(i2, i3).b;
-                                                color.a = temp_texture.GetPixel(i2, i3).a;
-                                                temp_texture.SetPixel(i2, i3, color);
+                                                color.r = bump_texture.GetPixel(i2, i3).r;
+                                                color.g = bump_texture.GetPixel(i2, i3).g;
+                                                color.b = bump_texture.GetPixel(i2, i3).b;
+                                                color.a = bump_texture.GetPixel(i2, i3).a;
+                                                bump_texture.SetPixel(i2, i3, color);
                                             }
                                         }
-                                        temp_texture.Apply();
+                                        bump_texture.Apply();
                                         RenderTexture.active = previousrt;
-                                        mat.SetTexture("_BumpMap", temp_texture);
+                                        mat.SetTexture("_BumpMap", bump_texture);
                                     }
                                     if (mat.color.a < 1)
                                     {
@@ -680,14 +680,14 @@ public class xml_to_scene : MonoBehaviour
         loading_bar.transform.FindChild("ProgressBarUI_xml_loader").GetComponent<DG.Tweening.DOTweenAnimation>().DOPlayForward();
         yield return new WaitForSeconds(1);
 
-        for (int i = 0; i < dirss.Count; i++)
+        for (int i = 0; i < image_list.Count; i++)
         {
-            WWW down = new WWW(dirss[i]);
+            WWW down = new WWW(image_list[i]);
             yield return down;
             done++;
             if (down.error == null)
             {
-                dirs.Add(new texture_struct(dirss[i], down.texture));
+                texture_list.Add(new texture_struct(image_list[i], down.texture));
             }
             else
             {
@@ -699,7 +699,7 @@ public class xml_to_scene : MonoBehaviour
         loading_bar.transform.FindChild("ProgressBarUI_xml_loader/BackSlider").GetComponent<Slider>().value = 0f;
         yield return 1;
 
-        while (done != dirss.Count)
+        while (done != image_list.Count)
         {
             yield return new WaitForFixedUpdate();
         }
@@ -744,12 +744,12 @@ public class xml_to_scene : MonoBehaviour
                 }
                 else
                 {
-                    GameObject objs = new GameObject();
-                    objs.transform.parent = GameObject.Find("ParentObjcopy").transform;
-                    objs.name = xnl[i].Attributes[0].Value;
-                    objs.AddComponent<OBJ>().objPath = all_project.btn_path + "Model/" + xnl[i].Attributes[0].Value.Replace(".obj", "") + "/" + xnl[i].Attributes[0].Value;
-                    objs.GetComponent<OBJ>().usemultobj = true;
-                    objs.GetComponent<OBJ>().go_load();
+                    GameObject modelObj = new GameObject();
+                    modelObj.transform.parent = GameObject.Find("ParentObjcopy").transform;
+                    modelObj.name = xnl[i].Attributes[0].Value;
+                    modelObj.AddComponent<OBJ>().objPath = all_project.btn_path + "Model/" + xnl[i].Attributes[0].Value.Replace(".obj", "") + "/" + xnl[i].Attributes[0].Value;
+                    modelObj.GetComponent<OBJ>().usemultobj = true;
+                    modelObj.GetComponent<OBJ>().go_load();
                 }
             }
         }

@@ -33,9 +33,9 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
     }
     private void Awake()
     {
-        canvasObj = GameObject.Find("Canvas").gameObject;
+        canvasObj = GameObject.Find("Canvas");
         panelLightObj = canvasObj.transform.Find("PanelLightObj").gameObject;
-        transformObj = GameObject.Find("transform").gameObject;
+        transformObj = GameObject.Find("transform");
         mouseMove = new Vector3(-1.1f, -1.1f, -1.1f);
     }
    
@@ -59,10 +59,10 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
         for (int i = 0; i < go.transform.childCount; i++)
         {
             //2.1 获取当前节点的某个属性节点
-            string _go = go.transform.GetChild(i).gameObject.name;
-            if (_go.StartsWith(string.Format("{0}:", field)))
+            string objname = go.transform.GetChild(i).gameObject.name;
+            if (objname.StartsWith(string.Format("{0}:", field)))
             {
-                go.transform.GetChild(i).transform.name = string.Format("{0}:{1}", field, value);
+                go.transform.GetChild(i).name = string.Format("{0}:{1}", field, value);
                 return "update";
             }
         }
@@ -77,9 +77,9 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
     public void SetLightType(string name)
     {
         lightObjList = new List<GameObject>();
-        prefabLightObj = Instantiate(panelLightObj) as GameObject;
+        prefabLightObj = Instantiate(panelLightObj);
         prefabLightObj.SetActive(true);
-        prefabLightObj.layer = 8;
+        prefabLightObj.layer = (int)EnumObjLayer.transform;
         prefabLightObj.tag = tagString;
         //灯光及其各部分都要保存
         foreach (Transform part in prefabLightObj.transform)
