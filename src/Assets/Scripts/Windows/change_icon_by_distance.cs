@@ -11,19 +11,19 @@ public class change_icon_by_distance : MonoBehaviour
 
         if (lightCamera.IsTopCamera == true)
         {
-            transform.gameObject.transform.FindChild("DirectionalLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.tc.transform.position, transform.gameObject.transform.position) / 50);
+            transform.FindChild("DirectionalLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.tc.transform.position, transform.position) / 50);
 
-            transform.gameObject.transform.FindChild("PointLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.tc.transform.position, transform.gameObject.transform.position) / 50);
+            transform.FindChild("PointLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.tc.transform.position, transform.position) / 50);
 
-            transform.gameObject.transform.FindChild("SpotLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.tc.transform.position, transform.gameObject.transform.position) / 50);
+            transform.FindChild("SpotLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.tc.transform.position, transform.position) / 50);
         }
         else
         {
-            transform.gameObject.transform.FindChild("DirectionalLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.fc.transform.position, transform.gameObject.transform.position) / 50);
+            transform.FindChild("DirectionalLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.fc.transform.position, transform.position) / 50);
 
-            transform.gameObject.transform.FindChild("PointLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.fc.transform.position, transform.gameObject.transform.position) / 50);
+            transform.FindChild("PointLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.fc.transform.position, transform.position) / 50);
 
-            transform.gameObject.transform.FindChild("SpotLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.fc.transform.position, transform.gameObject.transform.position) / 50);
+            transform.FindChild("SpotLight").localScale = new Vector3(3, 3, 0.01f) * (Vector3.Distance(lightCamera.fc.transform.position, transform.position) / 50);
         }
 
     }
