@@ -27,7 +27,7 @@ public class SoundUI : MonoBehaviour {
         nameInputField = parentGO.transform.Find("NameInputField").GetComponent<InputField>();
         volumeSlider = parentGO.transform.Find("VolumeSlider").GetComponent<Slider>();
         volumeText = parentGO.transform.Find("VolumeText").GetComponent<Text>();
-        createObj = GameObject.Find("ParentObjcopy/sounds.mp3").gameObject;
+        createObj = GameObject.Find("ParentObjcopy/sounds.mp3");
     }
 
     void Start()
@@ -126,7 +126,7 @@ public class SoundUI : MonoBehaviour {
         S.name = "synchro:false";
         S.transform.SetParent(B.transform);
 
-        B.gameObject.SetActive(true);
+        B.SetActive(true);
         B.GetComponent<MeshRenderer>().enabled = true;
         B.GetComponent<BoxCollider>().enabled = true;
         ParentObj.Instance.SetParent(null, B);

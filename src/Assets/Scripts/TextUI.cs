@@ -24,7 +24,7 @@ public class Text3DUI : MonoBehaviour
         fontStyleDropdown = parentGO.transform.Find("FontStyleDropdown").GetComponent<Dropdown>();
         sizeInputField = parentGO.transform.Find("SizeInputField").GetComponent<InputField>();
         colorButton = parentGO.transform.Find("ColorButton").GetComponent<Button>();
-        createObj = GameObject.Find("ParentObjcopy/3dtext.txt").gameObject;
+        createObj = GameObject.Find("ParentObjcopy/3dtext.txt");
         colorAImage = parentGO.transform.Find("ColorButton/Image").GetComponent<Image>();
         Relest();
     }
@@ -108,7 +108,7 @@ public class Text3DUI : MonoBehaviour
         S.name = "synchro:false";
         S.transform.SetParent(B.transform);
 
-        B.gameObject.SetActive(true);
+        B.SetActive(true);
         B.GetComponent<MeshRenderer>().enabled = true;
         B.GetComponent<BoxCollider>().enabled = true;
         ParentObj.Instance.SetParent(null, B);

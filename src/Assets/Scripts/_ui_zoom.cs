@@ -65,7 +65,7 @@ public class ui_zoom : MonoBehaviour
         po = obj.transform.position;
         
 
-        if (input_zooming.transform.Find("Text").gameObject.transform.GetComponent<Text>().text == string.Empty || input_times.transform.Find("Text").gameObject.transform.GetComponent<Text>().text == string.Empty)
+        if (input_zooming.transform.Find("Text").GetComponent<Text>().text == string.Empty || input_times.transform.Find("Text").GetComponent<Text>().text == string.Empty)
         {
             return;
         }
