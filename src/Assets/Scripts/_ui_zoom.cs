@@ -26,7 +26,7 @@ public class ui_zoom : MonoBehaviour
 
     float zooming;
     float tempAfterscaling;
-    float Time;
+    float duration;
     int previewCount;
 
     private float tempAfterscaling_x;
@@ -74,7 +74,7 @@ public class ui_zoom : MonoBehaviour
         {
             obj.AddComponent<DOTweenAnimation>();
         }
-        Time = float.Parse(input_times.text);
+        duration = float.Parse(input_times.text);
         Getdirection();
         Getspeed();
         leixing();
