@@ -21,8 +21,8 @@ public class ui_zoom : MonoBehaviour
 
     public GameObject obj;
 
-    Vector3 restore;
-    Vector3 po;
+    Vector3 restoreScale;
+    Vector3 restorePosition;
 
     float zooming;
     float tempAfterscaling;
@@ -57,12 +57,12 @@ public class ui_zoom : MonoBehaviour
         previewCount = previewCount + 1 ;
         if (DOTween.Kill(this) > 0)//如果上一次预览还没停,先回到它开始时的大小和位置.
         {
-            obj.transform.localScale = restore;
-            obj.transform.position = po;
+            obj.transform.localScale = restoreScale;
+            obj.transform.position = restorePosition;
         }
 
-        restore = obj.transform.localScale;
-        po = obj.transform.position;
+        restoreScale = obj.transform.localScale;
+        restorePosition = obj.transform.position;
         
 
         if (input_zooming.transform.Find("Text").GetComponent<Text>().text == string.Empty || input_times.transform.Find("Text").GetComponent<Text>().text == string.Empty)
@@ -260,7 +260,7 @@ public class ui_zoom : MonoBehaviour
             return;
         }
         DOTween.Kill(this);//停下还在播的预览,免得它又改回去.
-        obj.transform.localScale = restore;
-        obj.transform.position = po;
+        obj.transform.localScale = restoreScale;
+        obj.transform.position = restorePosition;
     }
 }
