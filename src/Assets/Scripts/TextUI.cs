@@ -88,33 +88,33 @@ public class Text3DUI : MonoBehaviour
 
     public GameObject Create()
     {
-        GameObject B = Instantiate(createObj);
+        GameObject newObj = Instantiate(createObj);
 
-        B.name = GetExml.GetAttribute("3dtext") + sum++;
-        GameObject K = new GameObject();
-        K.name = "model:" + createObj.name;
-        K.transform.SetParent(B.transform);
+        newObj.name = GetExml.GetAttribute("3dtext") + sum++;
+        GameObject model = new GameObject();
+        model.name = "model:" + createObj.name;
+        model.transform.SetParent(newObj.transform);
 
-        GameObject N = new GameObject();
-        N.name = "needsave:true";
-        N.transform.SetParent(B.transform);
+        GameObject needsave = new GameObject();
+        needsave.name = "needsave:true";
+        needsave.transform.SetParent(newObj.transform);
 
-        GameObject U = new GameObject();
-        U.name = "uuid:" + System.Guid.NewGuid().ToString();
+        GameObject uuid = new GameObject();
+        uuid.name = "uuid:" + System.Guid.NewGuid().ToString();
 
-        U.transform.SetParent(B.transform);
+        uuid.transform.SetParent(newObj.transform);
 
-        GameObject S = new GameObject();
-        S.name = "synchro:false";
-        S.transform.SetParent(B.transform);
+        GameObject synchro = new GameObject();
+        synchro.name = "synchro:false";
+        synchro.transform.SetParent(newObj.transform);
 
-        B.SetActive(true);
-        B.GetComponent<MeshRenderer>().enabled = true;
-        B.GetComponent<BoxCollider>().enabled = true;
-        ParentObj.Instance.SetParent(null, B);
-        B.transform.localPosition = Vector3.one;
-        B.transform.localScale = Vector3.one;
-        SetOBJ(B);
-        return B;
+        newObj.SetActive(true);
+        newObj.GetComponent<MeshRenderer>().enabled = true;
+        newObj.GetComponent<BoxCollider>().enabled = true;
+        ParentObj.Instance.SetParent(null, newObj);
+        newObj.transform.localPosition = Vector3.one;
+        newObj.transform.localScale = Vector3.one;
+        SetOBJ(newObj);
+        return newObj;
     }
 }
