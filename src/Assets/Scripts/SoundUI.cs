@@ -15,7 +15,7 @@ public class SoundUI : MonoBehaviour {
     static int sum = 1;
     private GameObject sourceObj, createObj;
 
-    private GameObject gooo;
+    private GameObject lastCreatedObj;
     void Awake()
     {
         parentGO = gameObject;
@@ -100,7 +100,7 @@ public class SoundUI : MonoBehaviour {
     {
         GameObject newObj = Instantiate(createObj);
         newObj.name = GetExml.GetAttribute("sounds") + sum++;
-        gooo = newObj;
+        lastCreatedObj = newObj;
         newObj.GetComponent<MusicPlayer>().path = string.Empty;
         newObj.GetComponent<MusicPlayer>().load();
         newObj.GetComponent<MusicPlayer>().is_onplay = false;
