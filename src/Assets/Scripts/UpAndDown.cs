@@ -14,7 +14,7 @@ public class UpAndDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     private LayerMask mask;
     public static bool rotation_state;
     private float time1;
-    private GameObject ca;
+    private GameObject viewCamera;
     #region 平台高度UI前景按钮和非高度UI背景按钮事件
 
     //按下响应平台高度UI按钮的函数
@@ -58,24 +58,24 @@ public class UpAndDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         }
         if (lightCamera.IsTopCamera)
         {
-            ca = lightCamera.tc;
+            viewCamera = lightCamera.tc;
         }
         else
         {
-            ca = lightCamera.fc;
+            viewCamera = lightCamera.fc;
 
         }
 
-        Vector3 vv;
+        Vector3 screenPos;
         if (lightCamera.IsTopCamera)
         {
-            vv = lightCamera.tc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position);
+            screenPos = lightCamera.tc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position);
         }
         else
         {
-            vv = lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position);
+            screenPos = lightCamera.fc.GetComponent<Camera>().WorldToScreenPoint(AR_manyou.obj.transform.position);
         }
-        transform.position = vv;
+        transform.position = screenPos;
 
         if (move_state)
         {
@@ -119,26 +119,26 @@ public class UpAndDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 time = 0;
             }
             transform.FindChild("NUM_text").gameObject.SetActive(true);
-            float obj = AR_manyou.obj.transform.parent.position.y;
+            float height = AR_manyou.obj.transform.parent.position.y;
 
-            string sa = obj.ToString();
-            int yy = sa.IndexOf(".");
-            if (yy > -1)
+            string heightText = height.ToString();
+            int dotIndex = heightText.IndexOf(".");
+            if (dotIndex > -1)
             {
-                if (yy + 2 < sa.Length)
+                if (dotIndex + 2 < heightText.Length)
                 {
-                    sa = sa.Remove(yy + 2);
+                    heightText = heightText.Remove(dotIndex + 2);
                 }
             }
 
-            transform.FindChild("NUM_text").GetComponent<Text>().text = sa + "米";
+            transform.FindChild("NUM_text").GetComponent<Text>().text = heightText + "米";
 
         }
         else if (rotation_state)
         {
 
             transform.FindChild("NUM_text").gameObject.SetActive(true);
-            Ray ray = ca.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);//从摄像机发出到点击坐标的射线
+            Ray ray = viewCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);//从摄像机发出到点击坐标的射线
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, 1000, mask.value))//只检测鼠标指向平台的射线，不检测UI
 
@@ -148,24 +148,24 @@ public class UpAndDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 if (ob != null)
                 {
 
-                    Vector3 dd = Input.mousePosition;
-                    Vector3 xx = dd - GameObject.Find("AR_manyou_edit").transform.position;
+                    Vector3 mousePos = Input.mousePosition;
+                    Vector3 pointerDir = mousePos - GameObject.Find("AR_manyou_edit").transform.position;
 
-                    Vector3 yy = new Vector3(0.01f, 0, 0);
+                    Vector3 axisX = new Vector3(0.01f, 0, 0);
                     float angle = 0f;
 
-                    if (Vector3.Cross(xx, yy).z >= 0)
+                    if (Vector3.Cross(pointerDir, axisX).z >= 0)
                     {
-                        angle = Vector3.Angle(xx, yy);
+                        angle = Vector3.Angle(pointerDir, axisX);
                     }
                     else
                     {
-                        angle = 360 - Vector3.Angle(xx, yy);
+                        angle = 360 - Vector3.Angle(pointerDir, axisX);
                     }
-                    Vector3 ssss = GameObject.Find("AR_manyou_edit").transform.eulerAngles;
-                    ssss = new Vector3(ssss.x, ssss.y, 360 - (angle - 90));
+                    Vector3 editAngles = GameObject.Find("AR_manyou_edit").transform.eulerAngles;
+                    editAngles = new Vector3(editAngles.x, editAngles.y, 360 - (angle - 90));
 
-                    GameObject.Find("AR_manyou_edit").transform.rotation = Quaternion.Euler(ssss);
+                    GameObject.Find("AR_manyou_edit").transform.rotation = Quaternion.Euler(editAngles);
                     GameObject obs = AR_manyou.obj;
                     obs.transform.rotation = Quaternion.Euler(obs.transform.rotation.eulerAngles.x, angle - 90, obs.transform.rotation.eulerAngles.z);
                     time1 = 0;
