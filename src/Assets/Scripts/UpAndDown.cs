@@ -166,8 +166,7 @@ public class UpAndDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                     editAngles = new Vector3(editAngles.x, editAngles.y, 360 - (angle - 90));
 
                     GameObject.Find("AR_manyou_edit").transform.rotation = Quaternion.Euler(editAngles);
-                    GameObject obs = AR_manyou.obj;
-                    obs.transform.rotation = Quaternion.Euler(obs.transform.rotation.eulerAngles.x, angle - 90, obs.transform.rotation.eulerAngles.z);
+                    ob.transform.rotation = Quaternion.Euler(ob.transform.rotation.eulerAngles.x, angle - 90, ob.transform.rotation.eulerAngles.z);
                     time1 = 0;
                 }
             }
