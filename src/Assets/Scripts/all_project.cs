@@ -529,53 +529,53 @@ public class all_project : MonoBehaviour
 
 	public void create_file()
 	{
-		string text = DateTime.Now.Year.ToString();
-		string text2 = DateTime.Now.Month.ToString();
-		string text3 = DateTime.Now.Day.ToString();
+		string year = DateTime.Now.Year.ToString();
+		string month = DateTime.Now.Month.ToString();
+		string day = DateTime.Now.Day.ToString();
 		if (!Directory.Exists(Select_project_window_project_path.GetComponent<InputField>().text.ToString()))
 		{
-			string text6;
+			string projectType;
 			if (is_vr)
 			{
-				text6 = "VR";
+				projectType = "VR";
 			}
 			else
 			{
-				text6 = "AR";
+				projectType = "AR";
 			}
             Directory.CreateDirectory(Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/"));
             Select_project_window_NewProject.SetActive(false);
 			CreateFile(Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/"), Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".xml", string.Empty);
 			CreateFile(Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/"), Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".txt", string.Empty);
-			wirteFile(Application.dataPath + "/Resources/select_window/config.txt", Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/") + "*" + Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".xml*" + is_vr + "*" + text + "-" + text2 + "-" + text3 + "*" + text6);
-			string t2 = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>";
-			string text7 = Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.ToString().Replace("\\", "/") + ".xml";
-            string text8 = Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.ToString().Replace("\\", "/") + ".txt";
-            type = text6;
-            wirteFile(text7, t2);
-            wirteFile(text8, text6);
+			wirteFile(Application.dataPath + "/Resources/select_window/config.txt", Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/") + "*" + Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".xml*" + is_vr + "*" + year + "-" + month + "-" + day + "*" + projectType);
+			string emptyXml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>";
+			string xmlPath = Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.ToString().Replace("\\", "/") + ".xml";
+            string txtPath = Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.ToString().Replace("\\", "/") + ".txt";
+            type = projectType;
+            wirteFile(xmlPath, emptyXml);
+            wirteFile(txtPath, projectType);
             btn_path = Select_project_window_project_path.GetComponent<InputField>().text.Replace(".xml", "/").Replace("\\", "/");
             btn_pathorname = btn_path + Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".xml";
             xml_to_scene_op.path = btn_pathorname;
             if (!Directory.Exists(btn_path + "Texture"))
             {
                 Directory.CreateDirectory(btn_path + "Texture");
-                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ImagePrefabs", btn_path + "Texture", text6);
+                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ImagePrefabs", btn_path + "Texture", projectType);
             }
             if (!Directory.Exists(btn_path + "Source"))
             {
                 Directory.CreateDirectory(btn_path + "Source");
-                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/Mp4Prefabs", btn_path + "Source", text6);
+                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/Mp4Prefabs", btn_path + "Source", projectType);
             }
             if (!Directory.Exists(btn_path + "Model"))
             {
                 Directory.CreateDirectory(btn_path + "Model");
-                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ModelPrefabs", btn_path + "Model", text6);
+                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/ModelPrefabs", btn_path + "Model", projectType);
             }
             if (!Directory.Exists(btn_path + "Avi"))
             {
                 Directory.CreateDirectory(btn_path + "Avi");
-                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/AVIPrefabs", btn_path + "Avi", text6);
+                StartScript.SetCopy(Application.dataPath + "/LightPrefabs/AVIPrefabs", btn_path + "Avi", projectType);
             }
             LoginUI.loginUI.SetScene(type, btn_path);
             inputMessage.mypro_path = btn_path;
