@@ -124,23 +124,23 @@ public class all_project : MonoBehaviour
 			string[] array = arrlist[num].ToString().Split('*');
 			if (Directory.Exists(array[0]))
 			{
-				GameObject gameObject = Instantiate(copy_but);
-				gameObject.transform.parent = copy_but.transform.parent;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.FindChild("Select_project_window_Btn_name").GetComponent<Text>().text = array[1];
-				gameObject.transform.FindChild("Select_project_window_Btn_path").GetComponent<Text>().text = array[0];
-				gameObject.transform.FindChild("Select_project_window_Btn_Time").GetComponent<Text>().text = array[3];
-				gameObject.SetActive(true);
-				gameObject.name = array[1] + "anniu";
-				gameObject.GetComponent<Button>().onClick.AddListener(but_anxia);
-				gameObject.transform.localPosition = new Vector3(0f, 0f, -10f);
+				GameObject projectButton = Instantiate(copy_but);
+				projectButton.transform.parent = copy_but.transform.parent;
+				projectButton.transform.localScale = Vector3.one;
+				projectButton.transform.FindChild("Select_project_window_Btn_name").GetComponent<Text>().text = array[1];
+				projectButton.transform.FindChild("Select_project_window_Btn_path").GetComponent<Text>().text = array[0];
+				projectButton.transform.FindChild("Select_project_window_Btn_Time").GetComponent<Text>().text = array[3];
+				projectButton.SetActive(true);
+				projectButton.name = array[1] + "anniu";
+				projectButton.GetComponent<Button>().onClick.AddListener(but_anxia);
+				projectButton.transform.localPosition = new Vector3(0f, 0f, -10f);
 				if (array[4] == "VR")
 				{
-					VRObjList.Add(gameObject);
+					VRObjList.Add(projectButton);
 				}
 				if (array[4] == "AR")
 				{
-					ARObjList.Add(gameObject);
+					ARObjList.Add(projectButton);
 				}
 			}
 		}
