@@ -532,7 +532,7 @@ public class all_project : MonoBehaviour
 		string year = DateTime.Now.Year.ToString();
 		string month = DateTime.Now.Month.ToString();
 		string day = DateTime.Now.Day.ToString();
-		if (!Directory.Exists(Select_project_window_project_path.GetComponent<InputField>().text.ToString()))
+		if (!Directory.Exists(Select_project_window_project_path.GetComponent<InputField>().text))
 		{
 			string projectType;
 			if (is_vr)
@@ -543,14 +543,14 @@ public class all_project : MonoBehaviour
 			{
 				projectType = "AR";
 			}
-            Directory.CreateDirectory(Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/"));
+            Directory.CreateDirectory(Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/"));
             Select_project_window_NewProject.SetActive(false);
 			CreateFile(Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/"), Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".xml", string.Empty);
 			CreateFile(Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/"), Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".txt", string.Empty);
 			wirteFile(Application.dataPath + "/Resources/select_window/config.txt", Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/") + "*" + Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".xml*" + is_vr + "*" + year + "-" + month + "-" + day + "*" + projectType);
 			string emptyXml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>";
-			string xmlPath = Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.ToString().Replace("\\", "/") + ".xml";
-            string txtPath = Select_project_window_project_path.GetComponent<InputField>().text.ToString().Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.ToString().Replace("\\", "/") + ".txt";
+			string xmlPath = Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".xml";
+            string txtPath = Select_project_window_project_path.GetComponent<InputField>().text.Replace("\\", "/") + Select_project_window_project_name.GetComponent<InputField>().text.Replace("\\", "/") + ".txt";
             type = projectType;
             wirteFile(xmlPath, emptyXml);
             wirteFile(txtPath, projectType);
