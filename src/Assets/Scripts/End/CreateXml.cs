@@ -77,9 +77,9 @@ public class CreateXml
                             itemAR_node = filexml.CreateElement(xe2.Name);
                             foreach (XmlElement xe3 in xe2.ChildNodes)
                             {
-                                XmlElement xmlEments43 = filexml.CreateElement(xe3.Name);
-                                xmlEments43.InnerText = xe3.InnerText;
-                                itemAR_node.AppendChild(xmlEments43);
+                                XmlElement leaf_node = filexml.CreateElement(xe3.Name);
+                                leaf_node.InnerText = xe3.InnerText;
+                                itemAR_node.AppendChild(leaf_node);
                             }
                             tc_node.AppendChild(itemAR_node);
                         }
