@@ -191,7 +191,7 @@ public class CreateXml
 
     public Dictionary<string, List<xmlDataTwo>> GetTwo(XmlElement xm)
     {
-        string xmls = string.Empty;
+        string iid = string.Empty;
         typeListTwo = new List<xmlDataTwo>();
         foreach (XmlElement xe in xm.ChildNodes)
         {
@@ -217,19 +217,19 @@ public class CreateXml
                         case "TIconshow":
                             xmldataTWO.TIconshow = xe2.InnerText; break;
                         case "Iid":
-                            xmls = xe2.InnerText; xmldataTWO.Iid = xe2.InnerText; break;
+                            iid = xe2.InnerText; xmldataTWO.Iid = xe2.InnerText; break;
                     }
                 }
                 typeListTwo.Add(xmldataTWO);
             }
         }
-        if (!typeDict.ContainsKey(xmls))
+        if (!typeDict.ContainsKey(iid))
         {
-            typeDict.Add(xmls, null);
+            typeDict.Add(iid, null);
         }
-        if (typeDict.ContainsKey(xmls))
+        if (typeDict.ContainsKey(iid))
         {
-            typeDict[xmls] = typeListTwo;
+            typeDict[iid] = typeListTwo;
         }
         return typeDict;
     }
