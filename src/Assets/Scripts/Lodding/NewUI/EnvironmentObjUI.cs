@@ -228,14 +228,14 @@ public class EnvironmentObjUI : MonoBehaviour
                     Destroy(goT.Key);
                 }
 
-                foreach(var went in gameObjList)
+                foreach(var typeBObj in gameObjList)
                 {
-                    Destroy(went);
+                    Destroy(typeBObj);
                 }
 
-                foreach (var wc in tagObjList)
+                foreach (var tagObj in tagObjList)
                 {
-                    Destroy(wc);
+                    Destroy(tagObj);
                 }
 
                 typeObjDic.Clear();
