@@ -264,7 +264,7 @@ public class EnvironmentObjUI : MonoBehaviour
 
         int k = 0;
 
-        GameObject wObj = new GameObject();
+        GameObject firstTypeAObj = new GameObject();
 
         foreach(var a in typeStrDic)
         {
@@ -281,7 +281,7 @@ public class EnvironmentObjUI : MonoBehaviour
 
             if(typeObjDic.Count == 0)
             {
-                wObj = go;
+                firstTypeAObj = go;
             }
 
 
@@ -316,7 +316,7 @@ public class EnvironmentObjUI : MonoBehaviour
             tagObjList.Add(go);
         }
         
-        StartCoroutine(SetTypeButtonIE(wObj, typeStrDic[wObj.name]));
+        StartCoroutine(SetTypeButtonIE(firstTypeAObj, typeStrDic[firstTypeAObj.name]));
     }
 
     IEnumerator SetTypeButtonIE(GameObject go , List<DataBase.LableContent> strList)
