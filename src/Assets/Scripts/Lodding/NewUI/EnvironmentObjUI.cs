@@ -260,9 +260,9 @@ public class EnvironmentObjUI : MonoBehaviour
 
     public void SetTypeButton()
     {
-        int i = 0;
+        int maxTypeBCount = 0;
 
-        int k = 0;
+        int maxTagCount = 0;
 
         GameObject firstTypeAObj = new GameObject();
 
@@ -285,17 +285,17 @@ public class EnvironmentObjUI : MonoBehaviour
             }
 
 
-            i = i > a.Value.Count ? i : a.Value.Count;
+            maxTypeBCount = maxTypeBCount > a.Value.Count ? maxTypeBCount : a.Value.Count;
 
             foreach (var b in a.Value)
             {
-                k = k > b.LableList.Count ? k : b.LableList.Count;
+                maxTagCount = maxTagCount > b.LableList.Count ? maxTagCount : b.LableList.Count;
             }
 
             typeObjDic.Add(go, new List<GameObject>());
         }
 
-        for(int j = 0; j < i; j++)
+        for(int j = 0; j < maxTypeBCount; j++)
         {
             GameObject go = Instantiate(typeBParentObj);
             go.transform.SetParent(typeBGrid.transform);
@@ -306,7 +306,7 @@ public class EnvironmentObjUI : MonoBehaviour
             gameObjList.Add(go);
         }
 
-        for(int q = 0; q < k; q++)
+        for(int q = 0; q < maxTagCount; q++)
         {
             GameObject go = Instantiate(tagBParentObj);
             go.transform.SetParent(tagBGrid.transform);
