@@ -18,7 +18,7 @@ public class EnvironmentObjUI : MonoBehaviour
 
     string goodUrl = string.Empty;
     string productUrl = string.Empty;
-    string name;
+    string dataObjName;
     string strInit;
 
     static List<GameObject> goList = new List<GameObject>();
@@ -398,7 +398,7 @@ public class EnvironmentObjUI : MonoBehaviour
 
     public void ButtonEvent(string _name)
     {
-        name = _name;
+        dataObjName = _name;
     }
 
     public void GetGoodsCategory(string _categoryId)
