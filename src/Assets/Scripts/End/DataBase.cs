@@ -21,7 +21,7 @@ public class DataBase : MonoBehaviour {
     /// 服务器
     /// </summary>
     private string dataUrl = string.Empty;
-    private string downUrl = string.Empty;
+    private string typesUrl = string.Empty;
     private string goodUrl = string.Empty;
     public static string url;
     private static int startInt = 0;
@@ -39,7 +39,7 @@ public class DataBase : MonoBehaviour {
     void Start () {
         url = all_project.url_ip;
         dataUrl = url + GetExml.Get("url_goods_lables");
-        downUrl = url + GetExml.Get("url_goods_types");
+        typesUrl = url + GetExml.Get("url_goods_types");
         goodUrl = all_project.url_ip + GetExml.Get("url_goods_category");
         StartCoroutine(SetToken());
 	}
@@ -191,7 +191,7 @@ public class DataBase : MonoBehaviour {
     {
         WWWForm wwwform = new WWWForm();
         wwwform.AddField("code", _code);
-        WWW www = new WWW(downUrl + token, wwwform);
+        WWW www = new WWW(typesUrl + token, wwwform);
         while (!www.isDone)
         {
             yield return 1;
