@@ -60,8 +60,8 @@ public class MCamera : MonoBehaviour {
             DirectionalLight.GetComponent<MeshRenderer>().material = Resources.Load<Material>("LightMaterial/DirectionalLight");
             PointLight.GetComponent<MeshRenderer>().material = Resources.Load<Material>("LightMaterial/PointLight");
             SpotLight.GetComponent<MeshRenderer>().material = Resources.Load<Material>("LightMaterial/SpotLight");
-           GameObject OBJ= GameObject.Find("Canvas").transform.FindChild("AttributeUI/Mask/Grid").gameObject;
-            if (null == OBJ.transform.Find("MainLightUI"))
+           GameObject attributeGrid= GameObject.Find("Canvas").transform.FindChild("AttributeUI/Mask/Grid").gameObject;
+            if (null == attributeGrid.transform.Find("MainLightUI"))
             {
                 GameObject MObj = GetAssetBundle.Instance.GetName("MainLightUI");
                 MainLightUI.Instance.SetOBJ(gameObject);
