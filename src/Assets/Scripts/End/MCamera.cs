@@ -63,7 +63,7 @@ public class MCamera : MonoBehaviour {
            GameObject attributeGrid= GameObject.Find("Canvas").transform.FindChild("AttributeUI/Mask/Grid").gameObject;
             if (null == attributeGrid.transform.Find("MainLightUI"))
             {
-                GameObject MObj = GetAssetBundle.Instance.GetName("MainLightUI");
+                GetAssetBundle.Instance.GetName("MainLightUI");
                 MainLightUI.Instance.SetOBJ(gameObject);
             }
         }
