@@ -65,9 +65,8 @@ public class EditObj : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         gameObject.transform.SetParent(transform.parent.parent);
         gameObject.transform.SetParent(TextEditManager.Instance.opTextContainer.container);
 
-        var data = dataModel;
-        TextEditManager.Instance.opTextContainer.dataModelList.Remove(data);
-        TextEditManager.Instance.opTextContainer.dataModelList.Add(data);
+        TextEditManager.Instance.opTextContainer.dataModelList.Remove(dataModel);
+        TextEditManager.Instance.opTextContainer.dataModelList.Add(dataModel);
         if (!isLock)
         {
             if ((Input.mousePosition.x > (transform.position.x + GetComponent<RectTransform>().sizeDelta.x - 20)) && (Input.mousePosition.y < transform.position.y - GetComponent<RectTransform>().sizeDelta.y + 20))
