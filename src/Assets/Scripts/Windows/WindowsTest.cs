@@ -84,7 +84,7 @@ public class WindowsTest : MonoBehaviour
     public static string nameStr;
     public static string typeStr;
 
-    bool isStat;
+    bool hasRedone;
 
     GameObject hddButton;
     GameObject fileButton;
@@ -138,7 +138,7 @@ public class WindowsTest : MonoBehaviour
 
         typeDropdown = parentGO.transform.Find("TypeDropdown").GetComponent<Dropdown>();
 
-        isStat = false;
+        hasRedone = false;
 
         if (OnEvent != null)
         {
@@ -187,7 +187,7 @@ public class WindowsTest : MonoBehaviour
             {
                 SetFile(redoList[redoList.Count - 1], true);
                 redoList.RemoveAt(redoList.Count - 1);
-                isStat = true;
+                hasRedone = true;
             }
 
         });
@@ -469,10 +469,10 @@ public class WindowsTest : MonoBehaviour
                             savePath = fileb.Path;
                             pathStr = fileb.Path;
                             fileb.GetButton();
-                            if (isStat == true)
+                            if (hasRedone == true)
                             {
                                 redoList.Clear();
-                                isStat = false;
+                                hasRedone = false;
                             }
 
                         });
