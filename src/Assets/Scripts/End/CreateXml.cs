@@ -77,9 +77,9 @@ public class CreateXml
                             itemAR_node = filexml.CreateElement(xe2.Name);
                             foreach (XmlElement xe3 in xe2.ChildNodes)
                             {
-                                XmlElement xmlEments43 = filexml.CreateElement(xe3.Name);
-                                xmlEments43.InnerText = xe3.InnerText;
-                                itemAR_node.AppendChild(xmlEments43);
+                                XmlElement leaf_node = filexml.CreateElement(xe3.Name);
+                                leaf_node.InnerText = xe3.InnerText;
+                                itemAR_node.AppendChild(leaf_node);
                             }
                             tc_node.AppendChild(itemAR_node);
                         }
@@ -191,7 +191,7 @@ public class CreateXml
 
     public Dictionary<string, List<xmlDataTwo>> GetTwo(XmlElement xm)
     {
-        string xmls = string.Empty;
+        string iid = string.Empty;
         typeListTwo = new List<xmlDataTwo>();
         foreach (XmlElement xe in xm.ChildNodes)
         {
@@ -217,19 +217,19 @@ public class CreateXml
                         case "TIconshow":
                             xmldataTWO.TIconshow = xe2.InnerText; break;
                         case "Iid":
-                            xmls = xe2.InnerText; xmldataTWO.Iid = xe2.InnerText; break;
+                            iid = xe2.InnerText; xmldataTWO.Iid = xe2.InnerText; break;
                     }
                 }
                 typeListTwo.Add(xmldataTWO);
             }
         }
-        if (!typeDict.ContainsKey(xmls))
+        if (!typeDict.ContainsKey(iid))
         {
-            typeDict.Add(xmls, null);
+            typeDict.Add(iid, null);
         }
-        if (typeDict.ContainsKey(xmls))
+        if (typeDict.ContainsKey(iid))
         {
-            typeDict[xmls] = typeListTwo;
+            typeDict[iid] = typeListTwo;
         }
         return typeDict;
     }

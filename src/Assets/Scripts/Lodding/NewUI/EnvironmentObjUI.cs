@@ -18,7 +18,7 @@ public class EnvironmentObjUI : MonoBehaviour
 
     string goodUrl = string.Empty;
     string productUrl = string.Empty;
-    string name;
+    string dataObjName;
     string strInit;
 
     static List<GameObject> goList = new List<GameObject>();
@@ -228,14 +228,14 @@ public class EnvironmentObjUI : MonoBehaviour
                     Destroy(goT.Key);
                 }
 
-                foreach(var went in gameObjList)
+                foreach(var typeBObj in gameObjList)
                 {
-                    Destroy(went);
+                    Destroy(typeBObj);
                 }
 
-                foreach (var wc in tagObjList)
+                foreach (var tagObj in tagObjList)
                 {
-                    Destroy(wc);
+                    Destroy(tagObj);
                 }
 
                 typeObjDic.Clear();
@@ -260,11 +260,11 @@ public class EnvironmentObjUI : MonoBehaviour
 
     public void SetTypeButton()
     {
-        int i = 0;
+        int maxTypeBCount = 0;
 
-        int k = 0;
+        int maxTagCount = 0;
 
-        GameObject wObj = new GameObject();
+        GameObject firstTypeAObj = new GameObject();
 
         foreach(var a in typeStrDic)
         {
@@ -281,21 +281,21 @@ public class EnvironmentObjUI : MonoBehaviour
 
             if(typeObjDic.Count == 0)
             {
-                wObj = go;
+                firstTypeAObj = go;
             }
 
 
-            i = i > a.Value.Count ? i : a.Value.Count;
+            maxTypeBCount = maxTypeBCount > a.Value.Count ? maxTypeBCount : a.Value.Count;
 
             foreach (var b in a.Value)
             {
-                k = k > b.LableList.Count ? k : b.LableList.Count;
+                maxTagCount = maxTagCount > b.LableList.Count ? maxTagCount : b.LableList.Count;
             }
 
             typeObjDic.Add(go, new List<GameObject>());
         }
 
-        for(int j = 0; j < i; j++)
+        for(int j = 0; j < maxTypeBCount; j++)
         {
             GameObject go = Instantiate(typeBParentObj);
             go.transform.SetParent(typeBGrid.transform);
@@ -306,7 +306,7 @@ public class EnvironmentObjUI : MonoBehaviour
             gameObjList.Add(go);
         }
 
-        for(int q = 0; q < k; q++)
+        for(int q = 0; q < maxTagCount; q++)
         {
             GameObject go = Instantiate(tagBParentObj);
             go.transform.SetParent(tagBGrid.transform);
@@ -316,7 +316,7 @@ public class EnvironmentObjUI : MonoBehaviour
             tagObjList.Add(go);
         }
         
-        StartCoroutine(SetTypeButtonIE(wObj, typeStrDic[wObj.name]));
+        StartCoroutine(SetTypeButtonIE(firstTypeAObj, typeStrDic[firstTypeAObj.name]));
     }
 
     IEnumerator SetTypeButtonIE(GameObject go , List<DataBase.LableContent> strList)
@@ -398,7 +398,7 @@ public class EnvironmentObjUI : MonoBehaviour
 
     public void ButtonEvent(string _name)
     {
-        name = _name;
+        dataObjName = _name;
     }
 
     public void GetGoodsCategory(string _categoryId)
