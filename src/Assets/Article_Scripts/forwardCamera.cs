@@ -12,8 +12,8 @@ public class forwardCamera : MonoBehaviour {
 
 	private float x;
 	private float y;
-	private float x11;
-	private float y11;
+	private float mouseX;
+	private float mouseY;
 	public static bool peijian_test;
 	public float x1;
 	public float y1;
@@ -116,25 +116,25 @@ public class forwardCamera : MonoBehaviour {
 		{
 			distance *= distance;
 		}
-		x11 = Input.GetAxis ("Mouse X")*distance*1.5f;
-		y11 = Input.GetAxis ("Mouse Y")*distance*1.5f;
+		mouseX = Input.GetAxis ("Mouse X")*distance*1.5f;
+		mouseY = Input.GetAxis ("Mouse Y")*distance*1.5f;
 		if (transform.position.y < 1) 
 		{
 						transform.position = new Vector3 (transform.position.x, 1, transform.position.z);
 						return;
 				}
-		xx1 = x11;
-		yy1 = y11;
-		if (x11 > 0) {
+		xx1 = mouseX;
+		yy1 = mouseY;
+		if (mouseX > 0) {
 						target.Translate (Vector3.left * Time.deltaTime * xx1);
 				}
-		if (x11 < 0) {
+		if (mouseX < 0) {
 			target.Translate (Vector3.right*Time.deltaTime*xx1*-1);
 		}
-		if (y11 < 0) {
+		if (mouseY < 0) {
 						target.Translate (Vector3.up * Time.deltaTime * yy1*-1);
 				}
-		if (y11 > 0) 
+		if (mouseY > 0) 
 		{
 			target.Translate (Vector3.down * Time.deltaTime * yy1);
 		}
@@ -149,23 +149,23 @@ public class forwardCamera : MonoBehaviour {
 	{
 		if(Input.GetMouseButton(2)&&!pattern&&!EventSystem.current.IsPointerOverGameObject())
 		{
-			x11 = Input.GetAxis ("Mouse X");
-			y11 = Input.GetAxis ("Mouse Y");
+			mouseX = Input.GetAxis ("Mouse X");
+			mouseY = Input.GetAxis ("Mouse Y");
 			juli=Vector3.Distance(transform.position,target.transform.position)*0.02f;
-			if (x11 > 0) {
-				target.Translate (Vector3.left * x11*(distance<6?Time.deltaTime*5:juli));
+			if (mouseX > 0) {
+				target.Translate (Vector3.left * mouseX*(distance<6?Time.deltaTime*5:juli));
 			}
-			if (x11 < 0) {
-				target.Translate (Vector3.right *-x11*(distance<6?Time.deltaTime*5:juli));
+			if (mouseX < 0) {
+				target.Translate (Vector3.right *-mouseX*(distance<6?Time.deltaTime*5:juli));
 			}
-			if (y11 < 0) {
-				target.Translate (Vector3.up * -y11*(distance<6?Time.deltaTime*5:juli));
+			if (mouseY < 0) {
+				target.Translate (Vector3.up * -mouseY*(distance<6?Time.deltaTime*5:juli));
 			}
-			if (y11 > 0) 
+			if (mouseY > 0) 
 			{
 				if(this.transform.position.y<1)
 				{return;}
-				target.Translate (Vector3.down * y11*(distance<6?Time.deltaTime*5:juli));
+				target.Translate (Vector3.down * mouseY*(distance<6?Time.deltaTime*5:juli));
 			}
 			
 			target.rotation = transform.rotation;
@@ -175,25 +175,25 @@ public class forwardCamera : MonoBehaviour {
 		}
 		else if(Input.GetMouseButton(2)&&pattern&&!EventSystem.current.IsPointerOverGameObject()){
 			juli=Vector3.Distance(transform.position,target.transform.position);
-			x11 = Input.GetAxis ("Mouse X");
-			y11 = Input.GetAxis ("Mouse Y");
+			mouseX = Input.GetAxis ("Mouse X");
+			mouseY = Input.GetAxis ("Mouse Y");
 			if (transform.position.y < 1) 
 			{
 				transform.position = new Vector3 (transform.position.x, 1, transform.position.z);
 				return;
 			}
-			if (x11 > 0) {
-				transform.Translate (Vector3.left * Time.deltaTime * x11*juli);
+			if (mouseX > 0) {
+				transform.Translate (Vector3.left * Time.deltaTime * mouseX*juli);
 			}
-			if (x11 < 0) {
-				transform.Translate (Vector3.right*Time.deltaTime * -x11*juli);
+			if (mouseX < 0) {
+				transform.Translate (Vector3.right*Time.deltaTime * -mouseX*juli);
 			}
-			if (y11 < 0) {
-				transform.Translate (Vector3.up * Time.deltaTime * -y11*juli);
+			if (mouseY < 0) {
+				transform.Translate (Vector3.up * Time.deltaTime * -mouseY*juli);
 			}
-			if (y11 > 0) 
+			if (mouseY > 0) 
 			{
-				transform.Translate (Vector3.down * Time.deltaTime * y11*juli);
+				transform.Translate (Vector3.down * Time.deltaTime * mouseY*juli);
 			}
 		}
 		//滚轮 
