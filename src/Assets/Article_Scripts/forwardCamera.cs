@@ -233,12 +233,12 @@ public class forwardCamera : MonoBehaviour {
 	
 		Judge();
 		ModelColor();
-		function ();
+		RightMouseRotate ();
 		CameraPosition ();
 
 
 	}
-	void function()
+	void RightMouseRotate()
 	{
 		distance = Vector3.Distance(transform.position, target.position);
 		if (!EventSystem.current.IsPointerOverGameObject() && Input.GetMouseButtonDown(1))
