@@ -330,9 +330,9 @@ public class forwardCamera : MonoBehaviour {
 	RaycastHit hit;
 	float Rotate_x;
 	float Rotate_z;
-	int a;
-	int b;
-	int c;
+	int snapX;
+	int snapY;
+	int snapZ;
 	float rot_x;
 	private void MouseClick()
 	{
@@ -509,33 +509,33 @@ public class forwardCamera : MonoBehaviour {
 	private void reform()//使视角大小在0到360之间//Make the size of the viewing angle minus or equal to 360
 	{
 				if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 315 && tempModel.transform.localRotation.eulerAngles.x % 360 < 360 || tempModel.transform.rotation.eulerAngles.x % 360 >= 0 && tempModel.transform.localRotation.eulerAngles.x % 360 < 45) {
-						a = 0;
+						snapX = 0;
 				} else if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 45 && tempModel.transform.localRotation.eulerAngles.x % 360 < 135) {
-						a = 90;
+						snapX = 90;
 				} else if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 135 && tempModel.transform.localRotation.eulerAngles.x % 360 < 225) {
-						a = 180;
+						snapX = 180;
 				} else if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 225 && tempModel.transform.localRotation.eulerAngles.x % 360 < 315) {
-						a = 270;
+						snapX = 270;
 				}
 				if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 315 && tempModel.transform.localRotation.eulerAngles.y % 360 < 360 || tempModel.transform.localRotation.eulerAngles.y % 360 >= 0 && tempModel.transform.localRotation.eulerAngles.y % 360 < 45) {
-						b = 0;
+						snapY = 0;
 				} else if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 45 && tempModel.transform.localRotation.eulerAngles.y % 360 < 135) {
-						b = 90;
+						snapY = 90;
 				} else if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 135 && tempModel.transform.localRotation.eulerAngles.y % 360 < 225) {
-						b = 180;
+						snapY = 180;
 				} else if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 225 && tempModel.transform.localRotation.eulerAngles.y % 360 < 315) {
-						b = 270;
+						snapY = 270;
 				}
 				if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 315 && tempModel.transform.localRotation.eulerAngles.z % 360 < 360 || tempModel.transform.localRotation.eulerAngles.z % 360 >= 0 && tempModel.transform.localRotation.eulerAngles.z % 360 < 45) {
-						c = 0;
+						snapZ = 0;
 				} else if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 45 && tempModel.transform.localRotation.eulerAngles.z % 360 < 135) {
-						c = 90;
+						snapZ = 90;
 				} else if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 135 && tempModel.transform.localRotation.eulerAngles.z % 360 < 225) {
-						c = 180;
+						snapZ = 180;
 				} else if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 225 && tempModel.transform.localRotation.eulerAngles.z % 360 < 315) {
-						c = 270;
+						snapZ = 270;
 				}
-				tempModel.transform.localRotation = Quaternion.Euler (a, b, c);
+				tempModel.transform.localRotation = Quaternion.Euler (snapX, snapY, snapZ);
 		}
 	//ray选中主模型物体，并改变颜色//Select the object of the main model and change its colour
 	private void ModelColor()
