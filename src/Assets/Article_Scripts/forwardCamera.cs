@@ -49,12 +49,12 @@ public class forwardCamera : MonoBehaviour {
 	public GameObject Cone__Z;
     bool ui_test;//该参数是判断ui按钮移动是不是按下状态,为true是按下状态
     public static bool fc_test;
-	private LayerMask maskui1;
+	private LayerMask uiMask;
 	public static bool once;//使摄像机不超出场景
 	private float juli;
 	private bool dengyu;//两模型视角匹配，如果不匹配，使主模型转动到与另外视角模型相同角度
-	private int g=1;
-	private float a1;
+	private int ctrlPressCount=1;
+	private float elapsed;
 
 	private Vector3 rot;
 	public bool pattern=true;
@@ -63,7 +63,7 @@ public class forwardCamera : MonoBehaviour {
 	float D_value_y;
 	public static bool dianji=true;
 	void Start () {
-		maskui1=1<<LayerMask.NameToLayer("UI");
+		uiMask=1<<LayerMask.NameToLayer("UI");
 		chushihua ();
 
 	}
@@ -599,27 +599,27 @@ public class forwardCamera : MonoBehaviour {
 	}
 
 	//判断
-	private Vector3 positio;
+	private Vector3 oldPosition;
 	private void Judge()
 	{
 		
 		if (dengyu) {
-			a1=a1+Time.deltaTime;
-			if(a1>=0.4)
+			elapsed=elapsed+Time.deltaTime;
+			if(elapsed>=0.4)
 			{
 				tempModel1.transform.localRotation = tempModel.transform.localRotation;
 				dengyu=false;
-				a1=0f;
+				elapsed=0f;
 			}
 		
 		}
 		if (location) {
-			a1=a1+Time.deltaTime;
-			if(a1<0.3)
+			elapsed=elapsed+Time.deltaTime;
+			if(elapsed<0.3)
 			{
 				CameraTran();
 			}else{
-				a1=0f;
+				elapsed=0f;
 				location=false;
 			}
 
@@ -627,27 +627,27 @@ public class forwardCamera : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.LeftControl))
         {
-			positio=transform.position;
+			oldPosition=transform.position;
 
 			Camerarotate(true);
-			target.position=new Vector3(target.position.x-transform.position.x+positio.x,target.position.y-transform.position.y+positio.y,target.position.z-transform.position.z+positio.z);
+			target.position=new Vector3(target.position.x-transform.position.x+oldPosition.x,target.position.y-transform.position.y+oldPosition.y,target.position.z-transform.position.z+oldPosition.z);
 
 			Camerarotate(true);
 		}
 		if (Input.GetKeyUp (KeyCode.LeftControl)) {
-			if(g%2==0)
+			if(ctrlPressCount%2==0)
 			{
 				PatternIso();
-				g++;
+				ctrlPressCount++;
 			}else
 			{
 				PatterPersp();
-				g++;
+				ctrlPressCount++;
 			}
 		}
 		Ray ray = GameObject.Find("ForwardCamera").GetComponent<Camera>().ScreenPointToRay (Input.mousePosition);
 		RaycastHit hitInfo;
-		if(Physics.Raycast(ray,out hitInfo, 1000, maskui1.value))//当鼠标在ui按钮上时让摄像机不再移动
+		if(Physics.Raycast(ray,out hitInfo, 1000, uiMask.value))//当鼠标在ui按钮上时让摄像机不再移动
 		{
 			return;
 		}
