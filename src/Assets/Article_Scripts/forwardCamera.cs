@@ -765,15 +765,15 @@ public class forwardCamera : MonoBehaviour {
 	{
 		distance = Vector3.Distance(transform.position, target.position);
 		pattern = true;
-        Iso.transform.gameObject.SetActive(false);
-		Persp.transform.gameObject.SetActive(true);
+        Iso.SetActive(false);
+		Persp.SetActive(true);
 	}
 	public void PatterPersp()
 	{
 		distance = Vector3.Distance(transform.position, target.position);
 		pattern = false;
-		Iso.transform.gameObject.SetActive(true);
-		Persp.transform.gameObject.SetActive(false);
+		Iso.SetActive(true);
+		Persp.SetActive(false);
 	}
 	//定位
 	bool location;
