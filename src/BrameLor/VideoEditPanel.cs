@@ -58,7 +58,7 @@ public class VideoEditPanel : MonoBehaviour
     {
         Instance = GetComponent<VideoEditPanel>();
         parentGO = this.gameObject;
-        createObj = GameObject.Find("ParentObjcopy/VideoObject.avi").gameObject;
+        createObj = GameObject.Find("ParentObjcopy/VideoObject.avi");
         addVideoButton = parentGO.transform.Find("AddVideoButton").GetComponent<Button>();
         inputField_PathOrUrl = parentGO.transform.Find("InputField_PathOrUrl").GetComponent<InputField>();
         stopToggle = parentGO.transform.Find("PlayPanel/Toggle_Stop").GetComponent<Toggle>();

@@ -197,7 +197,7 @@ public class HierarchyUI : MonoBehaviour
         contentImageObj = parentGO.transform.Find("SceneContent/Mask/ParentGrid/ContentImage").gameObject;//获取场景按钮图片模板
         newLayerButton = parentGO.transform.Find("SceneContent/NewLayerButton").GetComponent<Button>();//实例化添加按钮
         deleteButton = parentGO.transform.Find("SceneContent/DeleteButton").GetComponent<Button>();//实例化删除按钮
-        temporaryDeleteObj = GameObject.Find("Canvas/TemporaryDeleteObj").gameObject;//实例化临时介质
+        temporaryDeleteObj = GameObject.Find("Canvas/TemporaryDeleteObj");//实例化临时介质
         findInputField = parentGO.transform.Find("SceneContent/FindInputField").GetComponent<InputField>();
         scroll = this.transform.Find("SceneContent/Mask/Image").GetComponent<ScrollRect>();
         parentGO.SetActive(false);
@@ -472,7 +472,7 @@ public class HierarchyUI : MonoBehaviour
         {
             cont = (int)SceneTypeEnum.Obj;
             _strName = "晴天";//天气名称
-            onObjList = SetGrid(onObjList, _parentObj, "天气", GameObject.Find("Canvas/weather").gameObject, false);
+            onObjList = SetGrid(onObjList, _parentObj, "天气", GameObject.Find("Canvas/weather"), false);
         }
         else if (LoginUI.value == "AR")
         {
@@ -583,7 +583,7 @@ public class HierarchyUI : MonoBehaviour
             }
             else
             {
-                onObj = GetParentObjects(_parentGrid, GameObject.Find("ARUI").gameObject, name, onObj, false); //则创建新群组
+                onObj = GetParentObjects(_parentGrid, GameObject.Find("ARUI"), name, onObj, false); //则创建新群组
             }
         }
 

@@ -27,7 +27,7 @@ public class wenzi3D : MonoBehaviour {
 
     void Awake()
     {
-        obj_3D = GameObject.Find("ParentObjcopy/3dtext.txt").gameObject;
+        obj_3D = GameObject.Find("ParentObjcopy/3dtext.txt");
     }
 
     void Start()

@@ -35,7 +35,7 @@ public class wenzi_bianji : MonoBehaviour {
     // Use this for initialization
     void Awake()
     {
-        image_2D = GameObject.Find("ParentObjcopy/3dtext.txt").gameObject;
+        image_2D = GameObject.Find("ParentObjcopy/3dtext.txt");
     }
 
     void Start()

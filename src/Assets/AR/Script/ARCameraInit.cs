@@ -124,7 +124,7 @@ public class ARCameraInit : MonoBehaviour
         SetObj(textureObj, "uuid", System.Guid.NewGuid().ToString());
         SetObj(textureObj, "synchro", "false");
         SetObj(textureObj, "name", "识别图");
-        ParentObj.Instance.SetParent(GameObject.Find("ParentObj").gameObject, textureObj);
+        ParentObj.Instance.SetParent(GameObject.Find("ParentObj"), textureObj);
 
         // 显示模型
         textureObj.GetComponent<MeshRenderer>().enabled = true;
@@ -152,7 +152,7 @@ public class ARCameraInit : MonoBehaviour
         this.textureObj = textureObj;
 
         // 示例模型
-        GameObject Obj = GameObject.Find("ParentObjcopy/IdentifyCube.obj").gameObject;
+        GameObject Obj = GameObject.Find("ParentObjcopy/IdentifyCube.obj");
         Obj.name = "示例模型";
         Obj.layer = 8;
         Obj.tag = "Obj";
@@ -162,7 +162,7 @@ public class ARCameraInit : MonoBehaviour
         SetObj(Obj, "uuid", "示例模型");
         SetObj(Obj, "synchro", "false");
         SetObj(Obj, "name", "示例模型");
-        ParentObj.Instance.SetParent(GameObject.Find("ParentObj").gameObject, Obj);
+        ParentObj.Instance.SetParent(GameObject.Find("ParentObj"), Obj);
 
         if (Obj.GetComponent<MeshRenderer>())
         {

@@ -13,8 +13,8 @@ public class ARHitinfo : MonoBehaviour
     {
         Instance = this.GetComponent<ARHitinfo>();
 
-        tra = GameObject.Find("transform").gameObject;
-        gridlinesImage = GameObject.Find("ARUI/GridlinesImage").gameObject;
+        tra = GameObject.Find("transform");
+        gridlinesImage = GameObject.Find("ARUI/GridlinesImage");
     }
 
     void Start()
@@ -40,9 +40,9 @@ public class ARHitinfo : MonoBehaviour
     {
         tra.transform.localScale = new Vector3(0, 0, 0);
 
-        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
 
         foreach (HierarchyUI.OnObj onObj in HierarchyUI.Instance.onObjList)
         {

@@ -32,8 +32,8 @@ public class Hitinfo : MonoBehaviour
 
     void Awake()
     {
-        tra = GameObject.Find("transform").gameObject;
-        canvasObj = GameObject.Find("Canvas").gameObject;
+        tra = GameObject.Find("transform");
+        canvasObj = GameObject.Find("Canvas");
         is_move = false;
         is_scale = false;
         is_rotation = false;
@@ -122,9 +122,9 @@ public class Hitinfo : MonoBehaviour
                                 Destroy(HierarchyUI.Instance.lockObj.GetComponent<MeshCollider>());     //删除物体上的碰撞体
                             }
                             tra.transform.localScale = new Vector3(0, 0, 0);
-                            tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-                            tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-                            tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+                            tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+                            tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+                            tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
                         }
                     }
                     else
@@ -148,9 +148,9 @@ public class Hitinfo : MonoBehaviour
                             Destroy(HierarchyUI.Instance.lockObj.GetComponent<MeshCollider>());     //删除物体上的碰撞体
                         }
                         tra.transform.localScale = new Vector3(0, 0, 0);
-                        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-                        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-                        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+                        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+                        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+                        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
                     }
                 }
             }
@@ -286,9 +286,9 @@ public class Hitinfo : MonoBehaviour
     //识别图界面显示
     public void GetIdentifyObj(GameObject gameObj, bool isBool)
     {
-        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
         tra.transform.FindChild("position").gameObject.SetActive(false);
         tra.transform.FindChild("rotation").gameObject.SetActive(false);
         tra.transform.FindChild("scale").gameObject.SetActive(false);
@@ -497,9 +497,9 @@ public class Hitinfo : MonoBehaviour
             Destroy(HierarchyUI.Instance.lockObj.GetComponent<MeshCollider>());     //删除物体上的碰撞体
         }
         tra.transform.localScale = new Vector3(0, 0, 0);
-        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
     }
 
     public void GetMaterials(GameObject gameObj)
