@@ -625,7 +625,7 @@ public class HierarchyUI : MonoBehaviour
             lockButton = game.transform.Find("LockButton/Image").gameObject;//找到锁的图标
             game.transform.Find("InputField").GetComponent<InputField>().text = name;//更改群组场景名称
             game.transform.Find("InputField").gameObject.SetActive(false);//更改群组场景名称
-            game.transform.Find("Text").transform.localPosition = new Vector3(-140.24f, 1.87f);
+            game.transform.Find("Text").localPosition = new Vector3(-140.24f, 1.87f);
             game.transform.Find("TcpImage").gameObject.SetActive(false);//隐藏按钮前图片
             game.name = name;        //更改场景名称
             grid = Instantiate(gridObj);                                                              //实例化场景数据模板
@@ -697,11 +697,11 @@ public class HierarchyUI : MonoBehaviour
             {
                 if (repetitionGrid.activeSelf)
                 {
-                    repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
+                    repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
                 }
                 else
                 {
-                    repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
+                    repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 0);
                 }
                 repetitionGrid.SetActive(!repetitionGrid.activeSelf);
 
@@ -745,11 +745,11 @@ public class HierarchyUI : MonoBehaviour
 
             if (!isBo)
             {
-                repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
+                repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 0);
             }
             else
             {
-                repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
+                repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
             }
 
 
@@ -779,7 +779,7 @@ public class HierarchyUI : MonoBehaviour
         game.transform.Find("TcpImage").GetComponent<Image>().SetNativeSize();
         game.transform.Find("InputField").GetComponent<InputField>().text = _strName;
         game.transform.Find("InputField").GetComponent<InputField>().interactable = false;
-        game.transform.Find("Text").transform.localPosition = new Vector3(-116.2f, 1.87f);
+        game.transform.Find("Text").localPosition = new Vector3(-116.2f, 1.87f);
         game.transform.Find("InputField").gameObject.SetActive(false);
         game.GetComponent<LayoutElement>().minWidth = onObj.PareObj.GetComponent<LayoutElement>().minWidth - 15;//按钮物体层宽度设置
 
@@ -865,7 +865,7 @@ public class HierarchyUI : MonoBehaviour
         game.transform.Find("RenameButton").GetComponent<Button>().onClick.AddListener(() =>
         {
             game.GetComponent<Button>().interactable = true;
-            renameInputFieldObj.gameObject.SetActive(true);
+            renameInputFieldObj.SetActive(true);
             renameInputFieldObj.GetComponent<InputField>().interactable = true;
             //此条订单选择为被点击的物体，并且输入框获得焦点
             renameInputFieldObj.GetComponent<InputField>().Select();

@@ -109,7 +109,7 @@ public class LinkUI : MonoBehaviour
         linkInputField.text = uiXmlData.Path; //设置链接输入框显示链接地址
 
         buttonTextureInputField.text = uiXmlData.ButtonName; //设置按钮纹理名称输入框显示按钮名称
-        textureObj.gameObject.SetActive(true);
+        textureObj.SetActive(true);
         if (uiXmlData.ButtonPath != string.Empty && uiXmlData.ButtonPath != null)
         {
             buttonTextureInputField.transform.Find("Placeholder").GetComponent<Text>().text = uiXmlData.ButtonPath; //设置按钮纹理名称输入框占位符显示按钮路径

@@ -318,7 +318,7 @@ public class MainLightUI : MonoBehaviour
 
                 if (lightObjList.Count >= 5)
                 {
-                    lightObjList[4].gameObject.SetActive(true);
+                    lightObjList[4].SetActive(true);
                 }
                 lightObj.GetComponent<Light>().type = UnityEngine.LightType.Directional;
                 break;
@@ -327,7 +327,7 @@ public class MainLightUI : MonoBehaviour
                 spotAngleTextObj.SetActive(false);
                 if (lightObjList.Count >= 5)
                 {
-                    lightObjList[5].gameObject.SetActive(true);
+                    lightObjList[5].SetActive(true);
                 }
                 lightObj.GetComponent<Light>().type = UnityEngine.LightType.Point;
                 break;
@@ -336,7 +336,7 @@ public class MainLightUI : MonoBehaviour
                 spotAngleTextObj.SetActive(true);
                 if (lightObjList.Count >= 5)
                 {
-                    lightObjList[6].gameObject.SetActive(true);
+                    lightObjList[6].SetActive(true);
                 }
                 lightObj.GetComponent<Light>().type = UnityEngine.LightType.Spot;
                 break;
@@ -452,7 +452,7 @@ public class MainLightUI : MonoBehaviour
         intensityTextObj.SetActive(true);
         shadowTypeTextObj.SetActive(true);
         LightInIt();
-        lightObjList[4].gameObject.SetActive(true);
+        lightObjList[4].SetActive(true);
     }
 
 
@@ -471,7 +471,7 @@ public class MainLightUI : MonoBehaviour
         intensityTextObj.SetActive(true);
         shadowTypeTextObj.SetActive(true);
         LightInIt();
-        lightObjList[5].gameObject.SetActive(true);
+        lightObjList[5].SetActive(true);
     }
 
     public void SetSpotLight(GameObject _lightObj)//控制聚光灯
@@ -490,7 +490,7 @@ public class MainLightUI : MonoBehaviour
         intensityTextObj.SetActive(true);
         shadowTypeTextObj.SetActive(true);
         LightInIt();
-        lightObjList[6].gameObject.SetActive(true);
+        lightObjList[6].SetActive(true);
     }
 
     public void SetOBJ(GameObject _lightObj)//通过传入参数判断灯光类型并传入控制的面板内容

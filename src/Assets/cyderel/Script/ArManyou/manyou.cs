@@ -444,7 +444,7 @@ public class manyou : MonoBehaviour
                             else if(hitInfo.collider.name.Contains("jiantou") )
                             {
                                 yidong = true;
-                                c_vec = hitInfo1.collider.transform.parent.gameObject.transform.position - hitInfo1.point;
+                                c_vec = hitInfo1.collider.transform.parent.position - hitInfo1.point;
                                 yd_obj = hitInfo1.collider.transform.parent.gameObject;
                             }
                         }

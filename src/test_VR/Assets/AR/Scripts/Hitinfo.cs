@@ -49,14 +49,14 @@ public class Hitinfo : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (mainCamera.gameObject.activeSelf)
+        if (mainCamera.activeSelf)
         {
             LightOnDrag.mainCamera = mainCamera.GetComponent<Camera>();
             AssetsOnDrag.mainCamera = mainCamera.GetComponent<Camera>();
             AudioOnDrag.mainCamera = mainCamera.GetComponent<Camera>();
             ray = mainCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
         }
-        else if (forwardCamera.gameObject.activeSelf)
+        else if (forwardCamera.activeSelf)
         {
             LightOnDrag.mainCamera = forwardCamera.GetComponent<Camera>();
             AssetsOnDrag.mainCamera = forwardCamera.GetComponent<Camera>();
@@ -441,20 +441,20 @@ public class Hitinfo : MonoBehaviour
 
         if (null != thisObj && thisObj != gameObj)
         {               //比较点击的灯光类型是否为一样的，不是则将前一个点击的灯光类型父级禁用，可保证每次只允许激活一个类型的灯光
-            if (thisObj.name == "DirectionalLight" && null != thisObj.transform.parent.transform.Find("Directional"))
+            if (thisObj.name == "DirectionalLight" && null != thisObj.transform.parent.Find("Directional"))
             {
-                thisObj.transform.parent.transform.Find("Directional").gameObject.SetActive(false);
+                thisObj.transform.parent.Find("Directional").gameObject.SetActive(false);
                 thisObj.SetActive(true);
             }
-            if (thisObj.name == "PointLight" && null != thisObj.transform.parent.transform.Find("Point"))
+            if (thisObj.name == "PointLight" && null != thisObj.transform.parent.Find("Point"))
             {
-                thisObj.transform.parent.transform.Find("Point").gameObject.SetActive(false);
+                thisObj.transform.parent.Find("Point").gameObject.SetActive(false);
                 thisObj.SetActive(true);
             }
 
-            if (thisObj.name == "SpotLight" && null != thisObj.transform.parent.transform.Find("Spot"))
+            if (thisObj.name == "SpotLight" && null != thisObj.transform.parent.Find("Spot"))
             {
-                thisObj.transform.parent.transform.Find("Spot").gameObject.SetActive(false);
+                thisObj.transform.parent.Find("Spot").gameObject.SetActive(false);
                 thisObj.SetActive(true);
             }
         }
