@@ -134,7 +134,7 @@ public class wenzi_bianji : MonoBehaviour {
     public void create()
     {
 
-        obj_2d = Instantiate(image_2D) as GameObject;
+        obj_2d = Instantiate(image_2D);
         obj_2d.transform.localScale = Vector3.one;
         GameObject fnmodel = new GameObject { name = "model:3dtext.txt" };//添加fmodel节点
         fnmodel.transform.SetParent(obj_2d.transform);

@@ -33,7 +33,7 @@ namespace cyderel {
             if (cancall == 0)
             {
                 cancall = 1;
-                go = (GameObject)Instantiate(Resources.Load("Ar_Manyou/VRmanyou") as GameObject);
+                go = Instantiate(Resources.Load("Ar_Manyou/VRmanyou") as GameObject);
                 go.name = "manyou";
                 GameObject go2 = go.transform.FindChild("Vr_manyou").gameObject;
                 go2.transform.parent = GameObject.Find("Canvas").transform;
