@@ -143,7 +143,7 @@ public class TextContainer : MonoBehaviour,IPointerDownHandler  {
         {
             if (operationObj.GetComponent<EditObj>().dataModel.type == EditObjType.Text)
             {
-                int value = TextEditManager.Instance.dropdown_FontType.GetComponent<Dropdown>().value;
+                int value = TextEditManager.Instance.dropdown_FontType.value;
                 operationObj.transform.Find("Text").GetComponent<Text>().fontStyle = (FontStyle)value;
                 //数据模型赋值
                 operationObj.GetComponent<EditObj>().dataModel.fontStyle =(FontStyle)value;

@@ -77,7 +77,7 @@ public class TextEditManager : MonoBehaviour {
         if(opTextContainer != null)
         {
             containerGoList.Remove(opTextContainer.gameObject);
-            containerList.Remove(opTextContainer.GetComponent<TextContainer>());
+            containerList.Remove(opTextContainer);
             Destroy(opTextContainer.gameObject);
             opTextContainer = null;
         }
