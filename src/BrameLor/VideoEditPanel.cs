@@ -183,7 +183,7 @@ public class VideoEditPanel : MonoBehaviour
             if (!isOpen)
             {
                 applyToMesh_Target._mesh = videoObject.GetComponent<MeshRenderer>();
-                DisableControls(false);
+                SetControlsInteractable(false);
                 isOpen = true;
                 operationVideoModel.isOpen = isOpen;
                 mediaPlayer.m_Loop = toggle_loop.isOn;
@@ -231,7 +231,7 @@ public class VideoEditPanel : MonoBehaviour
     {
         if (toggle_stop.isOn)
         {
-            DisableControls(true);
+            SetControlsInteractable(true);
             if (isOpen)
             {
                 StartCoroutine(CloseVideo());
@@ -252,7 +252,7 @@ public class VideoEditPanel : MonoBehaviour
     /// 视频是否正在播放
     /// </summary>
     /// <param name="active"></param>
-    void DisableControls(bool active)
+    void SetControlsInteractable(bool active)
     {
         input_path.interactable = active;
         dropDown_shape.interactable = active;
@@ -343,7 +343,7 @@ public class VideoEditPanel : MonoBehaviour
         isOpen = videoModel.isOpen;
         if (isOpen)
         {
-            DisableControls(false);
+            SetControlsInteractable(false);
             toggle_play.isOn = true;
 
         }
