@@ -287,17 +287,17 @@ public class VideoEditPanel : MonoBehaviour
         }
         switch (dropDown_shape.value)
         {
-            case 0:
+            case (int)VideoShapeType.Plane:
                 videoObject.GetComponent<MeshFilter>().mesh = VideoManager.Instance.planeObject.GetComponent<MeshFilter>().mesh;
                 videoObject.GetComponent<MeshCollider>().sharedMesh = VideoManager.Instance.planeObject.GetComponent<MeshCollider>().sharedMesh;
                 operationVideoModel.shape = VideoShapeType.Plane;
                 break;
-            case 1:
+            case (int)VideoShapeType.Sphere:
                 videoObject.GetComponent<MeshFilter>().mesh = VideoManager.Instance.sphereObject.GetComponent<MeshFilter>().mesh;
                 videoObject.GetComponent<MeshCollider>().sharedMesh = VideoManager.Instance.sphereObject.GetComponent<MeshCollider>().sharedMesh;
                 operationVideoModel.shape = VideoShapeType.Sphere;
                 break;
-            case 2:
+            case (int)VideoShapeType.Cube:
                 videoObject.GetComponent<MeshFilter>().mesh = VideoManager.Instance.cubeObject.GetComponent<MeshFilter>().mesh;
                 videoObject.GetComponent<MeshCollider>().sharedMesh = VideoManager.Instance.cubeObject.GetComponent<MeshCollider>().sharedMesh;
                 operationVideoModel.shape = VideoShapeType.Cube;
