@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 
 public class AddSca : MonoBehaviour {
-    public string directionFlo;
+    public string directionStr;
     public int movemodeInt;
     public float zoomFlo;
     public float timeFlo;
@@ -25,7 +25,7 @@ public class AddSca : MonoBehaviour {
 
     public void Get()
     {
-        directionFlo = Zoo.direction;
+        directionStr = Zoo.direction;
         movemodeInt = Zoo.tempmovemode.GetComponent<Dropdown>().value;
         if (float.TryParse(Zoo.input_zooming.text, out result))
         {
@@ -49,7 +49,7 @@ public class AddSca : MonoBehaviour {
     public void Set(ui_zoom zoo)
     {
         Zoo = zoo;
-        Zoo.direction = directionFlo;
+        Zoo.direction = directionStr;
         Zoo.tempmovemode.GetComponent<Dropdown>().value = movemodeInt;
         Zoo.input_zooming.text = zoomFlo.ToString();
         Zoo.input_times.text = timeFlo.ToString();
