@@ -41,9 +41,9 @@ public class load_image : MonoBehaviour {
 
         for (int i = 0; i < arrlist.Count; i++)
         {
-            string txt = "ziyuan/" + arrlist[i];
-            Texture2D text = (Texture2D)Resources.Load(txt);
-            Sprite sp = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
+            string resourcePath = "ziyuan/" + arrlist[i];
+            Texture2D texture = (Texture2D)Resources.Load(resourcePath);
+            Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             
             GameObject prefab_2d;
             prefab_2d = Instantiate(copy_but);
