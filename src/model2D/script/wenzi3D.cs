@@ -15,7 +15,7 @@ public class wenzi3D : MonoBehaviour {
     private float tm = 0;
     private float yc_tm = 0;
 
-    private bool test = false;
+    private bool placing = false;
     private string neirong;
     private string ziti_size;
     private int ziti_style;
@@ -48,7 +48,7 @@ public class wenzi3D : MonoBehaviour {
     {
         obj_ls = Instantiate(obj_3D);
         obj_ls.name = obj_3D.name;
-        test = true;
+        placing = true;
         obj_ls.GetComponent<MeshRenderer>().enabled = true;
         obj_ls.GetComponent<BoxCollider>().enabled = true;
         obj_ls.SetActive(true);
@@ -124,7 +124,7 @@ public class wenzi3D : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (test) {
+        if (placing) {
             Ray ray;
             if (lightCamera.IsTopCamera)
             {
@@ -144,7 +144,7 @@ public class wenzi3D : MonoBehaviour {
             if (Input.GetMouseButtonDown(0))
             {
                 //点击放下
-                test = false;
+                placing = false;
             }
 
         }
