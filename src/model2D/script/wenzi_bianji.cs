@@ -29,7 +29,7 @@ public class wenzi_bianji : MonoBehaviour {
 
     private GameObject obj_2d;
     private GameObject del_obj;
-    private bool test = false, test2 = false,ms_test = false;
+    private bool resizing = false, dragging = false,ms_test = false;
     private Vector3 vec1 = new Vector3(0, 0, 0), vec2 = new Vector3(0, 0, 0);
 
     // Use this for initialization
@@ -152,7 +152,7 @@ public class wenzi_bianji : MonoBehaviour {
         obj_2d.transform.position = vec;
         obj_2d.name = image_2D.name;
         obj_2d.SetActive(true);
-        test = true;
+        resizing = true;
 
         ParentObj.Instance.SetParent(null,obj_2d);
 
@@ -234,13 +234,13 @@ public class wenzi_bianji : MonoBehaviour {
                             {
                                 obj_2d = EventSystem.current.currentSelectedGameObject.transform.parent.gameObject;
                                 vec = obj_2d.transform.position;
-                                test = true;
+                                resizing = true;
                             }
                             else if (EventSystem.current.currentSelectedGameObject.name.Contains("_2Dwenzi"))
                             {
                                 obj_2d = go;
                                 vec = Input.mousePosition - go.transform.position;
-                                test2 = true;
+                                dragging = true;
                             }
                         }
                     }
@@ -252,19 +252,19 @@ public class wenzi_bianji : MonoBehaviour {
             }
         }
 
-        if (test2)
+        if (dragging)
         {
             obj_2d.transform.position = Input.mousePosition - vec;
         }
 
         if (Input.GetMouseButtonUp(0))
         {
-            test = false;
-            test2 = false;
+            resizing = false;
+            dragging = false;
             ms_test = false;
         }
 
-        if (test) {
+        if (resizing) {
             if (Input.mousePosition.x > vec.x)
             {
                 vec1.x = Input.mousePosition.x - vec.x;
