@@ -26,7 +26,7 @@ public class manyou : MonoBehaviour
     float yc_tm;
     
     GameObject go;
-    float l;
+    float hoverTime;
 
     bool yidong;
     public static GameObject obj = null;
@@ -304,11 +304,11 @@ public class manyou : MonoBehaviour
             if (hitInfo.collider.gameObject != go)
             {
                 go = hitInfo.collider.gameObject;
-                l = 0;
+                hoverTime = 0;
             }
             else
             {
-                l += Time.deltaTime;
+                hoverTime += Time.deltaTime;
             }
             if (!yidong)
             {
@@ -433,7 +433,7 @@ public class manyou : MonoBehaviour
                     else
                     {
                         yc_tm = Time.time;
-                        if (l > 0.5f)
+                        if (hoverTime > 0.5f)
                         {
                             if (hitInfo.collider.name.Contains("dian"))
                             {
