@@ -366,12 +366,12 @@ public class manyou : MonoBehaviour
                 Destroy(jt_obj);
                 zhuang_obj = null;
                 x_d[x_d.Count - 1].two_xian = null;
-                List<xian_data> a = new List<xian_data>();
+                List<xian_data> points = new List<xian_data>();
                 for (int i2 = 0; i2 < x_d.Count; i2++)
                 {
-                    a.Add(new xian_data(x_d[i2].obj_name, x_d[i2].first_xian, x_d[i2].two_xian, xian));
+                    points.Add(new xian_data(x_d[i2].obj_name, x_d[i2].first_xian, x_d[i2].two_xian, xian));
                 }
-                all_x_d.Add(new xian_table(30, false, a));
+                all_x_d.Add(new xian_table(30, false, points));
                 x_d.Clear();
             }
         }
@@ -393,16 +393,16 @@ public class manyou : MonoBehaviour
             }
             manyou_edit.SetActive(false);
             delete_ui.SetActive(false);
-            Vector3 a;
+            Vector3 viewportPos;
             if (lightCamera.IsTopCamera)
             {
-                a = lightCamera.tc.GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition);
+                viewportPos = lightCamera.tc.GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition);
             }
             else
             {
-                a = lightCamera.fc.GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition);
+                viewportPos = lightCamera.fc.GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition);
             }
-            if (a.x < 0 || a.x >= 1 || a.y < 0 || a.y >= 1)//是否在摄像机范围内
+            if (viewportPos.x < 0 || viewportPos.x >= 1 || viewportPos.y < 0 || viewportPos.y >= 1)//是否在摄像机范围内
             {
                 return;
             }
