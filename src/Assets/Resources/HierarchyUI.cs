@@ -30,7 +30,7 @@ public class HierarchyUI : MonoBehaviour
         Avi
     }
 
-    private int cont;//用于记录条数   
+    private int sceneType;//用于记录条数   
 
     private static int sum = 0;//用于记录场景群组生成的条数
 
@@ -418,7 +418,7 @@ public class HierarchyUI : MonoBehaviour
                     case "Light":
                         if (tagStr.tag == "Light")
                         {
-                            cont = (int)SceneTypeEnum.Light;
+                            sceneType = (int)SceneTypeEnum.Light;
                             onObjList = SetGrid(onObjList, _parentObj, "灯光", item.GetObj(), false);
                         }
                         break;
@@ -426,7 +426,7 @@ public class HierarchyUI : MonoBehaviour
                     case "Obj":
                         if (tagStr.tag == "Obj")
                         {
-                            cont = (int)SceneTypeEnum.Obj;
+                            sceneType = (int)SceneTypeEnum.Obj;
                             onObjList = SetGrid(onObjList, _parentObj, "物体", item.GetObj(), false);
                         }
                         break;
@@ -434,7 +434,7 @@ public class HierarchyUI : MonoBehaviour
                     case "Texture":
                         if (tagStr.tag == "Texture")
                         {
-                            cont = (int)SceneTypeEnum.TuPian;
+                            sceneType = (int)SceneTypeEnum.TuPian;
                             onObjList = SetGrid(onObjList, _parentObj, "图片", item.GetObj(), false);
                         }
                         break;
@@ -442,7 +442,7 @@ public class HierarchyUI : MonoBehaviour
                     case "txt":
                         if (tagStr.tag == "txt")
                         {
-                            cont = (int)SceneTypeEnum.WenZi;
+                            sceneType = (int)SceneTypeEnum.WenZi;
                             onObjList = SetGrid(onObjList, _parentObj, "字体", item.GetObj(), false);
                         }
                         break;
@@ -450,7 +450,7 @@ public class HierarchyUI : MonoBehaviour
                     case "avi":
                         if (tagStr.tag == "avi")
                         {
-                            cont = (int)SceneTypeEnum.Avi;
+                            sceneType = (int)SceneTypeEnum.Avi;
                             onObjList = SetGrid(onObjList, _parentObj, "视频", item.GetObj(), false);
                         }
                         break;
@@ -458,7 +458,7 @@ public class HierarchyUI : MonoBehaviour
                     case "mp3":
                         if (tagStr.tag == "mp3")
                         {
-                            cont = (int)SceneTypeEnum.ShengYin;
+                            sceneType = (int)SceneTypeEnum.ShengYin;
                             onObjList = SetGrid(onObjList, _parentObj, "音频", item.GetObj(), false);
                         }
                         break;
@@ -470,13 +470,13 @@ public class HierarchyUI : MonoBehaviour
 
         if (LoginUI.value == "VR")
         {
-            cont = (int)SceneTypeEnum.Obj;
+            sceneType = (int)SceneTypeEnum.Obj;
             _strName = "晴天";//天气名称
             onObjList = SetGrid(onObjList, _parentObj, "天气", GameObject.Find("Canvas/weather"), false);
         }
         else if (LoginUI.value == "AR")
         {
-            cont = (int)SceneTypeEnum.Obj;
+            sceneType = (int)SceneTypeEnum.Obj;
             onObjList = SetGrid(onObjList, _parentObj, "AR模板", null, false);
             if (tagStr.layer == 5)
             {
@@ -561,7 +561,7 @@ public class HierarchyUI : MonoBehaviour
                 }
             }
         }
-        _textureName = Enum.GetName(typeof(SceneTypeEnum), cont);//转换贴图名称
+        _textureName = Enum.GetName(typeof(SceneTypeEnum), sceneType);//转换贴图名称
         if (isBool)
         {
             return objlist;
