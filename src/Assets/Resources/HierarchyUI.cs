@@ -11,7 +11,7 @@ public class HierarchyUI : MonoBehaviour
     #region 变量
 
 
-    private const string sceneIP = "Texture/Scene/";//贴图资源IP地址
+    private const string sceneIconPath = "Texture/Scene/";//贴图资源IP地址
     public static HierarchyUI Instance;//静态实例化
     public GameObject lockObj;//判断是否点击到物体
     public GameObject lockBut;//判断是否点击到物体
@@ -775,7 +775,7 @@ public class HierarchyUI : MonoBehaviour
         game.SetActive(true);//激活贴图模板
         game.transform.Find("Button").gameObject.SetActive(false);
         game.transform.Find("TcpImage").GetComponent<Image>()
-            .sprite = Resources.Load(sceneIP + _textureName, typeof(Sprite)) as Sprite;//更改场景贴图名称
+            .sprite = Resources.Load(sceneIconPath + _textureName, typeof(Sprite)) as Sprite;//更改场景贴图名称
         game.transform.Find("TcpImage").GetComponent<Image>().SetNativeSize();
         game.transform.Find("InputField").GetComponent<InputField>().text = _strName;
         game.transform.Find("InputField").GetComponent<InputField>().interactable = false;
