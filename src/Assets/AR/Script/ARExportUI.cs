@@ -65,7 +65,7 @@ public class ARExportUI : MonoBehaviour
         texDic.Add(parentGO.transform.Find("ClickBack/ClickAnimationText3").GetComponent<Text>(),
             parentGO.transform.Find("ClickBack/ClickAnimationDropdown3").GetComponent<Dropdown>());
         ParentObj_ParentObjEvent();
-        Get(false);
+        ShowClickBack(false);
     }
 
     public void ParentObj_ParentObjEvent()
@@ -137,9 +137,9 @@ public class ARExportUI : MonoBehaviour
         }
     }
 
-    public void Get(bool isBo)
+    public void ShowClickBack(bool show)
     {
-        if (isBo)
+        if (show)
         {
             backImageObj.GetComponent<RectTransform>().sizeDelta = new Vector2(flow[4], flow[5]);
             release.GetComponent<RectTransform>().anchoredPosition = new Vector2(flow[0], flow[1]);
@@ -152,7 +152,7 @@ public class ARExportUI : MonoBehaviour
             cancel.GetComponent<RectTransform>().anchoredPosition = new Vector2(flo[2], flo[3]);
         }
 
-        clickBackObj.SetActive(isBo);
+        clickBackObj.SetActive(show);
     }
 
     private void Start()
