@@ -35,8 +35,8 @@ public class scaleControl : MonoBehaviour
 
     public float l = 5f;
 
-    private float value1;
-    private float value2;
+    private float yxRatio;
+    private float zxRatio;
 
     // Use this for initialization
     void Start()
@@ -133,8 +133,8 @@ public class scaleControl : MonoBehaviour
                 scale_xx = target_obj.transform.localScale.x;
                 scale_yy = target_obj.transform.localScale.y;
                 scale_zz = target_obj.transform.localScale.z;
-                value1 = Mathf.Abs(target_obj.transform.localScale.y / target_obj.transform.localScale.x);
-                value2 = Mathf.Abs(target_obj.transform.localScale.z / target_obj.transform.localScale.x);
+                yxRatio = Mathf.Abs(target_obj.transform.localScale.y / target_obj.transform.localScale.x);
+                zxRatio = Mathf.Abs(target_obj.transform.localScale.z / target_obj.transform.localScale.x);
             }
         }
 
@@ -216,29 +216,29 @@ public class scaleControl : MonoBehaviour
 
                 if (scale_yy > 0)
                 {
-                    target_obj.transform.localScale += new Vector3(0, mouse_X * value1, 0);
-                    target_obj.transform.localScale += new Vector3(0, mouse_Y * value1, 0);
+                    target_obj.transform.localScale += new Vector3(0, mouse_X * yxRatio, 0);
+                    target_obj.transform.localScale += new Vector3(0, mouse_Y * yxRatio, 0);
 
                 }
 
                 else
                 {
-                    target_obj.transform.localScale -= new Vector3(0, mouse_X * value1, 0);
-                    target_obj.transform.localScale -= new Vector3(0, mouse_Y * value1, 0);
+                    target_obj.transform.localScale -= new Vector3(0, mouse_X * yxRatio, 0);
+                    target_obj.transform.localScale -= new Vector3(0, mouse_Y * yxRatio, 0);
                 }
 
 
                 if (scale_zz > 0)
                 {
-                    target_obj.transform.localScale += new Vector3(0, 0, mouse_X * value2);
-                    target_obj.transform.localScale += new Vector3(0, 0, mouse_Y * value2);
+                    target_obj.transform.localScale += new Vector3(0, 0, mouse_X * zxRatio);
+                    target_obj.transform.localScale += new Vector3(0, 0, mouse_Y * zxRatio);
 
                 }
 
                 else
                 {
-                    target_obj.transform.localScale -= new Vector3(0, 0, mouse_X * value2);
-                    target_obj.transform.localScale -= new Vector3(0, 0, mouse_Y * value2);
+                    target_obj.transform.localScale -= new Vector3(0, 0, mouse_X * zxRatio);
+                    target_obj.transform.localScale -= new Vector3(0, 0, mouse_Y * zxRatio);
 
                 }               
             }
