@@ -64,7 +64,7 @@ public class ARHitinfo : MonoBehaviour
                 if (onObj.ButObjList[b] == gameObj)
                 {
                     onObj.GridObj.SetActive(true);
-                    HierarchyUI.Instance.lockBut = onObj.ButList[b].transform.Find("LockButton/Image").gameObject; ;
+                    HierarchyUI.Instance.lockBut = onObj.ButList[b].transform.Find("LockButton/Image").gameObject;
                     HierarchyUI.Instance.lockObj = gameObj;
                     onObj.ButList[b].GetComponent<Button>().interactable = false;
                 }
