@@ -58,7 +58,7 @@ public class VideoEditPanel : MonoBehaviour
     {
         Instance = GetComponent<VideoEditPanel>();
         parentGO = this.gameObject;
-        createObj = GameObject.Find("ParentObjcopy/VideoObject.avi").gameObject;
+        createObj = GameObject.Find("ParentObjcopy/VideoObject.avi");
         addVideoButton = parentGO.transform.Find("AddVideoButton").GetComponent<Button>();
         inputField_PathOrUrl = parentGO.transform.Find("InputField_PathOrUrl").GetComponent<InputField>();
         stopToggle = parentGO.transform.Find("PlayPanel/Toggle_Stop").GetComponent<Toggle>();
@@ -183,7 +183,7 @@ public class VideoEditPanel : MonoBehaviour
             if (!isOpen)
             {
                 applyToMesh_Target._mesh = videoObject.GetComponent<MeshRenderer>();
-                DisableControls(false);
+                SetControlsInteractable(false);
                 isOpen = true;
                 operationVideoModel.isOpen = isOpen;
                 mediaPlayer.m_Loop = toggle_loop.isOn;
@@ -231,7 +231,7 @@ public class VideoEditPanel : MonoBehaviour
     {
         if (toggle_stop.isOn)
         {
-            DisableControls(true);
+            SetControlsInteractable(true);
             if (isOpen)
             {
                 StartCoroutine(CloseVideo());
@@ -252,7 +252,7 @@ public class VideoEditPanel : MonoBehaviour
     /// 视频是否正在播放
     /// </summary>
     /// <param name="active"></param>
-    void DisableControls(bool active)
+    void SetControlsInteractable(bool active)
     {
         input_path.interactable = active;
         dropDown_shape.interactable = active;
@@ -287,17 +287,17 @@ public class VideoEditPanel : MonoBehaviour
         }
         switch (dropDown_shape.value)
         {
-            case 0:
+            case (int)VideoShapeType.Plane:
                 videoObject.GetComponent<MeshFilter>().mesh = VideoManager.Instance.planeObject.GetComponent<MeshFilter>().mesh;
                 videoObject.GetComponent<MeshCollider>().sharedMesh = VideoManager.Instance.planeObject.GetComponent<MeshCollider>().sharedMesh;
                 operationVideoModel.shape = VideoShapeType.Plane;
                 break;
-            case 1:
+            case (int)VideoShapeType.Sphere:
                 videoObject.GetComponent<MeshFilter>().mesh = VideoManager.Instance.sphereObject.GetComponent<MeshFilter>().mesh;
                 videoObject.GetComponent<MeshCollider>().sharedMesh = VideoManager.Instance.sphereObject.GetComponent<MeshCollider>().sharedMesh;
                 operationVideoModel.shape = VideoShapeType.Sphere;
                 break;
-            case 2:
+            case (int)VideoShapeType.Cube:
                 videoObject.GetComponent<MeshFilter>().mesh = VideoManager.Instance.cubeObject.GetComponent<MeshFilter>().mesh;
                 videoObject.GetComponent<MeshCollider>().sharedMesh = VideoManager.Instance.cubeObject.GetComponent<MeshCollider>().sharedMesh;
                 operationVideoModel.shape = VideoShapeType.Cube;
@@ -343,7 +343,7 @@ public class VideoEditPanel : MonoBehaviour
         isOpen = videoModel.isOpen;
         if (isOpen)
         {
-            DisableControls(false);
+            SetControlsInteractable(false);
             toggle_play.isOn = true;
 
         }

@@ -12,8 +12,8 @@ public class forwardCamera : MonoBehaviour {
 
 	private float x;
 	private float y;
-	private float x11;
-	private float y11;
+	private float mouseX;
+	private float mouseY;
 	public static bool peijian_test;
 	public float x1;
 	public float y1;
@@ -49,12 +49,12 @@ public class forwardCamera : MonoBehaviour {
 	public GameObject Cone__Z;
     bool ui_test;//该参数是判断ui按钮移动是不是按下状态,为true是按下状态
     public static bool fc_test;
-	private LayerMask maskui1;
+	private LayerMask uiMask;
 	public static bool once;//使摄像机不超出场景
 	private float juli;
 	private bool dengyu;//两模型视角匹配，如果不匹配，使主模型转动到与另外视角模型相同角度
-	private int g=1;
-	private float a1;
+	private int ctrlPressCount=1;
+	private float elapsed;
 
 	private Vector3 rot;
 	public bool pattern=true;
@@ -63,7 +63,7 @@ public class forwardCamera : MonoBehaviour {
 	float D_value_y;
 	public static bool dianji=true;
 	void Start () {
-		maskui1=1<<LayerMask.NameToLayer("UI");
+		uiMask=1<<LayerMask.NameToLayer("UI");
 		chushihua ();
 
 	}
@@ -116,25 +116,25 @@ public class forwardCamera : MonoBehaviour {
 		{
 			distance *= distance;
 		}
-		x11 = Input.GetAxis ("Mouse X")*distance*1.5f;
-		y11 = Input.GetAxis ("Mouse Y")*distance*1.5f;
+		mouseX = Input.GetAxis ("Mouse X")*distance*1.5f;
+		mouseY = Input.GetAxis ("Mouse Y")*distance*1.5f;
 		if (transform.position.y < 1) 
 		{
 						transform.position = new Vector3 (transform.position.x, 1, transform.position.z);
 						return;
 				}
-		xx1 = x11;
-		yy1 = y11;
-		if (x11 > 0) {
+		xx1 = mouseX;
+		yy1 = mouseY;
+		if (mouseX > 0) {
 						target.Translate (Vector3.left * Time.deltaTime * xx1);
 				}
-		if (x11 < 0) {
+		if (mouseX < 0) {
 			target.Translate (Vector3.right*Time.deltaTime*xx1*-1);
 		}
-		if (y11 < 0) {
+		if (mouseY < 0) {
 						target.Translate (Vector3.up * Time.deltaTime * yy1*-1);
 				}
-		if (y11 > 0) 
+		if (mouseY > 0) 
 		{
 			target.Translate (Vector3.down * Time.deltaTime * yy1);
 		}
@@ -149,23 +149,23 @@ public class forwardCamera : MonoBehaviour {
 	{
 		if(Input.GetMouseButton(2)&&!pattern&&!EventSystem.current.IsPointerOverGameObject())
 		{
-			x11 = Input.GetAxis ("Mouse X");
-			y11 = Input.GetAxis ("Mouse Y");
+			mouseX = Input.GetAxis ("Mouse X");
+			mouseY = Input.GetAxis ("Mouse Y");
 			juli=Vector3.Distance(transform.position,target.transform.position)*0.02f;
-			if (x11 > 0) {
-				target.Translate (Vector3.left * x11*(distance<6?Time.deltaTime*5:juli));
+			if (mouseX > 0) {
+				target.Translate (Vector3.left * mouseX*(distance<6?Time.deltaTime*5:juli));
 			}
-			if (x11 < 0) {
-				target.Translate (Vector3.right *-x11*(distance<6?Time.deltaTime*5:juli));
+			if (mouseX < 0) {
+				target.Translate (Vector3.right *-mouseX*(distance<6?Time.deltaTime*5:juli));
 			}
-			if (y11 < 0) {
-				target.Translate (Vector3.up * -y11*(distance<6?Time.deltaTime*5:juli));
+			if (mouseY < 0) {
+				target.Translate (Vector3.up * -mouseY*(distance<6?Time.deltaTime*5:juli));
 			}
-			if (y11 > 0) 
+			if (mouseY > 0) 
 			{
 				if(this.transform.position.y<1)
 				{return;}
-				target.Translate (Vector3.down * y11*(distance<6?Time.deltaTime*5:juli));
+				target.Translate (Vector3.down * mouseY*(distance<6?Time.deltaTime*5:juli));
 			}
 			
 			target.rotation = transform.rotation;
@@ -175,25 +175,25 @@ public class forwardCamera : MonoBehaviour {
 		}
 		else if(Input.GetMouseButton(2)&&pattern&&!EventSystem.current.IsPointerOverGameObject()){
 			juli=Vector3.Distance(transform.position,target.transform.position);
-			x11 = Input.GetAxis ("Mouse X");
-			y11 = Input.GetAxis ("Mouse Y");
+			mouseX = Input.GetAxis ("Mouse X");
+			mouseY = Input.GetAxis ("Mouse Y");
 			if (transform.position.y < 1) 
 			{
 				transform.position = new Vector3 (transform.position.x, 1, transform.position.z);
 				return;
 			}
-			if (x11 > 0) {
-				transform.Translate (Vector3.left * Time.deltaTime * x11*juli);
+			if (mouseX > 0) {
+				transform.Translate (Vector3.left * Time.deltaTime * mouseX*juli);
 			}
-			if (x11 < 0) {
-				transform.Translate (Vector3.right*Time.deltaTime * -x11*juli);
+			if (mouseX < 0) {
+				transform.Translate (Vector3.right*Time.deltaTime * -mouseX*juli);
 			}
-			if (y11 < 0) {
-				transform.Translate (Vector3.up * Time.deltaTime * -y11*juli);
+			if (mouseY < 0) {
+				transform.Translate (Vector3.up * Time.deltaTime * -mouseY*juli);
 			}
-			if (y11 > 0) 
+			if (mouseY > 0) 
 			{
-				transform.Translate (Vector3.down * Time.deltaTime * y11*juli);
+				transform.Translate (Vector3.down * Time.deltaTime * mouseY*juli);
 			}
 		}
 		//滚轮 
@@ -233,12 +233,12 @@ public class forwardCamera : MonoBehaviour {
 	
 		Judge();
 		ModelColor();
-		function ();
+		RightMouseRotate ();
 		CameraPosition ();
 
 
 	}
-	void function()
+	void RightMouseRotate()
 	{
 		distance = Vector3.Distance(transform.position, target.position);
 		if (!EventSystem.current.IsPointerOverGameObject() && Input.GetMouseButtonDown(1))
@@ -330,9 +330,9 @@ public class forwardCamera : MonoBehaviour {
 	RaycastHit hit;
 	float Rotate_x;
 	float Rotate_z;
-	int a;
-	int b;
-	int c;
+	int snapX;
+	int snapY;
+	int snapZ;
 	float rot_x;
 	private void MouseClick()
 	{
@@ -509,33 +509,33 @@ public class forwardCamera : MonoBehaviour {
 	private void reform()//使视角大小在0到360之间//Make the size of the viewing angle minus or equal to 360
 	{
 				if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 315 && tempModel.transform.localRotation.eulerAngles.x % 360 < 360 || tempModel.transform.rotation.eulerAngles.x % 360 >= 0 && tempModel.transform.localRotation.eulerAngles.x % 360 < 45) {
-						a = 0;
+						snapX = 0;
 				} else if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 45 && tempModel.transform.localRotation.eulerAngles.x % 360 < 135) {
-						a = 90;
+						snapX = 90;
 				} else if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 135 && tempModel.transform.localRotation.eulerAngles.x % 360 < 225) {
-						a = 180;
+						snapX = 180;
 				} else if (tempModel.transform.localRotation.eulerAngles.x % 360 >= 225 && tempModel.transform.localRotation.eulerAngles.x % 360 < 315) {
-						a = 270;
+						snapX = 270;
 				}
 				if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 315 && tempModel.transform.localRotation.eulerAngles.y % 360 < 360 || tempModel.transform.localRotation.eulerAngles.y % 360 >= 0 && tempModel.transform.localRotation.eulerAngles.y % 360 < 45) {
-						b = 0;
+						snapY = 0;
 				} else if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 45 && tempModel.transform.localRotation.eulerAngles.y % 360 < 135) {
-						b = 90;
+						snapY = 90;
 				} else if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 135 && tempModel.transform.localRotation.eulerAngles.y % 360 < 225) {
-						b = 180;
+						snapY = 180;
 				} else if (tempModel.transform.localRotation.eulerAngles.y % 360 >= 225 && tempModel.transform.localRotation.eulerAngles.y % 360 < 315) {
-						b = 270;
+						snapY = 270;
 				}
 				if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 315 && tempModel.transform.localRotation.eulerAngles.z % 360 < 360 || tempModel.transform.localRotation.eulerAngles.z % 360 >= 0 && tempModel.transform.localRotation.eulerAngles.z % 360 < 45) {
-						c = 0;
+						snapZ = 0;
 				} else if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 45 && tempModel.transform.localRotation.eulerAngles.z % 360 < 135) {
-						c = 90;
+						snapZ = 90;
 				} else if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 135 && tempModel.transform.localRotation.eulerAngles.z % 360 < 225) {
-						c = 180;
+						snapZ = 180;
 				} else if (tempModel.transform.localRotation.eulerAngles.z % 360 >= 225 && tempModel.transform.localRotation.eulerAngles.z % 360 < 315) {
-						c = 270;
+						snapZ = 270;
 				}
-				tempModel.transform.localRotation = Quaternion.Euler (a, b, c);
+				tempModel.transform.localRotation = Quaternion.Euler (snapX, snapY, snapZ);
 		}
 	//ray选中主模型物体，并改变颜色//Select the object of the main model and change its colour
 	private void ModelColor()
@@ -599,27 +599,27 @@ public class forwardCamera : MonoBehaviour {
 	}
 
 	//判断
-	private Vector3 positio;
+	private Vector3 oldPosition;
 	private void Judge()
 	{
 		
 		if (dengyu) {
-			a1=a1+Time.deltaTime;
-			if(a1>=0.4)
+			elapsed=elapsed+Time.deltaTime;
+			if(elapsed>=0.4)
 			{
 				tempModel1.transform.localRotation = tempModel.transform.localRotation;
 				dengyu=false;
-				a1=0f;
+				elapsed=0f;
 			}
 		
 		}
 		if (location) {
-			a1=a1+Time.deltaTime;
-			if(a1<0.3)
+			elapsed=elapsed+Time.deltaTime;
+			if(elapsed<0.3)
 			{
 				CameraTran();
 			}else{
-				a1=0f;
+				elapsed=0f;
 				location=false;
 			}
 
@@ -627,27 +627,27 @@ public class forwardCamera : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.LeftControl))
         {
-			positio=transform.position;
+			oldPosition=transform.position;
 
 			Camerarotate(true);
-			target.position=new Vector3(target.position.x-transform.position.x+positio.x,target.position.y-transform.position.y+positio.y,target.position.z-transform.position.z+positio.z);
+			target.position=new Vector3(target.position.x-transform.position.x+oldPosition.x,target.position.y-transform.position.y+oldPosition.y,target.position.z-transform.position.z+oldPosition.z);
 
 			Camerarotate(true);
 		}
 		if (Input.GetKeyUp (KeyCode.LeftControl)) {
-			if(g%2==0)
+			if(ctrlPressCount%2==0)
 			{
 				PatternIso();
-				g++;
+				ctrlPressCount++;
 			}else
 			{
 				PatterPersp();
-				g++;
+				ctrlPressCount++;
 			}
 		}
 		Ray ray = GameObject.Find("ForwardCamera").GetComponent<Camera>().ScreenPointToRay (Input.mousePosition);
 		RaycastHit hitInfo;
-		if(Physics.Raycast(ray,out hitInfo, 1000, maskui1.value))//当鼠标在ui按钮上时让摄像机不再移动
+		if(Physics.Raycast(ray,out hitInfo, 1000, uiMask.value))//当鼠标在ui按钮上时让摄像机不再移动
 		{
 			return;
 		}
@@ -765,15 +765,15 @@ public class forwardCamera : MonoBehaviour {
 	{
 		distance = Vector3.Distance(transform.position, target.position);
 		pattern = true;
-        Iso.transform.gameObject.SetActive(false);
-		Persp.transform.gameObject.SetActive(true);
+        Iso.SetActive(false);
+		Persp.SetActive(true);
 	}
 	public void PatterPersp()
 	{
 		distance = Vector3.Distance(transform.position, target.position);
 		pattern = false;
-		Iso.transform.gameObject.SetActive(true);
-		Persp.transform.gameObject.SetActive(false);
+		Iso.SetActive(true);
+		Persp.SetActive(false);
 	}
 	//定位
 	bool location;

@@ -11,7 +11,7 @@ public class HierarchyUI : MonoBehaviour
     #region 变量
 
 
-    private const string sceneIP = "Texture/Scene/";//贴图资源IP地址
+    private const string sceneIconPath = "Texture/Scene/";//贴图资源IP地址
     public static HierarchyUI Instance;//静态实例化
     public GameObject lockObj;//判断是否点击到物体
     public GameObject lockBut;//判断是否点击到物体
@@ -30,7 +30,7 @@ public class HierarchyUI : MonoBehaviour
         Avi
     }
 
-    private int cont;//用于记录条数   
+    private int sceneType;//用于记录条数   
 
     private static int sum = 0;//用于记录场景群组生成的条数
 
@@ -197,7 +197,7 @@ public class HierarchyUI : MonoBehaviour
         contentImageObj = parentGO.transform.Find("SceneContent/Mask/ParentGrid/ContentImage").gameObject;//获取场景按钮图片模板
         newLayerButton = parentGO.transform.Find("SceneContent/NewLayerButton").GetComponent<Button>();//实例化添加按钮
         deleteButton = parentGO.transform.Find("SceneContent/DeleteButton").GetComponent<Button>();//实例化删除按钮
-        temporaryDeleteObj = GameObject.Find("Canvas/TemporaryDeleteObj").gameObject;//实例化临时介质
+        temporaryDeleteObj = GameObject.Find("Canvas/TemporaryDeleteObj");//实例化临时介质
         findInputField = parentGO.transform.Find("SceneContent/FindInputField").GetComponent<InputField>();
         scroll = this.transform.Find("SceneContent/Mask/Image").GetComponent<ScrollRect>();
         parentGO.SetActive(false);
@@ -418,7 +418,7 @@ public class HierarchyUI : MonoBehaviour
                     case "Light":
                         if (tagStr.tag == "Light")
                         {
-                            cont = (int)SceneTypeEnum.Light;
+                            sceneType = (int)SceneTypeEnum.Light;
                             onObjList = SetGrid(onObjList, _parentObj, "灯光", item.GetObj(), false);
                         }
                         break;
@@ -426,7 +426,7 @@ public class HierarchyUI : MonoBehaviour
                     case "Obj":
                         if (tagStr.tag == "Obj")
                         {
-                            cont = (int)SceneTypeEnum.Obj;
+                            sceneType = (int)SceneTypeEnum.Obj;
                             onObjList = SetGrid(onObjList, _parentObj, "物体", item.GetObj(), false);
                         }
                         break;
@@ -434,7 +434,7 @@ public class HierarchyUI : MonoBehaviour
                     case "Texture":
                         if (tagStr.tag == "Texture")
                         {
-                            cont = (int)SceneTypeEnum.TuPian;
+                            sceneType = (int)SceneTypeEnum.TuPian;
                             onObjList = SetGrid(onObjList, _parentObj, "图片", item.GetObj(), false);
                         }
                         break;
@@ -442,7 +442,7 @@ public class HierarchyUI : MonoBehaviour
                     case "txt":
                         if (tagStr.tag == "txt")
                         {
-                            cont = (int)SceneTypeEnum.WenZi;
+                            sceneType = (int)SceneTypeEnum.WenZi;
                             onObjList = SetGrid(onObjList, _parentObj, "字体", item.GetObj(), false);
                         }
                         break;
@@ -450,7 +450,7 @@ public class HierarchyUI : MonoBehaviour
                     case "avi":
                         if (tagStr.tag == "avi")
                         {
-                            cont = (int)SceneTypeEnum.Avi;
+                            sceneType = (int)SceneTypeEnum.Avi;
                             onObjList = SetGrid(onObjList, _parentObj, "视频", item.GetObj(), false);
                         }
                         break;
@@ -458,7 +458,7 @@ public class HierarchyUI : MonoBehaviour
                     case "mp3":
                         if (tagStr.tag == "mp3")
                         {
-                            cont = (int)SceneTypeEnum.ShengYin;
+                            sceneType = (int)SceneTypeEnum.ShengYin;
                             onObjList = SetGrid(onObjList, _parentObj, "音频", item.GetObj(), false);
                         }
                         break;
@@ -470,13 +470,13 @@ public class HierarchyUI : MonoBehaviour
 
         if (LoginUI.value == "VR")
         {
-            cont = (int)SceneTypeEnum.Obj;
+            sceneType = (int)SceneTypeEnum.Obj;
             _strName = "晴天";//天气名称
-            onObjList = SetGrid(onObjList, _parentObj, "天气", GameObject.Find("Canvas/weather").gameObject, false);
+            onObjList = SetGrid(onObjList, _parentObj, "天气", GameObject.Find("Canvas/weather"), false);
         }
         else if (LoginUI.value == "AR")
         {
-            cont = (int)SceneTypeEnum.Obj;
+            sceneType = (int)SceneTypeEnum.Obj;
             onObjList = SetGrid(onObjList, _parentObj, "AR模板", null, false);
             if (tagStr.layer == 5)
             {
@@ -561,7 +561,7 @@ public class HierarchyUI : MonoBehaviour
                 }
             }
         }
-        _textureName = Enum.GetName(typeof(SceneTypeEnum), cont);//转换贴图名称
+        _textureName = Enum.GetName(typeof(SceneTypeEnum), sceneType);//转换贴图名称
         if (isBool)
         {
             return objlist;
@@ -583,7 +583,7 @@ public class HierarchyUI : MonoBehaviour
             }
             else
             {
-                onObj = GetParentObjects(_parentGrid, GameObject.Find("ARUI").gameObject, name, onObj, false); //则创建新群组
+                onObj = GetParentObjects(_parentGrid, GameObject.Find("ARUI"), name, onObj, false); //则创建新群组
             }
         }
 
@@ -625,7 +625,7 @@ public class HierarchyUI : MonoBehaviour
             lockButton = game.transform.Find("LockButton/Image").gameObject;//找到锁的图标
             game.transform.Find("InputField").GetComponent<InputField>().text = name;//更改群组场景名称
             game.transform.Find("InputField").gameObject.SetActive(false);//更改群组场景名称
-            game.transform.Find("Text").transform.localPosition = new Vector3(-140.24f, 1.87f);
+            game.transform.Find("Text").localPosition = new Vector3(-140.24f, 1.87f);
             game.transform.Find("TcpImage").gameObject.SetActive(false);//隐藏按钮前图片
             game.name = name;        //更改场景名称
             grid = Instantiate(gridObj);                                                              //实例化场景数据模板
@@ -697,11 +697,11 @@ public class HierarchyUI : MonoBehaviour
             {
                 if (repetitionGrid.activeSelf)
                 {
-                    repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
+                    repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
                 }
                 else
                 {
-                    repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
+                    repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 0);
                 }
                 repetitionGrid.SetActive(!repetitionGrid.activeSelf);
 
@@ -745,11 +745,11 @@ public class HierarchyUI : MonoBehaviour
 
             if (!isBo)
             {
-                repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
+                repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 0);
             }
             else
             {
-                repetitionObj.transform.Find("Button/Image").gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
+                repetitionObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
             }
 
 
@@ -775,11 +775,11 @@ public class HierarchyUI : MonoBehaviour
         game.SetActive(true);//激活贴图模板
         game.transform.Find("Button").gameObject.SetActive(false);
         game.transform.Find("TcpImage").GetComponent<Image>()
-            .sprite = Resources.Load(sceneIP + _textureName, typeof(Sprite)) as Sprite;//更改场景贴图名称
+            .sprite = Resources.Load(sceneIconPath + _textureName, typeof(Sprite)) as Sprite;//更改场景贴图名称
         game.transform.Find("TcpImage").GetComponent<Image>().SetNativeSize();
         game.transform.Find("InputField").GetComponent<InputField>().text = _strName;
         game.transform.Find("InputField").GetComponent<InputField>().interactable = false;
-        game.transform.Find("Text").transform.localPosition = new Vector3(-116.2f, 1.87f);
+        game.transform.Find("Text").localPosition = new Vector3(-116.2f, 1.87f);
         game.transform.Find("InputField").gameObject.SetActive(false);
         game.GetComponent<LayoutElement>().minWidth = onObj.PareObj.GetComponent<LayoutElement>().minWidth - 15;//按钮物体层宽度设置
 
@@ -865,7 +865,7 @@ public class HierarchyUI : MonoBehaviour
         game.transform.Find("RenameButton").GetComponent<Button>().onClick.AddListener(() =>
         {
             game.GetComponent<Button>().interactable = true;
-            renameInputFieldObj.gameObject.SetActive(true);
+            renameInputFieldObj.SetActive(true);
             renameInputFieldObj.GetComponent<InputField>().interactable = true;
             //此条订单选择为被点击的物体，并且输入框获得焦点
             renameInputFieldObj.GetComponent<InputField>().Select();

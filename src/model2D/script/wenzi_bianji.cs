@@ -29,13 +29,13 @@ public class wenzi_bianji : MonoBehaviour {
 
     private GameObject obj_2d;
     private GameObject del_obj;
-    private bool test = false, test2 = false,ms_test = false;
+    private bool resizing = false, dragging = false,ms_test = false;
     private Vector3 vec1 = new Vector3(0, 0, 0), vec2 = new Vector3(0, 0, 0);
 
     // Use this for initialization
     void Awake()
     {
-        image_2D = GameObject.Find("ParentObjcopy/3dtext.txt").gameObject;
+        image_2D = GameObject.Find("ParentObjcopy/3dtext.txt");
     }
 
     void Start()
@@ -134,7 +134,7 @@ public class wenzi_bianji : MonoBehaviour {
     public void create()
     {
 
-        obj_2d = Instantiate(image_2D) as GameObject;
+        obj_2d = Instantiate(image_2D);
         obj_2d.transform.localScale = Vector3.one;
         GameObject fnmodel = new GameObject { name = "model:3dtext.txt" };//添加fmodel节点
         fnmodel.transform.SetParent(obj_2d.transform);
@@ -152,7 +152,7 @@ public class wenzi_bianji : MonoBehaviour {
         obj_2d.transform.position = vec;
         obj_2d.name = image_2D.name;
         obj_2d.SetActive(true);
-        test = true;
+        resizing = true;
 
         ParentObj.Instance.SetParent(null,obj_2d);
 
@@ -234,13 +234,13 @@ public class wenzi_bianji : MonoBehaviour {
                             {
                                 obj_2d = EventSystem.current.currentSelectedGameObject.transform.parent.gameObject;
                                 vec = obj_2d.transform.position;
-                                test = true;
+                                resizing = true;
                             }
                             else if (EventSystem.current.currentSelectedGameObject.name.Contains("_2Dwenzi"))
                             {
                                 obj_2d = go;
                                 vec = Input.mousePosition - go.transform.position;
-                                test2 = true;
+                                dragging = true;
                             }
                         }
                     }
@@ -252,19 +252,19 @@ public class wenzi_bianji : MonoBehaviour {
             }
         }
 
-        if (test2)
+        if (dragging)
         {
             obj_2d.transform.position = Input.mousePosition - vec;
         }
 
         if (Input.GetMouseButtonUp(0))
         {
-            test = false;
-            test2 = false;
+            resizing = false;
+            dragging = false;
             ms_test = false;
         }
 
-        if (test) {
+        if (resizing) {
             if (Input.mousePosition.x > vec.x)
             {
                 vec1.x = Input.mousePosition.x - vec.x;

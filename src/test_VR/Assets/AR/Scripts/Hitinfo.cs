@@ -32,8 +32,8 @@ public class Hitinfo : MonoBehaviour
 
     void Awake()
     {
-        tra = GameObject.Find("transform").gameObject;
-        canvasObj = GameObject.Find("Canvas").gameObject;
+        tra = GameObject.Find("transform");
+        canvasObj = GameObject.Find("Canvas");
         is_move = false;
         is_scale = false;
         is_rotation = false;
@@ -49,14 +49,14 @@ public class Hitinfo : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (mainCamera.gameObject.activeSelf)
+        if (mainCamera.activeSelf)
         {
             LightOnDrag.mainCamera = mainCamera.GetComponent<Camera>();
             AssetsOnDrag.mainCamera = mainCamera.GetComponent<Camera>();
             AudioOnDrag.mainCamera = mainCamera.GetComponent<Camera>();
             ray = mainCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
         }
-        else if (forwardCamera.gameObject.activeSelf)
+        else if (forwardCamera.activeSelf)
         {
             LightOnDrag.mainCamera = forwardCamera.GetComponent<Camera>();
             AssetsOnDrag.mainCamera = forwardCamera.GetComponent<Camera>();
@@ -122,9 +122,9 @@ public class Hitinfo : MonoBehaviour
                                 Destroy(HierarchyUI.Instance.lockObj.GetComponent<MeshCollider>());     //删除物体上的碰撞体
                             }
                             tra.transform.localScale = new Vector3(0, 0, 0);
-                            tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-                            tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-                            tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+                            tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+                            tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+                            tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
                         }
                     }
                     else
@@ -148,9 +148,9 @@ public class Hitinfo : MonoBehaviour
                             Destroy(HierarchyUI.Instance.lockObj.GetComponent<MeshCollider>());     //删除物体上的碰撞体
                         }
                         tra.transform.localScale = new Vector3(0, 0, 0);
-                        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-                        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-                        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+                        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+                        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+                        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
                     }
                 }
             }
@@ -286,9 +286,9 @@ public class Hitinfo : MonoBehaviour
     //识别图界面显示
     public void GetIdentifyObj(GameObject gameObj, bool isBool)
     {
-        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
         tra.transform.FindChild("position").gameObject.SetActive(false);
         tra.transform.FindChild("rotation").gameObject.SetActive(false);
         tra.transform.FindChild("scale").gameObject.SetActive(false);
@@ -441,20 +441,20 @@ public class Hitinfo : MonoBehaviour
 
         if (null != thisObj && thisObj != gameObj)
         {               //比较点击的灯光类型是否为一样的，不是则将前一个点击的灯光类型父级禁用，可保证每次只允许激活一个类型的灯光
-            if (thisObj.name == "DirectionalLight" && null != thisObj.transform.parent.transform.Find("Directional"))
+            if (thisObj.name == "DirectionalLight" && null != thisObj.transform.parent.Find("Directional"))
             {
-                thisObj.transform.parent.transform.Find("Directional").gameObject.SetActive(false);
+                thisObj.transform.parent.Find("Directional").gameObject.SetActive(false);
                 thisObj.SetActive(true);
             }
-            if (thisObj.name == "PointLight" && null != thisObj.transform.parent.transform.Find("Point"))
+            if (thisObj.name == "PointLight" && null != thisObj.transform.parent.Find("Point"))
             {
-                thisObj.transform.parent.transform.Find("Point").gameObject.SetActive(false);
+                thisObj.transform.parent.Find("Point").gameObject.SetActive(false);
                 thisObj.SetActive(true);
             }
 
-            if (thisObj.name == "SpotLight" && null != thisObj.transform.parent.transform.Find("Spot"))
+            if (thisObj.name == "SpotLight" && null != thisObj.transform.parent.Find("Spot"))
             {
-                thisObj.transform.parent.transform.Find("Spot").gameObject.SetActive(false);
+                thisObj.transform.parent.Find("Spot").gameObject.SetActive(false);
                 thisObj.SetActive(true);
             }
         }
@@ -497,9 +497,9 @@ public class Hitinfo : MonoBehaviour
             Destroy(HierarchyUI.Instance.lockObj.GetComponent<MeshCollider>());     //删除物体上的碰撞体
         }
         tra.transform.localScale = new Vector3(0, 0, 0);
-        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube").gameObject;
-        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube").gameObject;
+        tra.GetComponent<scaleControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<PosControl>().target_obj = GameObject.Find("Cube");
+        tra.GetComponent<rotationControl>().target_obj = GameObject.Find("Cube");
     }
 
     public void GetMaterials(GameObject gameObj)
