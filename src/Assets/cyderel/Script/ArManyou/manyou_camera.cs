@@ -6,7 +6,7 @@ public class manyou_camera : MonoBehaviour
 {
     public static float time = 0;
     public static float time1 = 0;
-    public static bool test;
+    public static bool playing;
     public static float delay = 0.01f;
     float d_time = 0;
     float d_time1 = 0;
@@ -22,7 +22,7 @@ public class manyou_camera : MonoBehaviour
     }
     public void camera_manyou(GameObject obj)
     {
-        test = false;
+        playing = false;
         count = 0;
         count1 = 0;
         list.Clear();
@@ -62,12 +62,12 @@ public class manyou_camera : MonoBehaviour
         }
         gameObject.transform.eulerAngles = list[0].transform.eulerAngles;
         gameObject.transform.position = list[0].transform.position + new Vector3(0, 10, 0);
-        test = true;
+        playing = true;
     }
 
     void FixedUpdate()
     {
-        if (test)
+        if (playing)
         {
             if (jishi + d_time <= Time.time)
             {
@@ -91,7 +91,7 @@ public class manyou_camera : MonoBehaviour
                 {
                     if (xunhuan)
                     {
-                        test = false;
+                        playing = false;
                         jishi = 0;
                         jishi1 = 0;
                         d_time = 0;
@@ -100,7 +100,7 @@ public class manyou_camera : MonoBehaviour
                         count1 = 0;
                         gameObject.transform.eulerAngles = list[0].transform.eulerAngles;
                         gameObject.transform.position = list[0].transform.position + new Vector3(0, 10, 0);
-                        test = true;
+                        playing = true;
                     }
                 }
             }
