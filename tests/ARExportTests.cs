@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 24: the toolbar's 导出发布 panel (ARExportUI) picks the model shown on the recognition image and writes it to the
+/// <summary>The toolbar's 导出发布 panel (ARExportUI) picks the model shown on the recognition image and writes it to the
 /// AR project's UICreate.xml; its 发布 button runs ar_post_op.</summary>
 public class ARExportTests : GameTest
 {

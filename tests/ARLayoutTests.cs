@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 2 and 23: the AR screen layout and the recognition data are kept in the AR project's UI XML (UICreateXml).</summary>
+/// <summary>The AR screen layout and the recognition data are kept in the AR project's UI XML (UICreateXml).</summary>
 public class ARLayoutTests : GameTest
 {
     /// <summary>Starts the game and opens a new AR project as all_project does: the editor opens with the AR screen designer
@@ -199,7 +199,7 @@ public class ARLayoutTests : GameTest
         Assert.Equal(new[] { "AR", "text", "text" }, types);
     }
 
-    /// <summary>Saved where the decimal separator is a comma, the layout reads back the same places and sizes (issue 26).</summary>
+    /// <summary>Saved where the decimal separator is a comma, the layout reads back the same places and sizes.</summary>
     [Fact]
     public void LayoutSavedUnderACommaDecimalCultureReadsBack()
     {
@@ -219,7 +219,7 @@ public class ARLayoutTests : GameTest
         Assert.Equal((new Vector3(40.5f, -20.25f, 0), new Vector2(120.5f, 40.5f)), (saved.Position, saved.Size));
     }
 
-    /// <summary>A text in a text-and-picture page keeps the font size chosen for it when the project opens again (issue 26).</summary>
+    /// <summary>A text in a text-and-picture page keeps the font size chosen for it when the project opens again.</summary>
     [Fact]
     public void TextContentKeepsItsFontSizeWhenOpenedAgain()
     {

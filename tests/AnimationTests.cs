@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Object animations (job 16): the Move, Rotate and Zoom panels that AttributeUI adds to a selected object preview their
+/// Object animations: the Move, Rotate and Zoom panels that AttributeUI adds to a selected object preview their
 /// animation through DOTween on the stand-in clock, pause it and put the object back.
 /// </summary>
 public class AnimationTests : GameTest

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>The editor's 2D and 3D cameras and the move, rotate and scale gizmo (jobs 11 and 18).</summary>
+/// <summary>The editor's 2D and 3D cameras and the move, rotate and scale gizmo.</summary>
 public class CameraAndGizmoTests : GameTest
 {
     GameObject gizmo, cube;

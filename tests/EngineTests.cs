@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The helpers the jobs rest on (job 27): the scene tree that ParentObj keeps, the markers StartScript writes, its copy of the template folders.</summary>
+/// <summary>The helpers the editor rests on: the scene tree that ParentObj keeps, the markers StartScript writes, its copy of the template folders.</summary>
 public class EngineTests : GameTest
 {
     [Fact]

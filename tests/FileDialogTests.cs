@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The in-app file dialog (WindowsTest on the "SaveUI" prefab, opened by Save_op): drives, desktop, browse, back and forward, new folder, open and save (job 14).</summary>
+/// <summary>The in-app file dialog (WindowsTest on the "SaveUI" prefab, opened by Save_op): drives, desktop, browse, back and forward, new folder, open and save.</summary>
 public class FileDialogTests : GameTest
 {
     readonly string desktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 12: the hierarchy panel in the UI scene's InspectorUI lists what ParentObj holds, grouped by kind, and selects,
+/// The hierarchy panel in the UI scene's InspectorUI lists what ParentObj holds, grouped by kind, and selects,
 /// renames, hides, locks, filters and deletes objects from its list.
 /// </summary>
 public class HierarchyTests : GameTest

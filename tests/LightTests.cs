@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 9: a light inserted from the toolbar's light menu (LightOnDrag), its icons, and its settings in MainLightUI.</summary>
+/// <summary>A light inserted from the toolbar's light menu (LightOnDrag), its icons, and its settings in MainLightUI.</summary>
 public class LightTests : EditorTest
 {
     static GameObject InsertLight(string type)

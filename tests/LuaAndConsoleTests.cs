@@ -3,7 +3,7 @@ using System.Reflection;
 using LuaInterface;
 using Xunit;
 
-/// <summary>The other entry points: the Lua bindings (job 25) and the LocalDriveInfo console program (job 26).</summary>
+/// <summary>The other entry points: the Lua bindings and the LocalDriveInfo console program.</summary>
 public class LuaAndConsoleTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 15's materials: the selected model's material edited in the inspector's CompileUI section.</summary>
+/// <summary>The selected model's material edited in the inspector's CompileUI section.</summary>
 public class MaterialTests : EditorTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>go_connect: the change messages to the other editors on the ActiveMQ broker of the settings (jobs 11 and 7).</summary>
+/// <summary>go_connect: the change messages to the other editors on the ActiveMQ broker of the settings.</summary>
 public class MessagingTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
-/// Moving about the scene (job 18): the 3D view (forwardCamera) and its view cube, the 2D view (TopMouse) through the view
+/// Moving about the scene: the 3D view (forwardCamera) and its view cube, the 2D view (TopMouse) through the view
 /// panel that Assist_op opens, and the start point of a new VR scene (CameraInit).
 /// </summary>
 public class NavigationTests : GameTest

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 8 and the model loading of job 5 (issue 7): OBJ reads a project's .obj into meshes, materials and a collider.</summary>
+/// <summary>OBJ reads a project's .obj into meshes, materials and a collider.</summary>
 public class ObjLoaderTests : GameTest
 {
     readonly GameObject parentObj, parentObjcopy;
@@ -92,7 +92,7 @@ public class ObjLoaderTests : GameTest
         Assert.Equal(Color.white, mats[1].color);
     }
 
-    /// <summary>A model of more than 65535 distinct corners loads whole (32-bit indices) (issue 26).</summary>
+    /// <summary>A model of more than 65535 distinct corners loads whole (32-bit indices).</summary>
     [Fact]
     public void LargeModelKeepsAllItsVertices()
     {

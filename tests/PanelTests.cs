@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The panels that ops and other panels open (issue 10): each driven from its caller as the game does. Their prefabs
+/// The panels that ops and other panels open: each driven from its caller as the game does. Their prefabs
 /// come from the start screen's prefab table, each with the game's component that the editor put there.
 /// </summary>
 public class PanelTests : GameTest

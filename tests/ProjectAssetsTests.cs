@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 13: the project panel in the UI scene's InspectorUI lists the project's pictures, sounds, videos and models,
+/// The project panel in the UI scene's InspectorUI lists the project's pictures, sounds, videos and models,
 /// drags a tile into the scene, and imports a file through the file dialog with a progress bar.
 /// </summary>
 public class ProjectAssetsTests : GameTest

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Quitting the editor: the prompt (QuitHintUI) that SceneUI's close button and Application.Quit bring up, save and quit, close (job 7).</summary>
+/// <summary>Quitting the editor: the prompt (QuitHintUI) that SceneUI's close button and Application.Quit bring up, save and quit, close.</summary>
 public class QuitTests : GameTest
 {
     /// <summary>The editor's canvas with the toolbar (SceneUI) and the quit prompt, as the UI scene holds them.</summary>

@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5, 6 and 20: save the scene (scene_to_xml_op), open it again (xml_to_scene_op), the feedback panel (yijian_op).</summary>
+/// <summary>Save the scene (scene_to_xml_op), open it again (xml_to_scene_op), the feedback panel (yijian_op).</summary>
 public class SaveAndOpenSceneTests : GameTest
 {
     GameObject parentObj, parentObjcopy;
@@ -155,7 +155,7 @@ public class SaveAndOpenSceneTests : GameTest
         Assert.Same(parentObj.transform, GameObject.Find("ParentObj/PanelLightObj/LightObj").transform.parent.parent);
     }
 
-    /// <summary>A model from the project's Model folder: opening loads it with OBJ (issue 7) before the scene is built.</summary>
+    /// <summary>A model from the project's Model folder: opening loads it with OBJ before the scene is built.</summary>
     [Fact]
     public void SavedModelIsLoadedAgainFromTheProject()
     {
@@ -198,7 +198,7 @@ public class SaveAndOpenSceneTests : GameTest
         Assert.Equal(before, Scene());
     }
 
-    /// <summary>A 3D text whose template has no font asset (as the player's art-less one): the scene still opens (issue 26).</summary>
+    /// <summary>A 3D text whose template has no font asset (as the player's art-less one): the scene still opens.</summary>
     [Fact]
     public void SavedTextWithoutAFontOpens()
     {
@@ -213,7 +213,7 @@ public class SaveAndOpenSceneTests : GameTest
     }
 
     /// <summary>A picture with a normal map: opening makes the normal map from the picture's texture; a project picture that
-    /// cannot be read (gone while the loader lists them) leaves the others and the scene to open (issue 26).</summary>
+    /// cannot be read (gone while the loader lists them) leaves the others and the scene to open.</summary>
     [Fact]
     public void PicturesNormalMapIsMadeFromItsTextureAndAnUnreadablePictureIsPassedOver()
     {

@@ -46,7 +46,7 @@ public abstract class EditorTest : GameTest
     }
 }
 
-/// <summary>Job 10: selecting an object by a click in the 3D view opens its inspector section; a click on nothing deselects.</summary>
+/// <summary>Selecting an object by a click in the 3D view opens its inspector section; a click on nothing deselects.</summary>
 public class SelectionTests : EditorTest
 {
     /// <summary>Then its move handle (Move_op) dragged with the mouse moves it along x as the pointer goes, and Esc puts it back.</summary>

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The editor against the web service stand-in (jobs 2, 3, 19, 20).</summary>
+/// <summary>The editor against the web service stand-in.</summary>
 public class ServiceTests : GameTest
 {
     /// <summary>The start screen up to the project window, where the user signs in.</summary>
@@ -215,7 +215,7 @@ public class ServiceTests : GameTest
             .Select(t => string.Join(" ", t.GetComponentsInChildren<Light>().Select(l => (object)l.type).Prepend(t.name))).ToArray();
     }
 
-    /// <summary>Job 2: a project made in the project window, then opened on later starts from the recent list and through 打开.</summary>
+    /// <summary>A project made in the project window, then opened on later starts from the recent list and through 打开.</summary>
     [Fact]
     public void AProjectMadeOnOneStartOpensOnTheNextFromTheRecentListAndThroughOpen()
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The settings and the menu config the editor is built from (jobs 2 and 4).</summary>
+/// <summary>The settings and the menu config the editor is built from.</summary>
 public class SettingsAndMenuTests : GameTest
 {
     [Fact]

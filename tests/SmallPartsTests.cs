@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The small parts (issue 11): the media ops and Save_op reach their panels, the feedback form's phone check, the model
-/// download's unzip, and the move animation handed back to AddPos when its object is selected again (jobs 14, 16, 17, 19, 20).
+/// The small parts: the media ops and Save_op reach their panels, the feedback form's phone check, the model
+/// download's unzip, and the move animation handed back to AddPos when its object is selected again.
 /// </summary>
 public class SmallPartsTests : GameTest
 {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// 3D text, 2D labels, pictures, weather and object hints (job 17): each made through the op or panel that the game joins
+/// 3D text, 2D labels, pictures, weather and object hints: each made through the op or panel that the game joins
 /// it to, and what it made checked on the object.
 /// </summary>
 public class TextAndPictureTests : GameTest

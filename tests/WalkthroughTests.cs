@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Walkthrough paths (job 21): laid out by clicks on the ground, edited in their panel, previewed by the walkthrough camera.</summary>
+/// <summary>Walkthrough paths: laid out by clicks on the ground, edited in their panel, previewed by the walkthrough camera.</summary>
 public class WalkthroughTests : GameTest
 {
     static readonly Vector3 A = new Vector3(-5f, 0f, -5f), B = new Vector3(5f, 0f, -5f), C = new Vector3(5f, 0f, 5f);
