@@ -6,10 +6,10 @@ using UnityEngine;
 public class TopMouse : MonoBehaviour
 {
 
-    public static float xx;
+    public static float currentX;
     float des;
-    public static float yy;
-    float x, y;
+    public static float currentY;
+    float targetX, targetY;
     float src;
     float speed, speed2;
     public float limit = 1f;
@@ -26,8 +26,8 @@ public class TopMouse : MonoBehaviour
     }
     public void chushihua()
     {
-        xx = this.gameObject.transform.position.x;
-        yy = this.gameObject.transform.position.z;
+        currentX = this.gameObject.transform.position.x;
+        currentY = this.gameObject.transform.position.z;
         src = this.GetComponent<Camera>().orthographicSize;
     }
     void OnEnable()
@@ -37,9 +37,9 @@ public class TopMouse : MonoBehaviour
     void CameraTran()//移动相机
     {
         t += Time.deltaTime * speed;
-        xx = Mathf.Lerp(xx, x, t);
-        yy = Mathf.Lerp(yy, y, t);
-        transform.position = new Vector3(xx, transform.position.y, yy);
+        currentX = Mathf.Lerp(currentX, targetX, t);
+        currentY = Mathf.Lerp(currentY, targetY, t);
+        transform.position = new Vector3(currentX, transform.position.y, currentY);
     }
     /// <summary>
     /// 平移
@@ -47,9 +47,9 @@ public class TopMouse : MonoBehaviour
     void CameraTran2()//移动相机
     {
         t += Time.deltaTime * speed2;
-        xx = Mathf.Lerp(xx, x, t);
-        yy = Mathf.Lerp(yy, y, t);
-        transform.position = new Vector3(xx, transform.position.y, yy);
+        currentX = Mathf.Lerp(currentX, targetX, t);
+        currentY = Mathf.Lerp(currentY, targetY, t);
+        transform.position = new Vector3(currentX, transform.position.y, currentY);
     }
     /// <summary>
     /// 滚轮
@@ -85,8 +85,8 @@ public class TopMouse : MonoBehaviour
         {
             //鼠标中键与上下左右移动画面方向相反
 
-            x = (Input.GetAxis("Mouse X")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + xx;
-            y = (Input.GetAxis("Mouse Y")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + yy;
+            targetX = (Input.GetAxis("Mouse X")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + currentX;
+            targetY = (Input.GetAxis("Mouse Y")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + currentY;
             speed = this.GetComponent<Camera>().orthographicSize / speed_pingyi;
             t = 0;
             test1 = false;
@@ -149,7 +149,7 @@ public class TopMouse : MonoBehaviour
         //对于平移
         if (test2)
         {
-            if (Mathf.Abs(xx - x) < 20 && Mathf.Abs(yy - y) < 20)
+            if (Mathf.Abs(currentX - targetX) < 20 && Mathf.Abs(currentY - targetY) < 20)
             {
                 test2 = false;
                 return;
