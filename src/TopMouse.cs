@@ -16,8 +16,8 @@ public class TopMouse : MonoBehaviour
     public float speed_pingyi = 130f;
     public float speed_jindong = -200f;
     public static float t;
-    public static bool test1, test2;
-    public static bool test = true;
+    public static bool isZooming, isPanning;
+    public static bool isMoving = true;
     LayerMask maskui1;//鼠标射线检测
     // Use this for initialization
     void Start()
@@ -89,12 +89,12 @@ public class TopMouse : MonoBehaviour
             targetY = (Input.GetAxis("Mouse Y")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + currentY;
             speed = this.GetComponent<Camera>().orthographicSize / speed_pingyi;
             t = 0;
-            test1 = false;
-            test = true;
+            isZooming = false;
+            isMoving = true;
         }
         else if (Input.GetMouseButtonUp(2))
         {
-            test = false;
+            isMoving = false;
         }
         if (Input.GetAxis("Mouse ScrollWheel") > 0 && (!Input.GetKey(KeyCode.LeftControl)))      //鼠标滚轮缩放，大于limit，且没有按住左/右ctrl
         {
@@ -106,12 +106,12 @@ public class TopMouse : MonoBehaviour
                 des = cha + src;
                 t = 0;
                 speed = 1f;
-                test1 = true;
-                test2 = false;
+                isZooming = true;
+                isPanning = false;
             }
             else
             {
-                test1 = false;
+                isZooming = false;
                 float value = this.GetComponent<Camera>().orthographicSize;
                 this.GetComponent<Camera>().orthographicSize = limit;
                 src = limit;
@@ -130,37 +130,37 @@ public class TopMouse : MonoBehaviour
                     des = limit+0.1f;
                 t = 0;
                 speed = 1f;
-                test2 = false;
-                test1 = true;
+                isPanning = false;
+                isZooming = true;
             }
             else
             {
-                test1 = false;
+                isZooming = false;
                 this.GetComponent<Camera>().orthographicSize = 20f;
                 src = 20f;
             }
         }
-            if (test)//左边平移时item线性变化
+            if (isMoving)//左边平移时item线性变化
         {
-            test = false;
+            isMoving = false;
             CameraTran();
         }
 
         //对于平移
-        if (test2)
+        if (isPanning)
         {
             if (Mathf.Abs(currentX - targetX) < 20 && Mathf.Abs(currentY - targetY) < 20)
             {
-                test2 = false;
+                isPanning = false;
                 return;
             }
             CameraTran2();
         }
-        if (test1)//滚轮
+        if (isZooming)//滚轮
         {
             if (this.GetComponent<Camera>().orthographicSize < limit) //如果调整相机尺寸小了，直接设置为limit
             {
-                test1 = false;
+                isZooming = false;
                 this.GetComponent<Camera>().orthographicSize = limit;
                 src = limit;
               
@@ -171,7 +171,7 @@ public class TopMouse : MonoBehaviour
                 src = des;
                 this.GetComponent<Camera>().orthographicSize = src;
 
-                test1 = false;
+                isZooming = false;
             }
             else
             {
