@@ -33,7 +33,7 @@ public class QuitHintUI : MonoBehaviour
         cancelButton.onClick.AddListener(delegate ()
         {
             //取消按钮点击逻辑
-            SceneUI.isbool = true;
+            SceneUI.quitConfirmed = true;
             if (go_connect.session != null)
             {
                 go_connect.session.Close();
@@ -46,7 +46,7 @@ public class QuitHintUI : MonoBehaviour
         });
         closeButton.onClick.AddListener(delegate ()
         {
-            SceneUI.isbool = false;
+            SceneUI.quitConfirmed = false;
             isBo = false;
             //关闭按钮点击逻辑
             parentGO.transform.localScale = Vector3.zero;

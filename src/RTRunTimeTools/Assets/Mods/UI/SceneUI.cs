@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class SceneUI : MonoBehaviour {
     public static SceneUI Instance;
 
-    public static bool isbool;
+    public static bool quitConfirmed;
 
     private int lightInt;
     private int insertInt;//插入物体的Lid
@@ -59,7 +59,7 @@ public class SceneUI : MonoBehaviour {
         objList = new List<GameObject>();
         butList = new List<GameObject>();
         img = gameObject.GetComponent<inputMessage>();
-        isbool = false;
+        quitConfirmed = false;
     }
 
     void Start()
@@ -98,7 +98,7 @@ public class SceneUI : MonoBehaviour {
     /// </summary>
     public void OnApplicationQuit()
     {
-        if (!isbool)
+        if (!quitConfirmed)
         {
             StartCoroutine(GetQuitHintUI());
             Application.CancelQuit();
