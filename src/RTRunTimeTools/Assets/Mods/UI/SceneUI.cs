@@ -43,7 +43,7 @@ public class SceneUI : MonoBehaviour {
 
 
     #region ----------系统生命周期----------
-    string str;
+    string lastIcontype;
     void Awake()
     {
         parentGO = this.gameObject;
@@ -135,10 +135,10 @@ public class SceneUI : MonoBehaviour {
         parentGO.SetActive(true);
         parentButtonObj = titleGridObj.transform.Find("FunctionButton").gameObject;
         parentImageObj = titleGridObj.transform.Find("PartingImage").gameObject;
-        str = string.Empty;
+        lastIcontype = string.Empty;
         foreach (var item in typeList)
         {
-            if (str != item.Icontype && str != string.Empty)
+            if (lastIcontype != item.Icontype && lastIcontype != string.Empty)
             {
                 GameObject goS = GameObject.Instantiate(parentImageObj);
                 goS.SetActive(true);
@@ -191,7 +191,7 @@ public class SceneUI : MonoBehaviour {
                 }
             }
 
-            str = item.Icontype;
+            lastIcontype = item.Icontype;
             bool isBool = false;
             foreach (KeyValuePair<string, List<CreateXml.xmlDataTwo>> item1 in CreateXml.typeDict)
             {
@@ -223,10 +223,10 @@ public class SceneUI : MonoBehaviour {
     {
         parentButtonObj = toolGridObj.transform.Find("FunctionButton").gameObject;
         parentImageObj = toolGridObj.transform.Find("PartingImage").gameObject;
-        str = string.Empty;
+        lastIcontype = string.Empty;
         foreach (var item in typeList)
         {
-            if (str != item.Icontype && str != string.Empty)
+            if (lastIcontype != item.Icontype && lastIcontype != string.Empty)
             {
                 GameObject goS = GameObject.Instantiate(parentImageObj);
                 goS.SetActive(true);
@@ -276,7 +276,7 @@ public class SceneUI : MonoBehaviour {
             go.AddComponent<TitleTest>();
             go.GetComponent<TitleTest>().titleObj = parentGO.transform.Find("ToolbarImage/TitleImage").gameObject;
             go.GetComponent<TitleTest>().titleName = item.Icontitle;
-            str = item.Icontype;
+            lastIcontype = item.Icontype;
         }
     }
 
