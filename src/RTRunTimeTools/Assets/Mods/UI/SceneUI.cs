@@ -192,7 +192,7 @@ public class SceneUI : MonoBehaviour {
             }
 
             lastIcontype = item.Icontype;
-            bool isBool = false;
+            bool hasChild = false;
             foreach (KeyValuePair<string, List<CreateXml.xmlDataTwo>> item1 in CreateXml.typeDict)
             {
                 if (item1.Key == item.Lid)
@@ -201,14 +201,14 @@ public class SceneUI : MonoBehaviour {
                     {
                         Instance.GetChild(item2, go);
                     }
-                    isBool = true;
+                    hasChild = true;
                     break;
                 }
             }
 
             go.GetComponent<Button>().onClick.AddListener(delegate ()
             {
-                if (!isBool)
+                if (!hasChild)
                 {
                     Hidemessage(go, go.name);
                 }
