@@ -23,7 +23,7 @@ public class SceneUI : MonoBehaviour {
     private GameObject titleGridObj;
     private GameObject toolGridObj;
     private GameObject toolGridObj2;
-    private inputMessage img;
+    private inputMessage projectMessage;
 
 
     private Button closeButton;
@@ -58,7 +58,7 @@ public class SceneUI : MonoBehaviour {
         typeDic = new List<string>();
         objList = new List<GameObject>();
         butList = new List<GameObject>();
-        img = gameObject.GetComponent<inputMessage>();
+        projectMessage = gameObject.GetComponent<inputMessage>();
         quitConfirmed = false;
     }
 
