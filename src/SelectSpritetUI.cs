@@ -24,7 +24,7 @@ public class SelectSpritetUI : MonoBehaviour
     //获取贴图
     private static Material mat;
 
-    private static InputField tex;
+    private static InputField textureText;
     private static InputField aviText;
     private static InputField soundText;
     private static GameObject goobj;
@@ -79,14 +79,14 @@ public class SelectSpritetUI : MonoBehaviour
     }
 
     //赋值贴图
-    public void SetTexture(Material _mat, string name, Image _ima, InputField _tex, bool isBo)
+    public void SetTexture(Material _mat, string name, Image _ima, InputField _textureText, bool isBo)
     {
         ima = _ima;
         mat = _mat;
-        tex = _tex;
-        if (_tex != null)
+        textureText = _textureText;
+        if (_textureText != null)
         {
-            Pltext = _tex.transform.Find("Placeholder").GetComponent<Text>();
+            Pltext = _textureText.transform.Find("Placeholder").GetComponent<Text>();
         }
         parentGO.transform.SetSiblingIndex(parentGO.transform.parent.childCount);
         nameText.text = "本地材质";
@@ -153,15 +153,15 @@ public class SelectSpritetUI : MonoBehaviour
                             {
                                 mat.mainTexture.name = gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture.name + "_textured";
                             }
-                            if (tex != null)
+                            if (textureText != null)
                             {
                                 if (!isBo)
                                 {
-                                    tex.text = mat.mainTexture.name.Replace("_textured", string.Empty);
+                                    textureText.text = mat.mainTexture.name.Replace("_textured", string.Empty);
                                 }
                                 else
                                 {
-                                    tex.text = mat.mainTexture.name.Replace("_textured", string.Empty);
+                                    textureText.text = mat.mainTexture.name.Replace("_textured", string.Empty);
                                 }
                             }
                         }
@@ -181,9 +181,9 @@ public class SelectSpritetUI : MonoBehaviour
                             {
                                 ima.sprite.name = gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture.name;
                             }
-                            if (tex != null)
+                            if (textureText != null)
                             {
-                                tex.text = ima.sprite.name.Replace("_textured", string.Empty);
+                                textureText.text = ima.sprite.name.Replace("_textured", string.Empty);
                             }
                         }
                         else if (CompileUI.Instance != null)
