@@ -357,7 +357,7 @@ public class SelectSpritetUI : MonoBehaviour
             {
                 GameObject gameObj = Instantiate(prefabImageObj);
                 var nameSplit = name.Split('\\');
-                var soundName = name;
+                var aviPath = name;
                 Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_video");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().SetNativeSize();
@@ -368,11 +368,11 @@ public class SelectSpritetUI : MonoBehaviour
                 {
                     if (aviText == null)
                     {
-                        VideoEditPanel.Instance.SetUrl(soundName);
+                        VideoEditPanel.Instance.SetUrl(aviPath);
                     }
                     else
                     {
-                        aviText.text = soundName;
+                        aviText.text = aviPath;
                     }
                     parentGO.SetActive(false);
                 });
@@ -439,7 +439,7 @@ public class SelectSpritetUI : MonoBehaviour
             foreach (KeyValuePair<GameObject, ARCompileUI.ContentTextAttribute> item in ARCompileUI.Instance.textContentDic)
             {
                 GameObject gameObj = Instantiate(prefabImageObj);
-                string soundName = StartScript.SetModifyTheName(item.Value.ThisObj.name);
+                string contentName = StartScript.SetModifyTheName(item.Value.ThisObj.name);
                 var content = item.Value.ThisObj;
                 Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
@@ -449,7 +449,7 @@ public class SelectSpritetUI : MonoBehaviour
                 gameObj.transform.SetParent(prefabGridObj.transform);
                 gameObj.transform.Find("Button").GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    soundText.text = soundName;
+                    soundText.text = contentName;
                     ARCompileUI.Instance.textButDic[goobj].ContentObj = content;
                     ARCompileUI.Instance.textButDic[goobj].ContentName = content.name;
                     ARCompileUI.Instance.textButDic[goobj].Volume = content.GetComponent<Image>().color.a;
