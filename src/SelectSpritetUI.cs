@@ -27,7 +27,7 @@ public class SelectSpritetUI : MonoBehaviour
     private static InputField textureText;
     private static InputField aviText;
     private static InputField soundText;
-    private static GameObject goobj;
+    private static GameObject textButObj;
     private Button upButton;
     private Button downButton;
     private Scrollbar scrollbar;
@@ -391,10 +391,10 @@ public class SelectSpritetUI : MonoBehaviour
         }
         parentGO.SetActive(true);
     }
-    public void SetTextAndTexture(InputField _text, GameObject _goobj)
+    public void SetTextAndTexture(InputField _text, GameObject _textButObj)
     {
         soundText = _text;
-        goobj = _goobj;
+        textButObj = _textButObj;
         parentGO.transform.SetSiblingIndex(parentGO.transform.parent.childCount);
         nameText.text = "图文内容";
         if (selectDic.ContainsKey(nameText.text))
@@ -450,9 +450,9 @@ public class SelectSpritetUI : MonoBehaviour
                 gameObj.transform.Find("Button").GetComponent<Button>().onClick.AddListener(() =>
                 {
                     soundText.text = contentName;
-                    ARCompileUI.Instance.textButDic[goobj].ContentObj = content;
-                    ARCompileUI.Instance.textButDic[goobj].ContentName = content.name;
-                    ARCompileUI.Instance.textButDic[goobj].Volume = content.GetComponent<Image>().color.a;
+                    ARCompileUI.Instance.textButDic[textButObj].ContentObj = content;
+                    ARCompileUI.Instance.textButDic[textButObj].ContentName = content.name;
+                    ARCompileUI.Instance.textButDic[textButObj].Volume = content.GetComponent<Image>().color.a;
                     parentGO.SetActive(false);
                 });
                 gameObj.transform.localScale = Vector3.one;
