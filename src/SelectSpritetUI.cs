@@ -282,8 +282,7 @@ public class SelectSpritetUI : MonoBehaviour
             {
                 GameObject gameObj = Instantiate(prefabImageObj);
                 var soundName = name;
-                Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
-                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
+                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().SetNativeSize();
                 gameObj.transform.Find("Text").GetComponent<Text>().text = name;
                 StartScript.TextSize(gameObj.transform.Find("Text").GetComponent<Text>(), 75f);
@@ -358,8 +357,7 @@ public class SelectSpritetUI : MonoBehaviour
                 GameObject gameObj = Instantiate(prefabImageObj);
                 var nameSplit = name.Split('\\');
                 var aviPath = name;
-                Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_video");
-                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
+                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = GetAssetBundle.Instance.GetTexture("SaveTexture_video");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().SetNativeSize();
                 gameObj.transform.Find("Text").GetComponent<Text>().text = nameSplit[nameSplit.Length - 1];
                 StartScript.TextSize(gameObj.transform.Find("Text").GetComponent<Text>(), 75f);
@@ -441,8 +439,7 @@ public class SelectSpritetUI : MonoBehaviour
                 GameObject gameObj = Instantiate(prefabImageObj);
                 string contentName = StartScript.SetModifyTheName(item.Value.ThisObj.name);
                 var content = item.Value.ThisObj;
-                Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
-                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
+                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().SetNativeSize();
                 gameObj.transform.Find("Text").GetComponent<Text>().text = StartScript.SetModifyTheName(item.Value.ThisObj.name);
                 StartScript.TextSize(gameObj.transform.Find("Text").GetComponent<Text>(), 75f);
