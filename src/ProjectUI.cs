@@ -556,8 +556,7 @@ public class ProjectUI : MonoBehaviour
             {
                 if (item_texture.Key.name != "null.png")
                 {
-                    Texture2D texture = item_texture.Key;
-                    _obj_list.Add(set(item_texture.Key.name, "1x1mian.obj", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/1x1mian.obj", item_texture.Value, texture), item_texture.Value);
+                    _obj_list.Add(set(item_texture.Key.name, "1x1mian.obj", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/1x1mian.obj", item_texture.Value, item_texture.Key), item_texture.Value);
                 }
             }
             titleData.TitleObjList = _obj_list;
