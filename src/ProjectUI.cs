@@ -593,8 +593,8 @@ public class ProjectUI : MonoBehaviour
             Dictionary<GameObject, string> _obj_list = new Dictionary<GameObject, string>();
             foreach (string item_source in aviList)
             {
-                string[] temp = item_source.Split('\\', '/');
-                _obj_list.Add(set(temp[temp.Length - 1], "VideoObject.avi", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/VideoObject.avi.obj", Application.dataPath + "/LightPrefabs/AVIPrefabs/avi.png", null), item_source);
+                string[] pathParts = item_source.Split('\\', '/');
+                _obj_list.Add(set(pathParts[pathParts.Length - 1], "VideoObject.avi", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/VideoObject.avi.obj", Application.dataPath + "/LightPrefabs/AVIPrefabs/avi.png", null), item_source);
             }
             titleData.TitleObjList = _obj_list;
         }
