@@ -21,7 +21,7 @@ public class CameraInit : MonoBehaviour
 
     public void Init()
     {
-        GameObject currCreateObj = Instantiate(createObj) as GameObject;
+        GameObject currCreateObj = Instantiate(createObj);
         currCreateObj.name = "初始点";
         currCreateObj.layer = 8;
         currCreateObj.tag = "Obj";

@@ -107,7 +107,7 @@ public class ParentObj : MonoBehaviour
             if (childGO.childCount >= 1)
             {
                 obj.SetObj(childGO.gameObject);
-                _objList.Add(SetTransform(childGO.gameObject) as ParentObj_data);
+                _objList.Add(SetTransform(childGO.gameObject));
             }
             else
             {

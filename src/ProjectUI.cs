@@ -619,7 +619,7 @@ public class ProjectUI : MonoBehaviour
     }
     private GameObject set(string name, string objName, string objIP, string objTexture, Texture texture)
     {
-        GameObject prefabsObj = Instantiate(prefabObj) as GameObject;
+        GameObject prefabsObj = Instantiate(prefabObj);
         GameObject renameInputFieldObj = null;
         prefabsObj.name = name;
         if (objName != null)
@@ -674,8 +674,8 @@ public class ProjectUI : MonoBehaviour
             }
         }
         TitleData _titleData = new TitleData();
-        GameObject title = Instantiate(titleObj) as GameObject;
-        parent = Instantiate(containerObj) as GameObject;
+        GameObject title = Instantiate(titleObj);
+        parent = Instantiate(containerObj);
         title.transform.Find("Text").GetComponent<Text>().text = _name;
         parent.name = _name;
         title.name = _name;
