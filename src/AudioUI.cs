@@ -169,7 +169,7 @@ public class AudioUI : MonoBehaviour
     {
         uiXmlData = _uiXmlData;
         buttonTextureInputField.text = uiXmlData.ButtonName;
-        textureObj.gameObject.SetActive(true);
+        textureObj.SetActive(true);
         volumeSlider.value = uiXmlData.VolumeValue;
 
         if (videoPathInputField.text != null && videoPathInputField.text != string.Empty)

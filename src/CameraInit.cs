@@ -32,7 +32,7 @@ public class CameraInit : MonoBehaviour
         SetObj(currCreateObj, "synchro", "false");
         //自己初始化这些属性
         SetObj(currCreateObj, "name", "初始点");
-        ParentObj.Instance.SetParent(GameObject.Find("ParentObj").gameObject, currCreateObj);
+        ParentObj.Instance.SetParent(GameObject.Find("ParentObj"), currCreateObj);
         currCreateObj.transform.position = new Vector3(0f, 1.2f, 0f);
        currCreateObj.GetComponent<MeshRenderer>().enabled = true;
         if (currCreateObj.GetComponent<BoxCollider>())

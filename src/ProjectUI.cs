@@ -634,10 +634,10 @@ public class ProjectUI : MonoBehaviour
         }
         renameInputFieldObj = prefabsObj.transform.Find("InputField").gameObject;
         renameInputFieldObj.GetComponent<InputField>().text = prefabsObj.name;
-        renameInputFieldObj.gameObject.SetActive(false);
+        renameInputFieldObj.SetActive(false);
         prefabsObj.transform.Find("RenameButton").GetComponent<Button>().onClick.AddListener(delegate ()
         {
-            renameInputFieldObj.gameObject.SetActive(true);
+            renameInputFieldObj.SetActive(true);
             renameInputFieldObj.GetComponent<InputField>().Select();
             renameInputField = renameInputFieldObj.GetComponent<InputField>();
         });

@@ -20,7 +20,7 @@ public class TitleTest : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     public void OnPointerExit(PointerEventData data)
     {
-        titleObj.gameObject.SetActive(false);
+        titleObj.SetActive(false);
         _isActive = false;
         time = 0;
     }
@@ -35,7 +35,7 @@ public class TitleTest : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                 titleObj.transform.Find("Text").GetComponent<Text>().text = titleName;
                 titleObj.GetComponent<Image>().rectTransform.sizeDelta = new Vector2(titleObj.transform.Find("Text").GetComponent<Text>().preferredWidth + 7, titleObj.GetComponent<Image>().rectTransform.sizeDelta.y);
                 titleObj.transform.position = new Vector3(transform.position.x + 4, transform.position.y - 40f, 0f);
-                titleObj.gameObject.SetActive(true);
+                titleObj.SetActive(true);
             }
         }
     }
