@@ -96,7 +96,7 @@ public class CompileUI : MonoBehaviour
             {
                 SetMaterial(child.GetComponent<MeshRenderer>().materials);
             }
-            if (child.transform.childCount > 0)
+            if (child.childCount > 0)
             {
                 foreach (Transform child2 in child)
                 {

@@ -65,7 +65,7 @@ public class DeleteHintUI : MonoBehaviour
         pathStr = path;
         kindStr = kind;
         hintText.text = "确定删除" + kind + "“" + name + "”吗？";
-        parentGO.transform.SetSiblingIndex(parentGO.transform.parent.transform.childCount);
+        parentGO.transform.SetSiblingIndex(parentGO.transform.parent.childCount);
         parentGO.transform.localScale = Vector3.one;
     }
 }

@@ -68,7 +68,7 @@ public class ProjectUI : MonoBehaviour
         GetAvi();
         foreach (TitleData item in titleList)
         {
-            item.TitleObj.transform.Find("Button/Image").transform.localEulerAngles = new Vector3(0, 0, 90);
+            item.TitleObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
             foreach (KeyValuePair<GameObject, string> item_obj in item.TitleObjList)
             {
                 item_obj.Key.SetActive(false);
@@ -610,9 +610,9 @@ public class ProjectUI : MonoBehaviour
                 item_obj.Key.SetActive(!item_obj.Key.activeSelf);
                 if (item_obj.Key.activeSelf)
                 {
-                    title.transform.Find("Button/Image").transform.localEulerAngles = new Vector3(0, 0, 0);
+                    title.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 0);
                 }
-                else title.transform.Find("Button/Image").transform.localEulerAngles = new Vector3(0, 0, 90);
+                else title.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
             }
         });
         titleList.Add(titleData);

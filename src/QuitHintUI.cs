@@ -58,7 +58,7 @@ public class QuitHintUI : MonoBehaviour
     }
     public void Init()
     {
-        parentGO.transform.SetSiblingIndex(parentGO.transform.parent.transform.childCount);
+        parentGO.transform.SetSiblingIndex(parentGO.transform.parent.childCount);
         isBo = true;
         parentGO.transform.localScale = Vector3.one;
     }

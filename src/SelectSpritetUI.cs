@@ -204,7 +204,7 @@ public class SelectSpritetUI : MonoBehaviour
                         GameObject image = new GameObject();
                         Texture2D texture2D = GetAssetBundle.Instance.GetTexture("SaveTexture_TextureIcon");
                         image.AddComponent<Image>().sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), Vector3.one);
-                        image.transform.SetParent(gameObj.transform.Find("Button").transform);
+                        image.transform.SetParent(gameObj.transform.Find("Button"));
                         image.transform.localScale = Vector3.one;
                         image.transform.localPosition = Vector3.zero;
                         image.name = "Image";

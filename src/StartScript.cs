@@ -94,7 +94,7 @@ public class StartScript
             t = go.transform.GetChild(i).gameObject.name;
             if (t.StartsWith(field + ":"))
             {
-                go.transform.GetChild(i).transform.name = field + ":" + value;
+                go.transform.GetChild(i).name = field + ":" + value;
                 result = "update";
                 return result;
             }
