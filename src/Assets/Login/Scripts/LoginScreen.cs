@@ -73,7 +73,7 @@ public class LoginScreen : MonoBehaviour
     {
         GameObject gogo = Instantiate(Resources.Load<GameObject>("Particles/Galaxy_star"));
             gogo.transform.position =
-        cam.GetComponent<Camera>().ViewportToScreenPoint(
+        cam.ViewportToScreenPoint(
             imageList[value].transform.position);
         gogo.transform.position = new Vector3(imageList[value].transform.position.x, imageList[value].transform.position.y, imageList[value].transform.position.z-10);
         gogo.transform.SetParent(gameObject.transform);

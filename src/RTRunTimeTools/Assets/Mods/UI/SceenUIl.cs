@@ -139,7 +139,7 @@ public class SceenUIl : MonoBehaviour {
     }
     public void GetInputField(bool isBo)
     {
-        forw.GetComponent<forwardCamera>().enabled = isBo;
+        forw.enabled = isBo;
     }
     #endregion
 }
