@@ -53,7 +53,7 @@ namespace cyderel
             {
                 GameObject.Find("transform").transform.localRotation = Quaternion.Euler(GameObject.Find("transform").transform.GetComponent<rotationControl>().target_obj.transform.eulerAngles);
             }
-            GameObject.Find("transform").transform.GetComponent<rotationControl>().enabled = !false;
+            GameObject.Find("transform").transform.GetComponent<rotationControl>().enabled = true;
             GameObject.Find("transform").transform.GetComponent<PosControl>().enabled = false;
             GameObject.Find("transform").transform.GetComponent<scaleControl>().enabled = false;
             GameObject.Find("transform").transform.FindChild("position").gameObject.SetActive(false);

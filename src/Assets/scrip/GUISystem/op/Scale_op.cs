@@ -52,7 +52,7 @@ namespace cyderel
             Hitinfo.is_rotation = false;
 
             GameObject.Find("transform").transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-            GameObject.Find("transform").transform.GetComponent<scaleControl>().enabled = !false;
+            GameObject.Find("transform").transform.GetComponent<scaleControl>().enabled = true;
             GameObject.Find("transform").transform.GetComponent<PosControl>().enabled = false;
             GameObject.Find("transform").transform.GetComponent<rotationControl>().enabled = false;
             GameObject.Find("transform").transform.FindChild("position").gameObject.SetActive(false);
