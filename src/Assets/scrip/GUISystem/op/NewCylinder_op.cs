@@ -44,14 +44,14 @@ namespace cyderel
                 {
                 }
 
-                GameObject cube = new GameObject();
-                cube.tag = "Obj";
-                cube.name = "zhuzi";
-                cube.AddComponent<OBJ>().objPath = all_project.btn_path + "/Model/zhuzi/zhuzi.obj";
-                cube.GetComponent<OBJ>().go_create();
-                cube.layer = 8;
-                cube.transform.localPosition = Vector3.zero;
-                ParentObj.Instance.SetParent(null, cube);
+                GameObject cylinder = new GameObject();
+                cylinder.tag = "Obj";
+                cylinder.name = "zhuzi";
+                cylinder.AddComponent<OBJ>().objPath = all_project.btn_path + "/Model/zhuzi/zhuzi.obj";
+                cylinder.GetComponent<OBJ>().go_create();
+                cylinder.layer = 8;
+                cylinder.transform.localPosition = Vector3.zero;
+                ParentObj.Instance.SetParent(null, cylinder);
             }
 
         }

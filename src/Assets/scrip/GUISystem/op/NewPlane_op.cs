@@ -44,14 +44,14 @@ namespace cyderel
                 {
                 }
 
-                GameObject cube = new GameObject();
-                cube.tag = "Obj";
-                cube.name = "plane";
-                cube.AddComponent<OBJ>().objPath = all_project.btn_path + "/Model/plane/plane.obj";
-                cube.GetComponent<OBJ>().go_create();
-                cube.layer = 8;
-                cube.GetComponent<OBJ>().tem_position = new Vector3(0, 0.1f, 0);
-                ParentObj.Instance.SetParent(null, cube);
+                GameObject plane = new GameObject();
+                plane.tag = "Obj";
+                plane.name = "plane";
+                plane.AddComponent<OBJ>().objPath = all_project.btn_path + "/Model/plane/plane.obj";
+                plane.GetComponent<OBJ>().go_create();
+                plane.layer = 8;
+                plane.GetComponent<OBJ>().tem_position = new Vector3(0, 0.1f, 0);
+                ParentObj.Instance.SetParent(null, plane);
             }
 
         }

@@ -44,14 +44,14 @@ namespace cyderel
                 {
                 }
 
-                GameObject cube = new GameObject();
-                cube.tag = "Obj";
-                cube.name = "qiu";
-                cube.AddComponent<OBJ>().objPath = all_project.btn_path + "/Model/qiu/qiu.obj";
-                cube.GetComponent<OBJ>().go_create();
-                cube.layer = 8;
-                cube.transform.localPosition = Vector3.zero;
-                ParentObj.Instance.SetParent(null, cube);
+                GameObject sphere = new GameObject();
+                sphere.tag = "Obj";
+                sphere.name = "qiu";
+                sphere.AddComponent<OBJ>().objPath = all_project.btn_path + "/Model/qiu/qiu.obj";
+                sphere.GetComponent<OBJ>().go_create();
+                sphere.layer = 8;
+                sphere.transform.localPosition = Vector3.zero;
+                ParentObj.Instance.SetParent(null, sphere);
             }
 
         }
