@@ -40,11 +40,11 @@ namespace cyderel
                 cancall = 1;
                 go = GetAssetBundle.Instance.GetName("ProgressBarUI_file");
                 go.transform.SetSiblingIndex(GameObject.Find("Canvas").transform.childCount);
-                RectTransform back_button_rect = go.transform.GetComponent<RectTransform>();
-                back_button_rect.anchorMin = new Vector2(0, 0);
-                back_button_rect.anchorMax = new Vector2(1, 1);
-                back_button_rect.offsetMax = new Vector2(0, 0);
-                back_button_rect.offsetMin = new Vector2(0, 0);
+                RectTransform progress_bar_rect = go.transform.GetComponent<RectTransform>();
+                progress_bar_rect.anchorMin = new Vector2(0, 0);
+                progress_bar_rect.anchorMax = new Vector2(1, 1);
+                progress_bar_rect.offsetMax = new Vector2(0, 0);
+                progress_bar_rect.offsetMin = new Vector2(0, 0);
                 go.transform.Find("BackImage").GetComponent<DOTweenAnimation>().DOPlayBackwards();
             }
             else

@@ -39,11 +39,11 @@ namespace cyderel
             {
                 cancall = 1;
                 go = GetAssetBundle.Instance.GetName("SignInUI");
-                RectTransform back_button_rect = go.transform.GetComponent<RectTransform>();
-                back_button_rect.anchorMin = new Vector2(0, 0);
-                back_button_rect.anchorMax = new Vector2(1, 1);
-                back_button_rect.offsetMax = new Vector2(0, 0);
-                back_button_rect.offsetMin = new Vector2(0, 0);
+                RectTransform sign_in_rect = go.transform.GetComponent<RectTransform>();
+                sign_in_rect.anchorMin = new Vector2(0, 0);
+                sign_in_rect.anchorMax = new Vector2(1, 1);
+                sign_in_rect.offsetMax = new Vector2(0, 0);
+                sign_in_rect.offsetMin = new Vector2(0, 0);
             }
             else
             {

@@ -37,11 +37,11 @@ namespace cyderel
                 cancall = 1;
                 uiObj = GetAssetBundle.Instance.GetName("ProgressBarUI_ar");
 
-                RectTransform back_button_rect = uiObj.transform.GetComponent<RectTransform>();
-                back_button_rect.offsetMax = new Vector2(0,0);
-                back_button_rect.offsetMin = new Vector2(0,0);
-                back_button_rect.anchorMax = new Vector2(1, 1);
-                back_button_rect.anchorMin = new Vector2(0, 0);
+                RectTransform progress_bar_rect = uiObj.transform.GetComponent<RectTransform>();
+                progress_bar_rect.offsetMax = new Vector2(0,0);
+                progress_bar_rect.offsetMin = new Vector2(0,0);
+                progress_bar_rect.anchorMax = new Vector2(1, 1);
+                progress_bar_rect.anchorMin = new Vector2(0, 0);
 
                 uiObj.transform.localScale = Vector3.zero;
             }
