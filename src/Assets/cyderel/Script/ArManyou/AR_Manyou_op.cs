@@ -42,12 +42,12 @@ namespace cyderel
                 cancall = 1;
                 go = (GameObject)Instantiate(Resources.Load("Ar_Manyou/ARmanyou"));
                 go.name = "manyou";
-                GameObject f = go.transform.FindChild("AR_manyou").gameObject;
-                f.transform.parent = GameObject.Find("Canvas").transform;
-                f.name = "AR_manyou_camera";
-                go1 = f;
-                f.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-                RectTransform rt = f.transform.GetComponent<RectTransform>();
+                GameObject manyouUI = go.transform.FindChild("AR_manyou").gameObject;
+                manyouUI.transform.parent = GameObject.Find("Canvas").transform;
+                manyouUI.name = "AR_manyou_camera";
+                go1 = manyouUI;
+                manyouUI.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+                RectTransform rt = manyouUI.transform.GetComponent<RectTransform>();
                 rt.offsetMax = new Vector2(0, 0);
                 rt.offsetMin = new Vector2(0, 0);
                 create();
