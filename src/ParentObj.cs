@@ -8,7 +8,7 @@ using UnityEngine;
 public class ParentObj : MonoBehaviour
 {
 
-    public delegate void ParentObjEventHandler(GameObject tagStr);
+    public delegate void ParentObjEventHandler(GameObject changedObj);
     public static event ParentObjEventHandler ParentObjEvent;
     public Camera m_Camera;
     public Camera f_Camera;
@@ -41,13 +41,13 @@ public class ParentObj : MonoBehaviour
 
     }
     #region 物体数量改变
-    public void OnNumChanged(GameObject tagStr)
+    public void OnNumChanged(GameObject changedObj)
     {
         if (null != ParentObjEvent)
         {
             obj_data = this.SetTransform(this.gameObject);
             objList = obj_data.GetData();
-            ParentObjEvent(tagStr);
+            ParentObjEvent(changedObj);
         }
         else
         {
