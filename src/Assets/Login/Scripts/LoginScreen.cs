@@ -71,12 +71,12 @@ public class LoginScreen : MonoBehaviour
 
     IEnumerator GetParticleSystem(int value)
     {
-        GameObject gogo = Instantiate(Resources.Load<GameObject>("Particles/Galaxy_star"));
-            gogo.transform.position =
+        GameObject star = Instantiate(Resources.Load<GameObject>("Particles/Galaxy_star"));
+            star.transform.position =
         cam.ViewportToScreenPoint(
             imageList[value].transform.position);
-        gogo.transform.position = new Vector3(imageList[value].transform.position.x, imageList[value].transform.position.y, imageList[value].transform.position.z-10);
-        gogo.transform.SetParent(gameObject.transform);
+        star.transform.position = new Vector3(imageList[value].transform.position.x, imageList[value].transform.position.y, imageList[value].transform.position.z-10);
+        star.transform.SetParent(gameObject.transform);
         yield return new WaitForSeconds(Random.Range(0, 2.5f));
         StartCoroutine(GetParticleSystem(Random.Range(0, imageList.Count)));
     }
