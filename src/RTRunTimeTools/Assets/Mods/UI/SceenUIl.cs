@@ -25,19 +25,19 @@ public class SceenUIl : MonoBehaviour {
         {
             gameObject.GetComponent<CanvasScaler>().scaleFactor = Screen.currentResolution.width / 1920f;
         }
-        float n = 1.92f;
+        float aspect = 1.92f;
 
         if (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height / System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width > 2)
         {
-            Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width * n * 0.8f), (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width * 0.8f), false);
+            Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width * aspect * 0.8f), (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width * 0.8f), false);
         }
         else if (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height > 2)
         {
-            Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * n * 0.8f), (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * 0.8f), false);
+            Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * aspect * 0.8f), (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * 0.8f), false);
         }
         else
         {
-            Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * n * 0.8f), (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * 0.8f), false);
+            Screen.SetResolution((int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * aspect * 0.8f), (int)(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height * 0.8f), false);
         }
         
         Instance = gameObject.GetComponent<SceenUIl>();
