@@ -68,7 +68,7 @@ public class ProjectUI : MonoBehaviour
         GetAvi();
         foreach (TitleData item in titleList)
         {
-            item.TitleObj.transform.Find("Button/Image").transform.localEulerAngles = new Vector3(0, 0, 90);
+            item.TitleObj.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
             foreach (KeyValuePair<GameObject, string> item_obj in item.TitleObjList)
             {
                 item_obj.Key.SetActive(false);
@@ -556,8 +556,7 @@ public class ProjectUI : MonoBehaviour
             {
                 if (item_texture.Key.name != "null.png")
                 {
-                    Texture2D texture = item_texture.Key;
-                    _obj_list.Add(set(item_texture.Key.name, "1x1mian.obj", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/1x1mian.obj", item_texture.Value, texture), item_texture.Value);
+                    _obj_list.Add(set(item_texture.Key.name, "1x1mian.obj", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/1x1mian.obj", item_texture.Value, item_texture.Key), item_texture.Value);
                 }
             }
             titleData.TitleObjList = _obj_list;
@@ -594,8 +593,8 @@ public class ProjectUI : MonoBehaviour
             Dictionary<GameObject, string> _obj_list = new Dictionary<GameObject, string>();
             foreach (string item_source in aviList)
             {
-                string[] temp = item_source.Split('\\', '/');
-                _obj_list.Add(set(temp[temp.Length - 1], "VideoObject.avi", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/VideoObject.avi.obj", Application.dataPath + "/LightPrefabs/AVIPrefabs/avi.png", null), item_source);
+                string[] pathParts = item_source.Split('\\', '/');
+                _obj_list.Add(set(pathParts[pathParts.Length - 1], "VideoObject.avi", Application.dataPath + "/LightPrefabs/ModelPrefabs/Texture/VideoObject.avi.obj", Application.dataPath + "/LightPrefabs/AVIPrefabs/avi.png", null), item_source);
             }
             titleData.TitleObjList = _obj_list;
         }
@@ -611,16 +610,16 @@ public class ProjectUI : MonoBehaviour
                 item_obj.Key.SetActive(!item_obj.Key.activeSelf);
                 if (item_obj.Key.activeSelf)
                 {
-                    title.transform.Find("Button/Image").transform.localEulerAngles = new Vector3(0, 0, 0);
+                    title.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 0);
                 }
-                else title.transform.Find("Button/Image").transform.localEulerAngles = new Vector3(0, 0, 90);
+                else title.transform.Find("Button/Image").localEulerAngles = new Vector3(0, 0, 90);
             }
         });
         titleList.Add(titleData);
     }
     private GameObject set(string name, string objName, string objIP, string objTexture, Texture texture)
     {
-        GameObject prefabsObj = Instantiate(prefabObj) as GameObject;
+        GameObject prefabsObj = Instantiate(prefabObj);
         GameObject renameInputFieldObj = null;
         prefabsObj.name = name;
         if (objName != null)
@@ -635,10 +634,10 @@ public class ProjectUI : MonoBehaviour
         }
         renameInputFieldObj = prefabsObj.transform.Find("InputField").gameObject;
         renameInputFieldObj.GetComponent<InputField>().text = prefabsObj.name;
-        renameInputFieldObj.gameObject.SetActive(false);
+        renameInputFieldObj.SetActive(false);
         prefabsObj.transform.Find("RenameButton").GetComponent<Button>().onClick.AddListener(delegate ()
         {
-            renameInputFieldObj.gameObject.SetActive(true);
+            renameInputFieldObj.SetActive(true);
             renameInputFieldObj.GetComponent<InputField>().Select();
             renameInputField = renameInputFieldObj.GetComponent<InputField>();
         });
@@ -675,8 +674,8 @@ public class ProjectUI : MonoBehaviour
             }
         }
         TitleData _titleData = new TitleData();
-        GameObject title = Instantiate(titleObj) as GameObject;
-        parent = Instantiate(containerObj) as GameObject;
+        GameObject title = Instantiate(titleObj);
+        parent = Instantiate(containerObj);
         title.transform.Find("Text").GetComponent<Text>().text = _name;
         parent.name = _name;
         title.name = _name;

@@ -24,10 +24,10 @@ public class SelectSpritetUI : MonoBehaviour
     //获取贴图
     private static Material mat;
 
-    private static InputField tex;
+    private static InputField textureText;
     private static InputField aviText;
     private static InputField soundText;
-    private static GameObject goobj;
+    private static GameObject textButObj;
     private Button upButton;
     private Button downButton;
     private Scrollbar scrollbar;
@@ -79,14 +79,14 @@ public class SelectSpritetUI : MonoBehaviour
     }
 
     //赋值贴图
-    public void SetTexture(Material _mat, string name, Image _ima, InputField _tex, bool isBo)
+    public void SetTexture(Material _mat, string name, Image _ima, InputField _textureText, bool isBo)
     {
         ima = _ima;
         mat = _mat;
-        tex = _tex;
-        if (_tex != null)
+        textureText = _textureText;
+        if (_textureText != null)
         {
-            Pltext = _tex.transform.Find("Placeholder").GetComponent<Text>();
+            Pltext = _textureText.transform.Find("Placeholder").GetComponent<Text>();
         }
         parentGO.transform.SetSiblingIndex(parentGO.transform.parent.childCount);
         nameText.text = "本地材质";
@@ -153,15 +153,15 @@ public class SelectSpritetUI : MonoBehaviour
                             {
                                 mat.mainTexture.name = gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture.name + "_textured";
                             }
-                            if (tex != null)
+                            if (textureText != null)
                             {
                                 if (!isBo)
                                 {
-                                    tex.text = mat.mainTexture.name.Replace("_textured", string.Empty);
+                                    textureText.text = mat.mainTexture.name.Replace("_textured", string.Empty);
                                 }
                                 else
                                 {
-                                    tex.text = mat.mainTexture.name.Replace("_textured", string.Empty);
+                                    textureText.text = mat.mainTexture.name.Replace("_textured", string.Empty);
                                 }
                             }
                         }
@@ -181,9 +181,9 @@ public class SelectSpritetUI : MonoBehaviour
                             {
                                 ima.sprite.name = gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture.name;
                             }
-                            if (tex != null)
+                            if (textureText != null)
                             {
-                                tex.text = ima.sprite.name.Replace("_textured", string.Empty);
+                                textureText.text = ima.sprite.name.Replace("_textured", string.Empty);
                             }
                         }
                         else if (CompileUI.Instance != null)
@@ -204,7 +204,7 @@ public class SelectSpritetUI : MonoBehaviour
                         GameObject image = new GameObject();
                         Texture2D texture2D = GetAssetBundle.Instance.GetTexture("SaveTexture_TextureIcon");
                         image.AddComponent<Image>().sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), Vector3.one);
-                        image.transform.SetParent(gameObj.transform.Find("Button").transform);
+                        image.transform.SetParent(gameObj.transform.Find("Button"));
                         image.transform.localScale = Vector3.one;
                         image.transform.localPosition = Vector3.zero;
                         image.name = "Image";
@@ -282,8 +282,7 @@ public class SelectSpritetUI : MonoBehaviour
             {
                 GameObject gameObj = Instantiate(prefabImageObj);
                 var soundName = name;
-                Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
-                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
+                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().SetNativeSize();
                 gameObj.transform.Find("Text").GetComponent<Text>().text = name;
                 StartScript.TextSize(gameObj.transform.Find("Text").GetComponent<Text>(), 75f);
@@ -357,9 +356,8 @@ public class SelectSpritetUI : MonoBehaviour
             {
                 GameObject gameObj = Instantiate(prefabImageObj);
                 var nameSplit = name.Split('\\');
-                var soundName = name;
-                Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_video");
-                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
+                var aviPath = name;
+                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = GetAssetBundle.Instance.GetTexture("SaveTexture_video");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().SetNativeSize();
                 gameObj.transform.Find("Text").GetComponent<Text>().text = nameSplit[nameSplit.Length - 1];
                 StartScript.TextSize(gameObj.transform.Find("Text").GetComponent<Text>(), 75f);
@@ -368,11 +366,11 @@ public class SelectSpritetUI : MonoBehaviour
                 {
                     if (aviText == null)
                     {
-                        VideoEditPanel.Instance.SetUrl(soundName);
+                        VideoEditPanel.Instance.SetUrl(aviPath);
                     }
                     else
                     {
-                        aviText.text = soundName;
+                        aviText.text = aviPath;
                     }
                     parentGO.SetActive(false);
                 });
@@ -391,10 +389,10 @@ public class SelectSpritetUI : MonoBehaviour
         }
         parentGO.SetActive(true);
     }
-    public void SetTextAndTexture(InputField _text, GameObject _goobj)
+    public void SetTextAndTexture(InputField _text, GameObject _textButObj)
     {
         soundText = _text;
-        goobj = _goobj;
+        textButObj = _textButObj;
         parentGO.transform.SetSiblingIndex(parentGO.transform.parent.childCount);
         nameText.text = "图文内容";
         if (selectDic.ContainsKey(nameText.text))
@@ -439,20 +437,19 @@ public class SelectSpritetUI : MonoBehaviour
             foreach (KeyValuePair<GameObject, ARCompileUI.ContentTextAttribute> item in ARCompileUI.Instance.textContentDic)
             {
                 GameObject gameObj = Instantiate(prefabImageObj);
-                string soundName = StartScript.SetModifyTheName(item.Value.ThisObj.name);
+                string contentName = StartScript.SetModifyTheName(item.Value.ThisObj.name);
                 var content = item.Value.ThisObj;
-                Texture2D texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
-                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = texture;
+                gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().texture = GetAssetBundle.Instance.GetTexture("SaveTexture_audioIcon");
                 gameObj.transform.Find("Button/RawImage").GetComponent<RawImage>().SetNativeSize();
                 gameObj.transform.Find("Text").GetComponent<Text>().text = StartScript.SetModifyTheName(item.Value.ThisObj.name);
                 StartScript.TextSize(gameObj.transform.Find("Text").GetComponent<Text>(), 75f);
                 gameObj.transform.SetParent(prefabGridObj.transform);
                 gameObj.transform.Find("Button").GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    soundText.text = soundName;
-                    ARCompileUI.Instance.textButDic[goobj].ContentObj = content;
-                    ARCompileUI.Instance.textButDic[goobj].ContentName = content.name;
-                    ARCompileUI.Instance.textButDic[goobj].Volume = content.GetComponent<Image>().color.a;
+                    soundText.text = contentName;
+                    ARCompileUI.Instance.textButDic[textButObj].ContentObj = content;
+                    ARCompileUI.Instance.textButDic[textButObj].ContentName = content.name;
+                    ARCompileUI.Instance.textButDic[textButObj].Volume = content.GetComponent<Image>().color.a;
                     parentGO.SetActive(false);
                 });
                 gameObj.transform.localScale = Vector3.one;

@@ -6,18 +6,18 @@ using UnityEngine;
 public class TopMouse : MonoBehaviour
 {
 
-    public static float xx;
+    public static float currentX;
     float des;
-    public static float yy;
-    float x, y;
+    public static float currentY;
+    float targetX, targetY;
     float src;
     float speed, speed2;
     public float limit = 1f;
     public float speed_pingyi = 130f;
     public float speed_jindong = -200f;
     public static float t;
-    public static bool test1, test2;
-    public static bool test = true;
+    public static bool isZooming, isPanning;
+    public static bool isMoving = true;
     LayerMask maskui1;//鼠标射线检测
     // Use this for initialization
     void Start()
@@ -26,8 +26,8 @@ public class TopMouse : MonoBehaviour
     }
     public void chushihua()
     {
-        xx = this.gameObject.transform.position.x;
-        yy = this.gameObject.transform.position.z;
+        currentX = this.gameObject.transform.position.x;
+        currentY = this.gameObject.transform.position.z;
         src = this.GetComponent<Camera>().orthographicSize;
     }
     void OnEnable()
@@ -37,9 +37,9 @@ public class TopMouse : MonoBehaviour
     void CameraTran()//移动相机
     {
         t += Time.deltaTime * speed;
-        xx = Mathf.Lerp(xx, x, t);
-        yy = Mathf.Lerp(yy, y, t);
-        transform.position = new Vector3(xx, transform.position.y, yy);
+        currentX = Mathf.Lerp(currentX, targetX, t);
+        currentY = Mathf.Lerp(currentY, targetY, t);
+        transform.position = new Vector3(currentX, transform.position.y, currentY);
     }
     /// <summary>
     /// 平移
@@ -47,9 +47,9 @@ public class TopMouse : MonoBehaviour
     void CameraTran2()//移动相机
     {
         t += Time.deltaTime * speed2;
-        xx = Mathf.Lerp(xx, x, t);
-        yy = Mathf.Lerp(yy, y, t);
-        transform.position = new Vector3(xx, transform.position.y, yy);
+        currentX = Mathf.Lerp(currentX, targetX, t);
+        currentY = Mathf.Lerp(currentY, targetY, t);
+        transform.position = new Vector3(currentX, transform.position.y, currentY);
     }
     /// <summary>
     /// 滚轮
@@ -85,16 +85,16 @@ public class TopMouse : MonoBehaviour
         {
             //鼠标中键与上下左右移动画面方向相反
 
-            x = (Input.GetAxis("Mouse X")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + xx;
-            y = (Input.GetAxis("Mouse Y")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + yy;
+            targetX = (Input.GetAxis("Mouse X")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + currentX;
+            targetY = (Input.GetAxis("Mouse Y")) * (-this.GetComponent<Camera>().orthographicSize - 150f) + currentY;
             speed = this.GetComponent<Camera>().orthographicSize / speed_pingyi;
             t = 0;
-            test1 = false;
-            test = true;
+            isZooming = false;
+            isMoving = true;
         }
         else if (Input.GetMouseButtonUp(2))
         {
-            test = false;
+            isMoving = false;
         }
         if (Input.GetAxis("Mouse ScrollWheel") > 0 && (!Input.GetKey(KeyCode.LeftControl)))      //鼠标滚轮缩放，大于limit，且没有按住左/右ctrl
         {
@@ -106,12 +106,12 @@ public class TopMouse : MonoBehaviour
                 des = cha + src;
                 t = 0;
                 speed = 1f;
-                test1 = true;
-                test2 = false;
+                isZooming = true;
+                isPanning = false;
             }
             else
             {
-                test1 = false;
+                isZooming = false;
                 float value = this.GetComponent<Camera>().orthographicSize;
                 this.GetComponent<Camera>().orthographicSize = limit;
                 src = limit;
@@ -130,37 +130,37 @@ public class TopMouse : MonoBehaviour
                     des = limit+0.1f;
                 t = 0;
                 speed = 1f;
-                test2 = false;
-                test1 = true;
+                isPanning = false;
+                isZooming = true;
             }
             else
             {
-                test1 = false;
+                isZooming = false;
                 this.GetComponent<Camera>().orthographicSize = 20f;
                 src = 20f;
             }
         }
-            if (test)//左边平移时item线性变化
+            if (isMoving)//左边平移时item线性变化
         {
-            test = false;
+            isMoving = false;
             CameraTran();
         }
 
         //对于平移
-        if (test2)
+        if (isPanning)
         {
-            if (Mathf.Abs(xx - x) < 20 && Mathf.Abs(yy - y) < 20)
+            if (Mathf.Abs(currentX - targetX) < 20 && Mathf.Abs(currentY - targetY) < 20)
             {
-                test2 = false;
+                isPanning = false;
                 return;
             }
             CameraTran2();
         }
-        if (test1)//滚轮
+        if (isZooming)//滚轮
         {
             if (this.GetComponent<Camera>().orthographicSize < limit) //如果调整相机尺寸小了，直接设置为limit
             {
-                test1 = false;
+                isZooming = false;
                 this.GetComponent<Camera>().orthographicSize = limit;
                 src = limit;
               
@@ -171,7 +171,7 @@ public class TopMouse : MonoBehaviour
                 src = des;
                 this.GetComponent<Camera>().orthographicSize = src;
 
-                test1 = false;
+                isZooming = false;
             }
             else
             {

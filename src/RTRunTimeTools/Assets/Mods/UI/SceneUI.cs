@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class SceneUI : MonoBehaviour {
     public static SceneUI Instance;
 
-    public static bool isbool;
+    public static bool quitConfirmed;
 
     private int lightInt;
     private int insertInt;//插入物体的Lid
@@ -23,7 +23,7 @@ public class SceneUI : MonoBehaviour {
     private GameObject titleGridObj;
     private GameObject toolGridObj;
     private GameObject toolGridObj2;
-    private inputMessage img;
+    private inputMessage projectMessage;
 
 
     private Button closeButton;
@@ -43,7 +43,7 @@ public class SceneUI : MonoBehaviour {
 
 
     #region ----------系统生命周期----------
-    string str;
+    string lastIcontype;
     void Awake()
     {
         parentGO = this.gameObject;
@@ -58,8 +58,8 @@ public class SceneUI : MonoBehaviour {
         typeDic = new List<string>();
         objList = new List<GameObject>();
         butList = new List<GameObject>();
-        img = gameObject.GetComponent<inputMessage>();
-        isbool = false;
+        projectMessage = gameObject.GetComponent<inputMessage>();
+        quitConfirmed = false;
     }
 
     void Start()
@@ -98,7 +98,7 @@ public class SceneUI : MonoBehaviour {
     /// </summary>
     public void OnApplicationQuit()
     {
-        if (!isbool)
+        if (!quitConfirmed)
         {
             StartCoroutine(GetQuitHintUI());
             Application.CancelQuit();
@@ -135,10 +135,10 @@ public class SceneUI : MonoBehaviour {
         parentGO.SetActive(true);
         parentButtonObj = titleGridObj.transform.Find("FunctionButton").gameObject;
         parentImageObj = titleGridObj.transform.Find("PartingImage").gameObject;
-        str = string.Empty;
+        lastIcontype = string.Empty;
         foreach (var item in typeList)
         {
-            if (str != item.Icontype && str != string.Empty)
+            if (lastIcontype != item.Icontype && lastIcontype != string.Empty)
             {
                 GameObject goS = GameObject.Instantiate(parentImageObj);
                 goS.SetActive(true);
@@ -191,8 +191,8 @@ public class SceneUI : MonoBehaviour {
                 }
             }
 
-            str = item.Icontype;
-            bool isBool = false;
+            lastIcontype = item.Icontype;
+            bool hasChild = false;
             foreach (KeyValuePair<string, List<CreateXml.xmlDataTwo>> item1 in CreateXml.typeDict)
             {
                 if (item1.Key == item.Lid)
@@ -201,14 +201,14 @@ public class SceneUI : MonoBehaviour {
                     {
                         Instance.GetChild(item2, go);
                     }
-                    isBool = true;
+                    hasChild = true;
                     break;
                 }
             }
 
             go.GetComponent<Button>().onClick.AddListener(delegate ()
             {
-                if (!isBool)
+                if (!hasChild)
                 {
                     Hidemessage(go, go.name);
                 }
@@ -223,10 +223,10 @@ public class SceneUI : MonoBehaviour {
     {
         parentButtonObj = toolGridObj.transform.Find("FunctionButton").gameObject;
         parentImageObj = toolGridObj.transform.Find("PartingImage").gameObject;
-        str = string.Empty;
+        lastIcontype = string.Empty;
         foreach (var item in typeList)
         {
-            if (str != item.Icontype && str != string.Empty)
+            if (lastIcontype != item.Icontype && lastIcontype != string.Empty)
             {
                 GameObject goS = GameObject.Instantiate(parentImageObj);
                 goS.SetActive(true);
@@ -276,7 +276,7 @@ public class SceneUI : MonoBehaviour {
             go.AddComponent<TitleTest>();
             go.GetComponent<TitleTest>().titleObj = parentGO.transform.Find("ToolbarImage/TitleImage").gameObject;
             go.GetComponent<TitleTest>().titleName = item.Icontitle;
-            str = item.Icontype;
+            lastIcontype = item.Icontype;
         }
     }
 
